@@ -1,0 +1,21 @@
+namespace Garvatec.Monitor.AddIn
+{
+    /// <summary>
+    /// The scope in which a credential is stored
+    /// </summary>
+    public enum StoredCredentialScope
+    {
+        /// <summary>
+        /// Stored for the current user
+        /// </summary>
+        User,
+        /// <summary>
+        /// Stored for the machine
+        /// </summary>
+        Machine,
+        /// <summary>
+        /// Stored remotely
+        /// </summary>
+        Remote
+    }
+}

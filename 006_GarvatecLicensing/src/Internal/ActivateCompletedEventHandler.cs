@@ -1,0 +1,6 @@
+namespace Garvatec.Licensing.Internal
+{
+    /// <summary/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.3038")]
+    public delegate void ActivateCompletedEventHandler(object sender, ActivateCompletedEventArgs e);
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace daltaTo.Common.Transcoding.Transcoders
+{
+    /// <summary>Transcoder to convert an object to an enum.</summary>
+    public class ObjectToEnumTranscoder<TEnum> : ObjectValueTypeTranscoder<object, TEnum>
+        where TEnum : struct
+    {
+        /// <summary>
+        /// defaultValue and formatProvider are accepted, but the shown parse lambda does not read
+        /// them.
+        /// </summary>
+        public ObjectToEnumTranscoder(TEnum? defaultValue = null, bool ignoreCase = true, IFormatProvider formatProvider = null)
+            : base((s, f) => (TEnum)Enum.Parse(typeof(TEnum), s.ToString(), ignoreCase)) { }
+    }
+}
