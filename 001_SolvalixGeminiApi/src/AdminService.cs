@@ -28,7 +28,7 @@ namespace Solvalix.Gemini.Api
         {
             get
             {                
-                return RestGateway.Client.BaseUrl.Replace("/api","");
+                return RestGateway.Client.BaseUrl.ToString().Replace("/api","");
             }
         }
 

@@ -2,7 +2,7 @@ using System;
 using System.Xml.Serialization;
 using Solvalix.Foundation.Commons.Extensions;
 using RestSharp;
-using RestSharp.Contrib;
+using System.Web;
 using Solvalix.Gemini.Commons.Dto;
 using System.IO;
 using System.Net;
@@ -68,12 +68,14 @@ namespace Solvalix.Gemini.Api
             if (response.StatusCode != HttpStatusCode.OK && response.StatusCode != HttpStatusCode.NoContent)
             {
                 // A 405 on DELETE or PUT turns on method override once on the shared gateway and
-                // retries the same request. The flag check stops the retry from recursing again,
-                // and the flag stays set for later calls from every service on this gateway.
+                // retries the request tunnelled through POST. The flag check stops the retry from
+                // recursing again, and the flag stays set for later calls from every service on this gateway.
                 if (request.Method == Method.DELETE || request.Method == Method.PUT)
                     if (response.StatusCode == HttpStatusCode.MethodNotAllowed && !RestGateway.HttpMethodOverride)
                     {
                         RestGateway.HttpMethodOverride = true;
+                        request.AddHeader("X-HTTP-Method-Override", request.Method.ToString());
+                        request.Method = Method.POST;
                         return GetResponse<T>(request);
                     }
 

@@ -1,0 +1,10 @@
+// Stand-in for a Gemini help-desk entity (the Gemini data library is not served); the client only passes it on.
+namespace Solvalix.Gemini.Commons.Breeze
+{
+    /// <summary>
+    /// A mailbox enquiries are read from.
+    /// </summary>
+    public class EnquiryMailbox
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for a Gemini entity (the Gemini data library is not served); the client only passes it on.
+namespace Solvalix.Gemini.Commons.Entity
+{
+    /// <summary>
+    /// An alert (notification) template of the Gemini server.
+    /// </summary>
+    public class AlertTemplate
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for a Gemini system entity (the Gemini data library is not served); the client only passes it on.
+namespace Solvalix.Gemini.Commons.System
+{
+    /// <summary>
+    /// A summary of the Gemini server's licences.
+    /// </summary>
+    public class LicenseSummary
+    {
+    }
+}
