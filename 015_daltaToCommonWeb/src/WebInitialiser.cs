@@ -4,7 +4,7 @@ using Ninject.Web.Common;
 
 namespace daltaTo.Common.Web
 {
-    internal static class WebInitialiser
+    public static class WebInitialiser
     {
         public static void Initialise()
         {

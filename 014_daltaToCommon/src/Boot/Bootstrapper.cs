@@ -5,7 +5,7 @@ using daltaTo.Common.Boot.Steps;
 using daltaTo.Common.Data;
 using daltaTo.Common.Extensions;
 using daltaTo.Common.Threading;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Ninject;
 using Ninject.Extensions.Conventions;
 using daltaTo.Common.ExceptionHandling;

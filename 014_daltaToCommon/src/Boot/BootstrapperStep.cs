@@ -1,6 +1,6 @@
 using Ninject;
 using daltaTo.Common.InversionOfControl;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using daltaTo.Common.Data;
 
 namespace daltaTo.Common.Boot

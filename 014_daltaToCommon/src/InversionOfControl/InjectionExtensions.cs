@@ -6,7 +6,7 @@ namespace daltaTo.Common.InversionOfControl {
 
     using daltaTo.Common.Extensions;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     using Ninject;
     using Ninject.Activation;

@@ -18,6 +18,7 @@ namespace daltaTo.Common.InversionOfControl
     public enum Multiplicity
     {
         Single,
-        Multiple
+        Multiple,
+        Default
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 
 namespace daltaTo.Common.Transcoding
 {
@@ -68,6 +69,15 @@ namespace daltaTo.Common.Transcoding
         public StringValueTypeTranscoder(Func<string, IFormatProvider, TOutput> converter, TOutput? defaultValue = default(TOutput?),
                                          IFormatProvider formatProvider = null)
             : base(converter, defaultValue, formatProvider)
+        {
+        }
+
+        /// <summary>
+        /// For transcoders that take an encoding alongside: the text is already decoded, so the
+        /// encoding does not enter the conversion.
+        /// </summary>
+        public StringValueTypeTranscoder(Func<string, IFormatProvider, TOutput> converter, Encoding encoding, TOutput? defaultValue = default(TOutput?))
+            : base(converter, defaultValue)
         {
         }
 

@@ -5,7 +5,6 @@ using System.Web.Routing;
 using daltaTo.Common.Boot;
 using daltaTo.Common.Boot.Steps;
 using daltaTo.Common.Configuration;
-using daltaTo.Common.Linq;
 using daltaTo.Common.Web.Boot.Steps;
 using daltaTo.Common.Web.Configuration;
 using daltaTo.Common.Web.Mvc.Filters;

@@ -23,7 +23,7 @@ namespace daltaTo.Common.Web.Modules
                         exception = exception.InnerException;
                     }
 
-                    if (!ExceptionHandler.HandleException(exception, ref exception))
+                    if (!ExceptionHandler.HandleException(exception, out exception))
                     {
                         context.Server.ClearError();
                     }

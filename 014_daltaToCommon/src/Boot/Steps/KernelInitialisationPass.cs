@@ -7,5 +7,7 @@ namespace daltaTo.Common.Boot.Steps
     {
         First,
         Second,
+        One = First,
+        Two = Second,
     }
 }

@@ -7,10 +7,9 @@ namespace daltaTo.Common.Transcoding.Transcoders
         where TEnum : struct
     {
         /// <summary>
-        /// defaultValue and formatProvider are accepted, but the shown parse lambda does not read
-        /// them.
+        /// Text that names no value gives defaultValue when one is set.
         /// </summary>
         public ObjectToEnumTranscoder(TEnum? defaultValue = null, bool ignoreCase = true, IFormatProvider formatProvider = null)
-            : base((s, f) => (TEnum)Enum.Parse(typeof(TEnum), s.ToString(), ignoreCase)) { }
+            : base((s, f) => (TEnum)Enum.Parse(typeof(TEnum), s.ToString(), ignoreCase), defaultValue, formatProvider) { }
     }
 }

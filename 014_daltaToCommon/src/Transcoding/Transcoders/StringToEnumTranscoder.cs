@@ -11,7 +11,7 @@ namespace daltaTo.Common.Transcoding.Transcoders
         /// Enum.Parse also accepts numeric strings, even values that are not defined members.
         /// </summary>
         public StringToEnumTranscoder(TEnum defaultValue = default(TEnum), bool ignoreCase = true, Encoding encoding = null)
-            : base((s, f) => (TEnum)Enum.Parse(typeof(TEnum), s, ignoreCase), encoding)
+            : base((s, f) => (TEnum)Enum.Parse(typeof(TEnum), s, ignoreCase), encoding, defaultValue)
         { }
     }
 }
