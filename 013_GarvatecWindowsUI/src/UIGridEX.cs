@@ -13,6 +13,8 @@ using DevExpress.XtraBars;
 using Janus.Data;
 using Janus.Windows.GridEX;
 using Janus.Windows.GridEX.Export;
+using SelectionMode = Janus.Windows.GridEX.SelectionMode;
+using View = Janus.Windows.GridEX.View;
 
 #endregion
 

@@ -213,7 +213,7 @@ namespace Garvatec.Windows.UI
 
     public VisualStyle VisualStyle
     {
-      get { return filterEditor.VisualStyle;  }
+      get { return (VisualStyle)Enum.Parse(typeof(VisualStyle), filterEditor.VisualStyle.ToString()); }
       set { filterEditor.VisualStyle = value.ToCommon(); }
     }
 

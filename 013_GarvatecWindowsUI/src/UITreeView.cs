@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Janus.Windows.Common;
 using Janus.Windows.GridEX;
+using VisualStyle = Janus.Windows.GridEX.VisualStyle;
 using DevExpress.XtraBars;
 using System.ComponentModel;
 using System.Diagnostics;

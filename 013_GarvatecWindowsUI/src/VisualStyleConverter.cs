@@ -9,7 +9,7 @@ namespace Garvatec.Windows.UI
         /// <summary>
         /// Converts the original GridEX style to the equivalent Common style.
         /// </summary>
-        public static Janus.Windows.Common.VisualStyle ToCommon(Janus.Windows.GridEX.VisualStyle originalStyle)
+        public static Janus.Windows.Common.VisualStyle ToCommon(this Janus.Windows.GridEX.VisualStyle originalStyle)
         {
             // Each library numbers its styles differently, so members are matched by name rather
             // than by underlying value; an unlisted GridEX style falls through to Office2003.
@@ -44,7 +44,7 @@ namespace Garvatec.Windows.UI
         /// <summary>
         /// Converts the original GridEX style to the equivalent UI style.
         /// </summary>
-        public static Janus.Windows.UI.VisualStyle ToUI(Janus.Windows.GridEX.VisualStyle originalStyle)
+        public static Janus.Windows.UI.VisualStyle ToUI(this Janus.Windows.GridEX.VisualStyle originalStyle)
         {
             // Round trip with ToGridEX: Standard becomes UI Office2003 and comes back as GridEX
             // Office2003, so Standard is not preserved.

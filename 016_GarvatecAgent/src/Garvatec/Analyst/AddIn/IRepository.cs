@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+using Garvatec.Analyst.Data;
+
+namespace Garvatec.Analyst.AddIn
+{
+    /// <summary>
+    /// A store of sessions as add-ins see it.
+    /// </summary>
+    public interface IRepository
+    {
+        /// <summary>
+        /// The display caption of the repository.
+        /// </summary>
+        string Caption { get; }
+
+        /// <summary>
+        /// True if sessions cannot be added to or removed from the repository.
+        /// </summary>
+        bool IsReadOnly { get; }
+
+        /// <summary>
+        /// The products of the sessions in the repository, with their applications and versions.
+        /// </summary>
+        IList<IRepositoryProduct> Products { get; }
+
+        /// <summary>
+        /// The summaries of the sessions in the repository.
+        /// </summary>
+        ISessionSummaryCollection Sessions { get; }
+
+        /// <summary>
+        /// Loads a complete session.
+        /// </summary>
+        ISession LoadSession(Guid sessionId);
+
+        /// <summary>
+        /// Opens the stored data of a session.
+        /// </summary>
+        Stream LoadSessionStream(Guid sessionId);
+    }
+}

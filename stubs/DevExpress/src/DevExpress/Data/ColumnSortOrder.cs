@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.Data
+{
+    /// <summary>The sort direction of a column.</summary>
+    public enum ColumnSortOrder
+    {
+        /// <summary>Not sorted.</summary>
+        None,
+        /// <summary>Smallest first.</summary>
+        Ascending,
+        /// <summary>Largest first.</summary>
+        Descending
+    }
+}

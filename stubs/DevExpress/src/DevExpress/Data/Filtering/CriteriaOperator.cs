@@ -1,0 +1,12 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System;
+
+namespace DevExpress.Data.Filtering
+{
+    /// <summary>A condition on the rows of a list.</summary>
+    public abstract class CriteriaOperator
+    {
+        /// <summary>Whether a row meets the condition, reading its fields through a getter.</summary>
+        public abstract bool Fit(Func<string, object> getValue);
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.Skins
+{
+    /// <summary>An installed skin.</summary>
+    public class SkinContainer
+    {
+        /// <summary>Creates the entry of a skin.</summary>
+        internal SkinContainer(string skinName)
+        {
+            SkinName = skinName;
+        }
+
+        /// <summary>The skin's name.</summary>
+        public string SkinName { get; private set; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using DevExpress.LookAndFeel;
+
+namespace DevExpress.Skins
+{
+    /// <summary>The tab part of skins.</summary>
+    public static class TabSkins
+    {
+        /// <summary>The name of the tab pane element.</summary>
+        public const string SkinTabPane = "TabPane";
+
+        /// <summary>The tab skin of a look-and-feel.</summary>
+        public static Skin GetSkin(UserLookAndFeel lookAndFeel)
+        {
+            return new Skin();
+        }
+    }
+}

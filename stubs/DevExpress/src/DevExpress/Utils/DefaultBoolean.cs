@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.Utils
+{
+    /// <summary>A boolean with a third "use the default" value.</summary>
+    public enum DefaultBoolean
+    {
+        /// <summary>True.</summary>
+        True,
+        /// <summary>False.</summary>
+        False,
+        /// <summary>The default of the owner.</summary>
+        Default
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.Utils
+{
+    /// <summary>How a value is formatted for display.</summary>
+    public enum FormatType
+    {
+        /// <summary>Not formatted.</summary>
+        None,
+        /// <summary>As a number.</summary>
+        Numeric,
+        /// <summary>As a date and time.</summary>
+        DateTime,
+        /// <summary>By a custom formatter.</summary>
+        Custom
+    }
+}

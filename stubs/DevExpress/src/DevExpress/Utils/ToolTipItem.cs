@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.Utils
+{
+    /// <summary>A text line of a rich tooltip.</summary>
+    public class ToolTipItem : ToolTipItemBase
+    {
+        /// <summary>The indent of the text.</summary>
+        public int LeftIndent { get; set; }
+    }
+}

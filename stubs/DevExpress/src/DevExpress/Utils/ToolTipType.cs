@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.Utils
+{
+    /// <summary>The kind of tooltip shown.</summary>
+    public enum ToolTipType
+    {
+        /// <summary>The default kind.</summary>
+        Default,
+        /// <summary>A plain tooltip.</summary>
+        Standard,
+        /// <summary>A rich tooltip.</summary>
+        SuperTip
+    }
+}

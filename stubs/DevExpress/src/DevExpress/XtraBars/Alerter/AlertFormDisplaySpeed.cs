@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraBars.Alerter
+{
+    /// <summary>How fast an alert window appears.</summary>
+    public enum AlertFormDisplaySpeed
+    {
+        /// <summary>Slowly.</summary>
+        Slow,
+        /// <summary>At a moderate pace.</summary>
+        Moderate,
+        /// <summary>Fast.</summary>
+        Fast
+    }
+}

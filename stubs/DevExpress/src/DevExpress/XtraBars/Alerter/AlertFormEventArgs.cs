@@ -1,0 +1,18 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System;
+
+namespace DevExpress.XtraBars.Alerter
+{
+    /// <summary>Data of an event about an alert window.</summary>
+    public class AlertFormEventArgs : EventArgs
+    {
+        /// <summary>Creates the data.</summary>
+        public AlertFormEventArgs(AlertForm alertForm)
+        {
+            AlertForm = alertForm;
+        }
+
+        /// <summary>The alert window.</summary>
+        public AlertForm AlertForm { get; private set; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraBars
+{
+    /// <summary>How a static bar item is sized.</summary>
+    public enum BarStaticItemSize
+    {
+        /// <summary>Sized by its content.</summary>
+        Content,
+        /// <summary>Fixed width.</summary>
+        None,
+        /// <summary>Takes the free space.</summary>
+        Spring
+    }
+}

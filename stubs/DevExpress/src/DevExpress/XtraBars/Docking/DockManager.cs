@@ -1,0 +1,10 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System.ComponentModel;
+
+namespace DevExpress.XtraBars.Docking
+{
+    /// <summary>Docks panels on a form; the product imports its namespace but docks with another suite, so it has no members of its own.</summary>
+    public class DockManager : Component
+    {
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    /// <summary>A command of a backstage view.</summary>
+    public class BackstageViewButtonItem : BackstageViewItem
+    {
+        /// <summary>Raised when the command is clicked.</summary>
+        public event BackstageViewItemEventHandler ItemClick;
+
+        /// <summary>Clicks the command.</summary>
+        internal void PerformClick()
+        {
+            ItemClick?.Invoke(this, new BackstageViewItemEventArgs(this));
+        }
+    }
+}

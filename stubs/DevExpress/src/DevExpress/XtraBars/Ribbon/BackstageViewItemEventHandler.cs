@@ -1,0 +1,7 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    /// <summary>Handles a click on a backstage view item.</summary>
+    public delegate void BackstageViewItemEventHandler(object sender, BackstageViewItemEventArgs e);
+}

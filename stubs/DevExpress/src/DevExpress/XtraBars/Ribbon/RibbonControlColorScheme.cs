@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    /// <summary>The colours of a ribbon's parts.</summary>
+    public enum RibbonControlColorScheme
+    {
+        /// <summary>The default.</summary>
+        Default,
+        /// <summary>Blue.</summary>
+        Blue,
+        /// <summary>Green.</summary>
+        Green
+    }
+}

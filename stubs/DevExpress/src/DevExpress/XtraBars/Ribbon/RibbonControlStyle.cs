@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    /// <summary>The look of a ribbon.</summary>
+    public enum RibbonControlStyle
+    {
+        /// <summary>The default.</summary>
+        Default,
+        /// <summary>Office 2007.</summary>
+        Office2007,
+        /// <summary>Office 2010.</summary>
+        Office2010,
+        /// <summary>Office 2013.</summary>
+        Office2013
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    /// <summary>When an MDI child's ribbon merges into the parent's.</summary>
+    public enum RibbonMdiMergeStyle
+    {
+        /// <summary>The default.</summary>
+        Default,
+        /// <summary>Only when the child is maximized.</summary>
+        OnlyWhenMaximized,
+        /// <summary>Always.</summary>
+        Always,
+        /// <summary>Never.</summary>
+        Never
+    }
+}

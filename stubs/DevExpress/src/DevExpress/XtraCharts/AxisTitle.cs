@@ -1,0 +1,18 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System.Drawing;
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The title of an axis.</summary>
+    public class AxisTitle
+    {
+        /// <summary>The text.</summary>
+        public string Text { get; set; }
+
+        /// <summary>Whether it is shown.</summary>
+        public bool Visible { get; set; }
+
+        /// <summary>The font.</summary>
+        public Font Font { get; set; }
+    }
+}

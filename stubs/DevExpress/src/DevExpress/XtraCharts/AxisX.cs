@@ -1,0 +1,14 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The primary X axis of a diagram.</summary>
+    public class AxisX : AxisXBase
+    {
+        /// <summary>Creates the primary X axis.</summary>
+        internal AxisX()
+            : base("Primary AxisX")
+        {
+        }
+    }
+}

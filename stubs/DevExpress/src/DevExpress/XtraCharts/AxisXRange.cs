@@ -1,0 +1,9 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The shown range of an X axis.</summary>
+    public class AxisXRange : AxisRange
+    {
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The primary Y axis of a diagram.</summary>
+    public class AxisY : AxisYBase
+    {
+        private readonly AutoScaleBreaks m_AutoScaleBreaks = new AutoScaleBreaks();
+        private readonly ScaleBreakOptions m_ScaleBreakOptions = new ScaleBreakOptions();
+
+        /// <summary>Creates the primary Y axis.</summary>
+        internal AxisY()
+            : base("Primary AxisY")
+        {
+        }
+
+        /// <summary>Automatic scale breaks.</summary>
+        public AutoScaleBreaks AutoScaleBreaks { get { return m_AutoScaleBreaks; } }
+
+        /// <summary>How scale breaks are drawn.</summary>
+        public ScaleBreakOptions ScaleBreakOptions { get { return m_ScaleBreakOptions; } }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>A Y axis.</summary>
+    public abstract class AxisYBase : Axis
+    {
+        /// <summary>Creates a Y axis with a name.</summary>
+        protected AxisYBase(string name)
+            : base(name, new AxisYRange())
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The labels of a bar series.</summary>
+    public class BarSeriesLabel : SeriesLabelBase
+    {
+        /// <summary>Whether zero bars are labelled.</summary>
+        public bool ShowForZeroValues { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The title of a constant line.</summary>
+    public class ConstantLineTitle
+    {
+        /// <summary>The text.</summary>
+        public string Text { get; set; }
+
+        /// <summary>Whether it is shown.</summary>
+        public bool Visible { get; set; } = true;
+    }
+}

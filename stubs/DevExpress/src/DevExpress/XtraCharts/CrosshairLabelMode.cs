@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>Which series the crosshair labels show.</summary>
+    public enum CrosshairLabelMode
+    {
+        /// <summary>Every series.</summary>
+        ShowForEachSeries,
+        /// <summary>The nearest series.</summary>
+        ShowForNearestSeries,
+        /// <summary>One common label.</summary>
+        ShowCommonForAllSeries
+    }
+}

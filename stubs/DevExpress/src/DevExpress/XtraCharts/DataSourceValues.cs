@@ -1,0 +1,10 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System.Collections.Generic;
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The fields of one data row given to a summary function, by name.</summary>
+    public class DataSourceValues : Dictionary<string, object>
+    {
+    }
+}

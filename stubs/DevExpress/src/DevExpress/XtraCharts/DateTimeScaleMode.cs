@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How a date-time axis picks its unit.</summary>
+    public enum DateTimeScaleMode
+    {
+        /// <summary>As set.</summary>
+        Manual,
+        /// <summary>From the data.</summary>
+        AutomaticAverage,
+        /// <summary>By integrating the data.</summary>
+        AutomaticIntegral
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The text a chart shows when it has no data.</summary>
+    public class EmptyChartText
+    {
+        /// <summary>The text.</summary>
+        public string Text { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How an area is filled.</summary>
+    public enum FillMode
+    {
+        /// <summary>As the palette says.</summary>
+        Empty,
+        /// <summary>One colour.</summary>
+        Solid,
+        /// <summary>A gradient.</summary>
+        Gradient,
+        /// <summary>A hatch.</summary>
+        Hatch
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How an area is filled.</summary>
+    public class FillStyleBase
+    {
+        /// <summary>The fill mode.</summary>
+        public FillMode FillMode { get; set; }
+    }
+}

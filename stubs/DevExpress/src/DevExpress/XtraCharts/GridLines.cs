@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The grid lines of an axis.</summary>
+    public class GridLines
+    {
+        /// <summary>Whether they are drawn.</summary>
+        public bool Visible { get; set; }
+    }
+}

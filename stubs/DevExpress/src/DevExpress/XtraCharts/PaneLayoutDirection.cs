@@ -1,0 +1,13 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How the panes of a diagram are stacked.</summary>
+    public enum PaneLayoutDirection
+    {
+        /// <summary>One above the other.</summary>
+        Vertical,
+        /// <summary>Side by side.</summary>
+        Horizontal
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How a pane is sized.</summary>
+    public enum PaneSizeMode
+    {
+        /// <summary>By its weight.</summary>
+        UseWeight,
+        /// <summary>By its size in pixels.</summary>
+        UseSizeInPixels
+    }
+}

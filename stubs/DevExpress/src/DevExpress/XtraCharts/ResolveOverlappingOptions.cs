@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How overlapping axis labels are resolved.</summary>
+    public class ResolveOverlappingOptions
+    {
+        /// <summary>Whether labels may be hidden.</summary>
+        public bool AllowHide { get; set; } = true;
+
+        /// <summary>Whether labels may be rotated.</summary>
+        public bool AllowRotate { get; set; } = true;
+
+        /// <summary>Whether labels may be staggered.</summary>
+        public bool AllowStagger { get; set; } = true;
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How scale breaks are drawn.</summary>
+    public class ScaleBreakOptions
+    {
+        /// <summary>The size of a break in pixels.</summary>
+        public int SizeInPixels { get; set; } = 5;
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How the arguments or values of a series are scaled.</summary>
+    public enum ScaleType
+    {
+        /// <summary>As categories.</summary>
+        Qualitative,
+        /// <summary>As numbers.</summary>
+        Numerical,
+        /// <summary>As dates and times.</summary>
+        DateTime,
+        /// <summary>Chosen from the data.</summary>
+        Auto
+    }
+}

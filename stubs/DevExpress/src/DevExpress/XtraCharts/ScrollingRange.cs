@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The range an axis may be scrolled over.</summary>
+    public class ScrollingRange
+    {
+        /// <summary>The least value.</summary>
+        public object MinValue { get; set; }
+
+        /// <summary>The greatest value.</summary>
+        public object MaxValue { get; set; }
+
+        /// <summary>Whether margins are kept at the ends.</summary>
+        public bool SideMarginsEnabled { get; set; } = true;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>An extra X axis.</summary>
+    public class SecondaryAxisX : AxisXBase
+    {
+        /// <summary>Creates an axis with a name.</summary>
+        public SecondaryAxisX(string name)
+            : base(name)
+        {
+        }
+    }
+}

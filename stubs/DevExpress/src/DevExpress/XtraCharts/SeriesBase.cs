@@ -1,0 +1,27 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using DevExpress.Utils;
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The settings a series shares with a chart's series template.</summary>
+    public class SeriesBase
+    {
+        private SeriesLabelBase m_Label = new SeriesLabelBase();
+
+        /// <summary>How arguments are scaled.</summary>
+        public ScaleType ArgumentScaleType { get; set; } = ScaleType.Auto;
+
+        /// <summary>How values are scaled.</summary>
+        public ScaleType ValueScaleType { get; set; } = ScaleType.Numerical;
+
+        /// <summary>The point labels.</summary>
+        public SeriesLabelBase Label
+        {
+            get { return m_Label; }
+            set { m_Label = value ?? new SeriesLabelBase(); }
+        }
+
+        /// <summary>Whether point labels are shown.</summary>
+        public DefaultBoolean LabelsVisibility { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>How a stacked bar series is drawn.</summary>
+    public class StackedBarSeriesView : BarSeriesView
+    {
+        private readonly ViewType m_ViewType;
+
+        /// <summary>Creates the view of a stacked kind.</summary>
+        internal StackedBarSeriesView(ViewType viewType)
+        {
+            m_ViewType = viewType;
+        }
+
+        /// <summary>The kind of view.</summary>
+        public override ViewType ViewType { get { return m_ViewType; } }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>Makes the points of an argument from the data rows that share it.</summary>
+    public delegate SeriesPoint[] SummaryFunction(Series series, object argument, string[] functionArguments, DataSourceValues[] values);
+}

@@ -1,0 +1,14 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>The X axis of a swift plot diagram.</summary>
+    public class SwiftPlotDiagramAxisX : AxisXBase
+    {
+        /// <summary>Creates the axis.</summary>
+        public SwiftPlotDiagramAxisX()
+            : base("Primary AxisX")
+        {
+        }
+    }
+}

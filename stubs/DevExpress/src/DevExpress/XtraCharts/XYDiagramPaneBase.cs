@@ -1,0 +1,34 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraCharts
+{
+    /// <summary>A pane of an XY diagram.</summary>
+    public abstract class XYDiagramPaneBase
+    {
+        private readonly ScrollBarOptions m_ScrollBarOptions = new ScrollBarOptions();
+
+        /// <summary>Creates a pane with a name.</summary>
+        protected XYDiagramPaneBase(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>The name.</summary>
+        public string Name { get; set; }
+
+        /// <summary>The scroll bars.</summary>
+        public ScrollBarOptions ScrollBarOptions { get { return m_ScrollBarOptions; } }
+
+        /// <summary>The size in pixels, used in UseSizeInPixels mode.</summary>
+        public int SizeInPixels { get; set; } = 100;
+
+        /// <summary>How the pane is sized.</summary>
+        public PaneSizeMode SizeMode { get; set; }
+
+        /// <summary>The share of the diagram, used in UseWeight mode.</summary>
+        public double Weight { get; set; } = 1;
+
+        /// <summary>Whether the pane is shown.</summary>
+        public bool Visible { get; set; } = true;
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraEditors.Controls
+{
+    /// <summary>How a lookup's columns are fitted.</summary>
+    public enum BestFitMode
+    {
+        /// <summary>Not fitted.</summary>
+        None,
+        /// <summary>Columns fitted to their contents.</summary>
+        BestFit,
+        /// <summary>Columns fitted and the popup resized.</summary>
+        BestFitResizePopup
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraEditors.Controls
+{
+    /// <summary>The kind of an editor button.</summary>
+    public enum ButtonPredefines
+    {
+        /// <summary>Shows an image.</summary>
+        Glyph,
+        /// <summary>A close button.</summary>
+        Close,
+        /// <summary>An ellipsis button.</summary>
+        Ellipsis,
+        /// <summary>A drop-down arrow.</summary>
+        DropDown,
+        /// <summary>A combo-box arrow.</summary>
+        Combo,
+        /// <summary>A delete button.</summary>
+        Delete,
+        /// <summary>A search button.</summary>
+        Search,
+        /// <summary>A clear button.</summary>
+        Clear
+    }
+}

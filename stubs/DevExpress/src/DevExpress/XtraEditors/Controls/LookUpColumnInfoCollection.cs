@@ -1,0 +1,18 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System.Collections.ObjectModel;
+
+namespace DevExpress.XtraEditors.Controls
+{
+    /// <summary>The columns of a lookup editor's popup.</summary>
+    public class LookUpColumnInfoCollection : Collection<LookUpColumnInfo>
+    {
+        /// <summary>Adds several columns.</summary>
+        public void AddRange(LookUpColumnInfo[] columns)
+        {
+            foreach (var column in columns)
+            {
+                Add(column);
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System;
+using System.Drawing;
+using DevExpress.XtraBars;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>A button that shows a popup menu when clicked.</summary>
+    public class DropDownButton : SimpleButton
+    {
+        /// <summary>The menu shown.</summary>
+        public PopupMenu DropDownControl { get; set; }
+
+        /// <summary>Shows the menu below the button, then reports the click.</summary>
+        protected override void OnClick(EventArgs e)
+        {
+            if (DropDownControl != null)
+            {
+                DropDownControl.ShowPopup(PointToScreen(new Point(0, Height)));
+            }
+
+            base.OnClick(e);
+        }
+    }
+}

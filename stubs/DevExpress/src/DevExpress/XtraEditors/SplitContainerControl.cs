@@ -1,0 +1,23 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System.Windows.Forms;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>Two panels with a splitter between them.</summary>
+    public class SplitContainerControl : SplitContainer
+    {
+        /// <summary>The distance of the splitter from the first panel's edge.</summary>
+        public int SplitterPosition
+        {
+            get { return SplitterDistance; }
+            set { SplitterDistance = value; }
+        }
+
+        /// <summary>Whether the panels lie side by side.</summary>
+        public bool Horizontal
+        {
+            get { return Orientation == Orientation.Vertical; }
+            set { Orientation = value ? Orientation.Vertical : Orientation.Horizontal; }
+        }
+    }
+}

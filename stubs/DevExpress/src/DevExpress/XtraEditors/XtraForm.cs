@@ -1,0 +1,26 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>A form with DX appearance settings.</summary>
+    public class XtraForm : Form
+    {
+        private readonly AppearanceObject m_Appearance = new AppearanceObject();
+        private readonly UserLookAndFeel m_LookAndFeel = new UserLookAndFeel();
+
+        /// <summary>Creates a form.</summary>
+        public XtraForm()
+        {
+            m_Appearance.Changed += (sender, e) => m_Appearance.ApplyTo(this);
+        }
+
+        /// <summary>The form's colours and font.</summary>
+        public AppearanceObject Appearance { get { return m_Appearance; } }
+
+        /// <summary>The skin settings; skins are not drawn by this stand-in.</summary>
+        public UserLookAndFeel LookAndFeel { get { return m_LookAndFeel; } }
+    }
+}

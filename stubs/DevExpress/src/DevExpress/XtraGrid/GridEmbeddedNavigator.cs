@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraGrid
+{
+    /// <summary>The record navigator of a grid; not drawn by this stand-in.</summary>
+    public class GridEmbeddedNavigator
+    {
+        /// <summary>Whether the navigator is shown.</summary>
+        public bool Visible { get; set; }
+    }
+}

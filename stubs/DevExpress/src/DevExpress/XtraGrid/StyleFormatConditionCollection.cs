@@ -1,0 +1,18 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System.Collections.ObjectModel;
+
+namespace DevExpress.XtraGrid
+{
+    /// <summary>The format conditions of a view.</summary>
+    public class StyleFormatConditionCollection : Collection<StyleFormatCondition>
+    {
+        /// <summary>Adds several conditions.</summary>
+        public void AddRange(StyleFormatCondition[] conditions)
+        {
+            foreach (var condition in conditions)
+            {
+                Add(condition);
+            }
+        }
+    }
+}

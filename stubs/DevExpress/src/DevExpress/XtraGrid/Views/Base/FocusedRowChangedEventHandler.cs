@@ -1,0 +1,7 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    /// <summary>Handles a move of the focused row.</summary>
+    public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
+}

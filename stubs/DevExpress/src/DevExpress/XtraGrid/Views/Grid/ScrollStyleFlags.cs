@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+using System;
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    /// <summary>How a grid view scrolls.</summary>
+    [Flags]
+    public enum ScrollStyleFlags
+    {
+        /// <summary>Plain scrolling.</summary>
+        None = 0,
+        /// <summary>Scroll bars grow under the mouse.</summary>
+        LiveHorzScroll = 1,
+        /// <summary>Rows move while the scroll bar is dragged.</summary>
+        LiveVertScroll = 2
+    }
+}

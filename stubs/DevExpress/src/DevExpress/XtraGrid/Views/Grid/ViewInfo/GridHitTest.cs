@@ -1,0 +1,23 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+    /// <summary>The part of a grid view at a point.</summary>
+    public enum GridHitTest
+    {
+        /// <summary>Outside the view.</summary>
+        None,
+        /// <summary>A data cell.</summary>
+        RowCell,
+        /// <summary>The indicator before a row.</summary>
+        RowIndicator,
+        /// <summary>A group row.</summary>
+        GroupRow,
+        /// <summary>A column header.</summary>
+        Column,
+        /// <summary>The empty area below the rows.</summary>
+        EmptyRow,
+        /// <summary>The group panel.</summary>
+        GroupPanel
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraNavBar
+{
+    /// <summary>What a navigation bar group shows.</summary>
+    public enum NavBarGroupStyle
+    {
+        /// <summary>The default.</summary>
+        Default,
+        /// <summary>Large icons.</summary>
+        LargeIconsText,
+        /// <summary>Small icons.</summary>
+        SmallIconsText,
+        /// <summary>A control container.</summary>
+        ControlContainer
+    }
+}

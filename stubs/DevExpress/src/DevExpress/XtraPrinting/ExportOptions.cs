@@ -1,0 +1,13 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraPrinting
+{
+    /// <summary>Settings of exports.</summary>
+    public class ExportOptions
+    {
+        private readonly ImageExportOptions m_Image = new ImageExportOptions();
+
+        /// <summary>Settings of an export to an image.</summary>
+        public ImageExportOptions Image { get { return m_Image; } }
+    }
+}

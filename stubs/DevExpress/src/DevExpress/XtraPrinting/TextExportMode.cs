@@ -1,0 +1,13 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraPrinting
+{
+    /// <summary>Whether cells are exported as values or as shown text.</summary>
+    public enum TextExportMode
+    {
+        /// <summary>As values.</summary>
+        Value,
+        /// <summary>As shown text.</summary>
+        Text
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraPrinting
+{
+    /// <summary>The page settings of a printing system.</summary>
+    public class XtraPageSettings
+    {
+        /// <summary>Whether pages are printed landscape.</summary>
+        public bool Landscape { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+
+namespace DevExpress.XtraWizard
+{
+    /// <summary>Which way the wizard moves.</summary>
+    public enum Direction
+    {
+        /// <summary>To the next page.</summary>
+        Forward,
+        /// <summary>To the previous page.</summary>
+        Backward
+    }
+}

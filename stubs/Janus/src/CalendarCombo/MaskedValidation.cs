@@ -1,0 +1,14 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.CalendarCombo); not the real product.
+
+using System;
+using System.Windows.Forms;
+
+namespace Janus.Windows.CalendarCombo
+{
+    /// <summary>How masked input is validated.</summary>
+    public enum MaskedValidation
+    {
+        Microsoft,
+        Janus
+    }
+}

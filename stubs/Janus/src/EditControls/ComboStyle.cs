@@ -1,0 +1,16 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.EditControls); not the real product.
+
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Janus.Windows.UI;
+
+namespace Janus.Windows.EditControls
+{
+    /// <summary>Whether a combo box takes free text.</summary>
+    public enum ComboStyle
+    {
+        Combo,
+        DropDownList
+    }
+}

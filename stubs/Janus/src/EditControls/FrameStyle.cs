@@ -1,0 +1,17 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.EditControls); not the real product.
+
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Janus.Windows.UI;
+
+namespace Janus.Windows.EditControls
+{
+    /// <summary>Frame styles of a group box.</summary>
+    public enum FrameStyle
+    {
+        Frame,
+        Top,
+        None
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.GridEX); not the real product.
+
+using System;
+using System.Collections;
+
+namespace Janus.Windows.GridEX
+{
+    /// <summary>Handler of row events.</summary>
+    public delegate void RowActionEventHandler(object sender, RowActionEventArgs e);
+}

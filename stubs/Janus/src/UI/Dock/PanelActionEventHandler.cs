@@ -1,0 +1,14 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.UI.Dock); not the real product.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Janus.Windows.UI.Dock
+{
+    /// <summary>Handler of panel events.</summary>
+    public delegate void PanelActionEventHandler(object sender, PanelActionEventArgs e);
+}

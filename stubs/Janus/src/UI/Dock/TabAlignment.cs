@@ -1,0 +1,18 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.UI.Dock); not the real product.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Janus.Windows.UI.Dock
+{
+    /// <summary>Where the tabs of a group sit.</summary>
+    public enum TabAlignment
+    {
+        Top,
+        Bottom
+    }
+}

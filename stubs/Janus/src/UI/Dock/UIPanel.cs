@@ -1,0 +1,39 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.UI.Dock); not the real product.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Janus.Windows.UI.Dock
+{
+    /// <summary>A panel hosting its inner container.</summary>
+    public class UIPanel : UIPanelBase
+    {
+        private UIPanelInnerContainer m_InnerContainer;
+
+        /// <summary>Gets or sets the container of the panel's controls.</summary>
+        public UIPanelInnerContainer InnerContainer
+        {
+            get { return m_InnerContainer; }
+            set
+            {
+                if (m_InnerContainer != null)
+                {
+                    Controls.Remove(m_InnerContainer);
+                }
+                m_InnerContainer = value;
+                if (value != null)
+                {
+                    value.Dock = DockStyle.Fill;
+                    Controls.Add(value);
+                }
+            }
+        }
+
+        /// <summary>Gets or sets whether the auto-hide button shows.</summary>
+        public InheritableBoolean AutoHideButtonVisible { get; set; }
+    }
+}

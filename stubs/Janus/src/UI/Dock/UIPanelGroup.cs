@@ -1,0 +1,125 @@
+// Stand-in for the Janus WinForms suite (Janus.Windows.UI.Dock); not the real product.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Janus.Windows.UI.Dock
+{
+    /// <summary>A group of panels; as tabs it shows only its selected panel.</summary>
+    public class UIPanelGroup : UIPanelBase
+    {
+        private readonly UIPanelCollection m_Panels;
+        private UIPanelBase m_SelectedPanel;
+        private PanelGroupStyle m_GroupStyle;
+
+        /// <summary>Creates an empty group.</summary>
+        public UIPanelGroup()
+        {
+            m_Panels = new UIPanelCollection(PanelAdded, PanelRemoved);
+        }
+
+        /// <summary>Raised when another panel is selected.</summary>
+        public event PanelActionEventHandler SelectedPanelChanged;
+
+        /// <summary>Gets the panels.</summary>
+        public UIPanelCollection Panels
+        {
+            get { return m_Panels; }
+        }
+
+        /// <summary>Gets or sets how the panels show.</summary>
+        public PanelGroupStyle GroupStyle
+        {
+            get { return m_GroupStyle; }
+            set
+            {
+                m_GroupStyle = value;
+                Arrange();
+            }
+        }
+
+        /// <summary>Gets or sets whether the group stays when emptied.</summary>
+        public bool StaticGroup { get; set; }
+
+        /// <summary>Gets or sets where tabs sit.</summary>
+        public TabAlignment TabAlignment { get; set; }
+
+        /// <summary>Gets or sets the selected panel.</summary>
+        public UIPanelBase SelectedPanel
+        {
+            get { return m_SelectedPanel; }
+            set { SelectPanel(value, true); }
+        }
+
+        /// <summary>Selects a panel, raising <see cref="SelectedPanelChanged"/> when it changes.</summary>
+        public void SelectPanel(UIPanelBase panel, bool activate)
+        {
+            if (ReferenceEquals(m_SelectedPanel, panel))
+            {
+                return;
+            }
+            m_SelectedPanel = panel;
+            Arrange();
+            if (activate && (panel != null))
+            {
+                panel.Focus();
+            }
+            PanelActionEventHandler handler = SelectedPanelChanged;
+            if (handler != null)
+            {
+                handler(this, new PanelActionEventArgs(panel));
+            }
+        }
+
+        /// <summary>Docks the group back into its container.</summary>
+        public void DockPanel()
+        {
+            Closed = false;
+            Visible = true;
+        }
+
+        private void PanelAdded(UIPanelBase panel)
+        {
+            panel.ParentGroup = this;
+            panel.Manager = Manager;
+            Controls.Add(panel);
+            if (m_SelectedPanel == null)
+            {
+                m_SelectedPanel = panel;
+            }
+            Arrange();
+        }
+
+        private void PanelRemoved(UIPanelBase panel)
+        {
+            panel.ParentGroup = null;
+            Controls.Remove(panel);
+            if (ReferenceEquals(m_SelectedPanel, panel))
+            {
+                m_SelectedPanel = (m_Panels.Count > 0) ? m_Panels[0] : null;
+            }
+            Arrange();
+        }
+
+        private void Arrange()
+        {
+            foreach (UIPanelBase panel in m_Panels)
+            {
+                if (m_GroupStyle == PanelGroupStyle.Tab)
+                {
+                    panel.Dock = DockStyle.Fill;
+                    panel.Visible = ReferenceEquals(panel, m_SelectedPanel) && !panel.Closed;
+                }
+                else
+                {
+                    panel.Dock = (m_GroupStyle == PanelGroupStyle.HorizontalTiles) ? DockStyle.Top : DockStyle.Left;
+                    panel.Visible = !panel.Closed;
+                }
+            }
+        }
+    }
+}
