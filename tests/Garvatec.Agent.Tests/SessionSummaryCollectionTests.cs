@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using Garvatec.Analyst.Data;
+using Garvatec.Monitor;
+using Xunit;
+
+namespace Garvatec.Agent.Tests
+{
+    public class SessionSummaryCollectionTests
+    {
+        [Fact]
+        public void FilteredCloneAndValueListsFollowTheirSource()
+        {
+            SessionSummaryCollection sessions = new SessionSummaryCollection();
+            SessionSummaryCollection production = sessions.Clone(summary => summary.Environment == "Production");
+            DistinctValueList<ISessionSummary, string> hosts = production.HostNames;
+
+            ISessionSummary first = Summary("Production", "alpha");
+            sessions.Add(first);
+            sessions.Add(Summary("Test", "beta"));
+            sessions.Add(Summary("Production", "ALPHA"));
+            Assert.Equal(2, production.Count);
+            Assert.Single(hosts);
+
+            sessions.Remove(first.Id);
+            ISessionSummary found;
+            Assert.False(production.TryGetValue(first.Id, out found));
+            Assert.Equal(new[] { "Production" }, production.Select(summary => summary.Environment));
+            Assert.Single(hosts);
+        }
+
+        private static ISessionSummary Summary(string environment, string hostName)
+        {
+            SessionHeader header = new SessionHeader();
+            header.Id = Guid.NewGuid();
+            header.Environment = environment;
+            header.HostName = hostName;
+            return new SessionSummary(header);
+        }
+    }
+}
