@@ -20,6 +20,7 @@ namespace Janus.Windows.GridEX
         private readonly List<GridEXRow> m_Rows = new List<GridEXRow>();
         private readonly List<GridEXRow> m_Records = new List<GridEXRow>();
         private readonly HashSet<string> m_CollapsedGroups = new HashSet<string>();
+        private readonly HashSet<object> m_ExpandedRecords = new HashSet<object>();
         private readonly GridEXSelectedItemCollection m_SelectedItems;
         private readonly GridEXFormatStyle m_RowFormatStyle = new GridEXFormatStyle();
         private readonly GridEXFormatStyle m_FocusCellFormatStyle = new GridEXFormatStyle();
@@ -41,6 +42,7 @@ namespace Janus.Windows.GridEX
         private bool m_ColumnAutoResize;
         private SelectionMode m_SelectionMode;
         private GridEXColumn[] m_VisibleColumns = new GridEXColumn[0];
+        private bool m_SizePending;
 
         /// <summary>Creates an empty grid.</summary>
         public GridEX()
@@ -59,7 +61,7 @@ namespace Janus.Windows.GridEX
             m_List.SelectedIndexChanged += List_SelectedIndexChanged;
             m_List.MouseDown += (sender, e) => OnMouseDown(e);
             m_List.MouseUp += (sender, e) => OnMouseUp(e);
-            m_List.KeyDown += (sender, e) => OnKeyDown(e);
+            m_List.KeyDown += List_KeyDown;
             m_List.KeyUp += (sender, e) => OnKeyUp(e);
             m_List.DoubleClick += List_DoubleClick;
             m_List.ItemDrag += List_ItemDrag;
@@ -565,15 +567,23 @@ namespace Janus.Windows.GridEX
             Rebuild();
         }
 
-        /// <summary>Shows the child records of every record (child tables are not shown by this grid).</summary>
+        /// <summary>Shows the child records of every record of a hierarchical grid.</summary>
         public void ExpandRecords()
         {
+            foreach (GridEXRow record in m_Records)
+            {
+                if (record.DataRow != null)
+                {
+                    m_ExpandedRecords.Add(record.DataRow);
+                }
+            }
             Rebuild();
         }
 
-        /// <summary>Hides the child records of every record (child tables are not shown by this grid).</summary>
+        /// <summary>Hides the child records of every record.</summary>
         public void CollapseRecords()
         {
+            m_ExpandedRecords.Clear();
             Rebuild();
         }
 
@@ -713,7 +723,7 @@ namespace Janus.Windows.GridEX
 
         internal void TableChanged(GridEXTable table)
         {
-            if (!m_Rebuilding && ReferenceEquals(table, m_RootTable))
+            if (!m_Rebuilding)
             {
                 Rebuild();
             }
@@ -738,14 +748,28 @@ namespace Janus.Windows.GridEX
 
         internal void RowExpansionChanged(GridEXRow row)
         {
-            string path = GroupPath(row);
-            if (row.Expanded)
+            if (row.RowType == RowType.GroupRow)
             {
-                m_CollapsedGroups.Remove(path);
+                string path = GroupPath(row);
+                if (row.Expanded)
+                {
+                    m_CollapsedGroups.Remove(path);
+                }
+                else
+                {
+                    m_CollapsedGroups.Add(path);
+                }
             }
-            else
+            else if (row.DataRow != null)
             {
-                m_CollapsedGroups.Add(path);
+                if (row.Expanded)
+                {
+                    m_ExpandedRecords.Add(row.DataRow);
+                }
+                else
+                {
+                    m_ExpandedRecords.Remove(row.DataRow);
+                }
             }
             if (!m_Rebuilding)
             {
@@ -814,7 +838,10 @@ namespace Janus.Windows.GridEX
                     .Where(row => (row != null) && (row.RowType == RowType.Record)).Select(row => row.DataRow).ToList();
 
                 IList list = GetList();
-                EnsureColumns(list);
+                if (m_DataSource != null)
+                {
+                    EnsureColumns(RootTable, list ?? m_DataSource);
+                }
                 BuildRecords(list);
                 BuildRows();
 
@@ -842,18 +869,18 @@ namespace Janus.Windows.GridEX
             RefreshList();
         }
 
-        private void EnsureColumns(IList list)
+        private static void EnsureColumns(GridEXTable table, object list)
         {
-            if ((RootTable.Columns.Count > 0) || (m_DataSource == null))
+            if (table.Columns.Count > 0)
             {
                 return;
             }
 
-            PropertyDescriptorCollection properties = ListBindingHelper.GetListItemProperties(list ?? m_DataSource);
+            PropertyDescriptorCollection properties = ListBindingHelper.GetListItemProperties(list);
             foreach (PropertyDescriptor property in properties)
             {
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                RootTable.Columns.Add(new GridEXColumn(property.Name)
+                table.Columns.Add(new GridEXColumn(property.Name)
                 {
                     Caption = property.DisplayName,
                     DataTypeCode = Type.GetTypeCode(type),
@@ -882,6 +909,7 @@ namespace Janus.Windows.GridEX
                 }
                 if ((filter == null) || !filter.Enabled || filter.EvaluateRow(row))
                 {
+                    LoadChildRows(row);
                     records.Add(row);
                 }
             }
@@ -915,6 +943,45 @@ namespace Janus.Windows.GridEX
                 }
             }
             m_Records.AddRange(sorted ?? ordered);
+        }
+
+        /// <summary>
+        /// Loads the child records of a record of a hierarchical grid: the list a GetChildList handler gives, or
+        /// else the list in the record's property named by the child table's data member.
+        /// </summary>
+        private void LoadChildRows(GridEXRow row)
+        {
+            if (!Hierarchical || (RootTable.ChildTables.Count == 0))
+            {
+                return;
+            }
+
+            GridEXTable childTable = RootTable.ChildTables[0];
+            childTable.GridEX = this;
+            var request = new GetChildListEventArgs(row);
+            GetChildListEventHandler handler = GetChildList;
+            if (handler != null)
+            {
+                handler(this, request);
+            }
+            IEnumerable children = request.ChildList;
+            if ((children == null) && !string.IsNullOrEmpty(childTable.DataMember) && (row.DataRow != null))
+            {
+                PropertyDescriptor property = TypeDescriptor.GetProperties(row.DataRow).Find(childTable.DataMember, true);
+                children = (property == null) ? null : property.GetValue(row.DataRow) as IEnumerable;
+            }
+            if (children == null)
+            {
+                return;
+            }
+
+            EnsureColumns(childTable, children);
+            int index = 0;
+            foreach (object item in children)
+            {
+                row.ChildRows.Add(new GridEXRow(this, childTable, RowType.Record, item) { Parent = row, RowIndex = index++ });
+            }
+            row.SetExpandedState((row.DataRow != null) && m_ExpandedRecords.Contains(row.DataRow));
         }
 
         private void BuildRows()
@@ -978,7 +1045,7 @@ namespace Janus.Windows.GridEX
             foreach (GridEXRow row in rows)
             {
                 m_Rows.Add(row);
-                if ((row.RowType == RowType.GroupRow) && row.Expanded)
+                if ((row.ChildRows.Count > 0) && row.Expanded)
                 {
                     AddVisible(row.ChildRows);
                 }
@@ -1073,14 +1140,64 @@ namespace Janus.Windows.GridEX
                     texts[index] = string.Empty;
                 }
             }
+            else if (!ReferenceEquals(row.Table, RootTable))
+            {
+                // A child record shows its own table's visible columns, indented under its parent.
+                GridEXColumn[] childColumns = row.Table.Columns.Cast<GridEXColumn>().Where(column => column.Visible).ToArray();
+                for (int index = 0; index < texts.Length; index++)
+                {
+                    texts[index] = (index < childColumns.Length) ? row.Cells[childColumns[index]].Text : string.Empty;
+                }
+                texts[0] = "      " + texts[0];
+            }
             else
             {
                 for (int index = 0; index < columns.Length; index++)
                 {
                     texts[index] = row.Cells[columns[index]].Text;
                 }
+                if (row.ChildRows.Count > 0)
+                {
+                    texts[0] = (row.Expanded ? "- " : "+ ") + texts[0];
+                }
             }
-            return new ListViewItem(texts) { Tag = row };
+
+            var item = new ListViewItem(texts) { Tag = row };
+            ApplyFormatConditions(row, item);
+            return item;
+        }
+
+        /// <summary>Gives a record the colours and boldness of the enabled format conditions it passes.</summary>
+        private void ApplyFormatConditions(GridEXRow row, ListViewItem item)
+        {
+            if (row.RowType != RowType.Record)
+            {
+                return;
+            }
+            foreach (GridEXFormatCondition condition in row.Table.FormatConditions)
+            {
+                if (!condition.Enabled || (condition.FilterCondition == null) || (condition.FormatStyle == null) || !condition.FilterCondition.EvaluateRow(row))
+                {
+                    continue;
+                }
+                GridEXFormatStyle style = condition.FormatStyle;
+                if (!style.BackColor.IsEmpty)
+                {
+                    item.BackColor = style.BackColor;
+                }
+                if (!style.ForeColor.IsEmpty)
+                {
+                    item.ForeColor = style.ForeColor;
+                }
+                if (style.Font != null)
+                {
+                    item.Font = style.Font;
+                }
+                else if (style.FontBold == InheritableBoolean.True)
+                {
+                    item.Font = new Font(Font, FontStyle.Bold);
+                }
+            }
         }
 
         private string GroupTotals(GridEXRow row)
@@ -1163,6 +1280,23 @@ namespace Janus.Windows.GridEX
             OnSelectionChanged(EventArgs.Empty);
         }
 
+        private void List_KeyDown(object sender, KeyEventArgs e)
+        {
+            OnKeyDown(e);
+            GridEXRow row = GetRow();
+            if (e.Handled || (row == null) || (row.ChildRows.Count == 0))
+            {
+                return;
+            }
+
+            // Right shows and Left hides the rows under the current group row or record.
+            if ((e.KeyCode == Keys.Right) || (e.KeyCode == Keys.Left))
+            {
+                row.Expanded = (e.KeyCode == Keys.Right);
+                e.Handled = true;
+            }
+        }
+
         private void List_DoubleClick(object sender, EventArgs e)
         {
             GridEXRow row = GetRow();
@@ -1191,10 +1325,63 @@ namespace Janus.Windows.GridEX
         {
             if (InvokeRequired)
             {
-                BeginInvoke((MethodInvoker)Rebuild);
+                BeginInvoke((MethodInvoker)(() => BoundList_ListChanged(sender, e)));
                 return;
             }
-            Rebuild();
+            if (!TryAppend(e))
+            {
+                Rebuild();
+            }
+        }
+
+        /// <summary>
+        /// Shows a record added at the end of the source without building every row again, when nothing sorts or
+        /// groups the rows (so the new record can only go last); lists filled item by item stay quick.
+        /// </summary>
+        private bool TryAppend(ListChangedEventArgs e)
+        {
+            if ((e.ListChangedType != ListChangedType.ItemAdded) || (m_InitCount > 0) || m_BindingSuspended || m_Rebuilding ||
+                (RootTable.Groups.Count > 0) || (RootTable.SortKeys.Count > 0) || (m_BoundList == null) ||
+                (e.NewIndex != m_BoundList.Count - 1) || (m_Records.Count != m_Rows.Count) || (RootTable.Columns.Count == 0))
+            {
+                return false;
+            }
+
+            var row = new GridEXRow(this, RootTable, RowType.Record, m_BoundList[e.NewIndex]) { RowIndex = e.NewIndex };
+            RowLoadEventHandler loading = LoadingRow;
+            if (loading != null)
+            {
+                loading(this, new RowLoadEventArgs(row));
+            }
+            GridEXFilterCondition filter = (RootTable.FilterCondition == null) ? null : RootTable.FilterCondition.FilterCondition;
+            if ((filter != null) && filter.Enabled && !filter.EvaluateRow(row))
+            {
+                return true;
+            }
+
+            LoadChildRows(row);
+            if (row.ChildRows.Count > 0)
+            {
+                return false;
+            }
+            row.Position = m_Rows.Count;
+            m_Records.Add(row);
+            m_Rows.Add(row);
+            if (!m_List.IsHandleCreated)
+            {
+                m_List.VirtualListSize = m_Rows.Count;
+            }
+            else if (!m_SizePending)
+            {
+                // A run of additions resizes the list view once, when the run is over.
+                m_SizePending = true;
+                BeginInvoke((MethodInvoker)(() =>
+                {
+                    m_SizePending = false;
+                    m_List.VirtualListSize = m_Rows.Count;
+                }));
+            }
+            return true;
         }
 
         #endregion

@@ -94,7 +94,7 @@ namespace Janus.Windows.GridEX
                     return;
                 }
                 m_Expanded = value;
-                if ((GridEX != null) && (RowType == RowType.GroupRow))
+                if (GridEX != null)
                 {
                     GridEX.RowExpansionChanged(this);
                 }
@@ -102,6 +102,12 @@ namespace Janus.Windows.GridEX
         }
 
         private bool m_Expanded;
+
+        /// <summary>Sets whether the rows under this row show, while the grid builds its rows.</summary>
+        internal void SetExpandedState(bool expanded)
+        {
+            m_Expanded = expanded;
+        }
 
         /// <summary>Gets whether the row is selected.</summary>
         public bool Selected

@@ -24,6 +24,12 @@ namespace Janus.Windows.GridEX
             get { return m_Tables[index]; }
         }
 
+        /// <summary>Gets a table by key, or null.</summary>
+        public GridEXTable this[string key]
+        {
+            get { return m_Tables.Find(table => table.Key == key); }
+        }
+
         /// <summary>Adds a table.</summary>
         public GridEXTable Add(GridEXTable table)
         {

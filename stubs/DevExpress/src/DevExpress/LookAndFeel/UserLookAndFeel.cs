@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.LookAndFeel
@@ -48,17 +48,6 @@ namespace DevExpress.LookAndFeel
         public UserLookAndFeel ActiveLookAndFeel
         {
             get { return (UseDefaultLookAndFeel && (this != s_Default)) ? s_Default : this; }
-        }
-
-        /// <summary>The skin name in force.</summary>
-        public string ActiveSkinName { get { return ActiveLookAndFeel.m_SkinName; } }
-
-        /// <summary>Sets the skin and stops using the application's settings.</summary>
-        public void SetSkinStyle(string skinName)
-        {
-            UseDefaultLookAndFeel = false;
-            m_Style = LookAndFeelStyle.Skin;
-            SkinName = skinName;
         }
 
         private void OnStyleChanged()

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.Skins
 {
@@ -7,11 +7,5 @@ namespace DevExpress.Skins
     {
         /// <summary>The control background.</summary>
         public const string Control = "Control";
-
-        /// <summary>The window background.</summary>
-        public const string Window = "Window";
-
-        /// <summary>The highlight.</summary>
-        public const string Highlight = "Highlight";
     }
 }

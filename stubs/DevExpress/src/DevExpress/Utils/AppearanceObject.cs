@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -22,10 +22,10 @@ namespace DevExpress.Utils
         }
 
         /// <summary>Raised when a colour or the font changes, for owners that show them on a WinForms control.</summary>
-        public event System.EventHandler Changed;
+        internal event System.EventHandler Changed;
 
         /// <summary>Shows the colours and font in use on a WinForms control.</summary>
-        public void ApplyTo(Control control)
+        internal void ApplyTo(Control control)
         {
             if (m_Options.UseBackColor && !m_BackColor.IsEmpty)
             {

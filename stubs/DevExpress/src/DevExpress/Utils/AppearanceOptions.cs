@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.Utils
 {
@@ -47,9 +47,6 @@ namespace DevExpress.Utils
 
         /// <summary>Use the text options.</summary>
         public bool UseTextOptions { get; set; }
-
-        /// <summary>Use the image.</summary>
-        public bool UseImage { get; set; }
 
         /// <summary>Use the border colour.</summary>
         public bool UseBorderColor { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.Utils
@@ -13,7 +13,7 @@ namespace DevExpress.Utils
         public string FormatString { get; set; } = string.Empty;
 
         /// <summary>Formats a value with the format string, or as plain text without one.</summary>
-        public string GetDisplayText(object value)
+        internal string GetDisplayText(object value)
         {
             if ((value == null) || (value == DBNull.Value))
             {

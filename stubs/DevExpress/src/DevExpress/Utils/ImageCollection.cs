@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
     /// <summary>A list of images shared by controls; held in a WinForms image list.</summary>
-    public class ImageCollection : Component
+    public class ImageCollection : Component, ISupportInitialize
     {
         private readonly ImageList m_ImageList = new ImageList { ColorDepth = ColorDepth.Depth32Bit };
 
@@ -59,7 +59,17 @@ namespace DevExpress.Utils
         public ImageList.ImageCollection Images { get { return m_ImageList.Images; } }
 
         /// <summary>The WinForms image list holding the images, for WinForms controls.</summary>
-        public ImageList ImageList { get { return m_ImageList; } }
+        internal ImageList ImageList { get { return m_ImageList; } }
+
+        /// <summary>Starts initialization by the designer.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends initialization by the designer.</summary>
+        public void EndInit()
+        {
+        }
 
         /// <summary>Releases the image list.</summary>
         protected override void Dispose(bool disposing)

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -28,7 +28,7 @@ namespace DevExpress.Utils
         }
 
         /// <summary>The images held.</summary>
-        public IList<Image> Images { get { return m_Images; } }
+        internal IList<Image> Images { get { return m_Images; } }
 
         /// <summary>Writes the images.</summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context)

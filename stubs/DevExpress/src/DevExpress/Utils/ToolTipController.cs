@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -70,23 +70,10 @@ namespace DevExpress.Utils
             set { m_ToolTip.InitialDelay = value; }
         }
 
-        /// <summary>Whether tooltips are shown.</summary>
-        public bool Active
-        {
-            get { return m_ToolTip.Active; }
-            set { m_ToolTip.Active = value; }
-        }
-
         /// <summary>Sets the tooltip of a control.</summary>
         public void SetToolTip(Control control, string text)
         {
             m_ToolTip.SetToolTip(control, text);
-        }
-
-        /// <summary>Gets the tooltip of a control.</summary>
-        public string GetToolTip(Control control)
-        {
-            return m_ToolTip.GetToolTip(control);
         }
 
         /// <summary>Shows a hint at the mouse position over the active form.</summary>

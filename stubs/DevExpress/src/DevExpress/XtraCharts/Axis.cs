@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -89,7 +89,7 @@ namespace DevExpress.XtraCharts
         }
 
         /// <summary>Whether the axis is shown in a pane (shown unless hidden there).</summary>
-        public bool GetVisibilityInPane(XYDiagramPaneBase pane)
+        internal bool GetVisibilityInPane(XYDiagramPaneBase pane)
         {
             bool visible;
             return !m_VisibilityInPanes.TryGetValue(pane, out visible) || visible;

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.XtraCharts
 {
@@ -14,12 +14,6 @@ namespace DevExpress.XtraCharts
 
         /// <summary>The greatest value shown.</summary>
         public object MaxValue { get { return m_MaxValue; } }
-
-        /// <summary>The internal (numeric) least value.</summary>
-        public double MinValueInternal { get; private set; }
-
-        /// <summary>The internal (numeric) greatest value.</summary>
-        public double MaxValueInternal { get; private set; }
 
         /// <summary>Whether the range follows the data.</summary>
         public bool Auto { get; set; } = true;
@@ -50,8 +44,6 @@ namespace DevExpress.XtraCharts
         /// <summary>Sets the shown range in internal (numeric) units.</summary>
         public void SetInternalMinMaxValues(double minValue, double maxValue)
         {
-            MinValueInternal = minValue;
-            MaxValueInternal = maxValue;
             SetMinMaxValues(minValue, maxValue);
         }
     }

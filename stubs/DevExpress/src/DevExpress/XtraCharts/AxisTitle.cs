@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Drawing;
 
 namespace DevExpress.XtraCharts
@@ -12,7 +12,5 @@ namespace DevExpress.XtraCharts
         /// <summary>Whether it is shown.</summary>
         public bool Visible { get; set; }
 
-        /// <summary>The font.</summary>
-        public Font Font { get; set; }
     }
 }

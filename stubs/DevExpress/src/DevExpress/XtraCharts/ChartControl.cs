@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -156,9 +156,6 @@ namespace DevExpress.XtraCharts
         /// <summary>Whether the chart can be printed.</summary>
         public bool IsPrintingAvailable { get { return true; } }
 
-        /// <summary>The selected elements.</summary>
-        public IList<object> SelectedItems { get { return m_Selection; } }
-
         /// <summary>Starts initialization: changes are shown at the end.</summary>
         public void BeginInit()
         {
@@ -175,7 +172,7 @@ namespace DevExpress.XtraCharts
         }
 
         /// <summary>Reloads the points of the bound series.</summary>
-        public void RefreshData()
+        internal void RefreshData()
         {
             if (m_InitCount > 0)
             {
@@ -248,7 +245,7 @@ namespace DevExpress.XtraCharts
         }
 
         /// <summary>A registered summary function, or null.</summary>
-        public SummaryFunction GetSummaryFunction(string name)
+        internal SummaryFunction GetSummaryFunction(string name)
         {
             SummaryFunction function;
             return m_SummaryFunctions.TryGetValue(name, out function) ? function : null;
@@ -279,9 +276,8 @@ namespace DevExpress.XtraCharts
             var top = 4;
             foreach (var title in m_Titles.Where(title => title.Visible && !string.IsNullOrEmpty(title.Text)))
             {
-                var font = title.Font ?? Font;
-                TextRenderer.DrawText(e.Graphics, title.Text, font, new Rectangle(0, top, ClientSize.Width, font.Height + 4), ForeColor, TextFormatFlags.HorizontalCenter);
-                top += font.Height + 4;
+                TextRenderer.DrawText(e.Graphics, title.Text, Font, new Rectangle(0, top, ClientSize.Width, Font.Height + 4), ForeColor, TextFormatFlags.HorizontalCenter);
+                top += Font.Height + 4;
             }
 
             if (!m_Series.Any(series => series.Points.Count > 0) && !string.IsNullOrEmpty(m_EmptyChartText.Text))

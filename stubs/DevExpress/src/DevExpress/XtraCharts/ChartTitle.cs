@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Drawing;
 
 namespace DevExpress.XtraCharts
@@ -11,8 +11,5 @@ namespace DevExpress.XtraCharts
 
         /// <summary>Whether it is shown.</summary>
         public bool Visible { get; set; } = true;
-
-        /// <summary>The font.</summary>
-        public Font Font { get; set; }
     }
 }

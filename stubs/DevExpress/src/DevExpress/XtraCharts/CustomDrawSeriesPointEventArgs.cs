@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.XtraCharts
@@ -7,19 +7,15 @@ namespace DevExpress.XtraCharts
     public class CustomDrawSeriesPointEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public CustomDrawSeriesPointEventArgs(Series series, SeriesPoint seriesPoint, string labelText, string legendText)
+        public CustomDrawSeriesPointEventArgs(Series series, string labelText, string legendText)
         {
             Series = series;
-            SeriesPoint = seriesPoint;
             LabelText = labelText;
             LegendText = legendText;
         }
 
         /// <summary>The series.</summary>
         public Series Series { get; private set; }
-
-        /// <summary>The point.</summary>
-        public SeriesPoint SeriesPoint { get; private set; }
 
         /// <summary>The point's label; a handler may change it.</summary>
         public string LabelText { get; set; }

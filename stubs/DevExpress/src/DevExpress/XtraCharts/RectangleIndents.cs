@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.XtraCharts
 {
@@ -10,11 +10,5 @@ namespace DevExpress.XtraCharts
 
         /// <summary>Right.</summary>
         public int Right { get; set; } = 5;
-
-        /// <summary>Top.</summary>
-        public int Top { get; set; } = 5;
-
-        /// <summary>Bottom.</summary>
-        public int Bottom { get; set; } = 5;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.XtraCharts
 {
@@ -7,8 +7,5 @@ namespace DevExpress.XtraCharts
     {
         /// <summary>Whether the X scroll bar is shown.</summary>
         public bool XAxisScrollBarVisible { get; set; } = true;
-
-        /// <summary>Whether the Y scroll bar is shown.</summary>
-        public bool YAxisScrollBarVisible { get; set; } = true;
     }
 }

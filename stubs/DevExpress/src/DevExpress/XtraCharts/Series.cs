@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -42,7 +42,7 @@ namespace DevExpress.XtraCharts
         }
 
         /// <summary>The chart the series is on.</summary>
-        public ChartControl Chart { get; internal set; }
+        internal ChartControl Chart { get; set; }
 
         /// <summary>The name.</summary>
         public string Name

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Linq;
 using DevExpress.Charts.Native;
@@ -34,7 +34,7 @@ namespace DevExpress.XtraCharts
         public string Argument { get { return Convert.ToString(m_Argument); } }
 
         /// <summary>The argument as given.</summary>
-        public object ArgumentObject { get { return m_Argument; } }
+        internal object ArgumentObject { get { return m_Argument; } }
 
         /// <summary>The values.</summary>
         public double[] Values { get { return m_Values; } }
@@ -46,7 +46,7 @@ namespace DevExpress.XtraCharts
         public object Tag { get; set; }
 
         /// <summary>The series the point belongs to.</summary>
-        public Series Series { get; internal set; }
+        internal Series Series { get; set; }
 
         /// <summary>A value as a number: dates as OLE automation dates, time spans in seconds.</summary>
         internal static double ToDouble(object value)

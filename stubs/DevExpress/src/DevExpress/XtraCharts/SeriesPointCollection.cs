@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Collections.ObjectModel;
 
 namespace DevExpress.XtraCharts
@@ -14,9 +14,6 @@ namespace DevExpress.XtraCharts
         {
             m_Series = series;
         }
-
-        /// <summary>Whether a batch of changes is in progress.</summary>
-        public bool IsUpdating { get { return m_UpdateCount > 0; } }
 
         /// <summary>Adds several points.</summary>
         public void AddRange(SeriesPoint[] points)

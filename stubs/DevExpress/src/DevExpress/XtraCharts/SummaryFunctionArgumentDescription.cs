@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.XtraCharts
 {
@@ -13,9 +13,9 @@ namespace DevExpress.XtraCharts
         }
 
         /// <summary>The name.</summary>
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
         /// <summary>The kind of values.</summary>
-        public ScaleType ScaleType { get; private set; }
+        internal ScaleType ScaleType { get; private set; }
     }
 }

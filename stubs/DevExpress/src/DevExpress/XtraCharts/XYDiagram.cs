@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -70,24 +70,24 @@ namespace DevExpress.XtraCharts
             var max = range.MaxValue ?? range.ScrollingRange.MaxValue;
             if ((chart == null) || (min == null) || (max == null))
             {
-                return new DiagramCoordinates(null, 0);
+                return new DiagramCoordinates(null);
             }
 
             var width = chart.ClientSize.Width - m_Margins.Left - m_Margins.Right;
             if ((width <= 0) || (p.X < m_Margins.Left) || (p.X > m_Margins.Left + width))
             {
-                return new DiagramCoordinates(null, 0);
+                return new DiagramCoordinates(null);
             }
 
             var fraction = (double)(p.X - m_Margins.Left) / width;
             if ((min is DateTime) && (max is DateTime))
             {
                 var start = (DateTime)min;
-                return new DiagramCoordinates(start.AddTicks((long)(((DateTime)max - start).Ticks * fraction)), 0);
+                return new DiagramCoordinates(start.AddTicks((long)(((DateTime)max - start).Ticks * fraction)));
             }
 
             var low = Convert.ToDouble(min);
-            return new DiagramCoordinates(low + ((Convert.ToDouble(max) - low) * fraction), 0);
+            return new DiagramCoordinates(low + ((Convert.ToDouble(max) - low) * fraction));
         }
     }
 }

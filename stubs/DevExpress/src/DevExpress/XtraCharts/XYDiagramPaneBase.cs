@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.XtraCharts
 {
@@ -27,8 +27,5 @@ namespace DevExpress.XtraCharts
 
         /// <summary>The share of the diagram, used in UseWeight mode.</summary>
         public double Weight { get; set; } = 1;
-
-        /// <summary>Whether the pane is shown.</summary>
-        public bool Visible { get; set; } = true;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
@@ -28,13 +28,6 @@ namespace DevExpress.XtraEditors
 
         /// <summary>The editor's settings.</summary>
         public RepositoryItemCheckEdit Properties { get { return m_Properties; } }
-
-        /// <summary>The value: whether the box is checked.</summary>
-        public object EditValue
-        {
-            get { return Checked; }
-            set { Checked = (value is bool) && (bool)value; }
-        }
 
         /// <summary>The tooltip text.</summary>
         public string ToolTip

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
@@ -22,25 +22,6 @@ namespace DevExpress.XtraEditors
 
         /// <summary>The editor's settings.</summary>
         public RepositoryItemComboBox Properties { get { return m_Properties; } }
-
-        /// <summary>The value: the selected item, or the text typed.</summary>
-        public object EditValue
-        {
-            get { return (SelectedItem != null) ? SelectedItem : (object)Text; }
-            set
-            {
-                var index = (value == null) ? -1 : Items.IndexOf(value);
-                if (index >= 0)
-                {
-                    SelectedIndex = index;
-                }
-                else
-                {
-                    SelectedIndex = -1;
-                    Text = Convert.ToString(value);
-                }
-            }
-        }
 
         /// <summary>Reports a change of the selected item.</summary>
         protected override void OnSelectedIndexChanged(EventArgs e)

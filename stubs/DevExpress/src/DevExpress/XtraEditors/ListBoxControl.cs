@@ -1,11 +1,12 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
+using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors
 {
     /// <summary>A list box.</summary>
-    public class ListBoxControl : ListBox
+    public class ListBoxControl : ListBox, ISupportInitialize
     {
         private BorderStyles m_BorderStyle = BorderStyles.Default;
 
@@ -22,5 +23,15 @@ namespace DevExpress.XtraEditors
 
         /// <summary>Whether the item under the mouse is highlighted.</summary>
         public bool HotTrackItems { get; set; }
+
+        /// <summary>Starts initialization by the designer.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends initialization by the designer.</summary>
+        public void EndInit()
+        {
+        }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Windows.Forms;
-using DevExpress.LookAndFeel;
 using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors
@@ -9,7 +8,6 @@ namespace DevExpress.XtraEditors
     public class XtraForm : Form
     {
         private readonly AppearanceObject m_Appearance = new AppearanceObject();
-        private readonly UserLookAndFeel m_LookAndFeel = new UserLookAndFeel();
 
         /// <summary>Creates a form.</summary>
         public XtraForm()
@@ -19,8 +17,5 @@ namespace DevExpress.XtraEditors
 
         /// <summary>The form's colours and font.</summary>
         public AppearanceObject Appearance { get { return m_Appearance; } }
-
-        /// <summary>The skin settings; skins are not drawn by this stand-in.</summary>
-        public UserLookAndFeel LookAndFeel { get { return m_LookAndFeel; } }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -30,7 +30,6 @@ namespace DevExpress.XtraGrid
         private readonly GridEmbeddedNavigator m_EmbeddedNavigator = new GridEmbeddedNavigator();
         private readonly GridTable m_Table;
         private object m_DataSource;
-        private string m_DataMember = string.Empty;
         private BaseView m_MainView;
         private BaseView m_OwnDefaultView;
         private int m_UpdateCount;
@@ -52,17 +51,6 @@ namespace DevExpress.XtraGrid
             set
             {
                 m_DataSource = value;
-                RefreshDataSource();
-            }
-        }
-
-        /// <summary>The list within the data source shown.</summary>
-        public string DataMember
-        {
-            get { return m_DataMember; }
-            set
-            {
-                m_DataMember = value ?? string.Empty;
                 RefreshDataSource();
             }
         }
@@ -306,7 +294,7 @@ namespace DevExpress.XtraGrid
                 for (int index = 0; index < m_Table.RowCount; index++)
                 {
                     var selected = view.IsRowSelected(view.DisplayHandles[index]);
-                    if (m_Table.Rows.SharedRow(index).Selected != selected)
+                    if (((m_Table.Rows.GetRowState(index) & DataGridViewElementStates.Selected) != 0) != selected)
                     {
                         m_Table.Rows[index].Selected = selected;
                     }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -283,14 +283,12 @@ namespace DevExpress.XtraGrid
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
-            View?.RaiseClick(e);
             m_Owner.ForwardClick(e);
         }
 
         protected override void OnDoubleClick(EventArgs e)
         {
             base.OnDoubleClick(e);
-            View?.RaiseDoubleClick(e);
             m_Owner.ForwardDoubleClick(e);
         }
 
@@ -303,7 +301,6 @@ namespace DevExpress.XtraGrid
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            View?.RaiseKeyDown(e);
             m_Owner.ForwardKeyDown(e);
         }
 

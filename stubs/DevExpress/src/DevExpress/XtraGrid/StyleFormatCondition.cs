@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
 
@@ -31,7 +31,7 @@ namespace DevExpress.XtraGrid
         public object Value1 { get; set; }
 
         /// <summary>Whether a cell value meets the test; expressions are not evaluated by this stand-in.</summary>
-        public bool Fits(object value)
+        internal bool Fits(object value)
         {
             var comparable = value as System.IComparable;
             switch (Condition)

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 using System.Drawing;
 using DevExpress.Utils;
@@ -8,10 +8,8 @@ namespace DevExpress.XtraLayout
     /// <summary>An item of a layout: a rectangle of the layout control's area.</summary>
     public abstract class BaseLayoutItem : Component, ISupportInitialize
     {
-        private readonly AppearanceObject m_AppearanceItemCaption = new AppearanceObject();
-
         /// <summary>The group the item is in.</summary>
-        public LayoutControlGroup Parent { get; internal set; }
+        internal LayoutControlGroup Parent { get; set; }
 
         /// <summary>The programmatic name.</summary>
         public string Name { get; set; }
@@ -51,9 +49,6 @@ namespace DevExpress.XtraLayout
 
         /// <summary>Whether the caption is shown.</summary>
         public bool TextVisible { get; set; } = true;
-
-        /// <summary>How the caption looks.</summary>
-        public AppearanceObject AppearanceItemCaption { get { return m_AppearanceItemCaption; } }
 
         /// <summary>Starts initialization by the designer.</summary>
         public void BeginInit()

@@ -1,4 +1,5 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -7,7 +8,7 @@ namespace DevExpress.XtraNavBar
     /// <summary>
     /// A navigation bar: the active group's container fills the bar above a stack of group buttons.
     /// </summary>
-    public class NavBarControl : Control
+    public class NavBarControl : Control, ISupportInitialize
     {
         private readonly NavBarGroupCollection m_Groups;
         private readonly NavPaneOptions m_OptionsNavPane = new NavPaneOptions();
@@ -50,16 +51,26 @@ namespace DevExpress.XtraNavBar
             }
         }
 
+        /// <summary>Starts initialization by the designer.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends initialization by the designer.</summary>
+        public void EndInit()
+        {
+        }
+
         /// <summary>Shows the group buttons and the active group's container.</summary>
         internal void ShowGroups()
         {
             if ((m_ActiveGroup == null) && (m_Groups.Count > 0))
             {
-                m_ActiveGroup = m_Groups.FirstOrDefault(group => group.Visible);
+                m_ActiveGroup = m_Groups[0];
             }
 
             m_Buttons.Items.Clear();
-            foreach (var group in m_Groups.Where(group => group.Visible))
+            foreach (var group in m_Groups)
             {
                 var target = group;
                 var button = new ToolStripButton(group.Caption) { Checked = group == m_ActiveGroup };

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 
 namespace DevExpress.XtraNavBar
@@ -9,7 +9,7 @@ namespace DevExpress.XtraNavBar
         private string m_Caption;
 
         /// <summary>The bar the group is on.</summary>
-        public NavBarControl NavBar { get; internal set; }
+        internal NavBarControl NavBar { get; set; }
 
         /// <summary>The caption.</summary>
         public string Caption
@@ -36,8 +36,5 @@ namespace DevExpress.XtraNavBar
 
         /// <summary>The programmatic name.</summary>
         public string Name { get; set; }
-
-        /// <summary>Whether the group is shown.</summary>
-        public bool Visible { get; set; } = true;
     }
 }

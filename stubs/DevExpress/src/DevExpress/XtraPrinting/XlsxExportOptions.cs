@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 
 namespace DevExpress.XtraPrinting
 {
@@ -12,6 +12,6 @@ namespace DevExpress.XtraPrinting
         }
 
         /// <summary>Whether cells are exported as values or as shown text.</summary>
-        public TextExportMode TextExportMode { get; set; }
+        internal TextExportMode TextExportMode { get; private set; }
     }
 }

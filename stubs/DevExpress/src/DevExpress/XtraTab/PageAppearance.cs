@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using DevExpress.Utils;
 
 namespace DevExpress.XtraTab
@@ -7,12 +7,8 @@ namespace DevExpress.XtraTab
     public class PageAppearance
     {
         private readonly AppearanceObject m_Header = new AppearanceObject();
-        private readonly AppearanceObject m_PageClient = new AppearanceObject();
 
         /// <summary>The tab headers.</summary>
         public AppearanceObject Header { get { return m_Header; } }
-
-        /// <summary>The page areas.</summary>
-        public AppearanceObject PageClient { get { return m_PageClient; } }
     }
 }

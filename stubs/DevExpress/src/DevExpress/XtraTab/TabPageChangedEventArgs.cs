@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.XtraTab
@@ -7,14 +7,10 @@ namespace DevExpress.XtraTab
     public class TabPageChangedEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page)
+        public TabPageChangedEventArgs(XtraTabPage page)
         {
-            PrevPage = prevPage;
             Page = page;
         }
-
-        /// <summary>The page selected before.</summary>
-        public XtraTabPage PrevPage { get; private set; }
 
         /// <summary>The page selected now.</summary>
         public XtraTabPage Page { get; private set; }

@@ -1,6 +1,7 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -8,7 +9,7 @@ using DevExpress.Utils;
 namespace DevExpress.XtraTab
 {
     /// <summary>A tab control whose pages can be hidden and shown again in their place.</summary>
-    public class XtraTabControl : TabControl
+    public class XtraTabControl : TabControl, ISupportInitialize
     {
         private readonly List<XtraTabPage> m_AllPages = new List<XtraTabPage>();
         private readonly AppearanceObject m_Appearance = new AppearanceObject();
@@ -25,8 +26,8 @@ namespace DevExpress.XtraTab
         /// <summary>Raised after another page was selected.</summary>
         public event TabPageChangedEventHandler SelectedPageChanged;
 
-        /// <summary>The control's colours and font.</summary>
-        public AppearanceObject Appearance { get { return m_Appearance; } }
+        /// <summary>The control's colours and font (in place of the tab control's tab look).</summary>
+        public new AppearanceObject Appearance { get { return m_Appearance; } }
 
         /// <summary>The appearances of the pages.</summary>
         public PageAppearance AppearancePage { get { return m_AppearancePage; } }
@@ -53,6 +54,16 @@ namespace DevExpress.XtraTab
                     SelectedTab = value;
                 }
             }
+        }
+
+        /// <summary>Starts initialization by the designer.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends initialization by the designer.</summary>
+        public void EndInit()
+        {
         }
 
         /// <summary>Hides or shows a page's tab, keeping its place among the pages.</summary>
@@ -114,7 +125,7 @@ namespace DevExpress.XtraTab
             m_SelectedPage = SelectedTabPage;
             if (previous != m_SelectedPage)
             {
-                SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(previous, m_SelectedPage));
+                SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(m_SelectedPage));
             }
         }
     }

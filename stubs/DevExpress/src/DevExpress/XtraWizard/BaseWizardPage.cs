@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Windows.Forms;
 
 namespace DevExpress.XtraWizard
@@ -11,7 +11,7 @@ namespace DevExpress.XtraWizard
         private bool m_AllowNext = true;
 
         /// <summary>The wizard the page is on.</summary>
-        public WizardControl Owner { get { return Parent as WizardControl; } }
+        internal WizardControl Owner { get { return Parent as WizardControl; } }
 
         /// <summary>Whether the Back button is enabled on the page.</summary>
         public bool AllowBack
@@ -57,11 +57,6 @@ namespace DevExpress.XtraWizard
         {
             var args = new WizardPageValidatingEventArgs(direction);
             PageValidating?.Invoke(this, args);
-            if (!args.Valid && !string.IsNullOrEmpty(args.ErrorText))
-            {
-                MessageBox.Show(this, args.ErrorText, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
-
             return args.Valid;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -9,7 +9,7 @@ namespace DevExpress.XtraWizard
     /// A wizard: shows one page at a time above Back, Next, Finish and Cancel buttons. Next validates and commits
     /// the page; Finish and Cancel close the form the wizard is on.
     /// </summary>
-    public class WizardControl : Control
+    public class WizardControl : Control, ISupportInitialize
     {
         private readonly WizardPageCollection m_Pages;
         private readonly FlowLayoutPanel m_Buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(4) };
@@ -37,12 +37,6 @@ namespace DevExpress.XtraWizard
         /// <summary>Raised after another page was shown.</summary>
         public event WizardPageChangedEventHandler SelectedPageChanged;
 
-        /// <summary>Raised when Finish is clicked; cancelling it keeps the form open.</summary>
-        public event CancelEventHandler FinishClick;
-
-        /// <summary>Raised when Cancel is clicked; cancelling it keeps the form open.</summary>
-        public event CancelEventHandler CancelClick;
-
         /// <summary>The pages in order.</summary>
         public WizardPageCollection Pages { get { return m_Pages; } }
 
@@ -50,10 +44,10 @@ namespace DevExpress.XtraWizard
         public WizardStyle WizardStyle { get; set; }
 
         /// <summary>The page shown.</summary>
-        public BaseWizardPage SelectedPage
+        internal BaseWizardPage SelectedPage
         {
             get { return m_SelectedPage; }
-            set { MoveTo(value, Direction.Forward); }
+            set { MoveTo(value); }
         }
 
         /// <summary>Validates and commits the page shown, then shows the next one.</summary>
@@ -66,11 +60,11 @@ namespace DevExpress.XtraWizard
             }
 
             m_SelectedPage.Commit();
-            MoveTo(m_Pages[index + 1], Direction.Forward);
+            MoveTo(m_Pages[index + 1]);
         }
 
         /// <summary>Shows the previous page.</summary>
-        public void SetPreviousPage()
+        internal void SetPreviousPage()
         {
             var index = m_Pages.IndexOf(m_SelectedPage);
             if ((index <= 0) || !m_SelectedPage.Validate(Direction.Backward))
@@ -78,7 +72,17 @@ namespace DevExpress.XtraWizard
                 return;
             }
 
-            MoveTo(m_Pages[index - 1], Direction.Backward);
+            MoveTo(m_Pages[index - 1]);
+        }
+
+        /// <summary>Starts initialization by the designer.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends initialization by the designer.</summary>
+        public void EndInit()
+        {
         }
 
         /// <summary>Enables the buttons the page shown allows.</summary>
@@ -115,7 +119,7 @@ namespace DevExpress.XtraWizard
             UpdateButtons();
         }
 
-        private void MoveTo(BaseWizardPage page, Direction direction)
+        private void MoveTo(BaseWizardPage page)
         {
             if ((page == null) || (page == m_SelectedPage))
             {
@@ -123,7 +127,7 @@ namespace DevExpress.XtraWizard
             }
 
             var previous = m_SelectedPage;
-            var changing = new WizardPageChangingEventArgs(previous, page, direction);
+            var changing = new WizardPageChangingEventArgs(page);
             SelectedPageChanging?.Invoke(this, changing);
             if (changing.Cancel || (changing.Page == null))
             {
@@ -139,27 +143,23 @@ namespace DevExpress.XtraWizard
             m_SelectedPage.Visible = true;
             m_SelectedPage.BringToFront();
             UpdateButtons();
-            SelectedPageChanged?.Invoke(this, new WizardPageChangedEventArgs(previous, m_SelectedPage, direction));
+            SelectedPageChanged?.Invoke(this, new WizardPageChangedEventArgs(m_SelectedPage));
         }
 
         private void Finish()
         {
-            var args = new CancelEventArgs();
-            FinishClick?.Invoke(this, args);
-            CloseForm(args, DialogResult.OK);
+            CloseForm(DialogResult.OK);
         }
 
         private void Cancel()
         {
-            var args = new CancelEventArgs();
-            CancelClick?.Invoke(this, args);
-            CloseForm(args, DialogResult.Cancel);
+            CloseForm(DialogResult.Cancel);
         }
 
-        private void CloseForm(CancelEventArgs args, DialogResult result)
+        private void CloseForm(DialogResult result)
         {
             var form = FindForm();
-            if (!args.Cancel && (form != null))
+            if (form != null)
             {
                 form.DialogResult = result;
                 form.Close();

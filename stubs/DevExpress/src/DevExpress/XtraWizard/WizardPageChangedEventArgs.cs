@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.XtraWizard
@@ -7,20 +7,12 @@ namespace DevExpress.XtraWizard
     public class WizardPageChangedEventArgs : EventArgs
     {
         /// <summary>Creates the data for a move.</summary>
-        public WizardPageChangedEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction)
+        public WizardPageChangedEventArgs(BaseWizardPage page)
         {
-            PrevPage = prevPage;
             Page = page;
-            Direction = direction;
         }
-
-        /// <summary>The page left.</summary>
-        public BaseWizardPage PrevPage { get; private set; }
 
         /// <summary>The page entered.</summary>
         public BaseWizardPage Page { get; private set; }
-
-        /// <summary>Which way the wizard moved.</summary>
-        public Direction Direction { get; private set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 
 namespace DevExpress.XtraWizard
@@ -7,20 +7,12 @@ namespace DevExpress.XtraWizard
     public class WizardPageChangingEventArgs : CancelEventArgs
     {
         /// <summary>Creates the data for a move.</summary>
-        public WizardPageChangingEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction)
+        public WizardPageChangingEventArgs(BaseWizardPage page)
         {
-            PrevPage = prevPage;
             Page = page;
-            Direction = direction;
         }
-
-        /// <summary>The page left.</summary>
-        public BaseWizardPage PrevPage { get; private set; }
 
         /// <summary>The page entered; a handler may set another.</summary>
         public BaseWizardPage Page { get; set; }
-
-        /// <summary>Which way the wizard moves.</summary>
-        public Direction Direction { get; private set; }
     }
 }

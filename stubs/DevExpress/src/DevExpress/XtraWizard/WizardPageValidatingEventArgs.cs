@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.XtraWizard
@@ -18,8 +18,5 @@ namespace DevExpress.XtraWizard
 
         /// <summary>Whether the wizard may leave the page; a handler clears it to stay.</summary>
         public bool Valid { get; set; }
-
-        /// <summary>The message shown when the page is not valid.</summary>
-        public string ErrorText { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.Data.Filtering
@@ -16,14 +16,8 @@ namespace DevExpress.Data.Filtering
             m_Value = value;
         }
 
-        /// <summary>The field tested.</summary>
-        public string PropertyName { get { return m_PropertyName; } }
-
-        /// <summary>The value compared with.</summary>
-        public object Value { get { return m_Value; } }
-
         /// <summary>Whether the field equals the value, converting the value to the field's type first.</summary>
-        public override bool Fit(Func<string, object> getValue)
+        internal override bool Fit(Func<string, object> getValue)
         {
             var actual = getValue(m_PropertyName);
             if ((actual == null) || (m_Value == null))

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.Data.Filtering
@@ -7,6 +7,6 @@ namespace DevExpress.Data.Filtering
     public abstract class CriteriaOperator
     {
         /// <summary>Whether a row meets the condition, reading its fields through a getter.</summary>
-        public abstract bool Fit(Func<string, object> getValue);
+        internal abstract bool Fit(Func<string, object> getValue);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Collections;
 using System.ComponentModel;
 
@@ -25,10 +25,10 @@ namespace DevExpress.Data.PLinq
         }
 
         /// <summary>Whether the list holds lists.</summary>
-        public bool ContainsListCollection { get { return false; } }
+        bool IListSource.ContainsListCollection { get { return false; } }
 
         /// <summary>The rows as a list that reports its changes.</summary>
-        public IList GetList()
+        IList IListSource.GetList()
         {
             return m_Rows;
         }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -29,11 +29,12 @@ namespace DevExpress.XtraBars.Ribbon
         private RibbonPage m_SelectedPage;
         private RibbonControl m_MergedRibbon;
         private int m_InitCount;
+        private bool m_RefreshPending;
 
         /// <summary>Creates an empty ribbon docked at the top.</summary>
         public RibbonControl()
         {
-            m_Manager = new RibbonBarManager(this);
+            m_Manager = new RibbonBarManager();
             m_Manager.ItemClick += (sender, e) => OnItemClick(e);
             m_Pages = new RibbonPageCollection(this);
             m_PageCategories = new RibbonPageCategoryCollection(this);
@@ -49,9 +50,6 @@ namespace DevExpress.XtraBars.Ribbon
 
         /// <summary>Raised before another page is selected.</summary>
         public event RibbonPageChangingEventHandler SelectedPageChanging;
-
-        /// <summary>Raised after another page was selected.</summary>
-        public event EventHandler SelectedPageChanged;
 
         /// <summary>The manager owning the ribbon's items.</summary>
         public BarManager Manager { get { return m_Manager; } }
@@ -104,15 +102,12 @@ namespace DevExpress.XtraBars.Ribbon
         /// <summary>Whether edit items show the ribbon's background.</summary>
         public bool TransparentEditors { get; set; }
 
-        /// <summary>The ribbon merged into this one, or null.</summary>
-        public RibbonControl MergedRibbon { get { return m_MergedRibbon; } }
-
         /// <summary>The shown pages: the own ones, the categories' ones, then the merged ones.</summary>
-        public IList<RibbonPage> TotalPages
+        internal IList<RibbonPage> TotalPages
         {
             get
             {
-                return m_Pages.Concat(m_PageCategories.Where(category => category.Visible).SelectMany(category => category.Pages)).Concat(m_MergedPages).ToList();
+                return m_Pages.Concat(m_PageCategories.SelectMany(category => category.Pages)).Concat(m_MergedPages).ToList();
             }
         }
 
@@ -136,7 +131,6 @@ namespace DevExpress.XtraBars.Ribbon
 
                 m_SelectedPage = value;
                 ShowPages();
-                SelectedPageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -246,7 +240,7 @@ namespace DevExpress.XtraBars.Ribbon
             {
                 if (link.Item.IsVisible)
                 {
-                    var item = CreateStripItem(link);
+                    var item = BarStripBuilder.CreateItem(link);
                     item.Alignment = ToolStripItemAlignment.Right;
                     m_PageStrip.Items.Add(item);
                 }
@@ -277,7 +271,7 @@ namespace DevExpress.XtraBars.Ribbon
                     m_WatchedItems.Add(link.Item);
                     if (link.Item.IsVisible)
                     {
-                        m_ItemStrip.Items.Add(CreateStripItem(link));
+                        m_ItemStrip.Items.Add(BarStripBuilder.CreateItem(link));
                     }
                 }
             }
@@ -285,7 +279,23 @@ namespace DevExpress.XtraBars.Ribbon
 
         private void Item_Changed(object sender, EventArgs e)
         {
-            OnPagesChanged();
+            // Items change from their own handlers (a combo writing its value back) and from worker threads;
+            // the strips are rebuilt once, later, on the ribbon's thread.
+            if (!IsHandleCreated)
+            {
+                OnPagesChanged();
+                return;
+            }
+
+            if (!m_RefreshPending)
+            {
+                m_RefreshPending = true;
+                BeginInvoke(new MethodInvoker(() =>
+                {
+                    m_RefreshPending = false;
+                    OnPagesChanged();
+                }));
+            }
         }
 
         private void ShowApplicationMenu(ToolStripItem button)
@@ -302,38 +312,6 @@ namespace DevExpress.XtraBars.Ribbon
             {
                 backstage.ShowView();
             }
-        }
-
-        private static ToolStripItem CreateStripItem(BarItemLink link)
-        {
-            var item = link.Item;
-            var subItem = item as BarSubItem;
-            if (subItem != null)
-            {
-                var dropDown = new ToolStripDropDownButton(item.Caption, item.LargeGlyph ?? item.Glyph) { Enabled = item.Enabled, ToolTipText = item.Hint };
-                BarMenuBuilder.Fill(dropDown.DropDownItems, subItem.ItemLinks);
-                return dropDown;
-            }
-
-            var button = item as BarButtonItem;
-            if ((button != null) && (button.DropDownControl != null))
-            {
-                var split = new ToolStripSplitButton(item.Caption, item.LargeGlyph ?? item.Glyph) { Enabled = item.Enabled, ToolTipText = item.Hint };
-                BarMenuBuilder.Fill(split.DropDownItems, button.DropDownControl.ItemLinks);
-                split.ButtonClick += (sender, e) => link.PerformClick();
-                return split;
-            }
-
-            if ((item is BarStaticItem) || (item is BarEditItem))
-            {
-                var edit = item as BarEditItem;
-                var text = (edit == null) ? item.Caption : string.Format("{0} {1}", item.Caption, edit.EditValue);
-                return new ToolStripLabel(text, item.Glyph);
-            }
-
-            var stripButton = new ToolStripButton(item.Caption, item.LargeGlyph ?? item.Glyph) { Enabled = item.Enabled, ToolTipText = item.Hint, Checked = (button != null) && button.Down };
-            stripButton.Click += (sender, e) => link.PerformClick();
-            return stripButton;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -26,7 +26,7 @@ namespace DevExpress.XtraBars.Ribbon
         }
 
         /// <summary>The ribbon the page is on.</summary>
-        public RibbonControl Ribbon { get; internal set; }
+        internal RibbonControl Ribbon { get; set; }
 
         /// <summary>The groups.</summary>
         public RibbonPageGroupCollection Groups { get { return m_Groups; } }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 using System.Drawing;
 
@@ -20,8 +20,5 @@ namespace DevExpress.XtraBars.Ribbon
 
         /// <summary>The caption.</summary>
         public string Text { get; set; }
-
-        /// <summary>Whether the category is shown.</summary>
-        public bool Visible { get; set; } = true;
     }
 }

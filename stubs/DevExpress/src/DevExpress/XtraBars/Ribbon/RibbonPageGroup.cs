@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 
 namespace DevExpress.XtraBars.Ribbon
@@ -23,7 +23,7 @@ namespace DevExpress.XtraBars.Ribbon
         }
 
         /// <summary>The page the group is on.</summary>
-        public RibbonPage Page { get; internal set; }
+        internal RibbonPage Page { get; set; }
 
         /// <summary>The links of the group's items.</summary>
         public BarItemLinkCollection ItemLinks { get { return m_ItemLinks; } }
@@ -44,8 +44,5 @@ namespace DevExpress.XtraBars.Ribbon
                 Page?.OnChanged();
             }
         }
-
-        /// <summary>Whether the caption button is shown.</summary>
-        public bool ShowCaptionButton { get; set; } = true;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -11,6 +11,7 @@ namespace DevExpress.XtraBars.Ribbon
         private readonly BarItemLinkCollection m_ItemLinks = new BarItemLinkCollection();
         private readonly StatusStrip m_Strip = new StatusStrip { Dock = DockStyle.Fill, SizingGrip = false };
         private readonly List<BarItem> m_WatchedItems = new List<BarItem>();
+        private bool m_RefreshPending;
 
         /// <summary>Creates an empty status bar docked at the bottom.</summary>
         public RibbonStatusBar()
@@ -46,6 +47,12 @@ namespace DevExpress.XtraBars.Ribbon
                     continue;
                 }
 
+                if (item is BarEditItem)
+                {
+                    m_Strip.Items.Add(BarStripBuilder.CreateItem(link));
+                    continue;
+                }
+
                 var label = new ToolStripStatusLabel(item.Caption, item.Glyph) { Enabled = item.Enabled, ToolTipText = item.Hint };
                 var staticItem = item as BarStaticItem;
                 if ((staticItem != null) && (staticItem.AutoSize == BarStaticItemSize.Spring))
@@ -68,13 +75,23 @@ namespace DevExpress.XtraBars.Ribbon
 
         private void Item_Changed(object sender, EventArgs e)
         {
-            if (IsHandleCreated && InvokeRequired)
+            // Items change from worker threads and from their own handlers; the strip is rebuilt once, later,
+            // on the bar's thread.
+            if (!IsHandleCreated)
             {
-                BeginInvoke(new MethodInvoker(ShowLinks));
+                ShowLinks();
                 return;
             }
 
-            ShowLinks();
+            if (!m_RefreshPending)
+            {
+                m_RefreshPending = true;
+                BeginInvoke(new MethodInvoker(() =>
+                {
+                    m_RefreshPending = false;
+                    ShowLinks();
+                }));
+            }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.ComponentModel;
 using DevExpress.Utils;
@@ -7,7 +7,7 @@ using DevExpress.XtraEditors.Controls;
 namespace DevExpress.XtraEditors.Repository
 {
     /// <summary>The settings of an editor, held apart from it so that grids and bars can share them.</summary>
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
         private readonly AppearanceObject m_Appearance = new AppearanceObject();
         private bool m_ReadOnly;
@@ -21,7 +21,7 @@ namespace DevExpress.XtraEditors.Repository
         }
 
         /// <summary>Raised when a setting shown by the editor changes.</summary>
-        public event EventHandler PropertiesChanged;
+        internal event EventHandler PropertiesChanged;
 
         /// <summary>The programmatic name.</summary>
         public string Name { get; set; }
@@ -56,6 +56,18 @@ namespace DevExpress.XtraEditors.Repository
 
         /// <summary>How the editor looks.</summary>
         public AppearanceObject Appearance { get { return m_Appearance; } }
+
+        /// <summary>Starts initialization by the designer: changes are shown at the end.</summary>
+        public void BeginInit()
+        {
+            BeginUpdate();
+        }
+
+        /// <summary>Ends initialization by the designer and shows the changes.</summary>
+        public void EndInit()
+        {
+            EndUpdate();
+        }
 
         /// <summary>Starts a batch of changes shown once at the end.</summary>
         public void BeginUpdate()

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 using System.Drawing;
 using DevExpress.Data;
@@ -23,7 +23,7 @@ namespace DevExpress.XtraGrid.Columns
         private int m_Width = 75;
 
         /// <summary>The view the column belongs to.</summary>
-        public GridView View { get; internal set; }
+        internal GridView View { get; set; }
 
         /// <summary>The header text; the field name when none was set.</summary>
         public string Caption
@@ -141,7 +141,7 @@ namespace DevExpress.XtraGrid.Columns
         public UnboundColumnType UnboundType { get; set; }
 
         /// <summary>The sort direction, from the view's sort list.</summary>
-        public ColumnSortOrder SortOrder
+        internal ColumnSortOrder SortOrder
         {
             get
             {
@@ -161,7 +161,7 @@ namespace DevExpress.XtraGrid.Columns
         }
 
         /// <summary>The position among the grouping columns, -1 when the view does not group by it.</summary>
-        public int GroupIndex
+        internal int GroupIndex
         {
             get
             {

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections.ObjectModel;
 using DevExpress.XtraGrid.Views.Grid;
@@ -19,12 +19,6 @@ namespace DevExpress.XtraGrid.Columns
         /// <summary>The view the columns belong to.</summary>
         public GridView View { get { return m_View; } }
 
-        /// <summary>The column with a field name, or null.</summary>
-        public GridColumn this[string fieldName]
-        {
-            get { return ColumnByFieldName(fieldName); }
-        }
-
         /// <summary>Adds several columns.</summary>
         public void AddRange(GridColumn[] columns)
         {
@@ -32,14 +26,6 @@ namespace DevExpress.XtraGrid.Columns
             {
                 Add(column);
             }
-        }
-
-        /// <summary>Adds a shown column for a field.</summary>
-        public GridColumn AddVisible(string fieldName)
-        {
-            var column = new GridColumn { FieldName = fieldName, Visible = true };
-            Add(column);
-            return column;
         }
 
         /// <summary>The column with a name, or null.</summary>
@@ -57,7 +43,7 @@ namespace DevExpress.XtraGrid.Columns
         }
 
         /// <summary>The column with a field name, or null.</summary>
-        public GridColumn ColumnByFieldName(string fieldName)
+        internal GridColumn ColumnByFieldName(string fieldName)
         {
             foreach (var column in this)
             {

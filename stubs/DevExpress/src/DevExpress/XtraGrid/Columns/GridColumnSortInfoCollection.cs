@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Collections.ObjectModel;
 using DevExpress.Data;
 using DevExpress.XtraGrid.Views.Grid;
@@ -61,10 +61,25 @@ namespace DevExpress.XtraGrid.Columns
             m_View.OnSortChanged();
         }
 
-        /// <summary>Sorts by one column only, keeping no grouping.</summary>
+        /// <summary>Sorts by one column: a grouping column changes its direction, any other replaces the non-grouping sorts.</summary>
         internal void SortBy(GridColumn column, ColumnSortOrder order)
         {
-            ClearAndAddRange(new[] { new GridColumnSortInfo(column, order) }, 0);
+            var groupCount = GroupCount;
+            var infos = new System.Collections.Generic.List<GridColumnSortInfo>();
+            var grouping = false;
+            for (int index = 0; index < groupCount; index++)
+            {
+                var info = this[index];
+                grouping |= info.Column == column;
+                infos.Add((info.Column == column) ? new GridColumnSortInfo(column, order) : info);
+            }
+
+            if (!grouping)
+            {
+                infos.Add(new GridColumnSortInfo(column, order));
+            }
+
+            ClearAndAddRange(infos.ToArray(), groupCount);
         }
 
         /// <summary>Tells the view.</summary>

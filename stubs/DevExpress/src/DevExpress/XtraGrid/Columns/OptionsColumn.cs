@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using DevExpress.Utils;
 
 namespace DevExpress.XtraGrid.Columns
@@ -14,14 +14,5 @@ namespace DevExpress.XtraGrid.Columns
 
         /// <summary>Whether the header shows the caption.</summary>
         public bool ShowCaption { get; set; } = true;
-
-        /// <summary>Whether cells may be edited.</summary>
-        public bool AllowEdit { get; set; } = true;
-
-        /// <summary>Whether cells are read-only.</summary>
-        public bool ReadOnly { get; set; }
-
-        /// <summary>Whether the user may group by the column.</summary>
-        public DefaultBoolean AllowGroup { get; set; } = DefaultBoolean.Default;
     }
 }

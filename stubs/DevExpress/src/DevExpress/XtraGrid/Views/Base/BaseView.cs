@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
@@ -72,18 +72,6 @@ namespace DevExpress.XtraGrid.Views.Base
             }
         }
 
-        /// <summary>Starts a batch of changes.</summary>
-        public void BeginUpdate()
-        {
-            BeginDataUpdate();
-        }
-
-        /// <summary>Ends a batch of changes.</summary>
-        public void EndUpdate()
-        {
-            EndDataUpdate();
-        }
-
         /// <summary>Starts initialization by the designer.</summary>
         public void BeginInit()
         {
@@ -97,7 +85,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>Reloads the rows from the grid control's data source.</summary>
-        public abstract void RefreshData();
+        internal abstract void RefreshData();
 
         /// <summary>Writes the layout (columns, sorting, grouping) to a stream.</summary>
         public abstract void SaveLayoutToStream(Stream stream);

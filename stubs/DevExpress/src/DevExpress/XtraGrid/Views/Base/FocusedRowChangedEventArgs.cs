@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 
 namespace DevExpress.XtraGrid.Views.Base
@@ -7,14 +7,10 @@ namespace DevExpress.XtraGrid.Views.Base
     public class FocusedRowChangedEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
+        public FocusedRowChangedEventArgs(int focusedRowHandle)
         {
-            PrevFocusedRowHandle = prevFocusedRowHandle;
             FocusedRowHandle = focusedRowHandle;
         }
-
-        /// <summary>The row focused before.</summary>
-        public int PrevFocusedRowHandle { get; private set; }
 
         /// <summary>The row focused now.</summary>
         public int FocusedRowHandle { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -89,15 +89,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Raised when a key is released in the view.</summary>
         public event KeyEventHandler KeyUp;
 
-        /// <summary>Raised when a key is pressed in the view.</summary>
-        public event KeyEventHandler KeyDown;
-
-        /// <summary>Raised when the view is clicked.</summary>
-        public event EventHandler Click;
-
-        /// <summary>Raised when the view is double-clicked.</summary>
-        public event EventHandler DoubleClick;
-
         /// <summary>The columns.</summary>
         public GridColumnCollection Columns { get { return m_Columns; } }
 
@@ -167,7 +158,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public override int RowCount { get { return m_DataRows.Count; } }
 
         /// <summary>The number of rows shown, group rows included.</summary>
-        public int DisplayRowCount { get { return m_Display.Count; } }
+        internal int DisplayRowCount { get { return m_Display.Count; } }
 
         /// <summary>The focused row handle, GridControl.InvalidRowHandle when none.</summary>
         public int FocusedRowHandle
@@ -188,7 +179,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridColumn FocusedColumn
         {
             get { return m_FocusedColumn; }
-            set { SetFocusedColumn(value); }
         }
 
         /// <summary>The row object of the focused row.</summary>
@@ -228,7 +218,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>The text shown for a column in a row.</summary>
-        public string GetRowCellDisplayText(int rowHandle, GridColumn column)
+        internal string GetRowCellDisplayText(int rowHandle, GridColumn column)
         {
             return column.DisplayFormat.GetDisplayText(GetRowCellValue(rowHandle, column));
         }
@@ -246,12 +236,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             return (handle < 0) ? GridControl.InvalidRowHandle : handle;
         }
 
-        /// <summary>The data source index of a row handle, -1 for none.</summary>
-        public int GetDataSourceRowIndex(int rowHandle)
-        {
-            return ((rowHandle >= 0) && (rowHandle < m_DataRows.Count)) ? m_DataRows[rowHandle] : -1;
-        }
-
         /// <summary>The handle of the first row whose field equals a value, InvalidRowHandle when none.</summary>
         public int LocateByValue(string fieldName, object value)
         {
@@ -267,13 +251,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>Whether a handle is a group row.</summary>
-        public bool IsGroupRow(int rowHandle)
+        internal bool IsGroupRow(int rowHandle)
         {
             return (rowHandle < 0) && (rowHandle != GridControl.InvalidRowHandle) && (-rowHandle - 1 < m_Groups.Count);
         }
 
         /// <summary>Whether a handle is a data or group row of the view.</summary>
-        public bool IsValidRowHandle(int rowHandle)
+        internal bool IsValidRowHandle(int rowHandle)
         {
             return ((rowHandle >= 0) && (rowHandle < m_DataRows.Count)) || IsGroupRow(rowHandle);
         }
@@ -284,15 +268,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (m_Display.Count > 0)
             {
                 FocusedRowHandle = m_Display[0];
-            }
-        }
-
-        /// <summary>Focuses the last row.</summary>
-        public void MoveLast()
-        {
-            if (m_Display.Count > 0)
-            {
-                FocusedRowHandle = m_Display[m_Display.Count - 1];
             }
         }
 
@@ -308,7 +283,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>Whether a row is selected.</summary>
-        public bool IsRowSelected(int rowHandle)
+        internal bool IsRowSelected(int rowHandle)
         {
             return m_OptionsSelection.MultiSelect ? m_Selected.Contains(rowHandle) : (rowHandle == m_FocusedRowHandle);
         }
@@ -321,24 +296,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 GridControl?.SyncSelection();
                 OnSelectionChanged();
             }
-        }
-
-        /// <summary>Unselects a row.</summary>
-        public void UnselectRow(int rowHandle)
-        {
-            if (m_Selected.Remove(rowHandle))
-            {
-                GridControl?.SyncSelection();
-                OnSelectionChanged();
-            }
-        }
-
-        /// <summary>Selects every row.</summary>
-        public void SelectAll()
-        {
-            m_Selected.UnionWith(m_Display);
-            GridControl?.SyncSelection();
-            OnSelectionChanged();
         }
 
         /// <summary>Unselects every row.</summary>
@@ -370,12 +327,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         /// <summary>Opens every group; groups are always shown opened here.</summary>
         public void ExpandAllGroups()
-        {
-            GridControl?.SyncTable();
-        }
-
-        /// <summary>Closes every group; groups are always shown opened here.</summary>
-        public void CollapseAllGroups()
         {
             GridControl?.SyncTable();
         }
@@ -414,7 +365,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>Reloads the rows from the grid control's data source.</summary>
-        public override void RefreshData()
+        internal override void RefreshData()
         {
             if (IsDataUpdateLocked)
             {
@@ -499,21 +450,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        /// <summary>Adds a shown column for each field of the data when the view has none.</summary>
-        public void PopulateColumns()
-        {
-            LoadSource();
-            foreach (PropertyDescriptor property in m_Properties)
-            {
-                if (m_Columns.ColumnByFieldName(property.Name) == null)
-                {
-                    m_Columns.Add(new GridColumn { FieldName = property.Name, Name = "col" + property.Name, Visible = true });
-                }
-            }
-        }
-
         /// <summary>The shown columns in shown order.</summary>
-        public IList<GridColumn> VisibleColumns
+        internal IList<GridColumn> VisibleColumns
         {
             get
             {
@@ -566,7 +504,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 GridControl?.SyncFocus();
             }
 
-            FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(previous, rowHandle));
+            FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(rowHandle));
             if (!m_OptionsSelection.MultiSelect)
             {
                 OnSelectionChanged();
@@ -583,7 +521,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
 
             m_FocusedColumn = column;
-            FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(previous, column));
+            FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs());
         }
 
         /// <summary>Takes the selection the user made in the grid control.</summary>
@@ -652,21 +590,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             KeyUp?.Invoke(this, e);
         }
 
-        internal void RaiseKeyDown(KeyEventArgs e)
-        {
-            KeyDown?.Invoke(this, e);
-        }
-
-        internal void RaiseClick(EventArgs e)
-        {
-            Click?.Invoke(this, e);
-        }
-
-        internal void RaiseDoubleClick(EventArgs e)
-        {
-            DoubleClick?.Invoke(this, e);
-        }
-
         /// <summary>Loads the data when given to a grid control.</summary>
         protected override void OnGridControlChanged()
         {
@@ -699,7 +622,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             m_Source.Clear();
             var dataSource = (GridControl == null) ? null : GridControl.DataSource;
-            var list = ResolveList(dataSource, GridControl?.DataMember);
+            var list = ResolveList(dataSource);
             if (list == null)
             {
                 m_Properties = PropertyDescriptorCollection.Empty;
@@ -723,20 +646,20 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        private static IList ResolveList(object dataSource, string dataMember)
+        private static IList ResolveList(object dataSource)
         {
             if (dataSource == null)
             {
                 return null;
             }
 
-            var list = ListBindingHelper.GetList(dataSource, dataMember ?? string.Empty) as IList;
+            var list = ListBindingHelper.GetList(dataSource) as IList;
             if (list != null)
             {
                 return list;
             }
 
-            var enumerable = ListBindingHelper.GetList(dataSource, dataMember ?? string.Empty) as IEnumerable;
+            var enumerable = ListBindingHelper.GetList(dataSource) as IEnumerable;
             return (enumerable == null) ? null : new ArrayList(enumerable.Cast<object>().ToList());
         }
 

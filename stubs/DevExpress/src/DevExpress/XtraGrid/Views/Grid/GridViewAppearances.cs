@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using DevExpress.Utils;
 
 namespace DevExpress.XtraGrid.Views.Grid
@@ -18,9 +18,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject HeaderPanel { get { return m_HeaderPanel; } }
 
         /// <summary>The group rows.</summary>
-        public AppearanceObject GroupRow { get { return m_GroupRow; } }
+        internal AppearanceObject GroupRow { get { return m_GroupRow; } }
 
         /// <summary>The empty area.</summary>
-        public AppearanceObject Empty { get { return m_Empty; } }
+        internal AppearanceObject Empty { get { return m_Empty; } }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Drawing;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
@@ -21,7 +21,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridColumn Column { get; private set; }
 
         /// <summary>The row handle.</summary>
-        public int RowHandle { get; private set; }
+        internal int RowHandle { get; private set; }
 
         /// <summary>The cell's rectangle.</summary>
         public Rectangle Bounds { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using System.Drawing;
 using DevExpress.XtraGrid.Columns;
 
@@ -20,10 +20,10 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridColumn Column { get; private set; }
 
         /// <summary>The row handle.</summary>
-        public int RowHandle { get; private set; }
+        internal int RowHandle { get; private set; }
 
         /// <summary>The row's rectangle.</summary>
-        public Rectangle Bounds { get; private set; }
+        internal Rectangle Bounds { get; private set; }
 
         /// <summary>The text shown on the row; a handler may change it.</summary>
         public string GroupText { get; set; }

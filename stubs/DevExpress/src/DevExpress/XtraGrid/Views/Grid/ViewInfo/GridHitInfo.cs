@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress WinForms suite, which is not served: only the types and members the product uses.
+// Stand-in for the DevExpress WinForms suite, which is not served: written from the product's calls, on WinForms.
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base.ViewInfo;
 
@@ -30,11 +30,5 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
         /// <summary>Whether the point is on a data cell.</summary>
         public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
-
-        /// <summary>Whether the point is on a group row.</summary>
-        public bool InGroupRow { get { return HitTest == GridHitTest.GroupRow; } }
-
-        /// <summary>Whether the point is on a column header.</summary>
-        public bool InColumn { get { return HitTest == GridHitTest.Column; } }
     }
 }
