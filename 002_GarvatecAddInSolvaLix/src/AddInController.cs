@@ -549,7 +549,7 @@ namespace Garvatec.AddIn.SolvaLix
                 // user name and passes true for integrated auth.
                 manager = new ServiceManager(url
                     , credentialsType == CredentialsType.WindowsAuthentication ? string.Empty : userName
-                    , credentialsType == CredentialsType.BasicAuthentication ? password : string.Empty
+                    , credentialsType == CredentialsType.Password ? password : string.Empty
                     , credentialsType == CredentialsType.ApiKey ? password : string.Empty
                     , credentialsType == CredentialsType.WindowsAuthentication);
                 // Makes a test call so bad credentials or a bad url fail here and are wrapped as

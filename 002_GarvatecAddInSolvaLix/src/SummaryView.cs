@@ -11,6 +11,7 @@ using DevExpress.XtraEditors;
 
 using Solvalix.Gemini.Commons.Dto;
 using Janus.Windows.GridEX;
+using SortOrder = Janus.Windows.GridEX.SortOrder;
 
 using Garvatec.Analyst.AddIn;
 using Garvatec.Analyst.Data;

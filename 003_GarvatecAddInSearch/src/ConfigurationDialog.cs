@@ -11,6 +11,7 @@ using Garvatec.Analyst.AddIn;
 using Garvatec.Windows.UI;
 
 using Janus.Windows.GridEX.EditControls;
+using FrameStyle = Janus.Windows.EditControls.FrameStyle;
 
 namespace Garvatec.AddIn.Search
 {
@@ -161,7 +162,7 @@ namespace Garvatec.AddIn.Search
                 //credentials.
                 if (m_WorkingHubConfig.UseIntegratedAuthentication == false)
                 {
-                    m_WorkingConfiguration.GetHubCredentials("SearchRepository", ref userName, ref password);
+                    m_WorkingConfiguration.GetHubCredentials("SearchRepository", out userName, out password);
                 }
 
                 // The hub test runs against the same SQL server and database as the local test,
@@ -528,10 +529,10 @@ namespace Garvatec.AddIn.Search
                     {
                         cboHubAuthenticationType.SelectedValue = m_WorkingHubConfig.UseIntegratedAuthentication;
 
-                        // The ref parameters still hold the local user's credentials read above,
+                        // The two variables still hold the local user's credentials read above,
                         // so the hub values go into the same two variables before they reach the
                         // boxes.
-                        m_WorkingConfiguration.GetHubCredentials("SearchRepository", ref userName, ref password);
+                        m_WorkingConfiguration.GetHubCredentials("SearchRepository", out userName, out password);
                         txtHubUserName.Text = userName;
                         txtHubPassword.Text = password;
 

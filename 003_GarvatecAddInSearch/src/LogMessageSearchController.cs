@@ -1,6 +1,5 @@
 using System;
 using Garvatec.Analyst.AddIn;
-using Garvatec.Analyst.AddIn.ExtensionHost;
 
 namespace Garvatec.AddIn.Search
 {
@@ -117,9 +116,7 @@ namespace Garvatec.AddIn.Search
                     // and password come back null.
                     if (m_UseIntegratedAuthentication == false)
                     {
-                        // The hub lookup passes its values by ref, while the user lookup below
-                        // uses out parameters.
-                        m_Context.Configuration.GetHubCredentials("SearchRepository", ref m_ServerUserName, ref m_ServerPassword);
+                        m_Context.Configuration.GetHubCredentials("SearchRepository", out m_ServerUserName, out m_ServerPassword);
                     }
                 }
                 else

@@ -20,6 +20,8 @@ using Microsoft.Win32;
 
 namespace Garvatec.Licensing
 {
+    using Monitor = System.Threading.Monitor;
+
     /// <summary>
     /// An object used to encapsulate the current data configuration.
     /// </summary>

@@ -144,7 +144,7 @@ namespace Garvatec.Monitor.Windows.UI
         private UIPanelInnerContainer contentPanelContainer;
         private UIPanel dataPanel;
         private UIPanelInnerContainer dataPanelContainer;
-        private UIMetricAnalysisGroup analysisGroupDetails;
+        private Internal.Controls.UIMetricAnalysisGroup analysisGroupDetails;
         private UICommand cmdViewShowDetails1;
         private UICommand cmdViewSeparateAxis;
         private UICommand cmdViewSeparateAxis1;

@@ -71,7 +71,7 @@ namespace Garvatec.Monitor.Windows.UI
             this.contentDetailPanel = new Janus.Windows.UI.Dock.UIPanelGroup();
             this.detailPanel = new Janus.Windows.UI.Dock.UIPanel();
             this.detailPanelContainer = new Janus.Windows.UI.Dock.UIPanelInnerContainer();
-            this.analysisGroupDetails = new Garvatec.Monitor.Windows.UI.Internal.UIMetricAnalysisGroup();
+            this.analysisGroupDetails = new Garvatec.Monitor.Windows.UI.Internal.Controls.UIMetricAnalysisGroup();
             this.dataPanel = new Janus.Windows.UI.Dock.UIPanel();
             this.dataPanelContainer = new Janus.Windows.UI.Dock.UIPanelInnerContainer();
             this.metricsPanel = new Janus.Windows.UI.Dock.UIPanel();

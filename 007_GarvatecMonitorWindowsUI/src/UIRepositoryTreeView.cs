@@ -348,7 +348,7 @@ namespace Garvatec.Monitor.Windows.UI
                 {
                     // A null node means the package is mounted but cannot be shown, so the method
                     // stops before changing the selection.
-                    UIPackageTreeNode packageNode = m_PackagesNode.NavigateToPackage(loadedPackage);
+                    UIRepositoryTreeNode packageNode = m_PackagesNode.NavigateToPackage(loadedPackage);
 
                     if (packageNode == null)
                     {

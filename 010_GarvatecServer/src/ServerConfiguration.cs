@@ -11,6 +11,7 @@ using Garvatec.Monitor;
 using Garvatec.Server.Configuration;
 using Garvatec.Server.Data;
 using Garvatec.Server.Mail;
+using Garvatec.Server.Messaging;
 
 namespace Garvatec.Server
 {

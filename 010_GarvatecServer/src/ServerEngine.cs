@@ -6,6 +6,7 @@ using Garvatec.Messaging;
 using Garvatec.Monitor;
 using Garvatec.Server.Data;
 using Garvatec.Server.Mail;
+using Garvatec.Server.Messaging;
 using Garvatec.Server.Messaging.Net;
 using Garvatec.Server.Notifications;
 

@@ -31,6 +31,10 @@ namespace Garvatec.Data
         /// Validated that the folder exists.
         /// </summary>
         Exists = 4,
+        /// <summary>
+        /// Connected to the database (the name the Server Admin uses for Exists).
+        /// </summary>
+        Connected = Exists,
     }
 
     /// <summary>

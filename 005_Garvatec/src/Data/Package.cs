@@ -87,7 +87,7 @@ namespace Garvatec.Data
                             package.MergeFile(monitors, fileNamePath);
 
                             int sessionCount;
-                            long totalSize;
+                            int totalSize;
                             int folderCount;
                             long totalFolderSize;
 

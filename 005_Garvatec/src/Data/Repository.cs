@@ -8,7 +8,6 @@ using System.Threading;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
 using Garvatec.Monitor;
-using Garvatec.Monitor.Internal;
 using Garvatec.Server.Client;
 
 namespace Garvatec.Data

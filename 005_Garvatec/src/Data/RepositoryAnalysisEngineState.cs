@@ -16,6 +16,18 @@ namespace Garvatec.Data
         /// <summary>
         /// The engine is waiting for its next check.
         /// </summary>
-        Sleeping
+        Sleeping,
+        /// <summary>
+        /// The engine is not running (the name the desktop uses for Stopped).
+        /// </summary>
+        Inactive = Stopped,
+        /// <summary>
+        /// The engine is analyzing sessions (the name the desktop uses for Processing).
+        /// </summary>
+        Active = Processing,
+        /// <summary>
+        /// The engine is waiting for its next check (the name the desktop uses for Sleeping).
+        /// </summary>
+        Idle = Sleeping
     }
 }

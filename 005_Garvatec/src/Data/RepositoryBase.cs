@@ -11,7 +11,6 @@ using System.Threading;
 using Garvatec;
 using Garvatec.Analyst.Data;
 using Garvatec.Data.Internal;
-using Garvatec.Database;
 using Garvatec.Monitor;
 
 #pragma warning disable 420
@@ -2574,7 +2573,7 @@ namespace Garvatec.Data
 
                 // Only plain folders carry their session links and subfolders across. Any other
                 // folder type is recreated from its name, type and selection criteria alone.
-                if (sourceFolder.FolderType == FolderType.Folder)
+                if (sourceFolder.FolderType == RepositoryFolderType.Manual)
                 {
                     IList<Guid> sessionIds = sourceFolder.GetSessionIds(false);
                     Dictionary<Guid, bool> folderMatches = MatchExistingFolderLinks(sessionIds.ToArray(), destinationFolder);

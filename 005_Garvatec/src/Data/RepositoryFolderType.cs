@@ -16,6 +16,18 @@ namespace Garvatec.Data
         /// <summary>
         /// This is daily folder from a daily data source (such as a RessionSubscriptionCollection or a RepositoryIndex)
         /// </summary>
-        Dynamic
+        Dynamic,
+        /// <summary>
+        /// A user-defined folder (the name the desktop uses for Manual).
+        /// </summary>
+        Normal = Manual,
+        /// <summary>
+        /// A user-defined folder (the name new folders default to; same as Manual).
+        /// </summary>
+        Static = Manual,
+        /// <summary>
+        /// A search result folder (the name the desktop uses for Search).
+        /// </summary>
+        SearchResults = Search
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
+using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
 
 namespace Garvatec.Data

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
+using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
 using Garvatec.Server.Client;
 using Garvatec.Server.Data;

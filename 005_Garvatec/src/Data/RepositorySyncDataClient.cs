@@ -1,6 +1,7 @@
 using System;
 using Garvatec.Server.Client;
 using Garvatec.Server.Data;
+using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
 
 namespace Garvatec.Data

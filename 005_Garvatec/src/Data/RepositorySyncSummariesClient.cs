@@ -3,7 +3,6 @@ using System.Linq;
 using System.Transactions;
 
 using Garvatec.Analyst.Data;
-using Garvatec.Messaging.Net;
 using Garvatec.Monitor;
 using Garvatec.Server.Client;
 using Garvatec.Server.Data;
@@ -222,7 +221,7 @@ namespace Garvatec.Data
                 newSessionsAvailable = true;
 
                 //do we we want session headers?
-                if(Subscription.SyncMode != RepositorySubscriptionSyncMode.Manual)
+                if(Subscription.SyncMode != SessionSynchronizationMode.Manual)
                 {
                     autoGetNewSessions = true;
                 }

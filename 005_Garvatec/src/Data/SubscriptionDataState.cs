@@ -31,6 +31,18 @@ namespace Garvatec.Data
         /// The ability to access subscribed data from this hub has expired
         /// </summary>
         Expired,
+        /// <summary>
+        /// New sessions are available to download (the name the desktop uses for SessionsAvailable)
+        /// </summary>
+        SessionsOutstanding = SessionsAvailable,
+        /// <summary>
+        /// Session details are available to download (the name the desktop uses for SessionDataAvailable)
+        /// </summary>
+        DetailsOutstanding = SessionDataAvailable,
+        /// <summary>
+        /// Access to the hub has expired (the name the desktop uses for Expired)
+        /// </summary>
+        LicenseExpired = Expired,
     }
 
     /// <summary>

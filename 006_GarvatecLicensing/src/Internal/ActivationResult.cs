@@ -32,5 +32,16 @@ namespace Garvatec.Licensing.Internal
         
         /// <remarks/>
         ExceededActivationLimit,
+
+        /// <summary>
+        /// The license service could not be reached; the service itself never answers this.
+        /// </summary>
+        Unreachable,
+
+        /// <summary>
+        /// The name the server gives a successful activation; the same value as Success.
+        /// </summary>
+        [XmlIgnore]
+        Valid = Success,
     }
 }

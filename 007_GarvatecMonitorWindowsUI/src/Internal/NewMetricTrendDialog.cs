@@ -350,7 +350,7 @@ namespace Garvatec.Monitor.Windows.UI.Internal
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NewMetricTrendDialog));
             this.metricGridPreviewSplitContainer = new System.Windows.Forms.SplitContainer();
             this.metricsGrid = new Garvatec.Windows.UI.UIGridEX();
-            this.previewGraph = new Garvatec.Monitor.Windows.UI.Internal.UIMetricGraph();
+            this.previewGraph = new Garvatec.Monitor.Windows.UI.UIMetricGraph();
             this.lblInstruction = new System.Windows.Forms.Label();
             this.lblCaption = new System.Windows.Forms.Label();
             this.commandPanel = new System.Windows.Forms.TableLayoutPanel();

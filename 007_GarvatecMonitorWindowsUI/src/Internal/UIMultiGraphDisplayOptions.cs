@@ -87,6 +87,11 @@ namespace Garvatec.Monitor.Windows.UI.Internal {
 		/// Computes groups of a fixed interval for the specified values
 		/// </summary>
 		FixedInterval = 2,
+
+		/// <summary>
+		/// Computes one group for each distinct value
+		/// </summary>
+		Distinct = 3,
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
         private readonly SessionFilter m_Filter;
         private readonly bool m_AllowRemove;
 
-        public UIRepositoryDynamicFolderTreeNode(IUIContainer container, UIRepositoryTreeNode baseNode, string caption, SessionFilter filter, bool allowDeferredExpand = false, bool allowRemove = true)
+        public UIRepositoryDynamicFolderTreeNode(IUIContainer container, UIRepositoryTreeNode baseNode, string caption, SessionFilter filter = null, bool allowDeferredExpand = false, bool allowRemove = true)
             : base(container, baseNode, allowDeferredExpand)
         {
             if (String.IsNullOrEmpty(caption))

@@ -60,6 +60,17 @@ namespace Garvatec.Server.Indexing
         /// <summary>This represents the current version of the search index data format.</summary>
         public readonly Version CurrentDataVersion = new Version(1, 1);
 
+        /// <summary>
+        /// The Keywords field: analyzed for full-text search and stored (the index format compresses
+        /// stored fields), with term vectors holding positions and offsets.
+        /// </summary>
+        private static readonly FieldType KeywordsFieldType = new FieldType(TextField.TYPE_STORED)
+        {
+            StoreTermVectors = true,
+            StoreTermVectorPositions = true,
+            StoreTermVectorOffsets = true
+        };
+
         /// <summary>Initializes a new instance of the <see cref="RepositoryIndexWriter"/> class.</summary>
         public RepositoryIndexWriter(ServerContext context)
         {
@@ -119,16 +130,16 @@ namespace Garvatec.Server.Indexing
                 // WriteToIndex.
                 using (Lucene.Net.Store.Directory store = repository.GetIndexStore())
                 {
-                    Analyzer analyzer = new StandardAnalyzer(Lucene.Net.Util.Version.LUCENE_29);
+                    Analyzer analyzer = new StandardAnalyzer(Lucene.Net.Util.LuceneVersion.LUCENE_48);
 
-                    using (IndexWriter writer = new IndexWriter(store, analyzer, IndexWriter.MaxFieldLength.UNLIMITED))
+                    using (IndexWriter writer = new IndexWriter(store, new IndexWriterConfig(Lucene.Net.Util.LuceneVersion.LUCENE_48, analyzer)))
                     {
                         Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "Optimizing full text search index",
                                     "The index may be offline while this optimization is performed");
                         // Optimize merges the index segments; as the log text says, searches may
                         // be unavailable while it runs.
-                        writer.Optimize();
-                        writer.Close();
+                        writer.ForceMerge(1);
+                        writer.Commit();
                         Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "Successfully completed full text search index optimization", null);
                     }
                 }
@@ -244,21 +255,21 @@ namespace Garvatec.Server.Indexing
 
                 // Id and Type are stored unanalyzed so WriteToIndex can match them exactly when
                 // deleting older copies of this document.
-                doc.Add(new Field("Id", logEvent.Id.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("ApplicationId", logEvent.SessionEvent.ApplicationId.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("Type", IndexType.LogEvent.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
+                doc.Add(new StringField("Id", logEvent.Id.ToString(), Field.Store.YES));
+                doc.Add(new StringField("ApplicationId", logEvent.SessionEvent.ApplicationId.ToString(), Field.Store.YES));
+                doc.Add(new StringField("Type", IndexType.LogEvent.ToString(), Field.Store.YES));
                 // The date part only, in sortable "s" form, so the time is always 00:00:00 and
                 // documents from the same day compare equal.
-                doc.Add(new Field("LastModified", logEvent.LastOccurrence.Date.ToString("s"), Field.Store.YES, Field.Index.NOT_ANALYZED));
+                doc.Add(new StringField("LastModified", logEvent.LastOccurrence.Date.ToString("s"), Field.Store.YES));
                 // Distinct removes repeated strings before joining. The field is analyzed for
                 // full-text search and stored compressed with positions and offsets.
-                doc.Add(new Field("Keywords", String.Join(" ", keywords.Distinct()), Field.Store.COMPRESS, Field.Index.ANALYZED, Field.TermVector.WITH_POSITIONS_OFFSETS));
-                doc.Add(new Field("SessionEventId", logEvent.SessionEventId.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
+                doc.Add(new Field("Keywords", String.Join(" ", keywords.Distinct()), KeywordsFieldType));
+                doc.Add(new StringField("SessionEventId", logEvent.SessionEventId.ToString(), Field.Store.YES));
 
                 // IssueId is added only when the application event is linked to an issue;
                 // otherwise documents carry no IssueId field at all.
                 if (logEvent.SessionEvent.IssueId != null)
-                    doc.Add(new Field("IssueId", logEvent.SessionEvent.IssueId.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
+                    doc.Add(new StringField("IssueId", logEvent.SessionEvent.IssueId.ToString(), Field.Store.YES));
 
                 // Blocks when 200 documents are already pending, which throttles the caller to the
                 // writer's pace.
@@ -297,14 +308,14 @@ namespace Garvatec.Server.Indexing
 
                 Document doc = new Document();
 
-                doc.Add(new Field("Id", sessionEvent.Id.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("ApplicationId", sessionEvent.ApplicationId.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("Type", IndexType.SessionEvent.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("LastModified", sessionEvent.LastOccurredOn.Date.ToString("s"), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("Keywords", String.Join(" ", keywords.Distinct()), Field.Store.COMPRESS, Field.Index.ANALYZED, Field.TermVector.WITH_POSITIONS_OFFSETS));
+                doc.Add(new StringField("Id", sessionEvent.Id.ToString(), Field.Store.YES));
+                doc.Add(new StringField("ApplicationId", sessionEvent.ApplicationId.ToString(), Field.Store.YES));
+                doc.Add(new StringField("Type", IndexType.SessionEvent.ToString(), Field.Store.YES));
+                doc.Add(new StringField("LastModified", sessionEvent.LastOccurredOn.Date.ToString("s"), Field.Store.YES));
+                doc.Add(new Field("Keywords", String.Join(" ", keywords.Distinct()), KeywordsFieldType));
 
                 if (sessionEvent.IssueId != null)
-                    doc.Add(new Field("IssueId", sessionEvent.IssueId.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
+                    doc.Add(new StringField("IssueId", sessionEvent.IssueId.ToString(), Field.Store.YES));
 
                 m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc));
             }
@@ -341,11 +352,11 @@ namespace Garvatec.Server.Indexing
 
                 Document doc = new Document();
 
-                doc.Add(new Field("Id", issue.Id.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("ApplicationId", issue.ApplicationId.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("Type", IndexType.Issue.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("LastModified", issue.UpdatedOn.Date.ToString("s"), Field.Store.YES, Field.Index.NOT_ANALYZED));
-                doc.Add(new Field("Keywords", String.Join(" ", keywords.Distinct()), Field.Store.COMPRESS, Field.Index.ANALYZED, Field.TermVector.WITH_POSITIONS_OFFSETS));
+                doc.Add(new StringField("Id", issue.Id.ToString(), Field.Store.YES));
+                doc.Add(new StringField("ApplicationId", issue.ApplicationId.ToString(), Field.Store.YES));
+                doc.Add(new StringField("Type", IndexType.Issue.ToString(), Field.Store.YES));
+                doc.Add(new StringField("LastModified", issue.UpdatedOn.Date.ToString("s"), Field.Store.YES));
+                doc.Add(new Field("Keywords", String.Join(" ", keywords.Distinct()), KeywordsFieldType));
 
 
                 m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc));
@@ -372,7 +383,7 @@ namespace Garvatec.Server.Indexing
                 {
                     // The status is read from the commit user data of the last commit, the same
                     // data WriteToIndex writes with each Commit.
-                    return IndexStatus.FromCommitUserData(IndexReader.GetCommitUserData(store));
+                    return IndexStatus.FromCommitUserData(DirectoryReader.ListCommits(store).Last().UserData);
                 }
                 catch (Exception ex)
                 {
@@ -667,7 +678,7 @@ namespace Garvatec.Server.Indexing
         {
             // Uses the same analyzer version as PerformMaintenance so every writer tokenizes the
             // Keywords field the same way.
-            Analyzer standardAnalyzer = new StandardAnalyzer(Lucene.Net.Util.Version.LUCENE_29);
+            Analyzer standardAnalyzer = new StandardAnalyzer(Lucene.Net.Util.LuceneVersion.LUCENE_48);
 
             while (true)
             {
@@ -712,7 +723,7 @@ namespace Garvatec.Server.Indexing
                             IndexStatus status = GetIndexMetadata(repository);
 
                             using (Lucene.Net.Store.Directory store = repository.GetIndexStore())
-                            using (IndexWriter writer = new IndexWriter(store, standardAnalyzer, IndexWriter.MaxFieldLength.UNLIMITED))
+                            using (IndexWriter writer = new IndexWriter(store, new IndexWriterConfig(Lucene.Net.Util.LuceneVersion.LUCENE_48, standardAnalyzer)))
                             {
                                 Log.Write(LogMessageSeverity.Verbose, "Loupe.Server.Indexing", "Adding Documents to Index", "Adding {0} documents to the index",
                                             repositoryDocumentRequests.Count());
@@ -742,8 +753,8 @@ namespace Garvatec.Server.Indexing
                                         BooleanQuery query = new BooleanQuery();
                                         // Both Id and Type must match, so an issue and an event
                                         // that share a Guid never delete each other.
-                                        query.Add(new TermQuery(new Term("Id", request.Document.Get("Id"))), BooleanClause.Occur.MUST);
-                                        query.Add(new TermQuery(new Term("Type", request.Document.Get("Type"))), BooleanClause.Occur.MUST);
+                                        query.Add(new TermQuery(new Term("Id", request.Document.Get("Id"))), Occur.MUST);
+                                        query.Add(new TermQuery(new Term("Type", request.Document.Get("Type"))), Occur.MUST);
 
                                         //Delete any previous versions of this document.
                                         writer.DeleteDocuments(query);
@@ -780,7 +791,8 @@ namespace Garvatec.Server.Indexing
                                 }
 
                                 //Write the index status to the userdata in the index we just committed
-                                writer.Commit(status.ToCommitUserData());
+                                writer.SetCommitData(status.ToCommitUserData());
+                                writer.Commit();
 
                                 // changes is the count taken before any reset, so this log shows
                                 // the total that may have triggered the optimization.
@@ -795,7 +807,7 @@ namespace Garvatec.Server.Indexing
                                     // Optimize runs after the commit, so the documents and status
                                     // are already stored even if the optimization is slow or
                                     // fails.
-                                    writer.Optimize();
+                                    writer.ForceMerge(1);
                                     Log.Write(LogMessageSeverity.Verbose, "Loupe.Server.Indexing.Optimize", "Search index optimization complete", "The optimization took {0:N0}ms.", swOptimize.ElapsedMilliseconds);
                                 }
                             }

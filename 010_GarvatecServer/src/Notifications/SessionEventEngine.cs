@@ -84,7 +84,7 @@ namespace Garvatec.Server.Notifications
                 // ActionId throws KeyNotFoundException, caught per request.
                 var actions = context.SessionEventActions.ToDictionary(a => a.Id);
 
-                System.Data.Objects.ObjectResult<SessionEventRulePendingRequest> requests = context.SessionEventRulePendingRequests();
+                System.Data.Entity.Core.Objects.ObjectResult<SessionEventRulePendingRequest> requests = context.SessionEventRulePendingRequests();
 
                 // Only the first failure is kept for rethrowing; later ones are only logged.
                 Exception lastException = null;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Garvatec.Server.Data.Entity;
 using Garvatec.Server.Security;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 // ReSharper disable once CheckNamespace
 namespace Garvatec.Server.Profiles

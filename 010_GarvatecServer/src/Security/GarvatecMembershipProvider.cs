@@ -9,7 +9,7 @@ using System.Web.Security;
 using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
 using Garvatec.Server.Data.Entity;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Garvatec.Server.Security
 {

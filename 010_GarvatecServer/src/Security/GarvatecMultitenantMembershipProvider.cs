@@ -9,7 +9,7 @@ using System.Data;
 using System.Collections.Specialized;
 using System.Data.Entity;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using Garvatec.Analyst.Data;
 using Garvatec.Data;

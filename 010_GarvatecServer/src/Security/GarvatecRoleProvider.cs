@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Web.Security;
 using Garvatec.Server.Data.Entity;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Garvatec.Server.Security
 {

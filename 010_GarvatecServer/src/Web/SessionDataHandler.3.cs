@@ -10,6 +10,7 @@ using Garvatec.Monitor.AddIn;
 using Garvatec.Server.Data;
 using Garvatec.Server.Management;
 using Garvatec.Server.Management.Entity;
+using Garvatec.Server.Messaging;
 using Garvatec.Messaging;
 
 namespace Garvatec.Server.Web

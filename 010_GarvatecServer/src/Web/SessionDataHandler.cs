@@ -15,6 +15,9 @@ namespace Garvatec.Server.Web
     /// </summary>
     public partial class SessionDataHandler : IHttpHandler
     {
+        /// <summary>The key under which the session data module leaves the current request in the context items.</summary>
+        internal const string RequestContextKey = "GarvatecSessionDataHandler_SessionDataRequest";
+
         private RepositoryTransaction m_Transaction;
         private CentralRepository m_Repository;
 

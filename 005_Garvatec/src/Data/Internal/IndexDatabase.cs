@@ -1400,6 +1400,101 @@ namespace Garvatec.Data.Internal
         }
 
         /// <summary>
+        /// Reads the core summary of a session as SessionAdd and SessionUpdate stored it.
+        /// </summary>
+        public void SessionGet(Guid Id, out string productName, out string applicationName, out string environmentName, out string promotionLevelName, out string applicationTypeName, out string applicationDescription, out string applicationVersion, out string caption, out string statusName, out string timeZoneCaption, out DateTimeOffset startDateTime, out DateTimeOffset endDateTime, out int durationSec, out string agentVersion, out string userName, out string userDomainName, out string hostName, out string dnsDomainName, out bool isNew, out bool isComplete, out bool hasData, out int messageCount, out int criticalMessageCount, out int errorMessageCount, out int warningMessageCount, out DateTimeOffset addedDateTime, out DateTimeOffset updatedDateTime, out string updateUser)
+        {
+            using (IDisposable lockObject = GetLock())
+            {
+                using ( DbConnection connection = CreateConnection() )
+                {
+                    using ( DbCommand command = CreateCommand("msp_SessionGet", connection, CommandType.StoredProcedure) )
+                    {
+                        command.CommandType = CommandType.StoredProcedure;
+
+                        CreateParameter(command, "i_uidSessionId", DbType.Guid, ParameterDirection.Input, null, Id);
+
+                        CreateParameter(command, "o_strProductName", DbType.String, ParameterDirection.Output, 120, null);
+                        CreateParameter(command, "o_strApplicationName", DbType.String, ParameterDirection.Output, 120, null);
+                        CreateParameter(command, "o_strEnvironmentName", DbType.String, ParameterDirection.Output, 120, null);
+                        CreateParameter(command, "o_strPromotionLevelName", DbType.String, ParameterDirection.Output, 120, null);
+                        CreateParameter(command, "o_strApplicationTypeName", DbType.String, ParameterDirection.Output, 50, null);
+                        CreateParameter(command, "o_strApplicationDescription", DbType.String, ParameterDirection.Output, 1024, null);
+                        CreateParameter(command, "o_strApplicationVersion", DbType.String, ParameterDirection.Output, 50, null);
+                        CreateParameter(command, "o_strCaption", DbType.String, ParameterDirection.Output, 1024, null);
+                        CreateParameter(command, "o_strStatusName", DbType.String, ParameterDirection.Output, 50, null);
+                        CreateParameter(command, "o_strTimeZoneCaption", DbType.String, ParameterDirection.Output, 120, null);
+                        CreateParameter(command, "o_dtStartDt", DbType.DateTime, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intStartDtOffset", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_dtEndDt", DbType.DateTime, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intEndDtOffset", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intDurationSec", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_strAgentVersion", DbType.String, ParameterDirection.Output, 50, null);
+                        CreateParameter(command, "o_strUserName", DbType.String, ParameterDirection.Output, 120, null);
+                        CreateParameter(command, "o_strUserDomainName", DbType.String, ParameterDirection.Output, 50, null);
+                        CreateParameter(command, "o_strHostName", DbType.String, ParameterDirection.Output, 120, null);
+                        CreateParameter(command, "o_strDNSDomainName", DbType.String, ParameterDirection.Output, 512, null);
+                        CreateParameter(command, "o_bIsNew", DbType.Boolean, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_bIsComplete", DbType.Boolean, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_bHasData", DbType.Boolean, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intMessageCount", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intCriticalMessageCount", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intErrorMessageCount", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intWarningMessageCount", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_dtAddedDt", DbType.DateTime, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intAddedDtOffset", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_dtUpdatedDt", DbType.DateTime, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intUpdatedDtOffset", DbType.Int32, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_strUpdatedUser", DbType.String, ParameterDirection.Output, 120, null);
+
+                        AddErrorOutputParameters(command);
+                        // An unknown session is reported through the error outputs and throws here.
+                        ExecuteNonQuery(command);
+
+                        productName = command.Parameters["o_strProductName"].Value as string;
+                        applicationName = command.Parameters["o_strApplicationName"].Value as string;
+                        environmentName = command.Parameters["o_strEnvironmentName"].Value as string;
+                        promotionLevelName = command.Parameters["o_strPromotionLevelName"].Value as string;
+                        applicationTypeName = command.Parameters["o_strApplicationTypeName"].Value as string;
+                        applicationDescription = command.Parameters["o_strApplicationDescription"].Value as string;
+                        applicationVersion = command.Parameters["o_strApplicationVersion"].Value as string;
+                        caption = command.Parameters["o_strCaption"].Value as string;
+                        statusName = command.Parameters["o_strStatusName"].Value as string;
+                        timeZoneCaption = command.Parameters["o_strTimeZoneCaption"].Value as string;
+                        startDateTime = ReadDateTimeOffset(command, "o_dtStartDt", "o_intStartDtOffset");
+                        endDateTime = ReadDateTimeOffset(command, "o_dtEndDt", "o_intEndDtOffset");
+                        durationSec = (int)command.Parameters["o_intDurationSec"].Value;
+                        agentVersion = command.Parameters["o_strAgentVersion"].Value as string;
+                        userName = command.Parameters["o_strUserName"].Value as string;
+                        userDomainName = command.Parameters["o_strUserDomainName"].Value as string;
+                        hostName = command.Parameters["o_strHostName"].Value as string;
+                        dnsDomainName = command.Parameters["o_strDNSDomainName"].Value as string;
+                        isNew = (bool)command.Parameters["o_bIsNew"].Value;
+                        isComplete = (bool)command.Parameters["o_bIsComplete"].Value;
+                        hasData = (bool)command.Parameters["o_bHasData"].Value;
+                        messageCount = (int)command.Parameters["o_intMessageCount"].Value;
+                        criticalMessageCount = (int)command.Parameters["o_intCriticalMessageCount"].Value;
+                        errorMessageCount = (int)command.Parameters["o_intErrorMessageCount"].Value;
+                        warningMessageCount = (int)command.Parameters["o_intWarningMessageCount"].Value;
+                        addedDateTime = ReadDateTimeOffset(command, "o_dtAddedDt", "o_intAddedDtOffset");
+                        updatedDateTime = ReadDateTimeOffset(command, "o_dtUpdatedDt", "o_intUpdatedDtOffset");
+                        updateUser = command.Parameters["o_strUpdatedUser"].Value as string;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads a timestamp stored as a UTC time and the minutes of its offset.
+        /// </summary>
+        private static DateTimeOffset ReadDateTimeOffset(DbCommand command, string dateTimeName, string offsetName)
+        {
+            int offsetMinutes = (int)command.Parameters[offsetName].Value;
+            DateTime utcDateTime = (DateTime)command.Parameters[dateTimeName].Value;
+            return new DateTimeOffset(DateTime.SpecifyKind(utcDateTime, DateTimeKind.Utc)).ToOffset(TimeSpan.FromMinutes(offsetMinutes));
+        }
+
+        /// <summary>
         /// Adds a new session file
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:ValidateArgumentsOfPublicMethods", MessageId = "Garvatec.Data.InterprocessLock.Vista.Extensions.DataParameterCollection.Add<System.String>(System.String,System.String,System.Int32,System.Data.ParameterDirection,System.Int32,System.String)", Justification = "fileNamePath is checked for null and handled")]
@@ -1948,6 +2043,38 @@ namespace Garvatec.Data.Internal
 
                         // The rows hold one entry for each distinct product name and version.
                         return ExecuteQueryNoErrorHandling(command);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Reads the user profile with the specified user name</summary>
+        /// <param name="userName">The unique name of the user</param>
+        /// <param name="userId">The unique Id of the user profile</param>
+        /// <param name="userCaption">The display caption of the user</param>
+        /// <param name="lastAccessDt">When the user last used the repository</param>
+        public void UserProfileGetByUserName(string userName, out Guid userId, out string userCaption, out DateTimeOffset lastAccessDt)
+        {
+            using (IDisposable lockObject = GetLock())
+            {
+                using ( DbConnection connection = CreateConnection() )
+                {
+                    using ( DbCommand command = CreateCommand("msp_UserProfileGetByUserName", connection, CommandType.StoredProcedure) )
+                    {
+                        command.CommandType = CommandType.StoredProcedure;
+                        CreateParameter(command, "i_strUserName", DbType.String, ParameterDirection.Input, 120, userName);
+
+                        CreateParameter(command, "o_uidUserId", DbType.Guid, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_strUserCaption", DbType.String, ParameterDirection.Output, 256, null);
+                        CreateParameter(command, "o_dtLastAccessDt", DbType.DateTime, ParameterDirection.Output, null, null);
+                        CreateParameter(command, "o_intLastAccessDtOffset", DbType.Int32, ParameterDirection.Output, null, null);
+
+                        AddErrorOutputParameters(command);
+                        ExecuteNonQuery(command);
+
+                        userId = (Guid)command.Parameters["o_uidUserId"].Value;
+                        userCaption = command.Parameters["o_strUserCaption"].Value as string;
+                        lastAccessDt = ReadDateTimeOffset(command, "o_dtLastAccessDt", "o_intLastAccessDtOffset");
                     }
                 }
             }

@@ -313,7 +313,7 @@ namespace Garvatec.Data.Internal
         try
         {
           //modify the page size to be 4K
-          provider.SetPageSize(VistaDBDatabaseProvider.BufferingSize.Size_4Kb);
+          provider.SetPageSize(4);
         }
         catch (Exception ex)
         {

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Xml.Serialization;
 using Garvatec.Analyst.AddIn;
+using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
 using Garvatec.Server.Client;
 

@@ -16,6 +16,10 @@ namespace Garvatec.Monitor.AddIn
         /// <summary>
         /// Stored remotely
         /// </summary>
-        Remote
+        Remote,
+        /// <summary>
+        /// The Hub's own key, on the server
+        /// </summary>
+        Hub
     }
 }

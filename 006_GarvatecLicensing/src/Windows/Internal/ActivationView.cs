@@ -174,6 +174,7 @@ namespace Garvatec.Licensing.Windows.Internal
                     showFinish = true;                 
                     break;
                 case ActivationResult.GeneralFailure:
+                case ActivationResult.Unreachable:
                     showActivationRetry = true;
                     showActivationManual = true;
                     m_FailedFirstTime = true;

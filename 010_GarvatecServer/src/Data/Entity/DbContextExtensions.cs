@@ -1,7 +1,7 @@
 using System;
 using System.Data.Entity.Infrastructure;
-using System.Data.Metadata.Edm;
-using System.Data.Objects;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Core.Objects;
 
 namespace Garvatec.Server.Data.Entity
 {

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Data.Common;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
-using System.Data.Metadata.Edm;
-using System.Data.Mapping;
-using System.Data.Objects;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Core.Mapping;
+using System.Data.Entity.Core.Objects;
 using System.Xml.Linq;
 
 namespace Garvatec.Server.Data.Entity

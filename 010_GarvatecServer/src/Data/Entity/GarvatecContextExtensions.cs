@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity.Infrastructure;
 using Garvatec.Server.Data.Entity;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
-using DbObjectContext = System.Data.Objects.ObjectContext;
+using DbObjectContext = System.Data.Entity.Core.Objects.ObjectContext;
 
 namespace Garvatec.Server.Data.Entity
 {

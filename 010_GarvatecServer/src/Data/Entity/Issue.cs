@@ -246,7 +246,7 @@ namespace Garvatec.Server.Data.Entity
             // Only the first event goes to AddIssue, which also records the system note. For
             // example, with three ids, index 0 creates the issue and indexes 1 and 2 are attached
             // by the loop below.
-            Guid issueId = repository.AddIssue(sessionEventIds[0], openByRule ? Data.IssueStatus.Active : Data.IssueStatus.@new, caption,
+            Guid issueId = repository.AddIssue(sessionEventIds[0], openByRule ? Data.IssueStatus.Active : Data.IssueStatus.New, caption,
                                                description, workaround, isPublic, publicCaption, publicDescription,
                                                publicWorkaround, systemNote, assignedUserId, auditUserId);
 

@@ -14,11 +14,11 @@ namespace Garvatec.Server.Data.Entity
         {
             get
             {
-                // The value is parsed once and cached. The Undefined value marks "not parsed yet".
+                // The value is parsed once and cached. The zero value (None) marks "not parsed yet".
                 // Enum.Parse throws if Name matches no member.
                 lock (this)
                 {
-                    if (m_Value == Server.Data.SessionEventAction.Undefined)
+                    if (m_Value == Server.Data.SessionEventAction.None)
                         m_Value = (Server.Data.SessionEventAction)Enum.Parse(typeof(Server.Data.SessionEventAction), this.Name, true);
                 }
 

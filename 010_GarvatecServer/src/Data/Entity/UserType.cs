@@ -24,7 +24,7 @@ namespace Garvatec.Server.Data.Entity
             {
                 lock (this)
                 {
-                    if (m_Value == Server.Data.UserType.Undefined)
+                    if (m_Value == Server.Data.UserType.Unknown)
                         m_Value = (Server.Data.UserType)Enum.Parse(typeof(Server.Data.UserType), this.Name, true);
                 }
 

@@ -12,6 +12,21 @@ namespace Garvatec.Analyst.AddIn
     public interface IRepository
     {
         /// <summary>
+        /// The unique id of the repository.
+        /// </summary>
+        Guid Id { get; }
+
+        /// <summary>
+        /// The unique name of the repository.
+        /// </summary>
+        string Name { get; }
+
+        /// <summary>
+        /// A description of the repository.
+        /// </summary>
+        string Description { get; }
+
+        /// <summary>
         /// The display caption of the repository.
         /// </summary>
         string Caption { get; }
@@ -40,5 +55,10 @@ namespace Garvatec.Analyst.AddIn
         /// Opens the stored data of a session.
         /// </summary>
         Stream LoadSessionStream(Guid sessionId);
+
+        /// <summary>
+        /// Checks whether the repository holds the data of a file of a session.
+        /// </summary>
+        bool SessionDataExists(Guid sessionId, Guid fileId);
     }
 }

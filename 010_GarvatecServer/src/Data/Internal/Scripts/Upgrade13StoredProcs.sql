@@ -1,0 +1,4 @@
+-- Upgrade13StoredProcs: a part of the 1.2 to 1.3 step, from the history of the schema before 1.3.
+-- Embedded repository databases of this build are created at 1.3 from Garvatec_Repository_Ref.vdb4.gz
+-- and SQL Server ones at 2.2 from Garvatec_Repository_Ref.sql.gz, so no database this build makes
+-- is older than 1.3 and this part has nothing to change.

@@ -1,0 +1,3 @@
+-- Upgrade22SqlStoredProcs: the SQL Server part of the 2.1 to 2.2 step. SQL Server repository databases of this build
+-- are created at 2.2 from Garvatec_Repository_Ref.sql.gz, which already holds what this step adds,
+-- so this part has nothing to change.

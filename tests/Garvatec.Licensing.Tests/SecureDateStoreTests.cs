@@ -1,0 +1,26 @@
+using Garvatec.Licensing.Internal;
+using Xunit;
+
+namespace Garvatec.Licensing.Tests
+{
+    /// <summary>
+    /// The secure date store (the trial and activation grace clocks) for this build.
+    /// </summary>
+    public class SecureDateStoreTests
+    {
+        [Fact]
+        public void EveryWayIntoTheStoreIsRefusedByTheCallStackCheck()
+        {
+            Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.CheckDateStoreValues(1, 1));
+            Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.ValidateKeylessTrial(1, 1));
+            Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.ValidateActivationGracePeriod(1, 1));
+            Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.ValidateTrialKey(1, 1, "AAAAAAAAAAAAAAAAAAAAAAAAA"));
+        }
+
+        [Fact]
+        public void TheGraceIsNotResetWithoutAnActivatedLicense()
+        {
+            Assert.Null(SecureDateStore.ResetActivationGrace(1, 1, null));
+        }
+    }
+}
