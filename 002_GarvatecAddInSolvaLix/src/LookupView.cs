@@ -60,7 +60,7 @@ namespace Garvatec.AddIn.SolvaLix
 
         /// <summary>The icon of the view.</summary>
         [Browsable(false)]
-        public new Icon Icon
+        public Icon Icon
         {
             get { return Properties.Resources.favicon; }
         }

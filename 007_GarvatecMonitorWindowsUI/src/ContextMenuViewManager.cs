@@ -22,6 +22,26 @@ namespace Garvatec.Monitor.Windows.UI
         protected abstract IList<TExtensionView> GetViews();
 
         /// <summary>
+        /// Adds one item per managed view at the bottom of the context menu; each item's Tag is its view.
+        /// </summary>
+        public void ContextMenuConfigure(ContextMenuEventArgs e, DevExpress.XtraBars.ItemClickEventHandler itemClick)
+        {
+            bool startGroup = true;
+            foreach (TExtensionView view in GetViews())
+            {
+                // The first view item starts a group, so a line separates the views from the menu's own items.
+                DevExpress.XtraBars.BarItem item = FormExtensions.AddCommand(e.ContextMenu, view.Label, view.Name, startGroup, view).Item;
+                startGroup = false;
+
+                if (view.Icon != null)
+                    item.Glyph = new System.Drawing.Icon(view.Icon, 16, 16).ToBitmap();
+
+                if (itemClick != null)
+                    item.ItemClick += itemClick;
+            }
+        }
+
+        /// <summary>
         /// Method that should be executed when the context menu gets displayed to hide the items of managed views
         /// </summary>
         public void ContextMenuSuppress(ContextMenuEventArgs e)

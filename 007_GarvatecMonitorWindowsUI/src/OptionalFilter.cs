@@ -17,5 +17,10 @@ namespace Garvatec.Monitor.Windows.UI {
 		/// Only include items where the value is false
 		/// </summary>
 		False = -1,
+
+		/// <summary>
+		/// Same as <see cref="DoNotFilter"/>.
+		/// </summary>
+		Any = DoNotFilter,
 	}
 }

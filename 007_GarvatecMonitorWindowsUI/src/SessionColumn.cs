@@ -57,5 +57,10 @@ namespace Garvatec.Monitor.Windows.UI {
 		ScreenHeight = 48,
 		ColorDepth = 49,
 		CommandLine = 50,
+
+		/// <summary>
+		/// No session column: a grid column tagged with it is hidden.
+		/// </summary>
+		None = -1,
 	}
 }

@@ -13,7 +13,6 @@ using Garvatec.Analyst.AddIn;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
 using Garvatec.Monitor;
-using Garvatec.Monitor.Internal;
 using Garvatec.Monitor.Windows.UI.TreeNodes;
 using Garvatec.Windows.UI;
 

@@ -4,10 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Garvatec.Analyst.AddIn;
-using Garvatec.Monitor.Capture;
-using Garvatec.Monitor.Capture.Infrastructure;
 using Garvatec.Monitor.Windows.UI.TreeNodes;
-using Garvatec.Monitor.Windows.UI.Widgets;
 using Garvatec.Windows.UI;
 using Janus.Windows.UI.CommandBars;
 

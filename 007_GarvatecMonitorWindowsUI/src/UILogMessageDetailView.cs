@@ -84,7 +84,7 @@ namespace Garvatec.Monitor.Windows.UI
             {
                 m_VisualStyle = value;
 
-                mainPanelManager.VisualStyle = value;
+                mainPanelManager.VisualStyle = VisualStyleConverter.ToPanel(value);
 
                 commentsList.VisualStyle = value;
                 detailsViewer.VisualStyle = value;

@@ -744,7 +744,7 @@ namespace Garvatec.Monitor.Windows.UI
             // 
             // messageTreeView
             // 
-            messageTreeView.BorderStyle = BorderStyle.None;
+            messageTreeView.BorderStyle = System.Windows.Forms.BorderStyle.None;
             messageTreeView.CheckBoxes = true;
             messageTreeView.Dock = DockStyle.Fill;
             messageTreeView.HotTracking = true;

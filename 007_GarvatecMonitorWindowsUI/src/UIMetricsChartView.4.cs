@@ -13,6 +13,7 @@ using DevExpress.XtraCharts;
 using Janus.Windows.GridEX;
 using Janus.Windows.UI;
 using Janus.Windows.UI.CommandBars;
+using InheritableBoolean = Janus.Windows.UI.InheritableBoolean;
 
 using Garvatec.Windows.UI;
 
@@ -21,7 +22,6 @@ using Garvatec.Monitor.Windows.UI.Internal;
 
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
-using Garvatec.Monitor.Windows.UI.Forms;
 
 namespace Garvatec.Monitor.Windows.UI
 {

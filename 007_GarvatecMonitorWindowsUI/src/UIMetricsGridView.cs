@@ -386,7 +386,7 @@ namespace Garvatec.Monitor.Windows.UI
             //we copy the settings to the alternate combo for the other toolbar
             cboAnalysis = (UIComboBox)cmdMetricAnalyze1.Control;
             cboAnalysis.ComboStyle = ComboStyle.DropDownList;
-            cboAnalysis.BorderStyle = BorderStyle.None;
+            cboAnalysis.BorderStyle = Janus.Windows.UI.BorderStyle.None;
             cboAnalysis.VisualStyle = VisualStyleConverter.ToUI(VisualStyle);
             cboAnalysis.Office2007ColorScheme = mainCommandManager.Office2007ColorScheme;
         }
@@ -413,7 +413,7 @@ namespace Garvatec.Monitor.Windows.UI
             //we copy the settings to the alternate combo for the other toolbar
             cboSort = (UIComboBox)cmdMetricSortBy1.Control;
             cboSort.ComboStyle = ComboStyle.DropDownList;
-            cboSort.BorderStyle = BorderStyle.None;
+            cboSort.BorderStyle = Janus.Windows.UI.BorderStyle.None;
             cboSort.VisualStyle = VisualStyleConverter.ToUI(VisualStyle);
             cboSort.Office2007ColorScheme = mainCommandManager.Office2007ColorScheme;
         }

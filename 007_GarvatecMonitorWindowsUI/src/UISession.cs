@@ -11,7 +11,6 @@ using Garvatec.Analyst.AddIn;
 using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
 using Garvatec.Monitor.AddIn;
-using Garvatec.Monitor.Internal;
 using Garvatec.Monitor.Windows.UI.Internal;
 using Garvatec.Windows.UI;
 using Janus.Windows.Common;
@@ -301,7 +300,7 @@ namespace Garvatec.Monitor.Windows.UI
             {
                 logMessages.VisualStyle = value;
 
-                mainPanelManager.VisualStyle = value;
+                mainPanelManager.VisualStyle = VisualStyleConverter.ToPanel(value);
 
                 metricsView.VisualStyle = value;
                 sessionDetails.VisualStyle = value;

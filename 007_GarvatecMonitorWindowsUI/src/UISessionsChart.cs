@@ -58,7 +58,7 @@ namespace Garvatec.Monitor.Windows.UI
 
     protected override void OnSessionSummariesChanged()
     {
-      SetDisplaySessions(SessionSummaries);
+      SetDisplaySessions((SessionSummaryCollection)SessionSummaries);
     }
 
     protected override Predicate<ISessionSummary> OnSelectedItemsFilterGet()

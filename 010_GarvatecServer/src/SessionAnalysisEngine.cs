@@ -6,7 +6,6 @@ using System.Linq;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
 using Garvatec.Monitor;
-using Garvatec.Monitor.Internal;
 using Garvatec.Server.Data;
 
 namespace Garvatec.Server

@@ -102,6 +102,14 @@ namespace Garvatec.Agent.Tests
         }
 
         /// <summary>
+        /// The captions of the latest messages the program holds at the severity given or worse, oldest first.
+        /// </summary>
+        public string[] RecentCaptions(LogMessageSeverity severity)
+        {
+            return MonitorMessenger.GetMessageBuffer(message => message.Severity <= severity).Select(message => message.Caption).ToArray();
+        }
+
+        /// <summary>
         /// Logs queued messages with the captions given.
         /// </summary>
         public void WriteQueued(params string[] captions)

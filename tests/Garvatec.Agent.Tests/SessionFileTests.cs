@@ -36,6 +36,8 @@ namespace Garvatec.Agent.Tests
                     Assert.Equal(new[] { LogMessageSeverity.Information, LogMessageSeverity.Verbose, LogMessageSeverity.Warning, LogMessageSeverity.Error }, messages.Select(message => message.Severity).ToArray());
                     Assert.Equal("3 settings from app.config", messages[1].Description);
                     Assert.Equal(typeof(ProgramRunner).FullName, messages[0].ClassName);
+                    Assert.Equal(typeof(ProgramRunner).FullName + ".LogAndEnd", messages[0].MethodFullName);
+                    Assert.Equal("Configuration loaded\r\n3 settings from app.config", messages[1].Message);
 
                     IExceptionInfo exception = messages[2].Exception;
                     Assert.Equal(typeof(InvalidOperationException).FullName, exception.TypeName);
@@ -65,7 +67,7 @@ namespace Garvatec.Agent.Tests
                     Assert.Equal(SessionStatus.Running, session.Status);
                     Assert.False(session.Summary.IsComplete);
                     Assert.Equal(1, session.CriticalCount);
-                    Assert.Contains(session.Messages, message => message.Caption == "Committed" && message.Severity == LogMessageSeverity.Critical);
+                    Assert.Contains<LogMessage>(session.Messages, message => message.Caption == "Committed" && message.Severity == LogMessageSeverity.Critical);
                 }
             }
         }
@@ -83,7 +85,7 @@ namespace Garvatec.Agent.Tests
                     Session session = new SessionCollection().Add(stream, false);
                     Assert.Equal(SessionStatus.Normal, session.Status);
                     Assert.True(session.Summary.IsComplete);
-                    Assert.Equal(new[] { "First", "Second" }, session.Messages.Select(message => message.Caption));
+                    Assert.Equal(new[] { "First", "Second" }, session.Messages.Select((LogMessage message) => message.Caption));
                 }
             }
         }
@@ -113,7 +115,7 @@ namespace Garvatec.Agent.Tests
                 Assert.Equal(Enumerable.Range(1, files.Count), headers.Select(header => header.FileSequence));
                 Assert.Equal(new[] { true }, headers.Where(header => header.IsLastFile).Select(header => header == headers.Last()));
                 Assert.Equal(files.Count, headers.Select(header => header.FileId).Distinct().Count());
-                Assert.Equal(new[] { "One", "Two" }, session.Messages.Select(message => message.Caption));
+                Assert.Equal(new[] { "One", "Two" }, session.Messages.Select((LogMessage message) => message.Caption));
                 Assert.Equal(SessionStatus.Normal, session.Status);
                 Assert.Equal(files.Count, session.FileStorageSummary.FragmentList.Count);
                 Assert.Equal(0, session.PacketsLostCount);
@@ -123,7 +125,7 @@ namespace Garvatec.Agent.Tests
                 session.Write(whole);
                 whole.Position = 0;
                 Session rewritten = new SessionCollection().Add(whole, true);
-                Assert.Equal(new[] { "One", "Two" }, rewritten.Messages.Select(message => message.Caption));
+                Assert.Equal(new[] { "One", "Two" }, rewritten.Messages.Select((LogMessage message) => message.Caption));
                 Assert.True(rewritten.Summary.IsComplete);
             }
         }
@@ -140,7 +142,7 @@ namespace Garvatec.Agent.Tests
                 byte[] bytes = File.ReadAllBytes(program.FindSessionFiles().Single());
                 MemoryStream truncated = new MemoryStream(bytes, 0, bytes.Length - 3);
                 Session session = new SessionCollection().Add(truncated, true);
-                Assert.Equal(new[] { "Kept" }, session.Messages.Select(message => message.Caption));
+                Assert.Equal(new[] { "Kept" }, session.Messages.Select((LogMessage message) => message.Caption));
             }
         }
 

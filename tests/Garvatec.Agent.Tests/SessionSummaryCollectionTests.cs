@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
@@ -27,6 +28,23 @@ namespace Garvatec.Agent.Tests
             Assert.False(production.TryGetValue(first.Id, out found));
             Assert.Equal(new[] { "Production" }, production.Select(summary => summary.Environment));
             Assert.Single(hosts);
+        }
+
+        [Fact]
+        public void AFilterChangeIsOneBatchForTheCollectionAndItsClones()
+        {
+            SessionSummaryCollection sessions = new SessionSummaryCollection();
+            sessions.Add(Summary("Production", "alpha"));
+            sessions.Add(Summary("Test", "beta"));
+            BindingListEx<ISessionSummary> clone = sessions.Clone();
+            List<string> events = new List<string>();
+            clone.BeginUpdate += (sender, e) => events.Add("Begin");
+            clone.EndUpdate += (sender, e) => events.Add("End");
+
+            sessions.Filter = summary => summary.Environment == "Production";
+
+            Assert.Equal(new[] { "Begin", "End" }, events);
+            Assert.Single(clone);
         }
 
         private static ISessionSummary Summary(string environment, string hostName)

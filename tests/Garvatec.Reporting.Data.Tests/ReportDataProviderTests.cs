@@ -36,6 +36,13 @@ namespace Garvatec.Reporting.Data.Tests
             Assert.Equal(1, version["ProblemSessions"]);
             Assert.Equal(3, version["ErrorCount"]);
 
+            // Analysis grouped the three errors, all logged under one category, by category and by class.
+            DataRow category = health.ApplicationCategoryErrors.Rows.Cast<DataRow>().Single();
+            Assert.Equal("Report Tests", category["CategoryName"]);
+            Assert.Equal(2, category["Sessions"]);
+            Assert.Equal(3, category["Occurrences"]);
+            Assert.Equal(typeof(ProductProgram).FullName, health.ApplicationClassErrors.Rows.Cast<DataRow>().Single()["ClassName"]);
+
             DataRow user = health.ApplicationUsers.Rows.Cast<DataRow>().Single();
             Assert.Equal(Environment.UserName, user["UserName"]);
             Assert.Equal(2, user["Sessions"]);
@@ -59,6 +66,7 @@ namespace Garvatec.Reporting.Data.Tests
             DataRow version = errors.Versions.Rows.Cast<DataRow>().Single();
             Assert.Equal(application.ApplicationKey, version["ApplicationKey"]);
             Assert.Equal(1, version["Sessions"]);
+            Assert.Equal(1, errors.ApplicationCategoryErrors.Rows.Cast<DataRow>().Single()["Occurrences"]);
         }
 
         [Fact]
@@ -92,7 +100,7 @@ namespace Garvatec.Reporting.Data.Tests
             DataTable products = provider.BoundParameterFill(new ReportParameter("productName", "ProductName"));
             DataTable applications = provider.BoundParameterFill(new ReportParameter("applicationName", "ApplicationName"));
 
-            Assert.Equal(new[] { ReportRepositoryFixture.Alpha, ReportRepositoryFixture.Beta }, products.Rows.Cast<DataRow>().Select(row => (string)row["ProductName"]).Where(name => name.StartsWith("Report")));
+            Assert.Equal(new[] { ReportRepositoryFixture.Alpha, ReportRepositoryFixture.Beta }, products.Rows.Cast<DataRow>().Select(row => (string)row["ProductName"]));
             Assert.Equal(new[] { ReportRepositoryFixture.AlphaConsole }, applications.Rows.Cast<DataRow>().Select(row => (string)row["ApplicationName"]));
         }
     }

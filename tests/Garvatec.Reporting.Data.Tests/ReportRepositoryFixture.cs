@@ -1,7 +1,13 @@
 using System;
+using System.Data;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Garvatec.Analyst.Data;
+using Garvatec.Analyst.AddIn;
 using Garvatec.Data;
+using Garvatec.Monitor;
+using Garvatec.Monitor.AddIn;
 
 namespace Garvatec.Reporting.Data.Tests
 {
@@ -34,10 +40,26 @@ namespace Garvatec.Reporting.Data.Tests
             Repository = RepositoryManager.User;
             Repository.Initialize();
             string logs = PathManager.FindBestPath(PathType.Logs);
-            using (ProgressMonitorStack monitors = new ProgressMonitorStack("Merging test sessions"))
+            foreach (string product in new[] { Alpha, Beta })
             {
-                Repository.Merge(monitors, Path.Combine(logs, Alpha));
-                Repository.Merge(monitors, Path.Combine(logs, Beta));
+                foreach (string path in Directory.GetFiles(Path.Combine(logs, product), "*.glf"))
+                {
+                    // Each file goes in as a stream read from its start; the repository closes it.
+                    Repository.AddSession(File.OpenRead(path));
+                }
+            }
+
+            // The errors by category and class come from the analysis of the sessions, which the
+            // desktop runs in the background; the fixture waits until it has analyzed them all.
+            AddInManager addInManager = new AddInManager(GarvatecEnvironment.Analyst, Repository, null);
+            Repository.AnalysisEngine = new SessionAnalysisEngine(Repository, addInManager.GetRepositoryManager(Repository));
+            Repository.AnalysisEngine.Start();
+            Guid[] sessionIds = Repository.GetSessions().Tables[0].Rows.Cast<DataRow>().Select(row => (Guid)row["Session_Id"]).ToArray();
+            Guid[] waiting;
+            DateTime giveUp = DateTime.Now.AddSeconds(30);
+            while (Repository.EnsureSessionsAnalyzed(sessionIds, out waiting) == false && DateTime.Now < giveUp)
+            {
+                Thread.Sleep(100);
             }
         }
 

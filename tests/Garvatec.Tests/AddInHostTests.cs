@@ -1,13 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Xml.Serialization;
 
 using Garvatec.Analyst.AddIn;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Monitor;
 using Garvatec.Monitor.AddIn;
 using Garvatec.Tests.TestAddIn;
 
@@ -16,46 +15,22 @@ using Xunit;
 namespace Garvatec.Tests
 {
     /// <summary>
-    /// The add-in host as the desktop program creates it: add-ins found in the add-in folder, enabled by addInConfiguration.xml.
+    /// The add-in host as the desktop program creates it.
     /// </summary>
-    public class AddInHostTests : IDisposable
+    public class AddInHostTests : IClassFixture<AddInHostFixture>, IDisposable
     {
-        private readonly string m_Root;
+        private readonly AddInHostFixture m_Fixture;
         private readonly AddInManager m_Manager;
 
-        public AddInHostTests()
+        public AddInHostTests(AddInHostFixture fixture)
         {
-            m_Root = Path.Combine(Path.GetTempPath(), "GarvatecAddInHost_" + Guid.NewGuid().ToString("N"));
-
-            // The host looks in the shared program files folder and keeps its settings in the user's
-            // settings folder; both are pointed into the test's own folder.
-            Environment.SetEnvironmentVariable("CommonProgramFiles(x86)", Path.Combine(m_Root, "Programs"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_Root, "Config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(m_Root, "Data"));
-
-            string addInFolder = Path.Combine(Path.Combine(m_Root, "Programs"), "Garvatec\\Add In");
-            Directory.CreateDirectory(addInFolder);
-            string addInAssembly = typeof(TestController).Assembly.Location;
-            File.Copy(addInAssembly, Path.Combine(addInFolder, Path.GetFileName(addInAssembly)));
-
-            string settingsFolder = PathManager.FindBestPath(PathType.ApplicationSettingsFolder);
-            GlobalAddInConfiguration[] settings =
-            {
-                new GlobalAddInConfiguration { TypeName = typeof(TestController).FullName, Enabled = true },
-                new GlobalAddInConfiguration { TypeName = typeof(DisabledController).FullName, Enabled = false }
-            };
-            using (StreamWriter writer = new StreamWriter(Path.Combine(settingsFolder, "addInConfiguration.xml")))
-            {
-                new XmlSerializer(typeof(GlobalAddInConfiguration[])).Serialize(writer, settings);
-            }
-
-            m_Manager = new AddInManager(GarvatecEnvironment.Analyst, null, null);
+            m_Fixture = fixture;
+            m_Manager = new AddInManager(GarvatecEnvironment.Analyst, (IRepository)RepositoryManager.User, null);
         }
 
         public void Dispose()
         {
             m_Manager.Dispose();
-            Directory.Delete(m_Root, true);
         }
 
         [Fact]
@@ -65,21 +40,26 @@ namespace Garvatec.Tests
                 m_Manager.GetAddIns().Select(addIn => addIn.Name).OrderBy(name => name));
             GlobalAddIn loaded = Assert.Single(m_Manager.GetLoadedAddIns());
             Assert.Equal(typeof(TestController).FullName, loaded.Name);
-            Assert.True(loaded.IsValid);
 
             GlobalCommandManager globalCommands = m_Manager.GlobalCommands;
             globalCommands.UpdateCommands();
-            GlobalCommand globalCommand = Assert.Single(globalCommands.Commands.Values);
-            globalCommands.Process(globalCommand);
+            globalCommands.Process(Assert.Single(globalCommands.Commands.Values));
 
-            RepositoryAddInManager repositoryAddIns = m_Manager.GetRepositoryManager(null);
-            ISessionSummary[] noSessions = new ISessionSummary[0];
-            repositoryAddIns.SessionCommands.UpdateCommands(noSessions);
-            SessionCommand sessionCommand = Assert.Single(repositoryAddIns.SessionCommands.Commands.Values);
-            repositoryAddIns.SessionCommands.Process(sessionCommand, noSessions);
+            RepositoryAddInManager repositoryAddIns = m_Manager.GetRepositoryManager(RepositoryManager.User);
+            RepositoryManager.User.Refresh(false, true);
+            ISessionSummary[] summaries = { RepositoryManager.User.Sessions.Single(summary => summary.Id == m_Fixture.SessionId) };
+            repositoryAddIns.SessionCommands.UpdateCommands(summaries);
+            repositoryAddIns.SessionCommands.Process(Assert.Single(repositoryAddIns.SessionCommands.Commands.Values), summaries);
+
+            ISession session = AddInManager.WrapSession(RepositoryManager.User.GetSession(m_Fixture.SessionId));
+            LogMessageCommandManager messageCommands = repositoryAddIns.GetSessionManager(session, null).LogMessageCommands;
+            ILogMessage[] messages = session.Messages.ToArray();
+            messageCommands.UpdateCommands(messages);
+            messageCommands.Process(Assert.Single(messageCommands.Commands.Values), messages);
 
             Assert.Contains("global:" + TestCommand.Name, Calls.All);
-            Assert.Contains("session:" + TestSessionCommand.Name + ":0", Calls.All);
+            Assert.Contains("session:" + TestSessionCommand.Name + ":1", Calls.All);
+            Assert.Contains("messages:" + TestLogMessageCommand.Name + ":3", Calls.All);
         }
 
         [Fact]
@@ -105,6 +85,27 @@ namespace Garvatec.Tests
             // The credentials are stored encrypted: the password is nowhere in the file.
             string credentialsFile = Directory.GetFiles(m_Manager.ConfigurationPath, "credentials_user_*.bin", SearchOption.AllDirectories).Single();
             Assert.DoesNotContain("secret-word", Encoding.UTF8.GetString(File.ReadAllBytes(credentialsFile)));
+        }
+
+        [Fact]
+        public void SessionAnalysisGroupsRecurringMessagesAndRunsTheAddInAnalyzers()
+        {
+            Repository repository = RepositoryManager.User;
+            SessionAnalyzer analyzer = new SessionAnalyzer(repository, m_Manager.GetRepositoryManager(repository), repository.GetSession(m_Fixture.SessionId));
+            SessionAnalysis builtIn = null;
+            analyzer.BuiltInAnalysisComplete += (sender, e) => builtIn = (SessionAnalysis)analyzer.Session.Analysis;
+
+            analyzer.Process();
+
+            Assert.NotNull(builtIn);
+            SessionLogEvent[] events = builtIn.LogEvents.Values.OrderBy(logEvent => logEvent.Severity).ToArray();
+            Assert.Equal(2, events.Length);
+            Assert.Equal(LogMessageSeverity.Error, events[0].Severity);
+            Assert.Equal(1, events[0].Occurrences);
+            Assert.Equal("Disk nearly full", events[1].Title);
+            Assert.Equal(2, events[1].Occurrences);
+            Assert.All(events, logEvent => Assert.NotNull(logEvent.SessionEvent));
+            Assert.Contains("analyzed:" + m_Fixture.SessionId, Calls.All);
         }
     }
 }

@@ -9,7 +9,6 @@ using DevExpress.XtraEditors;
 
 using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
-using Garvatec.Serialization.Internal;
 using Garvatec.Windows.UI;
 using Janus.Windows.GridEX;
 

@@ -7,6 +7,7 @@ using Garvatec.Data;
 using Garvatec.Windows.UI;
 
 using Janus.Windows.GridEX;
+using SelectionMode = Janus.Windows.GridEX.SelectionMode;
 
 namespace Garvatec.Monitor.Windows.UI.Internal
 {

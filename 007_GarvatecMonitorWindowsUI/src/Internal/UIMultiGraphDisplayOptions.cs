@@ -107,5 +107,10 @@ namespace Garvatec.Monitor.Windows.UI.Internal {
 		/// Computes a percentile line for the specified values
 		/// </summary>
 		Percentile = 1,
+
+		/// <summary>
+		/// Same as <see cref="Constant"/>: the line is drawn at the value given
+		/// </summary>
+		ActualValue = Constant,
 	}
 }

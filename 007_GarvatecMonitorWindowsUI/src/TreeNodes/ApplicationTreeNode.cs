@@ -2,7 +2,6 @@ using System;
 
 using Garvatec.Analyst.Data;
 using Garvatec.Monitor.Windows.UI.Data;
-using Garvatec.Monitor.Windows.UI.ListViews;
 using Garvatec.Windows.UI;
 
 namespace Garvatec.Monitor.Windows.UI.TreeNodes

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.XtraBars;
+using Garvatec.Analyst.Data;
 using Garvatec.Data;
 using Garvatec.Monitor.Windows.UI.Data;
 using Garvatec.Server.Client;

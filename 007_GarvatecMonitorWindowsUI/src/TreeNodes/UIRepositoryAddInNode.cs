@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Garvatec.Analyst.Data;
-using Garvatec.AddIn;
 using Garvatec.Data;
 using Garvatec.Monitor.AddIn;
 using Garvatec.Windows;

@@ -23,7 +23,7 @@ namespace Garvatec.Server.Data
     /// repository database, the session files it keeps under its folder, its full-text index, and
     /// the engines that work over them.
     /// </summary>
-    public class CentralRepository : ISessionStore, IEventQueueStore, IDisposable
+    public class CentralRepository : ISessionStore, IRepositoryAnalysisDataProvider, IEventQueueStore, IDisposable
     {
         private readonly object m_Lock = new object();
         private readonly ServerContext m_Context;
@@ -118,7 +118,8 @@ namespace Garvatec.Server.Data
 
                 Directory.CreateDirectory(m_RepositoryPath);
 
-                RepositoryRelationalStore database = new RepositoryRelationalStore(m_ProviderSettings, null);
+                // A tenant's repository takes the tenant's key, so events queued for the tenant find it.
+                RepositoryRelationalStore database = new RepositoryRelationalStore(m_ProviderSettings, (m_Tenant != null) ? m_Tenant.Id : (Guid?)null);
                 database.Open();
 
                 try
@@ -178,10 +179,22 @@ namespace Garvatec.Server.Data
             get { return m_BaseUrl; }
         }
 
-        /// <summary>The caption of the repository: the tenant name, or the hub's name for a single repository.</summary>
+        /// <summary>The name of the repository: the tenant name, or "Hub" for a single repository.</summary>
+        public string Name
+        {
+            get { return (m_Tenant != null) ? m_Tenant.Name : "Hub"; }
+        }
+
+        /// <summary>The caption of the repository.</summary>
         public string Caption
         {
             get { return (m_Tenant != null) ? m_Tenant.Name : "Hub Repository"; }
+        }
+
+        /// <summary>Describes the repository by where it keeps its data.</summary>
+        public string Description
+        {
+            get { return string.Format("Repository stored in {0}", m_RepositoryPath); }
         }
 
         /// <summary>The hub repository accepts sessions, so it is never read-only.</summary>
@@ -550,10 +563,8 @@ namespace Garvatec.Server.Data
         /// </summary>
         public RepositoryTransaction StartTransaction(string auditUser, IPAddress ipAddress)
         {
-            if (string.IsNullOrEmpty(auditUser))
-                return new RepositoryTransaction(Database, Database.SystemUserId, "LocalSystem", ipAddress);
-
-            return new RepositoryTransaction(Database, Database.SystemUserId, auditUser, ipAddress);
+            // Changes are recorded against the repository's system user; a name given is kept for the logs.
+            return new RepositoryTransaction(Database, Database.SystemUserId, string.IsNullOrEmpty(auditUser) ? "LocalSystem" : auditUser, ipAddress);
         }
 
         #endregion
@@ -692,11 +703,12 @@ namespace Garvatec.Server.Data
         }
 
         /// <summary>
-        /// True when the session, or the given fragment of it, has its data stored.
+        /// True when the given fragment of a session (with an empty file id: its whole-session file)
+        /// is stored.
         /// </summary>
-        public bool SessionDataExists(Guid sessionId, Guid? fileId)
+        public bool SessionDataExists(Guid sessionId, Guid fileId)
         {
-            return fileId.HasValue ? Database.SessionFragmentFileExists(fileId.Value) : Database.SessionFileExists(sessionId);
+            return (fileId == Guid.Empty) ? Database.SessionFileExists(sessionId) : Database.SessionFragmentFileExists(fileId);
         }
 
         /// <summary>
@@ -708,8 +720,8 @@ namespace Garvatec.Server.Data
             if (sessionHeader == null)
                 throw new ArgumentNullException("sessionHeader");
 
-            bool existed = Database.AddOrUpdateSession(sessionHeader, isComplete, transaction);
-            OnSessionSaved(clientHostId, sessionHeader.Id, existed, transaction);
+            bool added = Database.AddOrUpdateSession(sessionHeader, isComplete, transaction);
+            OnSessionSaved(clientHostId, sessionHeader.Id, added, transaction);
         }
 
         /// <summary>
@@ -721,8 +733,8 @@ namespace Garvatec.Server.Data
             if (session == null)
                 throw new ArgumentNullException("session");
 
-            bool existed = Database.AddOrUpdateSession(session, isComplete, transaction);
-            OnSessionSaved(clientHostId, new Guid(session.id), existed, transaction);
+            bool added = Database.AddOrUpdateSession(session, isComplete, transaction);
+            OnSessionSaved(clientHostId, new Guid(session.id), added, transaction);
         }
 
         /// <summary>
@@ -787,7 +799,7 @@ namespace Garvatec.Server.Data
             SessionHeader header = LocalRepository.LoadSessionHeader(tempFileNamePath);
             bool existed = Database.SessionExists(header.Id);
             m_FileManager.Store(tempFileNamePath, header.Status != SessionStatus.Running, Database, transaction);
-            OnSessionSaved(Guid.Empty, header.Id, existed, transaction);
+            OnSessionSaved(Guid.Empty, header.Id, !existed, transaction);
             AddQueuedEvent("session", "sessionData", header.Id, transaction.AuditUserId, false);
             return !existed;
         }
@@ -801,9 +813,9 @@ namespace Garvatec.Server.Data
                 throw new ArgumentNullException("session");
 
             RepositoryTransaction transaction = StartTransaction(null, null);
-            bool existed = Database.AddOrUpdateSession(session, session.isComplete, transaction);
-            OnSessionSaved(Guid.Empty, new Guid(session.id), existed, transaction);
-            return !existed;
+            bool added = Database.AddOrUpdateSession(session, session.isComplete, transaction);
+            OnSessionSaved(Guid.Empty, new Guid(session.id), added, transaction);
+            return added;
         }
 
         /// <summary>
@@ -857,18 +869,124 @@ namespace Garvatec.Server.Data
                 BatchOperationEnd(this, EventArgs.Empty);
         }
 
-        private void OnSessionSaved(Guid clientHostId, Guid sessionId, bool existed, RepositoryTransaction transaction)
+        private void OnSessionSaved(Guid clientHostId, Guid sessionId, bool added, RepositoryTransaction transaction)
         {
             if ((clientHostId != Guid.Empty) && (transaction.IPAddress != null))
                 Database.SaveClientHostSession(clientHostId, sessionId, transaction.IPAddress);
 
-            if (!existed)
+            if (added)
                 AddQueuedEvent("session", "sessionNew", sessionId, transaction.AuditUserId, false);
 
             lock (m_Lock)
             {
                 m_ProductManager = null;
             }
+        }
+
+        #endregion
+
+        #region Analysis
+
+        /// <summary>The hub records log events, session events and metrics of the sessions it analyses.</summary>
+        public bool SupportsExtendedAnalysis
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Puts the analysis events a stopped worker held back in the event queue.
+        /// </summary>
+        public void RequeueSessionsForAnalysis(string hostName, int currentProcessId)
+        {
+            Database.RequeueEvents(hostName, currentProcessId);
+        }
+
+        /// <summary>
+        /// The hub hands sessions to analysis through its event queue ("session" / "sessionData"
+        /// events), not through an analysis queue of its own.
+        /// </summary>
+        public void DequeueSessionForAnalysis(string hostName, int processId, out int waitingSessions, out Guid? sessionId,
+                                              out bool? userBlocked, out DateTime? sessionWaitingSince, out DataSet fragments)
+        {
+            throw new NotSupportedException("The hub queues sessions for analysis through its event queue.");
+        }
+
+        /// <summary>
+        /// Marks a fragment of a session (or, without a fragment, every fragment of it) as analysed.
+        /// </summary>
+        public void RemoveSessionAnalysisQueue(Guid sessionId, Guid? fragmentId)
+        {
+            if (fragmentId.HasValue)
+            {
+                Database.ClearSessionFragmentAnalysisRequried(fragmentId.Value);
+                return;
+            }
+
+            using (DataSet fragments = Database.GetSessionAnalysisFragmentFiles(sessionId))
+            {
+                foreach (DataRow row in fragments.Tables[0].Rows)
+                    Database.ClearSessionFragmentAnalysisRequried((Guid)row["Session_Fragment_File_Id"]);
+            }
+        }
+
+        /// <summary>
+        /// Starts a session's analysis over and returns the packet sequence it restarts from.
+        /// </summary>
+        public long ResetSessionAnalysis(Guid sessionId, Version analysisVersion, OSVersionInfo versionInfo)
+        {
+            return Database.ResetSessionAnalysis(sessionId, analysisVersion, versionInfo);
+        }
+
+        /// <summary>
+        /// Records how far a session has been analysed.
+        /// </summary>
+        public void SaveSessionAnalysis(Guid sessionId, Version analysisVersion, OSVersionInfo versionInfo, long lastSequence)
+        {
+            Database.AddOrUpdateSessionAnalysis(sessionId, analysisVersion, versionInfo, lastSequence, false, null, null, null, null, null);
+        }
+
+        /// <summary>
+        /// Records a log event of an analysed session; a new session event, or one that now needs
+        /// review, is queued for the session event processors.
+        /// </summary>
+        public Guid SetLogEvent(Guid sessionId, string title, ILogMessage firstOccurrence, DateTimeOffset lastOccurrenceDt, int occurrences,
+                                out bool isNew, out Guid? sessionEventId, out bool? isNewSessionEvent, out bool? isSuppressed,
+                                out bool? addedToReview, out Guid? issueId)
+        {
+            Guid eventSessionEventId;
+            bool newSessionEvent, suppressed, review, textChanged;
+            Guid logEventId = Database.SetLogEvent(sessionId, title, firstOccurrence, lastOccurrenceDt, occurrences, out isNew, out eventSessionEventId,
+                                                   out newSessionEvent, out suppressed, out review, out issueId, out textChanged);
+
+            sessionEventId = eventSessionEventId;
+            isNewSessionEvent = newSessionEvent;
+            isSuppressed = suppressed;
+            addedToReview = review;
+
+            if (newSessionEvent)
+                AddQueuedEvent("sessionEvent", "sessionEventNew", eventSessionEventId, null, false);
+            else if (review)
+                AddQueuedEvent("sessionEvent", "sessionEventReview", eventSessionEventId, null, false);
+
+            return logEventId;
+        }
+
+        /// <summary>
+        /// Returns the metric definition of the session's application with the given name, adding it when new.
+        /// </summary>
+        public Guid AddOrGetMetricDefinition(Guid sessionId, string name, string metricType, string category, string counterName,
+                                             string caption, string description)
+        {
+            return Database.AddOrGetMetricDefinition(sessionId, name, metricType, category, counterName, caption, description);
+        }
+
+        /// <summary>
+        /// Adds the summary of one metric instance of a session.
+        /// </summary>
+        public Guid AddMetricInstance(Guid sessionId, Guid metricDefinitionId, string instanceName, int sampleCount, double minValue,
+                                      double maxValue, double averageValue, double percentileValue)
+        {
+            return Database.AddMetricInstance(sessionId, metricDefinitionId, instanceName, sampleCount, minValue, maxValue, averageValue, percentileValue);
         }
 
         #endregion
@@ -934,7 +1052,9 @@ namespace Garvatec.Server.Data
         /// </summary>
         public long AddQueuedEvent(string sourceName, string eventName, Guid? sourceItemId, Guid? sourceUserId, bool allowDuplicateEvent)
         {
-            return m_Context.EventQueue.AddQueuedEvent(Id, sourceName, eventName, sourceItemId, sourceUserId, allowDuplicateEvent);
+            // A single repository is its own event queue; a tenant's events go to the management queue.
+            IEventQueueStore queue = (m_Tenant == null) ? this : m_Context.EventQueue;
+            return queue.AddQueuedEvent(Id, sourceName, eventName, sourceItemId, sourceUserId, allowDuplicateEvent);
         }
 
         long IEventQueueStore.AddQueuedEvent(Guid repositoryId, string sourceName, string eventName, Guid? sourceItemId, Guid? sourceUserId, bool allowDuplicateEvent)

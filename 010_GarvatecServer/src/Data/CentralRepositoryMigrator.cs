@@ -35,7 +35,7 @@ namespace Garvatec.Server.Data
                 SqlDatabaseProvider.EnsureDatabaseExists(destinationSettings.ConnectionString);
 
                 //to get this to work we use the entity framework - store the full provider define, but put the connection string in the desired location
-                var destinationStore = new RepositoryRelationalStore(destinationSettings);
+                var destinationStore = new RepositoryRelationalStore(destinationSettings, null);
                 // The cast assumes the store built from SQL settings always exposes a
                 // SqlDatabaseProvider; any other provider throws here.
                 var destinationProvider = (SqlDatabaseProvider)destinationStore.Database.Provider;

@@ -23,7 +23,7 @@ namespace Garvatec.Server.Data
     /// <param name="sourceItemId">The event's source item identifier</param>
     /// <param name="sourceUserId">The user profile associated with the event</param>
     /// <param name="allowDuplicateEvent">Whether to force queuing the event even if its identical to a pending event</param>
-    long AddQueuedEvent(Guid repositoryId, string sourceName, string eventName, Guid? sourceItemId, Guid? sourceUserId, bool allowDuplicateEvent);
+    long AddQueuedEvent(Guid repositoryId, string sourceName, string eventName, Guid? sourceItemId, Guid? sourceUserId, bool allowDuplicateEvent = false);
 
     /// <summary>
     /// Dequeues and returns the specified event, returning null if no events available

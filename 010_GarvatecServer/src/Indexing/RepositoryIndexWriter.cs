@@ -17,6 +17,7 @@ using Lucene.Net.Documents;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
 using LogEvent = Garvatec.Server.Data.Entity.LogEvent;
+using Environment = System.Environment;
 using LogMessageSeverity = Garvatec.Analyst.Data.LogMessageSeverity;
 
 namespace Garvatec.Server.Indexing

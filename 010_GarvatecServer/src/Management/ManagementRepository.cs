@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.Data.Entity;
+using System.Data.Entity.Core;
 using System.Linq;
 using System.Management.Instrumentation;
 using Garvatec.Analyst.Data;
@@ -10,9 +11,6 @@ using Garvatec.Monitor;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Internal;
 using Garvatec.Server.Management.Entity;
-using Garvatec.Server.Management.Properties;
-using Garvatec.Server.Management.Services.Implementation;
-using Loupe.Configuration;
 using Environment = System.Environment;
 using ServerContext = Garvatec.Server.Data.ServerContext;
 

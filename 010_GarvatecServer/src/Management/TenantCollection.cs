@@ -7,11 +7,14 @@ using System.Linq;
 using System.Threading;
 using Garvatec.Monitor;
 using Garvatec.Server.Data.Entity;
+using LogMessageSeverity = Garvatec.Analyst.Data.LogMessageSeverity;
 using Garvatec.Server.Management.Entity;
 using Garvatec.Analyst.Data;
 
 namespace Garvatec.Server.Management
 {
+    using Monitor = System.Threading.Monitor;
+
     /// <summary>
     /// A collection of tenants
     /// </summary>

@@ -47,7 +47,7 @@ namespace Garvatec.Server.Notifications
             else if (String.Equals(queuedEvent.Source, "logEvent", System.StringComparison.OrdinalIgnoreCase))
                 m_Publisher.Context.IndexWriter.AddUpdateLogEvent(queuedEvent.Repository, queuedEvent.ItemId.Value);
             else if (String.Equals(queuedEvent.Source, "issueSearchIndex", System.StringComparison.OrdinalIgnoreCase))
-                m_Publisher.Context.IndexWriter.RebuildIndex(queuedEvent.Repository, force: false);
+                m_Publisher.Context.IndexWriter.RebuildIndex(queuedEvent.Repository, rebuildEvenIfCurrent: false);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using NotificationEvent = Garvatec.Server.Data.NotificationEvent;
 
 namespace Garvatec.Server.Notifications
 {

@@ -5,6 +5,7 @@ using System.Linq;
 
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using UserType = Garvatec.Server.Data.Entity.UserType;
 using Garvatec.Server.Management.Entity;
 
 namespace Garvatec.Server.Notifications

@@ -6,10 +6,10 @@ using System.Web.Security;
 
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using UserType = Garvatec.Server.Data.UserType;
 using Garvatec.Server.Management.Entity;
 
 using Garvatec.Server.Profiles;
-using Garvatec.Server.Security.Services;
 
 namespace Garvatec.Server.Security
 {

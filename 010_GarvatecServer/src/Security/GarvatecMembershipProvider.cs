@@ -9,6 +9,7 @@ using System.Web.Security;
 using Garvatec.Analyst.Data;
 using Garvatec.Monitor;
 using Garvatec.Server.Data.Entity;
+using LogMessageSeverity = Garvatec.Analyst.Data.LogMessageSeverity;
 using CommonServiceLocator;
 
 namespace Garvatec.Server.Security

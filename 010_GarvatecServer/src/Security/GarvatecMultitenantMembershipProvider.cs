@@ -16,6 +16,7 @@ using Garvatec.Data;
 using Garvatec.Monitor;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using LogMessageSeverity = Garvatec.Analyst.Data.LogMessageSeverity;
 using Garvatec.Server.Management;
 using Garvatec.Server.Management.Entity;
 

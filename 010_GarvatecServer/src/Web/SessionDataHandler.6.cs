@@ -11,7 +11,6 @@ using Garvatec.Analyst.Data;
 using Garvatec.Data;
 using Garvatec.Monitor;
 using Garvatec.Server.Data;
-using Garvatec.Server.Data.Security;
 
 
 namespace Garvatec.Server.Web

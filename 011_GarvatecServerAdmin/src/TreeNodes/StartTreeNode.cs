@@ -22,7 +22,7 @@ namespace Garvatec.Server.Admin.TreeNodes
     {
         private ServerContext m_Context;
         private CentralRepository m_Repository;
-        private WindowsService m_ServiceController;
+        private IServiceControl m_ServiceController;
         private WebSite m_WebSiteController;
         private StartDashboardView m_StartView;
 
@@ -76,7 +76,7 @@ namespace Garvatec.Server.Admin.TreeNodes
             try
             {
                 //init our service controller
-                m_ServiceController = new WindowsService("garvatecteamservice");
+                m_ServiceController = (Environment.OSVersion.Platform == PlatformID.Win32NT) ? (IServiceControl)new WindowsService("garvatecteamservice") : new MonoService();
             }
             catch (Exception ex)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using Garvatec.Monitor.Log;
+using static Garvatec.Monitor.Log;
 using Garvatec.Server.Data;
 using Garvatec.Windows.UI;
 using Janus.Windows.UI.CommandBars;

@@ -8,7 +8,6 @@ using Garvatec.Licensing;
 using Garvatec.Server.Admin.TreeNodes;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
-using Garvatec.Server.Services;
 using Garvatec.Windows.UI;
 
 namespace Garvatec.Server.Admin.Views

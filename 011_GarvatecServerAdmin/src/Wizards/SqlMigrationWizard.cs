@@ -6,7 +6,6 @@ using Garvatec.Licensing;
 using Garvatec.Monitor;
 using Garvatec.Server.Configuration;
 using Garvatec.Server.Data;
-using Garvatec.Server.WindowsService;
 using Garvatec.Windows.UI;
 using Garvatec;
 

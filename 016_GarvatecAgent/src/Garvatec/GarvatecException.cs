@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Garvatec
 {
@@ -8,6 +9,13 @@ namespace Garvatec
     [Serializable]
     public class GarvatecException : Exception
     {
+        /// <summary>
+        /// Creates an exception with the default message.
+        /// </summary>
+        public GarvatecException()
+        {
+        }
+
         /// <summary>
         /// Creates an exception with the message given.
         /// </summary>
@@ -21,6 +29,14 @@ namespace Garvatec
         /// </summary>
         public GarvatecException(string message, Exception innerException)
             : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// Recreates an exception that was serialized, e.g. to cross an application domain.
+        /// </summary>
+        protected GarvatecException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
     }

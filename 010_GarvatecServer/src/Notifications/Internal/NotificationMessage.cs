@@ -8,6 +8,7 @@ using System.Web;
 using Garvatec.Analyst.Data;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using ProcessorArchitecture = System.Reflection.ProcessorArchitecture;
 
 namespace Garvatec.Server.Notifications.Internal
 {

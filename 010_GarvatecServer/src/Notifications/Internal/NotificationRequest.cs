@@ -4,6 +4,9 @@ using System.Text;
 using Garvatec.Analyst.Data;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using LogMessageSeverity = Garvatec.Analyst.Data.LogMessageSeverity;
+using NotificationEvent = Garvatec.Server.Data.NotificationEvent;
+using NotificationType = Garvatec.Server.Data.NotificationType;
 
 namespace Garvatec.Server.Notifications.Internal
 {

@@ -6,6 +6,7 @@ using System.Text;
 using System.Web;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using NotificationEvent = Garvatec.Server.Data.NotificationEvent;
 
 namespace Garvatec.Server.Notifications.Internal
 {
@@ -241,7 +242,7 @@ namespace Garvatec.Server.Notifications.Internal
             // The caption and description are joined with a bare carriage return. A description
             // that is empty or whitespace leaves just the caption followed by "\r".
             string eventMessage = lastLogEvent.Caption  + "\r" +
-                                  ((String.IsNullOrWhiteSpace(lastLogEvent.Description)) ? String.Empty : lastLogEvent.Description);
+                                  ((String.IsNullOrWhiteSpace(lastLogEvent.Description)) ? String.Empty : (string)lastLogEvent.Description);
             WriteMultilineContent(sb, eventMessage);
             WriteTableRowSpacer(sb);
 

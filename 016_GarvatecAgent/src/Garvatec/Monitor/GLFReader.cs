@@ -16,7 +16,8 @@ namespace Garvatec.Monitor
         private readonly long m_PacketsStart;
 
         /// <summary>
-        /// Reads the header of the session file that starts at the stream's position.
+        /// Reads the header of the session file that starts at the stream's position, leaving the
+        /// stream's position where it was.
         /// </summary>
         public GLFReader(Stream stream)
         {
@@ -34,6 +35,9 @@ namespace Garvatec.Monitor
                 m_SessionHeader = header;
                 m_PacketsStart = packetsStart;
             }
+
+            // Callers hand the same stream on to be read whole after looking at the header.
+            stream.Position = m_StreamStart;
         }
 
         /// <summary>True when the stream holds a session file this version can read.</summary>

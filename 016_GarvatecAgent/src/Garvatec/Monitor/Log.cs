@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Garvatec.Agent;
 using Garvatec.Analyst.Data;
+using Garvatec.Messaging;
 
 namespace Garvatec.Monitor
 {
@@ -319,13 +320,14 @@ namespace Garvatec.Monitor
         }
 
         /// <summary>
-        /// Writes a message into the program's session and tells the alert listeners about it.
+        /// Writes a message into the program's session, keeps it among the latest messages and tells the alert listeners about it.
         /// </summary>
         internal static void Publish(LogMessage message, LogWriteMode writeMode)
         {
             Publisher publisher = SilentMode ? null : GetPublisher();
             if (publisher != null && publisher.Publish(message, ThreadInfo.FromCurrentThread(), writeMode))
             {
+                MonitorMessenger.Add(message);
                 s_MessageAlertNotifier.Add(message);
             }
         }

@@ -11,6 +11,7 @@ namespace Garvatec.Monitor
     public class LogMessage : ILogMessage
     {
         private ISession m_Session;
+        private LogMessageExtension m_Extension;
 
         /// <summary>
         /// Creates a message; the agent fills it from a call to <see cref="Log"/>, a reader from a session file.
@@ -101,6 +102,54 @@ namespace Garvatec.Monitor
         public bool HasDetails
         {
             get { return string.IsNullOrEmpty(Details) == false; }
+        }
+
+        /// <summary>The caption, followed on its own lines by the description when there is one.</summary>
+        public string Message
+        {
+            get { return string.IsNullOrEmpty(Description) ? Caption : Caption + "\r\n" + Description; }
+        }
+
+        /// <summary>The class and method that logged the message (Class.Method), or an empty string when unknown.</summary>
+        public string MethodFullName
+        {
+            get
+            {
+                if (HasMethodInfo == false)
+                {
+                    return string.Empty;
+                }
+
+                return string.IsNullOrEmpty(ClassName) ? MethodName : ClassName + "." + MethodName;
+            }
+        }
+
+        /// <summary>The source file and line that logged the message (File(Line)), or an empty string when unknown.</summary>
+        public string SourceCodeLocation
+        {
+            get
+            {
+                if (HasSourceLocation == false)
+                {
+                    return string.Empty;
+                }
+
+                return LineNumber > 0 ? FileName + "(" + LineNumber + ")" : FileName;
+            }
+        }
+
+        /// <summary>The markers and comments users added to the message while reviewing it.</summary>
+        public LogMessageExtension Extension
+        {
+            get
+            {
+                if (m_Extension == null)
+                {
+                    m_Extension = new LogMessageExtension();
+                }
+
+                return m_Extension;
+            }
         }
 
         /// <summary>The session the message belongs to, or null while it is being written.</summary>

@@ -8,7 +8,7 @@ namespace Garvatec.Monitor
     /// <summary>
     /// The messages of a session in the order it recorded them, by position and by id.
     /// </summary>
-    public class LogMessageCollection : ILogMessageCollection
+    public class LogMessageCollection : ILogMessageCollection, IList<LogMessage>
     {
         private readonly List<LogMessage> m_Messages = new List<LogMessage>();
         private readonly Dictionary<Guid, LogMessage> m_ById = new Dictionary<Guid, LogMessage>();
@@ -159,6 +159,57 @@ namespace Garvatec.Monitor
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+
+        LogMessage IList<LogMessage>.this[int index]
+        {
+            get { return m_Messages[index]; }
+            set { throw new NotSupportedException("The messages of a session cannot be changed."); }
+        }
+
+        bool ICollection<LogMessage>.Contains(LogMessage item)
+        {
+            return Contains(item);
+        }
+
+        int IList<LogMessage>.IndexOf(LogMessage item)
+        {
+            return m_Messages.IndexOf(item);
+        }
+
+        void ICollection<LogMessage>.CopyTo(LogMessage[] array, int arrayIndex)
+        {
+            m_Messages.CopyTo(array, arrayIndex);
+        }
+
+        IEnumerator<LogMessage> IEnumerable<LogMessage>.GetEnumerator()
+        {
+            return m_Messages.GetEnumerator();
+        }
+
+        void ICollection<LogMessage>.Add(LogMessage item)
+        {
+            throw new NotSupportedException("The messages of a session cannot be changed.");
+        }
+
+        void ICollection<LogMessage>.Clear()
+        {
+            throw new NotSupportedException("The messages of a session cannot be changed.");
+        }
+
+        bool ICollection<LogMessage>.Remove(LogMessage item)
+        {
+            throw new NotSupportedException("The messages of a session cannot be changed.");
+        }
+
+        void IList<LogMessage>.Insert(int index, LogMessage item)
+        {
+            throw new NotSupportedException("The messages of a session cannot be changed.");
+        }
+
+        void IList<LogMessage>.RemoveAt(int index)
+        {
+            throw new NotSupportedException("The messages of a session cannot be changed.");
         }
 
         void ICollection<ILogMessage>.Add(ILogMessage item)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using Garvatec.Analyst.Data;
@@ -148,6 +149,24 @@ namespace Garvatec.Monitor
         public TimeSpan Duration
         {
             get { return Header.Duration; }
+        }
+
+        /// <summary>
+        /// How long the session ran, as hh:mm:ss, or dd:hh:mm:ss from a full day on, whole seconds only,
+        /// the way the session lists show durations.
+        /// </summary>
+        public string DurationShort
+        {
+            get
+            {
+                TimeSpan duration = Duration;
+                if (duration.Days > 0)
+                {
+                    return string.Format(CultureInfo.InvariantCulture, "{0:00}:{1:00}:{2:00}:{3:00}", duration.Days, duration.Hours, duration.Minutes, duration.Seconds);
+                }
+
+                return string.Format(CultureInfo.InvariantCulture, "{0:00}:{1:00}:{2:00}", duration.Hours, duration.Minutes, duration.Seconds);
+            }
         }
 
         /// <summary>The name of the time zone the session was recorded in.</summary>

@@ -10,7 +10,7 @@ namespace Garvatec.Monitor
     /// <see cref="Clone()"/> follows the collection it was made from, holding those of its
     /// summaries that pass its <see cref="Filter"/>.
     /// </summary>
-    public partial class SessionSummaryCollection : BindingList<ISessionSummary>, ISessionSummaryCollection, IDisposable
+    public partial class SessionSummaryCollection : BindingListEx<ISessionSummary>, ISessionSummaryCollection, IDisposable
     {
         private readonly Dictionary<Guid, ISessionSummary> m_ById = new Dictionary<Guid, ISessionSummary>();
         private readonly List<IBindingListListener<ISessionSummary>> m_Listeners = new List<IBindingListListener<ISessionSummary>>();
@@ -23,16 +23,6 @@ namespace Garvatec.Monitor
         private SessionSummaryCollection m_Source;
         private Predicate<ISessionSummary> m_Filter;
         private bool m_Disposed;
-
-        /// <summary>
-        /// Raised before a change of many summaries at once.
-        /// </summary>
-        public event EventHandler BeginUpdate;
-
-        /// <summary>
-        /// Raised after a change of many summaries at once.
-        /// </summary>
-        public event EventHandler EndUpdate;
 
         /// <summary>
         /// Creates an empty collection.
@@ -347,47 +337,49 @@ namespace Garvatec.Monitor
             });
         }
 
+        /// <summary>
+        /// Tells the listeners, then the handlers of <see cref="BindingListEx{T}.BeginUpdate"/>, that a batch of changes starts.
+        /// </summary>
+        protected override void OnBeginUpdate()
+        {
+            m_Listeners.ForEach(listener => listener.BeginUpdate());
+            base.OnBeginUpdate();
+        }
+
+        /// <summary>
+        /// Tells the listeners, then the handlers of <see cref="BindingListEx{T}.EndUpdate"/>, that a batch of changes has ended.
+        /// </summary>
+        protected override void OnEndUpdate()
+        {
+            m_Listeners.ForEach(listener => listener.EndUpdate());
+            base.OnEndUpdate();
+        }
+
         private void RunUpdate(Action change)
         {
-            OnBeginUpdate();
+            StartBatch();
             try
             {
                 change();
             }
             finally
             {
-                OnEndUpdate();
-            }
-        }
-
-        private void OnBeginUpdate()
-        {
-            m_Listeners.ForEach(listener => listener.BeginUpdate());
-            EventHandler handler = BeginUpdate;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
-        }
-
-        private void OnEndUpdate()
-        {
-            m_Listeners.ForEach(listener => listener.EndUpdate());
-            EventHandler handler = EndUpdate;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
+                EndBatch();
             }
         }
 
         private void Source_BeginUpdate(object sender, EventArgs e)
         {
-            OnBeginUpdate();
+            StartBatch();
         }
 
         private void Source_EndUpdate(object sender, EventArgs e)
         {
-            OnEndUpdate();
+            // A collection made while its source was in a batch saw no start of that batch.
+            if (InUpdate)
+            {
+                EndBatch();
+            }
         }
 
         private void Source_ListChanged(object sender, ListChangedEventArgs e)

@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using System.Data.Entity.Core.Common;
 using System.Reflection;
 using VistaDB.Provider;
 

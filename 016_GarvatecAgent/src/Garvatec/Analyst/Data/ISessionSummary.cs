@@ -9,7 +9,7 @@ namespace Garvatec.Analyst.Data
     /// <summary>
     /// What is known about a session without reading its messages: who recorded it, where, when and how it went.
     /// </summary>
-    public interface ISessionSummary : INotifyPropertyChanged
+    public interface ISessionSummary : INotifyPropertyChanged, IDynamicData
     {
         /// <summary>The session's unique id.</summary>
         Guid Id { get; }
@@ -55,6 +55,9 @@ namespace Garvatec.Analyst.Data
 
         /// <summary>The name of the time zone the session was recorded in.</summary>
         string TimeZoneCaption { get; }
+
+        /// <summary>The version of the agent that recorded the session.</summary>
+        Version AgentVersion { get; }
 
         /// <summary>The number of messages the session recorded.</summary>
         int MessageCount { get; }

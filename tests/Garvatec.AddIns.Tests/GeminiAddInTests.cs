@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+using Garvatec.AddIn.SolvaLix;
+using Garvatec.Analyst.AddIn;
+using Garvatec.Analyst.Data;
+using Garvatec.Monitor;
+using Garvatec.Monitor.AddIn;
+using GeminiServer;
+using Solvalix.Gemini.Api;
+using Solvalix.Gemini.Commons.Dto;
+using Solvalix.Gemini.Commons.Entity;
+
+using Xunit;
+
+namespace Garvatec.AddIns.Tests
+{
+    /// <summary>
+    /// The Gemini add-in as the desktop loads it, against the Gemini stand-in server.
+    /// </summary>
+    public class GeminiAddInTests : IDisposable
+    {
+        /// <summary>The sample project "APP" and its component "Core".</summary>
+        private const int ProjectId = 1;
+        private const int ComponentId = 1;
+
+        private readonly AddInHost m_Host = new AddInHost();
+
+        public void Dispose()
+        {
+            m_Host.Dispose();
+        }
+
+        [Fact]
+        public void ConfigurationTestConnectsWithTheAccountAndRefusesWhatCannotConnect()
+        {
+            ServiceManager manager = AddInController.GetServiceManager(m_Host.GeminiUrl, CredentialsType.Password, SampleData.AdminUser, SampleData.AdminPassword);
+            Assert.Equal(SampleData.AdminUser, manager.User.WhoAmI().Entity.Username);
+            AddInController.GetServiceManager(m_Host.GeminiUrl, CredentialsType.ApiKey, SampleData.AdminUser, SampleData.AdminApiKey);
+
+            Assert.Throws<ApplicationException>(() => AddInController.GetServiceManager(m_Host.GeminiUrl, CredentialsType.Password, SampleData.AdminUser, "wrong-password"));
+            Assert.Throws<ApplicationException>(() => AddInController.GetServiceManager(UnreachableUrl(), CredentialsType.Password, SampleData.AdminUser, SampleData.AdminPassword));
+            Assert.Throws<InvalidOperationException>(() => AddInController.GetServiceManager(m_Host.GeminiUrl, CredentialsType.Password, null, SampleData.AdminPassword));
+        }
+
+        [Fact]
+        public void SessionAnalysisFilesEachErrorOnceAndALaterSessionUpdatesTheSameIssue()
+        {
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+            SessionAnalyzerExtension analyzer = m_Host.Manager.GetRepositoryManager(null).GetSessionAnalyzers().Single();
+
+            ISession first = AddInManager.WrapSession(ProgramSession.Record());
+            analyzer.Process(first);
+
+            List<IssueDto> issues = FiledIssues();
+            Assert.Equal(2, issues.Count);
+            Assert.Single(issues, issue => issue.Entity.Title.StartsWith("CRITICAL") && issue.Entity.Title.Contains("Database lost"));
+            IssueDto diskFull = issues.Single(issue => issue.Entity.Title.StartsWith("ERROR") && issue.Entity.Title.Contains("Disk full"));
+            Assert.Equal(ComponentId, diskFull.Entity.Components.Single());
+            Assert.Equal("true", Field(diskFull, AddInController.GarvatecTagField));
+            Assert.Equal(new ErrorInfo(first.Messages.First(message => message.Caption == "Disk full")).Fingerprint, Field(diskFull, AddInController.FingerprintField));
+            Assert.Equal(first.Id.ToString(), Field(diskFull, AddInController.SessionIdsField).Trim());
+            Assert.Equal("2", Field(diskFull, AddInController.ErrorCountField));
+            Assert.Equal("1", Field(diskFull, AddInController.SessionCountField));
+            Assert.Equal(first.Summary.ApplicationVersion.ToString(), Field(diskFull, AddInController.TopVersionField));
+
+            ISession second = AddInManager.WrapSession(ProgramSession.Record());
+            analyzer.Process(second);
+
+            issues = FiledIssues();
+            Assert.Equal(2, issues.Count);
+            diskFull = issues.Single(issue => issue.Id == diskFull.Id);
+            Assert.Equal("2", Field(diskFull, AddInController.SessionCountField));
+            Assert.Equal("4", Field(diskFull, AddInController.ErrorCountField));
+            Assert.Contains(second.Id.ToString(), Field(diskFull, AddInController.SessionIdsField));
+            Assert.Contains(first.Id.ToString(), Field(diskFull, AddInController.SessionIdsField));
+
+            // The same session analysed again adds nothing.
+            analyzer.Process(second);
+            Assert.Equal("2", Field(FiledIssues().Single(issue => issue.Id == diskFull.Id), AddInController.SessionCountField));
+        }
+
+        [Fact]
+        public void SessionWithoutMatchingMappingOrWithAnalysisOffIsNotFiled()
+        {
+            SessionAnalyzerExtension analyzer = m_Host.Manager.GetRepositoryManager(null).GetSessionAnalyzers().Single();
+            ISession session = AddInManager.WrapSession(ProgramSession.Record());
+
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor("Another Product"));
+            analyzer.Process(session);
+
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, false, MappingFor(ProgramSession.Product));
+            analyzer.Process(session);
+
+            Assert.Empty(FiledIssues());
+        }
+
+        [Fact]
+        public void SessionAnalysisFailsWhenTheServerRefusesOrCannotBeReached()
+        {
+            SessionAnalyzerExtension analyzer = m_Host.Manager.GetRepositoryManager(null).GetSessionAnalyzers().Single();
+            ISession session = AddInManager.WrapSession(ProgramSession.Record());
+
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, "wrong-password", true, MappingFor(ProgramSession.Product));
+            ApplicationException refused = Assert.Throws<ApplicationException>(() => analyzer.Process(session));
+            Assert.Equal("Could not contact Gemini Server", refused.Message);
+
+            m_Host.ConfigureGemini(UnreachableUrl(), SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+            Assert.Throws<ApplicationException>(() => analyzer.Process(session));
+
+            Assert.Empty(FiledIssues());
+        }
+
+        [Fact]
+        public void SummaryViewListsTheIssuesOfTheSessionsInView()
+        {
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+            RepositoryAddInManager repositoryAddIns = m_Host.Manager.GetRepositoryManager(null);
+            ISession session = AddInManager.WrapSession(ProgramSession.Record());
+            repositoryAddIns.GetSessionAnalyzers().Single().Process(session);
+
+            SessionSummaryViewExtension extension = repositoryAddIns.GetSessionSummaryViews().Single(view => view.Label == "Gemini Issue List");
+            ISessionSummaryView summaryView = extension.CreateView(null);
+            using (Form window = AddInHost.Show((Control)summaryView))
+            {
+                SessionSummaryCollection sessionsInView = new SessionSummaryCollection();
+                sessionsInView.Add(session.Summary);
+                summaryView.SessionSummaries = sessionsInView;
+
+                Janus.Windows.GridEX.GridEX grid = AddInHost.Find<Janus.Windows.GridEX.GridEX>((Control)summaryView, "issueListGridView");
+                AddInHost.WaitFor(() => (grid.DataSource is System.Collections.IList) && (((System.Collections.IList)grid.DataSource).Count == 2));
+            }
+        }
+
+        private static Mapping MappingFor(string product)
+        {
+            return new Mapping { Product = product, ProjectId = ProjectId, ComponentId = ComponentId };
+        }
+
+        private List<IssueDto> FiledIssues()
+        {
+            ServiceManager manager = new ServiceManager(m_Host.GeminiUrl, SampleData.AdminUser, SampleData.AdminPassword, string.Empty, false);
+            return manager.Item.GetFilteredItems(new IssuesFilter { Projects = ProjectId + "|" });
+        }
+
+        private static string Field(IssueDto issue, string name)
+        {
+            CustomFieldDataDto field = issue.CustomFields[name];
+            return (field == null) ? null : field.Entity.Data;
+        }
+
+        /// <summary>
+        /// The address of a port nothing listens on.
+        /// </summary>
+        private static string UnreachableUrl()
+        {
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return "http://127.0.0.1:" + port;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using Garvatec.Data;
+using Garvatec.Server.Data;
+
+namespace Garvatec.Server.Tests
+{
+    /// <summary>
+    /// A hub repository in a temporary data folder, opened (created and upgraded) through its own code.
+    /// </summary>
+    internal sealed class TestRepository : IDisposable
+    {
+        public TestRepository()
+        {
+            DataPath = Path.Combine(Path.GetTempPath(), "GarvatecServerTests", Guid.NewGuid().ToString("N"));
+            RepositoryPath = Path.Combine(DataPath, "Repository");
+            Directory.CreateDirectory(DataPath);
+
+            ServerConfiguration configuration = new ServerConfiguration(Path.Combine(DataPath, "Server.config"));
+            configuration.ServerStorage.DataPath = DataPath;
+            Context = new ServerContext(true, configuration);
+
+            VistaDBDatabaseProviderSettings settings = new VistaDBDatabaseProviderSettings
+            {
+                DatabaseFileNamePath = DatabaseFileNamePath,
+                MultiUserMode = true
+            };
+            Repository = new CentralRepository(Context, "http://localhost/", settings, RepositoryPath);
+            Repository.Open(true, null);
+        }
+
+        public string DataPath { get; private set; }
+
+        public string RepositoryPath { get; private set; }
+
+        public string DatabaseFileNamePath
+        {
+            get { return Path.Combine(RepositoryPath, "repository.vdb4"); }
+        }
+
+        public ServerContext Context { get; private set; }
+
+        public CentralRepository Repository { get; private set; }
+
+        public void Dispose()
+        {
+            Repository.Dispose();
+            VistaDB.Provider.VistaDBConnection.ClearPool(new VistaDB.Provider.VistaDBConnection("Data Source=" + DatabaseFileNamePath));
+            try
+            {
+                Directory.Delete(DataPath, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
