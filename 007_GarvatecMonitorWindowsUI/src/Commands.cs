@@ -407,11 +407,11 @@ namespace Garvatec.Monitor.Windows.UI
                             // This covers an error with neither an exception nor a message, which
                             // gets a generic text naming the command.
                             throw new GarvatecAddinException(command.Extension.Registration.AddInType,
-                                                              "Unable to execute " + command.Label);
+                                                              "Unable to execute " + command.Label, null);
                         }
                         else
                         {
-                            throw new GarvatecAddinException(command.Extension.Registration.AddInType, taskArgs.TaskResult.Message);
+                            throw new GarvatecAddinException(command.Extension.Registration.AddInType, taskArgs.TaskResult.Message, null);
                         }
                     }
                 }
@@ -532,11 +532,11 @@ namespace Garvatec.Monitor.Windows.UI
                             // This covers an error with neither an exception nor a message, which
                             // gets a generic text naming the command.
                             throw new GarvatecAddinException(command.Extension.Registration.AddInType,
-                                                              "Unable to execute " + command.Label);
+                                                              "Unable to execute " + command.Label, null);
                         }
                         else
                         {
-                            throw new GarvatecAddinException(command.Extension.Registration.AddInType, taskArgs.TaskResult.Message);
+                            throw new GarvatecAddinException(command.Extension.Registration.AddInType, taskArgs.TaskResult.Message, null);
                         }
                     }
                 }

@@ -95,11 +95,11 @@ namespace Garvatec.Monitor.Windows.UI
                                     // With neither an exception nor a message, a generic text
                                     // naming the command label still gives the caller something to
                                     // show.
-                                    throw new GarvatecAddinException(command.Extension.Registration.AddInType, "Unable to execute " + command.Label);
+                                    throw new GarvatecAddinException(command.Extension.Registration.AddInType, "Unable to execute " + command.Label, null);
                                 }
                                 else
                                 {
-                                    throw new GarvatecAddinException(command.Extension.Registration.AddInType, args.TaskResult.Message);
+                                    throw new GarvatecAddinException(command.Extension.Registration.AddInType, args.TaskResult.Message, null);
                                 }
                             }
                         } //else successful or cancelled, nothing more to do

@@ -96,6 +96,7 @@ namespace Garvatec.Windows.UI
         private bool m_EnableEditFilter;
         private bool m_EnableInvertFilter;
         private bool m_EnableResetFilter;
+        private readonly HashSet<UIGridEXCommand> m_DisabledOptions = new HashSet<UIGridEXCommand>();
         private bool m_EnableSuppressFilter;
 
         private bool m_EnableRefresh;
@@ -1633,13 +1634,27 @@ namespace Garvatec.Windows.UI
                 case (UIGridEXCommand.ResetFilter):
                     retVal = m_EnableResetFilter;
                     break;
+                case (UIGridEXCommand.AllowRecordDelete):
+                    retVal = AllowDelete != InheritableBoolean.False;
+                    break;
+                case (UIGridEXCommand.AllowRecordEdit):
+                    retVal = AllowEdit != InheritableBoolean.False;
+                    break;
+                case (UIGridEXCommand.Move):
+                case (UIGridEXCommand.AllowColumnMove):
+                    retVal = AllowColumnDrag;
+                    break;
 
                     #endregion
 
-                // Any command value without a flag here throws. New UIGridEXCommand values need a
-                // case here and in SetOption.
+                // The commands this grid's menu does not offer are on until a caller turns them off.
                 default:
-                    throw new ArgumentOutOfRangeException("option");
+                    if ((option == UIGridEXCommand.None) || !Enum.IsDefined(typeof(UIGridEXCommand), option))
+                    {
+                        throw new ArgumentOutOfRangeException("option");
+                    }
+                    retVal = !m_DisabledOptions.Contains(option);
+                    break;
             }
 
             return retVal;
@@ -1724,11 +1739,34 @@ namespace Garvatec.Windows.UI
                 case (UIGridEXCommand.ResetFilter):
                     m_EnableResetFilter = enabled;
                     break;
+                case (UIGridEXCommand.AllowRecordDelete):
+                    AllowDelete = enabled ? InheritableBoolean.True : InheritableBoolean.False;
+                    break;
+                case (UIGridEXCommand.AllowRecordEdit):
+                    AllowEdit = enabled ? InheritableBoolean.True : InheritableBoolean.False;
+                    break;
+                case (UIGridEXCommand.Move):
+                case (UIGridEXCommand.AllowColumnMove):
+                    AllowColumnDrag = enabled;
+                    break;
 
                     #endregion
 
+                // The commands this grid's menu does not offer are remembered so callers read back what they set.
                 default:
-                    throw new ArgumentOutOfRangeException("option");
+                    if ((option == UIGridEXCommand.None) || !Enum.IsDefined(typeof(UIGridEXCommand), option))
+                    {
+                        throw new ArgumentOutOfRangeException("option");
+                    }
+                    if (enabled)
+                    {
+                        m_DisabledOptions.Remove(option);
+                    }
+                    else
+                    {
+                        m_DisabledOptions.Add(option);
+                    }
+                    break;
             }
         }
 

@@ -111,5 +111,137 @@ namespace Garvatec.Windows.UI
         /// Clear specific filter condition.
         /// </summary>
         ResetFilter,
+        /// <summary>
+        /// Let the user move columns and records by dragging.
+        /// </summary>
+        Move,
+        /// <summary>
+        /// Show the preview row beneath each record.
+        /// </summary>
+        ShowPreview,
+        /// <summary>
+        /// Size the columns to their contents.
+        /// </summary>
+        AutoSizeColumns,
+        /// <summary>
+        /// Fit the columns to their widest value.
+        /// </summary>
+        BestFitColumns,
+        /// <summary>
+        /// Insert columns into the grid.
+        /// </summary>
+        InsertColumns,
+        /// <summary>
+        /// Add columns to the grid.
+        /// </summary>
+        AddColumns,
+        /// <summary>
+        /// Change the fonts of the grid.
+        /// </summary>
+        Fonts,
+        /// <summary>
+        /// Delete the selected records.
+        /// </summary>
+        Delete,
+        /// <summary>
+        /// Cut the selected records to the clipboard.
+        /// </summary>
+        Cut,
+        /// <summary>
+        /// Copy the selected records to the clipboard.
+        /// </summary>
+        Copy,
+        /// <summary>
+        /// Undo the last edit.
+        /// </summary>
+        Undo,
+        /// <summary>
+        /// Show the column chooser.
+        /// </summary>
+        ColumnChooser,
+        /// <summary>
+        /// Show the field chooser.
+        /// </summary>
+        FieldChooser,
+        /// <summary>
+        /// Export the grid's contents to a file.
+        /// </summary>
+        FileExport,
+        /// <summary>
+        /// Apply the filter being edited.
+        /// </summary>
+        FilterApply,
+        /// <summary>
+        /// Clear the filter.
+        /// </summary>
+        FilterClear,
+        /// <summary>
+        /// Show the filter editor.
+        /// </summary>
+        FilterEditor,
+        /// <summary>
+        /// Filter by the value of the current cell.
+        /// </summary>
+        FilterFilter,
+        /// <summary>
+        /// Delete a filter condition from the filter display.
+        /// </summary>
+        FilterDisplayDelete,
+        /// <summary>
+        /// Clear all filters.
+        /// </summary>
+        ClearFilters,
+        /// <summary>
+        /// Clear all grouping.
+        /// </summary>
+        ClearGrouping,
+        /// <summary>
+        /// Clear all sorting.
+        /// </summary>
+        ClearSorting,
+        /// <summary>
+        /// Sort by a column in ascending order.
+        /// </summary>
+        SortAscending,
+        /// <summary>
+        /// Remove a column from the sort.
+        /// </summary>
+        SortRemove,
+        /// <summary>
+        /// Remove a column from the grouping.
+        /// </summary>
+        GroupByRemove,
+        /// <summary>
+        /// Remove a group.
+        /// </summary>
+        RemoveGroup,
+        /// <summary>
+        /// Allow filter conditions to be deleted.
+        /// </summary>
+        AllowFilterDelete,
+        /// <summary>
+        /// Allow groupings to be deleted.
+        /// </summary>
+        AllowGroupDelete,
+        /// <summary>
+        /// Allow records to be deleted.
+        /// </summary>
+        AllowRecordDelete,
+        /// <summary>
+        /// Allow records to be edited.
+        /// </summary>
+        AllowRecordEdit,
+        /// <summary>
+        /// Allow columns to be moved.
+        /// </summary>
+        AllowColumnMove,
+        /// <summary>
+        /// Allow the grid's layout to be saved as a view.
+        /// </summary>
+        AllowSaveLayout,
+        /// <summary>
+        /// Allow the filter editor to be shown.
+        /// </summary>
+        AllowFilterEditor,
     }
 }

@@ -24,17 +24,35 @@ namespace Garvatec.AddIns.Tests
         public static readonly string GeminiAddIn = typeof(AddInController).FullName;
         public static readonly string SearchAddIn = typeof(Garvatec.AddIn.Search.LogMessageSearchController).FullName;
 
-        private readonly string m_Root;
+        /// <summary>
+        /// One folder for the whole test run: Mono keeps the path of the user's key store (which protects stored
+        /// credentials) for the life of the process, so the settings folder holding it must outlive each test.
+        /// </summary>
+        private static readonly string s_Root = Path.Combine(Path.GetTempPath(), "GarvatecAddIns_" + Guid.NewGuid().ToString("N"));
+
         private readonly GeminiHttpServer m_Server;
+
+        static AddInHost()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(s_Root, true);
+        }
 
         public AddInHost()
         {
-            m_Root = Path.Combine(Path.GetTempPath(), "GarvatecAddIns_" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("CommonProgramFiles(x86)", Path.Combine(m_Root, "Programs"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_Root, "Config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(m_Root, "Data"));
+            Environment.SetEnvironmentVariable("CommonProgramFiles(x86)", Path.Combine(s_Root, "Programs"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_Root, "Config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(s_Root, "Data"));
 
-            string addInFolder = Path.Combine(Path.Combine(m_Root, "Programs"), "Garvatec\\Add In");
+            // Each test starts with no add-in settings, configuration or sessions of the tests before it.
+            foreach (string folder in new[] { Path.Combine(s_Root, "Programs"), Path.Combine(Path.Combine(s_Root, "Config"), "Garvatec"), Path.Combine(Path.Combine(s_Root, "Data"), "Garvatec") })
+            {
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+
+            string addInFolder = Path.Combine(Path.Combine(s_Root, "Programs"), "Garvatec\\Add In");
             Directory.CreateDirectory(addInFolder);
             foreach (Type controller in new[] { typeof(AddInController), typeof(Garvatec.AddIn.Search.LogMessageSearchController) })
             {
@@ -57,11 +75,21 @@ namespace Garvatec.AddIns.Tests
             m_Server = new GeminiHttpServer(Store, FreePort(), false);
             m_Server.Start();
 
-            Manager = new AddInManager(GarvatecEnvironment.Analyst, null, null);
+            Repository = new RecordedRepository();
+            Manager = new AddInManager(GarvatecEnvironment.Analyst, Repository, null);
         }
 
         /// <summary>The desktop's add-in manager.</summary>
         public AddInManager Manager { get; private set; }
+
+        /// <summary>The repository the desktop shows, holding the sessions the test records.</summary>
+        public RecordedRepository Repository { get; private set; }
+
+        /// <summary>The add-ins' parts for the repository.</summary>
+        public RepositoryAddInManager RepositoryAddIns
+        {
+            get { return Manager.GetRepositoryManager(Repository); }
+        }
 
         /// <summary>The Gemini server's data.</summary>
         public GeminiStore Store { get; private set; }
@@ -135,7 +163,6 @@ namespace Garvatec.AddIns.Tests
         {
             Manager.Dispose();
             m_Server.Dispose();
-            Directory.Delete(m_Root, true);
         }
 
         private static int FreePort()

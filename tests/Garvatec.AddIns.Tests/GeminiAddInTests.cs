@@ -49,9 +49,9 @@ namespace Garvatec.AddIns.Tests
         public void SessionAnalysisFilesEachErrorOnceAndALaterSessionUpdatesTheSameIssue()
         {
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
-            SessionAnalyzerExtension analyzer = m_Host.Manager.GetRepositoryManager(null).GetSessionAnalyzers().Single();
+            SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
 
-            ISession first = AddInManager.WrapSession(ProgramSession.Record());
+            ISession first = m_Host.Repository.Record();
             analyzer.Process(first);
 
             List<IssueDto> issues = FiledIssues();
@@ -66,7 +66,7 @@ namespace Garvatec.AddIns.Tests
             Assert.Equal("1", Field(diskFull, AddInController.SessionCountField));
             Assert.Equal(first.Summary.ApplicationVersion.ToString(), Field(diskFull, AddInController.TopVersionField));
 
-            ISession second = AddInManager.WrapSession(ProgramSession.Record());
+            ISession second = m_Host.Repository.Record();
             analyzer.Process(second);
 
             issues = FiledIssues();
@@ -83,25 +83,33 @@ namespace Garvatec.AddIns.Tests
         }
 
         [Fact]
-        public void SessionWithoutMatchingMappingOrWithAnalysisOffIsNotFiled()
+        public void SessionWithoutMatchingMappingOrWithAnalysisOffIsFiledOnlyByTheUsersCommand()
         {
-            SessionAnalyzerExtension analyzer = m_Host.Manager.GetRepositoryManager(null).GetSessionAnalyzers().Single();
-            ISession session = AddInManager.WrapSession(ProgramSession.Record());
+            SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
+            ISession session = m_Host.Repository.Record();
 
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor("Another Product"));
             analyzer.Process(session);
 
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, false, MappingFor(ProgramSession.Product));
             analyzer.Process(session);
-
             Assert.Empty(FiledIssues());
+
+            // The command the user runs on selected sessions files them whatever the automatic setting.
+            SessionCommandManager commands = m_Host.RepositoryAddIns.SessionCommands;
+            ISessionSummary[] selection = { session.Summary };
+            commands.UpdateCommands(selection);
+            SessionCommand sendErrors = commands.Commands.Values.Single(command => command.Label == "Send Errors to Gemini");
+            Assert.True(sendErrors.Enabled);
+            commands.Process(sendErrors, selection);
+            Assert.Equal(2, FiledIssues().Count);
         }
 
         [Fact]
         public void SessionAnalysisFailsWhenTheServerRefusesOrCannotBeReached()
         {
-            SessionAnalyzerExtension analyzer = m_Host.Manager.GetRepositoryManager(null).GetSessionAnalyzers().Single();
-            ISession session = AddInManager.WrapSession(ProgramSession.Record());
+            SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
+            ISession session = m_Host.Repository.Record();
 
             m_Host.ConfigureGemini(m_Host.GeminiUrl, "wrong-password", true, MappingFor(ProgramSession.Product));
             ApplicationException refused = Assert.Throws<ApplicationException>(() => analyzer.Process(session));
@@ -117,17 +125,15 @@ namespace Garvatec.AddIns.Tests
         public void SummaryViewListsTheIssuesOfTheSessionsInView()
         {
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
-            RepositoryAddInManager repositoryAddIns = m_Host.Manager.GetRepositoryManager(null);
-            ISession session = AddInManager.WrapSession(ProgramSession.Record());
+            RepositoryAddInManager repositoryAddIns = m_Host.RepositoryAddIns;
+            ISession session = m_Host.Repository.Record();
             repositoryAddIns.GetSessionAnalyzers().Single().Process(session);
 
             SessionSummaryViewExtension extension = repositoryAddIns.GetSessionSummaryViews().Single(view => view.Label == "Gemini Issue List");
             ISessionSummaryView summaryView = extension.CreateView(null);
             using (Form window = AddInHost.Show((Control)summaryView))
             {
-                SessionSummaryCollection sessionsInView = new SessionSummaryCollection();
-                sessionsInView.Add(session.Summary);
-                summaryView.SessionSummaries = sessionsInView;
+                summaryView.SessionSummaries = m_Host.Repository.Sessions;
 
                 Janus.Windows.GridEX.GridEX grid = AddInHost.Find<Janus.Windows.GridEX.GridEX>((Control)summaryView, "issueListGridView");
                 AddInHost.WaitFor(() => (grid.DataSource is System.Collections.IList) && (((System.Collections.IList)grid.DataSource).Count == 2));

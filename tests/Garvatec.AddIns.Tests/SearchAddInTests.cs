@@ -26,16 +26,17 @@ namespace Garvatec.AddIns.Tests
         [Fact]
         public void SessionViewFindsTheOpenSessionsMessagesByTextInTheChosenPart()
         {
-            ISession session = AddInManager.WrapSession(ProgramSession.Record());
-            SessionAddInManager sessionAddIns = m_Host.Manager.GetRepositoryManager(null).GetSessionManager(session, null);
+            ISession session = m_Host.Repository.Record();
+            SessionAddInManager sessionAddIns = m_Host.RepositoryAddIns.GetSessionManager(session, null);
             ISessionView view = sessionAddIns.GetSessionViews().Single(extension => extension.Label == "Log Message Search").CreateView();
             view.Session = sessionAddIns.Session;
 
             using (Form window = AddInHost.Show((Control)view))
             {
-                Assert.Equal(new[] { "Disk full", "Disk full" }, Search(view, "Disk", "All").Select(message => message.Caption));
-                Assert.Equal(new[] { "Unable to save order 18" }, Search(view, "order 18", "Description").Select(message => message.Description));
-                Assert.Empty(Search(view, "order 18", "Caption"));
+                SearchForm search = new SearchForm((Control)view);
+                Assert.Equal(new[] { "Disk full", "Disk full" }, search.Run("Disk", "All").Select(message => message.Caption));
+                Assert.Equal(new[] { "Unable to save order 18" }, search.Run("order 18", "Description").Select(message => message.Description));
+                Assert.Empty(search.Run("order 18", "Caption"));
             }
         }
 
@@ -43,17 +44,31 @@ namespace Garvatec.AddIns.Tests
         /// Searches as a user does: enters the text, picks the part of the messages, presses Search, and reads the
         /// messages the view lists.
         /// </summary>
-        private static List<ILogMessage> Search(ISessionView view, string text, string part)
+        private sealed class SearchForm
         {
-            Control control = (Control)view;
-            Janus.Windows.GridEX.GridEX grid = AddInHost.Find<Janus.Windows.GridEX.GridEX>(control, "logMessagesGrid");
-            grid.DataSource = null;
-            AddInHost.Find<Control>(control, "txtSearchCondition").Text = text;
-            AddInHost.Find<Control>(control, "cboDataField").Text = part;
-            AddInHost.Find<Button>(control, "btnSearch").PerformClick();
+            private readonly Janus.Windows.GridEX.GridEX m_Results;
+            private readonly Control m_Text;
+            private readonly Control m_Part;
+            private readonly Button m_Search;
 
-            AddInHost.WaitFor(() => grid.DataSource != null);
-            return ((IEnumerable<ILogMessage>)grid.DataSource).ToList();
+            public SearchForm(Control view)
+            {
+                m_Results = AddInHost.Find<Janus.Windows.GridEX.GridEX>(view, "logMessagesGrid");
+                m_Text = AddInHost.Find<Control>(view, "txtSearchCondition");
+                m_Part = AddInHost.Find<Control>(view, "cboDataField");
+                m_Search = AddInHost.Find<Button>(view, "btnSearch");
+            }
+
+            public List<ILogMessage> Run(string text, string part)
+            {
+                m_Results.DataSource = null;
+                m_Text.Text = text;
+                m_Part.Text = part;
+                m_Search.PerformClick();
+
+                AddInHost.WaitFor(() => m_Results.DataSource != null);
+                return ((IEnumerable<ILogMessage>)m_Results.DataSource).ToList();
+            }
         }
     }
 }

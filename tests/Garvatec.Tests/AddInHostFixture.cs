@@ -66,7 +66,9 @@ namespace Garvatec.Tests
 
         public void Dispose()
         {
-            // The user repository stays mounted for the life of the process, so its folder is left behind.
+            // The user repository and this process's session file stay open until the process ends; on the
+            // systems the tests run on open files can be removed.
+            Directory.Delete(Root, true);
         }
     }
 }

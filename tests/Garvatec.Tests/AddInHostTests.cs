@@ -59,7 +59,7 @@ namespace Garvatec.Tests
 
             Assert.Contains("global:" + TestCommand.Name, Calls.All);
             Assert.Contains("session:" + TestSessionCommand.Name + ":1", Calls.All);
-            Assert.Contains("messages:" + TestLogMessageCommand.Name + ":3", Calls.All);
+            Assert.Contains("messages:" + TestLogMessageCommand.Name + ":" + messages.Length, Calls.All);
         }
 
         [Fact]

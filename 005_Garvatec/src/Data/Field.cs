@@ -39,6 +39,31 @@ namespace Garvatec.Data
             }
         }
 
+        /// <summary>
+        /// Stores <paramref name="value"/> in <paramref name="field"/> when they differ and then sets
+        /// <paramref name="isDirty"/>, which is left as it was otherwise.
+        /// </summary>
+        /// <returns>True when the field changed.</returns>
+        public static bool SetValue(ref T field, T value, ref bool isDirty)
+        {
+            return SetValue(ref field, value, ref isDirty, null);
+        }
+
+        /// <summary>
+        /// Stores <paramref name="value"/> in <paramref name="field"/> when a comparer (the default one when null)
+        /// finds them different and then sets <paramref name="isDirty"/>.
+        /// </summary>
+        /// <returns>True when the field changed.</returns>
+        public static bool SetValue(ref T field, T value, ref bool isDirty, IEqualityComparer<T> comparer)
+        {
+            bool changed = SetValue(ref field, value, comparer ?? EqualityComparer<T>.Default);
+            if (changed)
+            {
+                isDirty = true;
+            }
+            return changed;
+        }
+
         private static bool SetValue(ref T field, T value, IEqualityComparer<T> comparer)
         {
             if (comparer.Equals(field, value))

@@ -68,8 +68,12 @@ namespace Garvatec.Analyst.AddIn
         /// <summary>
         /// Records an exception in the log and reports it to the user where one is present.
         /// </summary>
+        /// <param name="exception">The exception.</param>
+        /// <param name="category">The category of the message.</param>
+        /// <param name="canContinue">True if the add-in can go on after the exception.</param>
+        /// <param name="waitForResponse">True to wait for the user to acknowledge the report; callers that leave it out don't wait.</param>
         /// <returns>The user's answer, or None when nothing was shown.</returns>
-        DialogResult ReportException(Exception exception, string category, bool canContinue, bool waitForResponse);
+        DialogResult ReportException(Exception exception, string category, bool canContinue, bool waitForResponse = false);
 
         /// <summary>
         /// Writes a message with every detail given.

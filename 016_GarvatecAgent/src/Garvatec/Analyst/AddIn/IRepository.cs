@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 
 using Garvatec.Analyst.Data;
@@ -11,6 +12,11 @@ namespace Garvatec.Analyst.AddIn
     /// </summary>
     public interface IRepository
     {
+        /// <summary>
+        /// Raised when sessions are added to or removed from the repository.
+        /// </summary>
+        event CollectionChangeEventHandler CollectionChanged;
+
         /// <summary>
         /// The unique id of the repository.
         /// </summary>
@@ -55,6 +61,16 @@ namespace Garvatec.Analyst.AddIn
         /// Opens the stored data of a session.
         /// </summary>
         Stream LoadSessionStream(Guid sessionId);
+
+        /// <summary>
+        /// Checks whether the repository knows a session.
+        /// </summary>
+        bool SessionExists(Guid sessionId);
+
+        /// <summary>
+        /// Checks whether the repository holds the data of a session.
+        /// </summary>
+        bool SessionDataExists(Guid sessionId);
 
         /// <summary>
         /// Checks whether the repository holds the data of a file of a session.
