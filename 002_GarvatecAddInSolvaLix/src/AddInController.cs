@@ -608,9 +608,8 @@ namespace Garvatec.AddIn.SolvaLix
             //now, let's see whether this project needs updating.
             ProjectDto project = ServiceManager.Projects.GetProject(projectId);
 
-            // This edits the cached field objects in place. After a field is cloned, its Id and
-            // TemplateId in m_FieldList point at the clone request rather than the original field,
-            // and this is also done outside m_ServerLock.
+            // This edits the cached field objects in place, outside m_ServerLock: after a field is
+            // cloned, m_FieldList holds the clone (its new Id and the project's TemplateId).
             foreach (var field in m_FieldList.Values)
             {
                 if (field.Entity.TemplateId != project.Entity.TemplateId)
@@ -623,7 +622,7 @@ namespace Garvatec.AddIn.SolvaLix
                     // one bad field does not stop the rest.
                     try
                     {
-                        ServiceManager.CustomFields.Create(field.Entity);
+                        field.Entity.Id = ServiceManager.CustomFields.Create(field.Entity).Entity.Id;
                     }
                     catch (Exception ex)
                     {

@@ -22,9 +22,10 @@ namespace Garvatec.AddIns.Tests
     /// </summary>
     public class GeminiAddInTests : IDisposable
     {
-        /// <summary>The sample project "APP" and its component "Core".</summary>
+        /// <summary>The sample project "APP", its component "Core" and its template.</summary>
         private const int ProjectId = 1;
         private const int ComponentId = 1;
+        private const int TemplateId = 1;
 
         private readonly AddInHost m_Host = new AddInHost();
 
@@ -48,6 +49,12 @@ namespace Garvatec.AddIns.Tests
         [Fact]
         public void SessionAnalysisFilesEachErrorOnceAndALaterSessionUpdatesTheSameIssue()
         {
+            // A project whose template has the add-in's fields already, as after the add-in's first issue there.
+            foreach (string name in new[] { AddInController.GarvatecTagField, AddInController.SessionIdsField, AddInController.FingerprintField, AddInController.TopVersionField, AddInController.ErrorCountField, AddInController.SessionCountField })
+            {
+                m_Host.Store.CreateCustomField(new CustomField { Name = name, Active = true, Type = "T", TemplateId = TemplateId });
+            }
+
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
             SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
 

@@ -326,6 +326,9 @@ namespace Janus.Windows.GridEX
         /// <summary>Gets or sets whether the group-by box shows.</summary>
         public bool GroupByBoxVisible { get; set; }
 
+        /// <summary>Where the totals of each group show; this stand-in keeps the setting only.</summary>
+        public GroupTotals GroupTotals { get; set; }
+
         /// <summary>Gets or sets whether grouped columns are hidden.</summary>
         public InheritableBoolean HideColumnsWhenGrouped { get; set; }
 
@@ -1134,7 +1137,7 @@ namespace Janus.Windows.GridEX
             if (row.RowType == RowType.GroupRow)
             {
                 int depth = row.Group.Index;
-                texts[0] = new string(' ', depth * 4) + (row.Expanded ? "- " : "+ ") + row.GroupCaption + GroupTotals(row);
+                texts[0] = new string(' ', depth * 4) + (row.Expanded ? "- " : "+ ") + row.GroupCaption + GroupHeaderTotalsText(row);
                 for (int index = 1; index < texts.Length; index++)
                 {
                     texts[index] = string.Empty;
@@ -1200,7 +1203,7 @@ namespace Janus.Windows.GridEX
             }
         }
 
-        private string GroupTotals(GridEXRow row)
+        private string GroupHeaderTotalsText(GridEXRow row)
         {
             var totals = new StringBuilder();
             foreach (GridEXGroupHeaderTotal total in RootTable.GroupHeaderTotals)
