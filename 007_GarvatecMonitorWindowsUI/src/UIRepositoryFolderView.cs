@@ -635,13 +635,13 @@ namespace Garvatec.Monitor.Windows.UI
 
 				//note that we only want to show sessions WITH or WITHOUT environments, so if the filter combo is showing values that
 				//are not either "None" or "All", then it's a tri-state. Otherwise, we set it blank so session summaries filtering controls display. 
-				m_SessionFilter.HasEnvironment = string.IsNullOrEmpty(m_SessionFilter.Environment) && (cboEnvironment.SelectedItem != null && cboEnvironment.SelectedItem.Name == "(None)") ? false : new bool?();
+				m_SessionFilter.HasEnvironment = string.IsNullOrEmpty(m_SessionFilter.Environment) && (cboEnvironment.SelectedItem != null && ((NameValuePair<string>)cboEnvironment.SelectedItem).Name == "(None)") ? false : new bool?();
 
 				m_SessionFilter.PromotionLevel = (promotionLevel == DBNull.Value ? null : (string)promotionLevel);
 
 				//note that we only want to show sessions WITH or WITHOUT promotion levels, so if the filter combo is showing values that
 				//are not either "None" or "All", then it's a tri-state. Otherwise, we set it blank so session summaries filtering controls display. 
-				m_SessionFilter.HasPromotionLevel = string.IsNullOrEmpty(m_SessionFilter.PromotionLevel) && (cboPromotionLevel.SelectedItem != null && cboPromotionLevel.SelectedItem.Name == "(None)") ? false : new bool?();
+				m_SessionFilter.HasPromotionLevel = string.IsNullOrEmpty(m_SessionFilter.PromotionLevel) && (cboPromotionLevel.SelectedItem != null && ((NameValuePair<string>)cboPromotionLevel.SelectedItem).Name == "(None)") ? false : new bool?();
 
 				// Assigning a new predicate makes the collection filter again. The summary
 				// containers read m_FilteredSessions and m_SummarySessions is a clone of it, so

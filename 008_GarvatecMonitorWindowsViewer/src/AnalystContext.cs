@@ -15,7 +15,7 @@ using Garvatec.Windows.UI;
 using Garvatec.Monitor.Windows.UI;
 using Garvatec.Monitor.Windows.UI.Association.BOL;
 using Repository = Garvatec.Data.Repository;
-using SessionAnalysisEngine = Garvatec.Monitor.Data.Synchronization.SessionAnalysisEngine;
+using SessionAnalysisEngine = Garvatec.Monitor.SessionAnalysisEngine;
 
 namespace Garvatec.Monitor.Windows.Viewer
 {
@@ -76,6 +76,8 @@ namespace Garvatec.Monitor.Windows.Viewer
 
             //See if we're already running
             m_SingleInstanceMutex = new Mutex(false, "Local\\GarvatecAnalyst", out m_IsFirstInstance);
+            // Named mutexes stay inside one process on Mono, so the claim on a lock file decides there.
+            m_IsFirstInstance = m_IsFirstInstance && SingleInstanceIpc.ClaimFirstInstance("GarvatecAnalyst");
             //note if the mutex is locked, all we know is that SOMEONE is running this; the original or another running exe - we DON'T
             //know who it actually belongs to.
 
@@ -87,8 +89,6 @@ namespace Garvatec.Monitor.Windows.Viewer
                     m_IpcChannel = new IpcServerChannel("GarvatecAnalyst");
                     ChannelServices.RegisterChannel(m_IpcChannel, false);
 
-                    RemotingConfiguration.RegisterWellKnownServiceType(typeof(SingleInstanceIpc),
-                        "SingleInstanceProxy", WellKnownObjectMode.Singleton);
                     // The marshaled instance carries the callback, so remote calls run
                     // SecondaryInstanceStarted on a remoting thread, not the UI thread.
                     SingleInstanceIpc proxy = new SingleInstanceIpc(SecondaryInstanceStarted);

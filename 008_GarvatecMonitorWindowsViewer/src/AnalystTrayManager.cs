@@ -525,9 +525,9 @@ namespace Garvatec.Monitor.Windows.Viewer
                     {
                         if (m_NotificationEventsRegistered)
                         {
-                            subscriptionEngine.StateChanged += UserRepository_SubscriptionStateChanged;
-                            subscriptionEngine.NewSessionsAvailable += UserRepository_NewSessionsAvailable;
-                            subscriptionEngine.NewSessionsRetrieved += UserRepository_NewSessionsRetrieved;
+                            subscriptionEngine.StateChanged -= UserRepository_SubscriptionStateChanged;
+                            subscriptionEngine.NewSessionsAvailable -= UserRepository_NewSessionsAvailable;
+                            subscriptionEngine.NewSessionsRetrieved -= UserRepository_NewSessionsRetrieved;
                         } // if
 
                         m_NotificationEventsRegistered = false;

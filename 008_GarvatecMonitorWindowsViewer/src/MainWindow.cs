@@ -1754,7 +1754,7 @@ namespace Garvatec.Monitor.Windows.Viewer
                 if (repository.InBatch && (DateTimeOffset.Now - repository.LastRefresh).TotalMinutes <= 1)
                     continue; //don't muck with batch operations
 
-                repository.Refresh(true);
+                repository.Refresh(true, false);
             }
         }
 

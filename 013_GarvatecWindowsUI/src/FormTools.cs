@@ -34,7 +34,7 @@ namespace Garvatec.Windows.UI
         /// Gives a control the operating system's font family, keeping its size and style; child controls that
         /// inherit their font follow.
         /// </summary>
-        public static void ApplyOSFont(Control control)
+        public static void ApplyOSFont(this Control control)
         {
             if (control == null)
             {

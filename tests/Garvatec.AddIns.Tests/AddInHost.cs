@@ -8,7 +8,9 @@ using System.Xml.Serialization;
 
 using Garvatec.AddIn.SolvaLix;
 using Garvatec.Analyst.AddIn;
+using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Monitor;
 using Garvatec.Monitor.AddIn;
 using GeminiServer;
 
@@ -16,7 +18,7 @@ namespace Garvatec.AddIns.Tests
 {
     /// <summary>
     /// The desktop's add-in host with the two add-ins installed as the build places them (in the shared add-in folder,
-    /// enabled in addInConfiguration.xml), both folders inside the test's own folder, and a Gemini stand-in server
+    /// enabled in addInConfiguration.xml), the user's folders inside the run's own folder, and a Gemini stand-in server
     /// with its sample data on a free loopback port.
     /// </summary>
     internal sealed class AddInHost : IDisposable
@@ -25,8 +27,8 @@ namespace Garvatec.AddIns.Tests
         public static readonly string SearchAddIn = typeof(Garvatec.AddIn.Search.LogMessageSearchController).FullName;
 
         /// <summary>
-        /// One folder for the whole test run: Mono keeps the path of the user's key store (which protects stored
-        /// credentials) for the life of the process, so the settings folder holding it must outlive each test.
+        /// One folder for the whole test run: the desktop's user repository and Mono's store of the user's keys (which
+        /// protects stored credentials) are opened once per process, so the folders holding them outlive each test.
         /// </summary>
         private static readonly string s_Root = Path.Combine(Path.GetTempPath(), "GarvatecAddIns_" + Guid.NewGuid().ToString("N"));
 
@@ -43,21 +45,12 @@ namespace Garvatec.AddIns.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_Root, "Config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(s_Root, "Data"));
 
-            // Each test starts with no add-in settings, configuration or sessions of the tests before it.
-            foreach (string folder in new[] { Path.Combine(s_Root, "Programs"), Path.Combine(Path.Combine(s_Root, "Config"), "Garvatec"), Path.Combine(Path.Combine(s_Root, "Data"), "Garvatec") })
-            {
-                if (Directory.Exists(folder))
-                {
-                    Directory.Delete(folder, true);
-                }
-            }
-
             string addInFolder = Path.Combine(Path.Combine(s_Root, "Programs"), "Garvatec\\Add In");
             Directory.CreateDirectory(addInFolder);
             foreach (Type controller in new[] { typeof(AddInController), typeof(Garvatec.AddIn.Search.LogMessageSearchController) })
             {
                 string assembly = controller.Assembly.Location;
-                File.Copy(assembly, Path.Combine(addInFolder, Path.GetFileName(assembly)));
+                File.Copy(assembly, Path.Combine(addInFolder, Path.GetFileName(assembly)), true);
             }
 
             GlobalAddInConfiguration[] settings =
@@ -75,20 +68,16 @@ namespace Garvatec.AddIns.Tests
             m_Server = new GeminiHttpServer(Store, FreePort(), false);
             m_Server.Start();
 
-            Repository = new RecordedRepository();
-            Manager = new AddInManager(GarvatecEnvironment.Analyst, Repository, null);
+            Manager = new AddInManager(GarvatecEnvironment.Analyst, RepositoryManager.User, null);
         }
 
         /// <summary>The desktop's add-in manager.</summary>
         public AddInManager Manager { get; private set; }
 
-        /// <summary>The repository the desktop shows, holding the sessions the test records.</summary>
-        public RecordedRepository Repository { get; private set; }
-
-        /// <summary>The add-ins' parts for the repository.</summary>
+        /// <summary>The add-ins' parts for the desktop's user repository.</summary>
         public RepositoryAddInManager RepositoryAddIns
         {
-            get { return Manager.GetRepositoryManager(Repository); }
+            get { return Manager.GetRepositoryManager(RepositoryManager.User); }
         }
 
         /// <summary>The Gemini server's data.</summary>
@@ -98,6 +87,25 @@ namespace Garvatec.AddIns.Tests
         public string GeminiUrl
         {
             get { return m_Server.Url; }
+        }
+
+        /// <summary>
+        /// Runs a new program, adds its session to the user repository as the desktop gathers sessions, and opens it
+        /// as the desktop hands sessions to add-ins.
+        /// </summary>
+        public ISession Record()
+        {
+            byte[] sessionFile = ProgramSession.Record();
+            using (MemoryStream stream = new MemoryStream(sessionFile))
+            {
+                RepositoryManager.User.AddSession(stream);
+            }
+
+            // The repository's session list is read again, as the desktop's list shows the new session.
+            RepositoryManager.User.Refresh();
+
+            Guid sessionId = new GLFReader(new MemoryStream(sessionFile)).SessionHeader.Id;
+            return ((IRepository)RepositoryManager.User).LoadSession(sessionId);
         }
 
         /// <summary>

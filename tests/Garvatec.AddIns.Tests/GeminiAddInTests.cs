@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Garvatec.AddIn.SolvaLix;
 using Garvatec.Analyst.AddIn;
 using Garvatec.Analyst.Data;
+using Garvatec.Data;
 using Garvatec.Monitor;
 using Garvatec.Monitor.AddIn;
 using GeminiServer;
@@ -58,7 +59,7 @@ namespace Garvatec.AddIns.Tests
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
             SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
 
-            ISession first = m_Host.Repository.Record();
+            ISession first = m_Host.Record();
             analyzer.Process(first);
 
             List<IssueDto> issues = FiledIssues();
@@ -73,7 +74,7 @@ namespace Garvatec.AddIns.Tests
             Assert.Equal("1", Field(diskFull, AddInController.SessionCountField));
             Assert.Equal(first.Summary.ApplicationVersion.ToString(), Field(diskFull, AddInController.TopVersionField));
 
-            ISession second = m_Host.Repository.Record();
+            ISession second = m_Host.Record();
             analyzer.Process(second);
 
             issues = FiledIssues();
@@ -93,7 +94,7 @@ namespace Garvatec.AddIns.Tests
         public void SessionWithoutMatchingMappingOrWithAnalysisOffIsFiledOnlyByTheUsersCommand()
         {
             SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
-            ISession session = m_Host.Repository.Record();
+            ISession session = m_Host.Record();
 
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor("Another Product"));
             analyzer.Process(session);
@@ -116,7 +117,7 @@ namespace Garvatec.AddIns.Tests
         public void SessionAnalysisFailsWhenTheServerRefusesOrCannotBeReached()
         {
             SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
-            ISession session = m_Host.Repository.Record();
+            ISession session = m_Host.Record();
 
             m_Host.ConfigureGemini(m_Host.GeminiUrl, "wrong-password", true, MappingFor(ProgramSession.Product));
             ApplicationException refused = Assert.Throws<ApplicationException>(() => analyzer.Process(session));
@@ -129,18 +130,31 @@ namespace Garvatec.AddIns.Tests
         }
 
         [Fact]
+        public void SessionMappedToAProjectTheServerDoesNotHaveIsRefused()
+        {
+            SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
+            ISession session = m_Host.Record();
+
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, new Mapping { Product = ProgramSession.Product, ProjectId = 99 });
+            RestException refused = Assert.Throws<RestException>(() => analyzer.Process(session));
+            Assert.Contains("99", refused.Message);
+            Assert.Empty(FiledIssues());
+        }
+
+        [Fact]
         public void SummaryViewListsTheIssuesOfTheSessionsInView()
         {
             m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
             RepositoryAddInManager repositoryAddIns = m_Host.RepositoryAddIns;
-            ISession session = m_Host.Repository.Record();
+            ISession session = m_Host.Record();
             repositoryAddIns.GetSessionAnalyzers().Single().Process(session);
 
             SessionSummaryViewExtension extension = repositoryAddIns.GetSessionSummaryViews().Single(view => view.Label == "Gemini Issue List");
-            ISessionSummaryView summaryView = extension.CreateView(null);
+            // The desktop hands its views the bar manager their context menus join.
+            ISessionSummaryView summaryView = extension.CreateView(new DevExpress.XtraBars.BarManager());
             using (Form window = AddInHost.Show((Control)summaryView))
             {
-                summaryView.SessionSummaries = m_Host.Repository.Sessions;
+                summaryView.SessionSummaries = ((IRepository)RepositoryManager.User).Sessions;
 
                 Janus.Windows.GridEX.GridEX grid = AddInHost.Find<Janus.Windows.GridEX.GridEX>((Control)summaryView, "issueListGridView");
                 AddInHost.WaitFor(() => (grid.DataSource is System.Collections.IList) && (((System.Collections.IList)grid.DataSource).Count == 2));

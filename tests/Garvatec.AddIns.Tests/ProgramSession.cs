@@ -9,8 +9,7 @@ namespace Garvatec.AddIns.Tests
 {
     /// <summary>
     /// A program using the agent, run in an application domain of its own: it logs an order's progress with a
-    /// warning, the same error twice and a critical, ends its session and exits. Its session is then read back
-    /// from its file, as the desktop reads the sessions it gathers.
+    /// warning, the same error twice and a critical, ends its session and exits, leaving its session file behind.
     /// </summary>
     public sealed class ProgramSession : MarshalByRefObject
     {
@@ -21,9 +20,9 @@ namespace Garvatec.AddIns.Tests
         public const string Category = "AddIn Tests.Orders";
 
         /// <summary>
-        /// Runs a new program and reads its session.
+        /// Runs a new program and returns its session file.
         /// </summary>
-        public static Session Record()
+        public static byte[] Record()
         {
             Guid sessionId;
             AppDomain domain = AppDomain.CreateDomain(Product + ".Run" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
@@ -44,7 +43,7 @@ namespace Garvatec.AddIns.Tests
                 GLFReader reader = new GLFReader(new MemoryStream(bytes));
                 if (reader.IsSessionStream && (reader.SessionHeader.Id == sessionId))
                 {
-                    return new SessionCollection().Add(new MemoryStream(bytes), true);
+                    return bytes;
                 }
             }
 

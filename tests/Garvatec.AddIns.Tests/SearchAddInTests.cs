@@ -26,7 +26,7 @@ namespace Garvatec.AddIns.Tests
         [Fact]
         public void SessionViewFindsTheOpenSessionsMessagesByTextInTheChosenPart()
         {
-            ISession session = m_Host.Repository.Record();
+            ISession session = m_Host.Record();
             SessionAddInManager sessionAddIns = m_Host.RepositoryAddIns.GetSessionManager(session, null);
             ISessionView view = sessionAddIns.GetSessionViews().Single(extension => extension.Label == "Log Message Search").CreateView();
             view.Session = sessionAddIns.Session;

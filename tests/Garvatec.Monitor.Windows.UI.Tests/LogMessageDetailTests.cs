@@ -1,16 +1,23 @@
 using System.Linq;
 using System.Windows.Forms;
-using Garvatec.Agent.Tests;
 using Garvatec.Monitor;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
 {
+    [Collection(UserRepositoryCollection.Name)]
     public class LogMessageDetailTests
     {
-        private static LogMessage[] ReadProgramMessages()
+        private readonly UserRepositoryFixture m_Fixture;
+
+        public LogMessageDetailTests(UserRepositoryFixture fixture)
         {
-            return ProgramSession.Read().Messages.Cast<LogMessage>().Where(message => message.CategoryName == ProgramRunner.Category).ToArray();
+            m_Fixture = fixture;
+        }
+
+        private LogMessage[] ReadProgramMessages()
+        {
+            return m_Fixture.ReadSession().Messages.Cast<LogMessage>().Where(message => message.CategoryName == AgentProgram.Category).ToArray();
         }
 
         private static string ShownText(Control control)

@@ -5,12 +5,20 @@ using Xunit;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
 {
+    [Collection(UserRepositoryCollection.Name)]
     public class LogMessagesTests
     {
+        private readonly UserRepositoryFixture m_Fixture;
+
+        public LogMessagesTests(UserRepositoryFixture fixture)
+        {
+            m_Fixture = fixture;
+        }
+
         [Fact]
         public void TheSessionsMessagesAreListedAndFilteredBySeverity()
         {
-            Session session = ProgramSession.Read();
+            Session session = m_Fixture.ReadSession();
 
             using (UILogMessages view = new UILogMessages())
             {

@@ -84,7 +84,7 @@ namespace Garvatec.Server.Admin.Tests
 
             ServerConfiguration saved = new ServerConfiguration(m_FileName);
             Assert.Equal("hub.example.test", saved.Site.HostName);
-            Assert.Equal("Hub", saved.Site.ApplicationBaseDirectory);
+            Assert.Equal("/Hub/", saved.Site.ApplicationBaseDirectory);
         }
 
         private static T Find<T>(Control parent, string name) where T : Control

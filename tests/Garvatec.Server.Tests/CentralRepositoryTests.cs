@@ -49,7 +49,15 @@ namespace Garvatec.Server.Tests
                 SessionsListXml list;
                 repository.GetSessionSummaries(0, false, out list);
                 Assert.Equal(header.Id, new Guid(Assert.Single(list.sessions).id));
-                Assert.Equal(AgentProgram.Product, repository.GetSessionSummary(header.Id).sessionDetail.productName);
+                SessionXml summary = repository.GetSessionSummary(header.Id);
+                Assert.Equal(AgentProgram.Product, summary.sessionDetail.productName);
+                Assert.True(summary.isComplete);
+
+                repository.GetSessionSummaries(0, true, out list);
+                SessionXml listed = Assert.Single(list.sessions);
+                Assert.Equal(AgentProgram.Product, listed.sessionDetail.productName);
+                Assert.Equal(summary.sessionDetail.fileAvailable, listed.sessionDetail.fileAvailable);
+                Assert.Equal(summary.files == null, listed.files == null);
 
                 Garvatec.Monitor.Session session = repository.GetSession(header.Id, fileId);
                 Assert.Equal(header.Id, session.Summary.Id);

@@ -64,9 +64,14 @@ namespace Garvatec.Data
             return changed;
         }
 
-        private static bool SetValue(ref T field, T value, IEqualityComparer<T> comparer)
+        /// <summary>
+        /// Stores <paramref name="value"/> in <paramref name="field"/> when a comparer (the default one when null)
+        /// finds them different.
+        /// </summary>
+        /// <returns>True when the field changed.</returns>
+        public static bool SetValue(ref T field, T value, IEqualityComparer<T> comparer)
         {
-            if (comparer.Equals(field, value))
+            if ((comparer ?? EqualityComparer<T>.Default).Equals(field, value))
             {
                 return false;
             }

@@ -698,6 +698,7 @@ namespace Garvatec.Data
                 // The extracted data goes to a separate temporary stream so the archive entry
                 // itself is never handed out.
                 sessionFileEntry.Extract(tempSessionFile);
+                tempSessionFile.Position = 0;
                 // We don't wait until it's upgraded or scoured or de-encrypted or anything because we are a read-only cache; we want to keep this
                 // exactly as it is until something asks for an updated version
             }

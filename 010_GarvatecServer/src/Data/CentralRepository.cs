@@ -703,6 +703,33 @@ namespace Garvatec.Server.Data
         }
 
         /// <summary>
+        /// Raised when a session is added to or removed from the repository.
+        /// </summary>
+        public event System.ComponentModel.CollectionChangeEventHandler CollectionChanged;
+
+        /// <summary>
+        /// True when the repository knows the session, whether or not its data is stored.
+        /// </summary>
+        public bool SessionExists(Guid sessionId)
+        {
+            return Database.SessionExists(sessionId);
+        }
+
+        /// <summary>
+        /// True when the whole-session file or any fragment file of a session is stored.
+        /// </summary>
+        public bool SessionDataExists(Guid sessionId)
+        {
+            if (Database.SessionFileExists(sessionId))
+                return true;
+
+            using (DataSet fragments = Database.GetSessionFragmentFiles(sessionId))
+            {
+                return fragments.Tables[0].Rows.Count > 0;
+            }
+        }
+
+        /// <summary>
         /// True when the given fragment of a session (with an empty file id: its whole-session file)
         /// is stored.
         /// </summary>
@@ -779,7 +806,10 @@ namespace Garvatec.Server.Data
         /// </summary>
         public bool Remove(Guid sessionId)
         {
-            return m_FileManager.RemoveSession(Database, sessionId);
+            bool removed = m_FileManager.RemoveSession(Database, sessionId);
+            if (removed)
+                OnCollectionChanged(System.ComponentModel.CollectionChangeAction.Remove, sessionId);
+            return removed;
         }
 
         /// <summary>
@@ -881,6 +911,16 @@ namespace Garvatec.Server.Data
             {
                 m_ProductManager = null;
             }
+
+            if (added)
+                OnCollectionChanged(System.ComponentModel.CollectionChangeAction.Add, sessionId);
+        }
+
+        private void OnCollectionChanged(System.ComponentModel.CollectionChangeAction action, Guid sessionId)
+        {
+            System.ComponentModel.CollectionChangeEventHandler handler = CollectionChanged;
+            if (handler != null)
+                handler(this, new System.ComponentModel.CollectionChangeEventArgs(action, sessionId));
         }
 
         #endregion

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 
 using Garvatec.Analyst.Data;
-using Garvatec.Messaging;
+using Garvatec.Server.Messaging;
 using Garvatec.Monitor;
 using Garvatec.Windows.UI;
 

@@ -260,6 +260,16 @@ namespace Garvatec.Server.Admin.Views
             this.label9.Size = new System.Drawing.Size(245, 20);
             this.label9.TabIndex = 26;
             this.label9.Text = "Receiving Sessions Via Email";
+            this.optMailboxMonitoringEnable.CheckedChanged += new System.EventHandler(this.optMailboxMonitoringEnable_CheckedChanged);
+            this.optMailboxMonitoringDisable.CheckedChanged += new System.EventHandler(this.optMailboxMonitoringDisable_CheckedChanged);
+            this.txtMailboxServer.TextChanged += new System.EventHandler(this.txtMailboxServer_TextChanged);
+            this.txtMailboxPort.TextChanged += new System.EventHandler(this.txtMailboxPort_TextChanged);
+            this.txtMailboxUserName.TextChanged += new System.EventHandler(this.txtMailboxUserName_TextChanged);
+            this.txtMailboxPassword.TextChanged += new System.EventHandler(this.txtMailboxPassword_TextChanged);
+            this.txtMailboxConfirmPassword.TextChanged += new System.EventHandler(this.txtMailboxConfirmPassword_TextChanged);
+            this.chkMailboxUseSsl.CheckedChanged += new System.EventHandler(this.chkUseSSL_CheckedChanged);
+            this.btnMailboxTest.Click += new System.EventHandler(this.btnMailboxTest_Click);
+            this.btnMailboxChange.Click += new System.EventHandler(this.btnMailboxChange_Click);
             // 
             // RepositoryMailboxMonitoringView
             // 

@@ -8,6 +8,7 @@ using Garvatec.Licensing;
 using Garvatec.Server.Admin.TreeNodes;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
+using UserType = Garvatec.Server.Data.UserType;
 using Garvatec.Windows.UI;
 
 namespace Garvatec.Server.Admin.Views

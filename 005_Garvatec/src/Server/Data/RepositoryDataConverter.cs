@@ -115,6 +115,103 @@ namespace Garvatec.Server.Data
         }
 
         /// <summary>
+        /// Creates complete session transfer objects from a table of sessions and the tables of their details,
+        /// single-stream files, fragment files and properties, matched to each session by its Session_Id column.
+        /// </summary>
+        /// <returns>Null if there are no sessions.</returns>
+        public static SessionXml[] DBToSessionsXml(DataTable sessions, DataTable sessionDetails, DataTable sessionFiles,
+            DataTable sessionFragments, DataTable sessionProperties)
+        {
+            if (sessions == null || sessions.Rows.Count == 0)
+                return null;
+
+            List<SessionXml> sessionList = new List<SessionXml>(sessions.Rows.Count);
+            foreach (DataRow row in sessions.Rows)
+            {
+                Guid id = (Guid)row["Session_Id"];
+                long version = (long)row["Version"];
+                bool deleted = (bool)row["Deleted"];
+
+                // A deleted session, or one whose detail has not been stored yet, goes out as its header alone.
+                DataRow[] detailRows = SelectSessionRows(sessionDetails, id);
+                if (deleted || detailRows.Length == 0)
+                {
+                    sessionList.Add(DataConverter.ToSessionXml(id, version, deleted));
+                    continue;
+                }
+
+                DataRow d = detailRows[0];
+                DataRow[] fileRows = SelectSessionRows(sessionFiles, id);
+                SessionXml session = DataConverter.ToSessionXml(id, version, false, ReadBool(row, "Is_Complete"), !ReadBool(row, "Is_New"),
+                    ReadDateTimeOffset(row, "Added_Dt"), ReadDateTimeOffset(row, "Updated_Dt"), null,
+                    ReadString(d, "Product_Name"), ReadString(d, "Application_Name"), ReadString(d, "Environment_Name"),
+                    ReadString(d, "Promotion_Level_Name"), ReadString(d, "Application_Version"), ReadString(d, "Application_Type_Name"),
+                    ReadString(d, "Application_Description"), ReadString(d, "Caption"), ReadString(d, "Status_Name"),
+                    ReadString(d, "Time_Zone_Caption"), ReadDateTimeOffset(d, "Start_Dt"), ReadDateTimeOffset(d, "End_Dt"),
+                    ReadInt(d, "Duration_Sec"), ReadString(d, "Agent_Version"), ReadString(d, "User_Name"),
+                    ReadString(d, "User_Domain_Name"), ReadString(d, "Host_Name"), ReadString(d, "DNS_Domain_Name"),
+                    ReadInt(d, "Message_Count"), ReadInt(d, "Critical_Message_Count"), ReadInt(d, "Error_Message_Count"),
+                    ReadInt(d, "Warning_Message_Count"), ReadInt(d, "OS_Platform_Code"), ReadString(d, "OS_Version"),
+                    ReadString(d, "OS_Service_Pack"), ReadString(d, "OS_Culture_Name"), ReadString(d, "OS_Architecture_Name"),
+                    ReadString(d, "OS_Boot_Mode_Name"), ReadInt(d, "OS_Suite_Mask_Code"), ReadInt(d, "OS_Product_Type_Code"),
+                    ReadString(d, "Runtime_Version"), ReadString(d, "Runtime_Architecture_Name"), ReadString(d, "Current_Culture_Name"),
+                    ReadString(d, "Current_UI_Culture_Name"), ReadInt(d, "Memory_MB"), ReadInt(d, "Processors"),
+                    ReadInt(d, "Processor_Cores"), ReadBool(d, "User_Interactive"), ReadBool(d, "Terminal_Server"),
+                    ReadInt(d, "Screen_Width"), ReadInt(d, "Screen_Height"), ReadInt(d, "Color_Depth"), ReadString(d, "Command_Line"),
+                    fileRows.Length > 0, fileRows.Length > 0 ? ReadInt(fileRows[0], "File_Size") : 0, null);
+
+                session.sessionDetail.properties = DBToSessionPropertiesXml(SelectSessionRows(sessionProperties, id));
+                session.files = DBToSessionFilesXml(SelectSessionRows(sessionFragments, id));
+                sessionList.Add(session);
+            }
+
+            return sessionList.ToArray();
+        }
+
+        private static DataRow[] SelectSessionRows(DataTable table, Guid sessionId)
+        {
+            if (table == null)
+                return new DataRow[0];
+
+            List<DataRow> rows = new List<DataRow>();
+            foreach (DataRow row in table.Rows)
+            {
+                if ((Guid)row["Session_Id"] == sessionId)
+                    rows.Add(row);
+            }
+            return rows.ToArray();
+        }
+
+        private static string ReadString(DataRow row, string column)
+        {
+            return DataSetTools.ReadNullableObject<string>(row[column]);
+        }
+
+        private static int ReadInt(DataRow row, string column)
+        {
+            return DataSetTools.ReadNullableValue<int>(row[column]) ?? 0;
+        }
+
+        private static bool ReadBool(DataRow row, string column)
+        {
+            return DataSetTools.ReadNullableValue<bool>(row[column]) ?? false;
+        }
+
+        /// <summary>
+        /// Reads a date kept in UTC in <paramref name="column"/> with its offset in minutes in the column of the
+        /// same name ending in _Offset.
+        /// </summary>
+        private static DateTimeOffset ReadDateTimeOffset(DataRow row, string column)
+        {
+            object value = row[column];
+            if (value == null || value == DBNull.Value)
+                return DateTimeOffset.MinValue;
+
+            DateTime utc = DateTime.SpecifyKind(Convert.ToDateTime(value), DateTimeKind.Utc);
+            return new DateTimeOffset(utc).ToOffset(TimeSpan.FromMinutes(ReadInt(row, column + "_Offset")));
+        }
+
+        /// <summary>
         /// Creates a complete session transfer object for the specified session in the repository.
         /// </summary>
         public static SessionXml RepositoryToSessionXml(Repository repository, Guid sessionId)

@@ -74,10 +74,14 @@ namespace Janus.Windows.Common
         /// <summary>Gets or sets the colour scheme.</summary>
         public Office2007ColorScheme Office2007ColorScheme { get; set; }
 
-        /// <summary>Sets (or with null, removes) the tip shown for a control.</summary>
-        public void SetSuperTip(Control control, SuperTipSettings settings)
+        /// <summary>Sets (or with null, removes) the tip shown for a control; components that are not controls get no tip here.</summary>
+        public void SetSuperTip(Component component, SuperTipSettings settings)
         {
-            m_ToolTip.SetToolTip(control, (settings == null) ? null : settings.ToDisplayText());
+            var control = component as Control;
+            if (control != null)
+            {
+                m_ToolTip.SetToolTip(control, (settings == null) ? null : settings.ToDisplayText());
+            }
         }
 
         /// <summary>Shows a tip for a control now.</summary>

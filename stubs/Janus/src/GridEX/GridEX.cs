@@ -9,6 +9,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Janus.Windows.Common;
 
 namespace Janus.Windows.GridEX
@@ -16,6 +17,7 @@ namespace Janus.Windows.GridEX
     /// <summary>A grid showing the records of a data source.</summary>
     public class GridEX : Control, ISupportInitialize
     {
+        private GridEXLayout m_DesignTimeLayout;
         private readonly ListView m_List;
         private readonly List<GridEXRow> m_Rows = new List<GridEXRow>();
         private readonly List<GridEXRow> m_Records = new List<GridEXRow>();
@@ -48,6 +50,14 @@ namespace Janus.Windows.GridEX
         public GridEX()
         {
             m_SelectedItems = new GridEXSelectedItemCollection(this);
+            // The saved layout marked current is the one the grid starts with.
+            m_Layouts.Added += layout =>
+            {
+                if (layout.IsCurrentLayout)
+                {
+                    LoadLayout(layout.LayoutString);
+                }
+            };
             m_List = new ListView
             {
                 Dock = DockStyle.Fill,
@@ -233,8 +243,70 @@ namespace Janus.Windows.GridEX
             }
         }
 
-        /// <summary>Gets or sets the layout built in the designer.</summary>
-        public GridEXLayout DesignTimeLayout { get; set; }
+        /// <summary>
+        /// Gets or sets the layout built in the designer; setting it loads its layout string into the root table.
+        /// </summary>
+        public GridEXLayout DesignTimeLayout
+        {
+            get { return m_DesignTimeLayout; }
+            set
+            {
+                m_DesignTimeLayout = value;
+                if (value != null)
+                {
+                    LoadLayout(value.LayoutString);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds to the root table the columns a layout string names (GridEXLayoutData/RootTable/Columns, each with
+        /// Key, DataMember and Caption) and its format conditions (RootTable/FormatConditions, each with Key,
+        /// ColumnKey, ConditionOperator, Value1 and FormatStyle/FontBold).
+        /// </summary>
+        private void LoadLayout(string layoutString)
+        {
+            if (string.IsNullOrEmpty(layoutString))
+            {
+                return;
+            }
+            XElement table = XElement.Parse(layoutString).Element("RootTable");
+            if (table == null)
+            {
+                return;
+            }
+            foreach (XElement definition in table.Elements("Columns").Elements())
+            {
+                string key = (string)definition.Element("Key") ?? (string)definition.Attribute("ID");
+                if (string.IsNullOrEmpty(key) || (RootTable.Columns[key] != null))
+                {
+                    continue;
+                }
+                RootTable.Columns.Add(new GridEXColumn(key)
+                {
+                    DataMember = (string)definition.Element("DataMember") ?? key,
+                    Caption = (string)definition.Element("Caption") ?? key
+                });
+            }
+            // A format condition names its column by key; a column the binding creates later is read the same way.
+            foreach (XElement definition in table.Elements("FormatConditions").Elements())
+            {
+                string key = (string)definition.Element("Key") ?? (string)definition.Attribute("ID");
+                if (RootTable.FormatConditions[key] != null)
+                {
+                    continue;
+                }
+                string columnKey = (string)definition.Element("ColumnKey");
+                GridEXColumn column = RootTable.Columns[columnKey] ?? new GridEXColumn(columnKey);
+                var conditionOperator = (ConditionOperator)Enum.Parse(typeof(ConditionOperator), (string)definition.Element("ConditionOperator"));
+                var condition = new GridEXFormatCondition(column, conditionOperator, (string)definition.Element("Value1")) { Key = key };
+                if ((string)definition.Element("FormatStyle")?.Element("FontBold") == "True")
+                {
+                    condition.FormatStyle.FontBold = InheritableBoolean.True;
+                }
+                RootTable.FormatConditions.Add(condition);
+            }
+        }
 
         /// <summary>Gets the saved layouts.</summary>
         public GridEXLayoutCollection Layouts

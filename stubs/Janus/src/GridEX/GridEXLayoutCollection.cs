@@ -1,5 +1,6 @@
 // Stand-in for the Janus WinForms suite (Janus.Windows.GridEX); not the real product.
 
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
@@ -33,13 +34,24 @@ namespace Janus.Windows.GridEX
         public void Add(GridEXLayout layout)
         {
             m_Layouts.Add(layout);
+            Action<GridEXLayout> added = Added;
+            if (added != null)
+            {
+                added(layout);
+            }
         }
 
         /// <summary>Adds every layout of an array.</summary>
         public void AddRange(GridEXLayout[] layouts)
         {
-            m_Layouts.AddRange(layouts);
+            foreach (GridEXLayout layout in layouts)
+            {
+                Add(layout);
+            }
         }
+
+        /// <summary>Raised for each layout added, so the grid can load the one marked current.</summary>
+        internal event Action<GridEXLayout> Added;
 
         /// <inheritdoc />
         public IEnumerator GetEnumerator()

@@ -4,8 +4,18 @@ using DevExpress.Utils;
 namespace DevExpress.XtraCharts
 {
     /// <summary>The settings a series shares with a chart's series template.</summary>
-    public class SeriesBase
+    public class SeriesBase : System.ComponentModel.ISupportInitialize
     {
+        /// <summary>Starts the designer's initialization; nothing waits on it here.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends the designer's initialization.</summary>
+        public void EndInit()
+        {
+        }
+
         private SeriesLabelBase m_Label = new SeriesLabelBase();
 
         /// <summary>How arguments are scaled.</summary>

@@ -5,8 +5,18 @@ using System.Windows.Forms;
 namespace DevExpress.XtraCharts
 {
     /// <summary>The labels of a series' points.</summary>
-    public class SeriesLabelBase
+    public class SeriesLabelBase : System.ComponentModel.ISupportInitialize
     {
+        /// <summary>Starts the designer's initialization; nothing waits on it here.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends the designer's initialization.</summary>
+        public void EndInit()
+        {
+        }
+
         private PointOptions m_PointOptions = new PointOptions();
         private Font m_Font;
 

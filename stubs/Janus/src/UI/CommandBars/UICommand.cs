@@ -17,6 +17,7 @@ namespace Janus.Windows.UI.CommandBars
     /// </summary>
     public class UICommand : Component
     {
+        private Control m_Control;
         private readonly UICommandCollection m_Commands;
         private InheritableBoolean m_Checked;
         private object m_ControlValue;
@@ -121,8 +122,12 @@ namespace Janus.Windows.UI.CommandBars
         /// <summary>Gets or sets the width of the command's control.</summary>
         public int ControlWidth { get; set; }
 
-        /// <summary>Gets or sets the control a control-container command hosts.</summary>
-        public Control Control { get; set; }
+        /// <summary>Gets or sets the control a control-container command hosts; a combo box command's is its combo box.</summary>
+        public Control Control
+        {
+            get { return m_Control ?? ((Master.CommandType == CommandType.ComboBoxCommand) ? GetUIComboBox() : null); }
+            set { m_Control = value; }
+        }
 
         /// <summary>Gets the sub-commands (of a menu).</summary>
         public UICommandCollection Commands

@@ -95,6 +95,11 @@ namespace Janus.Windows.UI.Dock
         {
         }
 
+        /// <summary>Records that a group sits in a group (groups keep the places the designer gave them).</summary>
+        public void AddDockPanelInfo(Guid id, Guid parentId, PanelGroupStyle groupStyle, bool isVisible, int index, bool selected)
+        {
+        }
+
         /// <summary>Records where a panel floats (panels here always dock).</summary>
         public void AddFloatingPanelInfo(Guid id, Point location, Size size, bool isVisible)
         {

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Linq;
+using Garvatec.Analyst.Data;
+using Garvatec.Data;
+using Xunit;
+
+namespace Garvatec.Monitor.Windows.UI.Tests
+{
+    /// <summary>
+    /// The user repository, in a data folder of its own, after merging the log folder where the test program
+    /// wrote the sessions of its two runs.
+    /// </summary>
+    public sealed class UserRepositoryFixture : IDisposable
+    {
+        private readonly string m_DataFolder;
+        private readonly string m_PreviousDataFolder;
+        private readonly byte[] m_FirstSession;
+
+        public UserRepositoryFixture()
+        {
+            // The agent and the repositories both keep their files under the user's local data folder.
+            m_DataFolder = Path.Combine(Path.GetTempPath(), "MonitorUITests" + Guid.NewGuid().ToString("N"));
+            m_PreviousDataFolder = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_DataFolder);
+
+            AgentProgram.Run();
+            AgentProgram.Run();
+
+            string productFolder = Path.Combine(PathManager.FindBestPath(PathType.Logs), AgentProgram.Product);
+            m_FirstSession = File.ReadAllBytes(Directory.GetFiles(productFolder, "*.glf").OrderBy(File.GetCreationTimeUtc).First());
+
+            Repository = RepositoryManager.User;
+            using (ProgressMonitorStack monitors = new ProgressMonitorStack("Merging"))
+            {
+                Repository.Merge(monitors, productFolder, null);
+            }
+        }
+
+        /// <summary>The repository the desktop shows as the user's.</summary>
+        public Repository Repository { get; private set; }
+
+        /// <summary>
+        /// Reads one of the program's sessions from its file.
+        /// </summary>
+        public Session ReadSession()
+        {
+            // The session keeps no hold on the stream once read.
+            return new SessionCollection().Add(new MemoryStream(m_FirstSession), false);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_PreviousDataFolder);
+            try
+            {
+                Directory.Delete(m_DataFolder, true);
+            }
+            catch (IOException)
+            {
+                // The user repository keeps its index open for the rest of the run.
+            }
+        }
+    }
+
+    /// <summary>
+    /// The tests sharing the user repository, which is one per process.
+    /// </summary>
+    [CollectionDefinition(Name)]
+    public class UserRepositoryCollection : ICollectionFixture<UserRepositoryFixture>
+    {
+        public const string Name = "User repository";
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Data;
+using System.Linq;
+using Garvatec.Analyst.Data;
+using Garvatec.Data;
+using Xunit;
+
+namespace Garvatec.Repository.Tests
+{
+    [Collection(UserRepositoryCollection.Name)]
+    public class UserRepositoryTests
+    {
+        private readonly UserRepositoryFixture m_Fixture;
+
+        public UserRepositoryTests(UserRepositoryFixture fixture)
+        {
+            m_Fixture = fixture;
+        }
+
+        private static ProgressMonitorStack Monitors()
+        {
+            return new ProgressMonitorStack("Repository Tests");
+        }
+
+        [Fact]
+        public void MergingProductFoldersIndexesTheAgentsSessionsOnce()
+        {
+            Data.Repository repository = m_Fixture.Repository;
+            Assert.Equal(PathType.User, repository.PathType);
+
+            // A second merge of the same files finds the sessions known and adds none.
+            m_Fixture.Merge(m_Fixture.ProductFolder(UserRepositoryFixture.Alpha));
+
+            DataRow[] rows = repository.GetSessions().Tables[0].Rows.Cast<DataRow>().ToArray();
+            Assert.Equal(3, rows.Length);
+            Assert.Equal(new[] { UserRepositoryFixture.AlphaConsole, UserRepositoryFixture.AlphaConsole, UserRepositoryFixture.BetaService },
+                rows.Select(row => (string)row["Application_Name"]).OrderBy(name => name));
+            SessionStatus[] statuses = m_Fixture.SessionIds(UserRepositoryFixture.Alpha).Select(id => repository.Sessions.Single(session => session.Id == id).Status).ToArray();
+            Assert.Equal(SessionStatus.Normal, statuses[0]);
+            Assert.Equal(SessionStatus.Crashed, statuses[1]);
+            Guid beta = m_Fixture.SessionIds(UserRepositoryFixture.Beta).Single();
+            Assert.Equal(beta, repository.GetSession(beta).Id);
+
+            // The products list names each product's applications and the versions that ran.
+            Assert.Equal(new[] { UserRepositoryFixture.Alpha, UserRepositoryFixture.Beta }, repository.Products.Select(product => product.Name));
+            IRepositoryApplication application = repository.Products[0].Applications.Single();
+            Assert.Equal(UserRepositoryFixture.AlphaConsole, application.Name);
+            Version version = repository.Sessions.First(session => session.Product == UserRepositoryFixture.Alpha).ApplicationVersion;
+            Assert.Equal(version, application.Versions.Single().Version);
+        }
+
+        [Fact]
+        public void FoldersHoldTheSessionsPutInThem()
+        {
+            Data.Repository repository = m_Fixture.Repository;
+            RepositoryFolder folder = repository.Folders.Add("Alpha runs " + Guid.NewGuid(), RepositoryFolderType.Normal);
+            RepositoryFolder search = repository.Folders.Add("Beta search " + Guid.NewGuid(), RepositoryFolderType.Search, "Product_Name = 'RepoBeta'");
+            Guid[] alpha = m_Fixture.SessionIds(UserRepositoryFixture.Alpha);
+            Guid[] beta = m_Fixture.SessionIds(UserRepositoryFixture.Beta);
+
+            foreach (string file in m_Fixture.SessionFiles(UserRepositoryFixture.Alpha))
+            {
+                m_Fixture.Merge(file, folder);
+            }
+
+            using (ProgressMonitorStack monitors = Monitors())
+            {
+                repository.PerformCopy(monitors, repository.CreateCopyLink(beta), search);
+            }
+
+            Assert.Equal(alpha, folder.GetSessionIds());
+            Assert.Equal(beta, search.GetSessionIds());
+
+            // Removing a session from a folder leaves it in the repository.
+            using (ProgressMonitorStack monitors = Monitors())
+            {
+                Assert.True(repository.Remove(monitors, alpha[0], folder.Id));
+            }
+
+            Assert.Equal(new[] { alpha[1] }, folder.GetSessionIds());
+            Assert.True(repository.SessionExists(alpha[0]));
+        }
+
+        [Fact]
+        public void SessionsAreMarkedReadAndRemoved()
+        {
+            Data.Repository repository = m_Fixture.Repository;
+            Guid[] alpha = m_Fixture.SessionIds(UserRepositoryFixture.Alpha);
+            Guid beta = m_Fixture.SessionIds(UserRepositoryFixture.Beta).Single();
+
+            using (ProgressMonitorStack monitors = Monitors())
+            {
+                repository.SetSessionsNew(monitors, alpha.Concat(new[] { beta }).ToArray(), true);
+                Assert.True(repository.SetSessionsNew(monitors, alpha, false));
+                Assert.Equal(new[] { beta }, repository.Sessions.Where(session => session.IsNew).Select(session => session.Id));
+                repository.SetSessionsNew(monitors, new[] { beta }, false);
+                Assert.DoesNotContain(repository.Sessions, session => session.IsNew);
+
+                Assert.True(repository.Remove(monitors, beta));
+                Assert.False(repository.SessionExists(beta));
+                Assert.Equal(2, repository.GetSessions().Tables[0].Rows.Count);
+                Assert.False(repository.Remove(monitors, beta));
+            }
+
+            // The agent's file is untouched, so merging it brings the session back, as new again.
+            m_Fixture.Merge(m_Fixture.SessionFiles(UserRepositoryFixture.Beta).Single());
+            Assert.True(repository.Sessions.Single(session => session.Id == beta).IsNew);
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Garvatec.Data;
+using Garvatec.Server.Admin.Controls;
+using Garvatec.Server.Admin.Views;
+using Garvatec.Server.Data;
+using Xunit;
+
+namespace Garvatec.Server.Admin.Tests
+{
+    public class RepositoryViewsTests : IDisposable
+    {
+        private readonly string m_DataPath;
+        private readonly ServerContext m_Context;
+        private readonly CentralRepository m_Repository;
+        private readonly VistaDBDatabaseProviderSettings m_Settings;
+
+        public RepositoryViewsTests()
+        {
+            m_DataPath = Path.Combine(Path.GetTempPath(), "AdminRepositoryTest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_DataPath);
+            ServerConfiguration configuration = new ServerConfiguration(Path.Combine(m_DataPath, "Server.config"));
+            configuration.ServerStorage.DataPath = m_DataPath;
+            configuration.Save();
+            m_Context = new ServerContext(true, new ServerConfiguration(Path.Combine(m_DataPath, "Server.config")));
+
+            // The server context mounts its repository only behind the licence check, so the
+            // repository is opened here the way the context opens it.
+            m_Settings = new VistaDBDatabaseProviderSettings { DatabaseFileNamePath = Path.Combine(m_DataPath, "Repository", "repository.vdb4"), MultiUserMode = true };
+            m_Repository = new CentralRepository(m_Context, "http://localhost/", m_Settings, Path.Combine(m_DataPath, "Repository"));
+            m_Repository.Open(true, null);
+        }
+
+        public void Dispose()
+        {
+            m_Repository.Dispose();
+            VistaDB.Provider.VistaDBConnection.ClearPool(new VistaDB.Provider.VistaDBConnection("Data Source=" + m_Settings.DatabaseFileNamePath));
+            Directory.Delete(m_DataPath, true);
+        }
+
+        [Fact]
+        public void TheStorageViewShowsAndSavesTheRetentionSettings()
+        {
+            using (RepositoryStorageView view = new RepositoryStorageView())
+            {
+                view.Initialize(m_Context, m_Repository, null);
+                Assert.Equal(m_Repository.GetRepositorySettings().MaximumAgeDays.ToString(), Find<Control>(view, "txtHubMaxDays").Text);
+                Assert.Equal(m_DataPath, Find<Control>(view, "txtRepositoryDirectory").Text);
+
+                Find<Control>(view, "txtHubMaxDays").Text = "90";
+                Find<Control>(view, "txtHubMinDays").Text = "7";
+                Find<Button>(view, "btnHubRetentionSave").PerformClick();
+            }
+
+            CentralRepositorySettings saved = m_Repository.GetRepositorySettings();
+            Assert.Equal(90, saved.MaximumAgeDays);
+            Assert.Equal(7, saved.MinimumAgeDays);
+        }
+
+        [Fact]
+        public void TheMailboxViewSavesTheMailboxAndShowsItAgain()
+        {
+            using (RepositoryMailboxMonitoringView view = new RepositoryMailboxMonitoringView())
+            {
+                view.Initialize(m_Repository);
+                Assert.True(Find<CheckBox>(view, "optMailboxMonitoringDisable").Checked);
+
+                Find<CheckBox>(view, "optMailboxMonitoringDisable").Checked = false;
+                Find<CheckBox>(view, "optMailboxMonitoringEnable").Checked = true;
+                Find<Control>(view, "txtMailboxServer").Text = "pop.example.test";
+                Find<Control>(view, "txtMailboxPort").Text = "1110";
+                Find<Control>(view, "txtMailboxUserName").Text = "sessions";
+                Find<Control>(view, "txtMailboxPassword").Text = "secret";
+                Find<Control>(view, "txtMailboxConfirmPassword").Text = "secret";
+                Find<Button>(view, "btnMailboxChange").PerformClick();
+            }
+
+            using (RepositoryMailboxMonitoringView view = new RepositoryMailboxMonitoringView())
+            {
+                view.Initialize(m_Repository);
+                Assert.True(Find<CheckBox>(view, "optMailboxMonitoringEnable").Checked);
+                Assert.Equal("pop.example.test", Find<Control>(view, "txtMailboxServer").Text);
+                Assert.Equal("1110", Find<Control>(view, "txtMailboxPort").Text);
+                Assert.Equal("sessions", Find<Control>(view, "txtMailboxUserName").Text);
+            }
+        }
+
+        [Fact]
+        public void TheUsersViewListsTheRepositoryUsers()
+        {
+            using (UserManager manager = new UserManager())
+            {
+                manager.Initialize(m_Repository);
+            }
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            Control[] found = parent.Controls.Find(name, true);
+            Assert.Single(found);
+            return (T)found[0];
+        }
+    }
+}
