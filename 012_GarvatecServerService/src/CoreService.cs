@@ -6,7 +6,6 @@ using System.Configuration.Install;
 
 using Garvatec.Analyst.Data;
 using Garvatec.Server.Data;
-using Garvatec.Filesystem;
 using Garvatec.Licensing;
 using Garvatec.Monitor;
 
@@ -56,7 +55,14 @@ namespace Garvatec.Server.Service
             Garvatec.Monitor.Log.Write(LogMessageSeverity.Information, "Loupe.Service", "Service startup configuration loaded", "{0}", s_ServerContext.ToString());
 
             //we are spending some potentially significant time on startup, let the service controller know we are making slow progress
-            RequestAdditionalTime(20000); //don't force us to fully start more quickly than 20 seconds.
+            try
+            {
+                RequestAdditionalTime(20000); //don't force us to fully start more quickly than 20 seconds.
+            }
+            catch (System.NotImplementedException)
+            {
+                // Mono's service host has no service controller to ask for more time.
+            }
 
             // Throwing out of OnStart makes the service controller report a failed start, so an
             // unlicensed hub never reaches the engine and s_ServerEngine stays null.

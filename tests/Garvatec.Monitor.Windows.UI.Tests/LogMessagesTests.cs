@@ -1,4 +1,5 @@
 using System.Linq;
+using DevExpress.XtraBars;
 using Garvatec.Analyst.Data;
 using Janus.Windows.GridEX;
 using Xunit;
@@ -20,8 +21,12 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         {
             Session session = m_Fixture.ReadSession();
 
+            using (BarManager menus = new BarManager())
             using (UILogMessages view = new UILogMessages())
             {
+                // The window holding the view gives it the menu manager its grid's menus use.
+                view.BarManager = menus;
+                view.Initialize(m_Fixture.Repository, m_Fixture.SessionAddIns(session));
                 view.Session = session;
                 GridEX grid = (GridEX)view.Controls.Find("messagesGrid", true).Single();
                 Assert.Equal(session.Messages.Count, grid.RecordCount);

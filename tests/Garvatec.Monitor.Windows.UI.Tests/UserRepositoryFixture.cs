@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using Garvatec.Analyst.AddIn;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Monitor.AddIn;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
@@ -35,6 +37,9 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             {
                 Repository.Merge(monitors, productFolder, null);
             }
+
+            // The desktop gives its screens the add-in manager of the program before it shows them.
+            UIContext.SetAddInManager(new AddInManager(GarvatecEnvironment.Analyst, Repository, null));
         }
 
         /// <summary>The repository the desktop shows as the user's.</summary>
@@ -47,6 +52,14 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         {
             // The session keeps no hold on the stream once read.
             return new SessionCollection().Add(new MemoryStream(m_FirstSession), false);
+        }
+
+        /// <summary>
+        /// The add-ins of a session of the repository, as the desktop gives them to the session's window.
+        /// </summary>
+        public SessionAddInManager SessionAddIns(Session session)
+        {
+            return new SessionAddInManager(UIContext.AddInManager.GetRepositoryManager(Repository), session, null);
         }
 
         public void Dispose()

@@ -125,13 +125,13 @@ namespace Garvatec.Data
         /// <summary>The environment the application ran in.</summary>
         public string Environment
         {
-            get { return SessionText("Environment_Name"); }
+            get { return OptionalText("Environment_Name"); }
         }
 
         /// <summary>The promotion level of the application.</summary>
         public string PromotionLevel
         {
-            get { return SessionText("Promotion_Level_Name"); }
+            get { return OptionalText("Promotion_Level_Name"); }
         }
 
         /// <summary>How the session ended, or that it is still running.</summary>
@@ -466,6 +466,15 @@ namespace Garvatec.Data
         {
             object value = m_SessionRow[column];
             return (value == DBNull.Value) ? null : (string)value;
+        }
+
+        /// <summary>
+        /// The index stores an absent environment or promotion level as an empty string; summaries give null for it.
+        /// </summary>
+        private string OptionalText(string column)
+        {
+            string value = SessionText(column);
+            return string.IsNullOrEmpty(value) ? null : value;
         }
 
         private object DetailsValue(string column)

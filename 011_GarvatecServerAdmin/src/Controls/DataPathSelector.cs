@@ -304,13 +304,14 @@ namespace Garvatec.Server.Admin.Controls
 
         /// <summary>
         /// The match is an ordinal, case-insensitive prefix test on the raw strings. A null or
-        /// empty candidate always passes.
+        /// empty candidate always passes, and so does any candidate when the platform has no such
+        /// folder (an empty excluded folder).
         /// </summary>
         private bool NotInFolder(string candidatePath, string excludedFolder, string reason)
         {
             bool isValid = true;
 
-            if (!string.IsNullOrEmpty(candidatePath) && 
+            if (!string.IsNullOrEmpty(candidatePath) && !string.IsNullOrEmpty(excludedFolder) &&
                 candidatePath.StartsWith(excludedFolder, StringComparison.OrdinalIgnoreCase))
             {
                 isValid = false;

@@ -18,6 +18,7 @@ namespace Janus.Windows.UI.CommandBars
     public class UICommand : Component
     {
         private Control m_Control;
+        private TextBox m_TextBox;
         private readonly UICommandCollection m_Commands;
         private InheritableBoolean m_Checked;
         private object m_ControlValue;
@@ -125,7 +126,29 @@ namespace Janus.Windows.UI.CommandBars
         /// <summary>Gets or sets the control a control-container command hosts; a combo box command's is its combo box.</summary>
         public Control Control
         {
-            get { return m_Control ?? ((Master.CommandType == CommandType.ComboBoxCommand) ? GetUIComboBox() : null); }
+            get
+            {
+                UICommand master = Master;
+                if (m_Control != null)
+                {
+                    return m_Control;
+                }
+                if (master.CommandType == CommandType.ComboBoxCommand)
+                {
+                    return GetUIComboBox();
+                }
+                if (master.CommandType == CommandType.TextBoxCommand)
+                {
+                    if (master.m_TextBox == null)
+                    {
+                        // The text typed is the command's value.
+                        master.m_TextBox = new TextBox();
+                        master.m_TextBox.TextChanged += (sender, e) => master.ControlValue = master.m_TextBox.Text;
+                    }
+                    return master.m_TextBox;
+                }
+                return null;
+            }
             set { m_Control = value; }
         }
 
@@ -257,6 +280,10 @@ namespace Janus.Windows.UI.CommandBars
             if (master.CommandType == CommandType.ComboBoxCommand)
             {
                 return new ToolStripControlHost(GetUIComboBox()) { Width = (ControlWidth > 0) ? ControlWidth : 120 };
+            }
+            if (master.CommandType == CommandType.TextBoxCommand)
+            {
+                return new ToolStripControlHost(Control) { Width = (ControlWidth > 0) ? ControlWidth : 120 };
             }
 
             ToolStripItem item;

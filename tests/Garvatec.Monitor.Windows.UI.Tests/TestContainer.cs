@@ -1,0 +1,80 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Windows.Forms;
+using Garvatec.Windows.UI;
+
+namespace Garvatec.Monitor.Windows.UI.Tests
+{
+    /// <summary>
+    /// Stands for the main window the views report to: it runs calls at once, on the test's thread, creates the views
+    /// it is given and keeps the last status shown.
+    /// </summary>
+    internal sealed class TestContainer : IRepositoryContainer, IDisposable
+    {
+
+        public string LastStatus { get; private set; }
+
+        public IUIView LastView { get; private set; }
+
+        public RepositoryUiCommands AvailableCommands { get; set; }
+
+        public object UserPreferenceManager
+        {
+            get { return null; }
+        }
+
+        public bool InvokeRequired
+        {
+            get { return false; }
+        }
+
+        public void ActivateView(IUIView view)
+        {
+        }
+
+        public void DisplayView(IUIView view)
+        {
+            // As the main window does, the view is created, which loads it.
+            LastView = view;
+            Control control = view as Control;
+            if (control != null)
+            {
+                control.CreateControl();
+                Application.DoEvents();
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+
+        public void CloseView(IUIView view)
+        {
+        }
+
+        public void QueueFinalization()
+        {
+        }
+
+        public void DisplayStatus(TraceEventType severity, string message, bool useProgress = false, int progressValue = 0, int progressMaxValue = 0)
+        {
+            LastStatus = message;
+        }
+
+        public IAsyncResult BeginInvoke(Delegate method, object[] args)
+        {
+            throw new NotSupportedException("The tests run on one thread.");
+        }
+
+        public object EndInvoke(IAsyncResult result)
+        {
+            throw new NotSupportedException("The tests run on one thread.");
+        }
+
+        public object Invoke(Delegate method, object[] args)
+        {
+            return method.DynamicInvoke(args);
+        }
+    }
+}
