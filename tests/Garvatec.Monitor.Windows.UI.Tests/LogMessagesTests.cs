@@ -1,6 +1,7 @@
 using System.Linq;
-using DevExpress.XtraBars;
+using System.Windows.Forms;
 using Garvatec.Analyst.Data;
+using Garvatec.Data;
 using Janus.Windows.GridEX;
 using Xunit;
 
@@ -17,17 +18,16 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
-        public void TheSessionsMessagesAreListedAndFilteredBySeverity()
+        public void ASessionOpensWithItsMessagesListedAndFilteredBySeverity()
         {
             Session session = m_Fixture.ReadSession();
 
-            using (BarManager menus = new BarManager())
-            using (UILogMessages view = new UILogMessages())
+            using (UISessionView window = new UISessionView((IAnalystRepository)m_Fixture.Repository, session, m_Fixture.SessionAddIns(session), null))
             {
-                // The window holding the view gives it the menu manager its grid's menus use.
-                view.BarManager = menus;
-                view.Initialize(m_Fixture.Repository, m_Fixture.SessionAddIns(session));
-                view.Session = session;
+                // The session is displayed once the window has shown.
+                window.Show();
+                Application.DoEvents();
+                UILogMessages view = (UILogMessages)window.Controls.Find("logMessages", true).Single();
                 GridEX grid = (GridEX)view.Controls.Find("messagesGrid", true).Single();
                 Assert.Equal(session.Messages.Count, grid.RecordCount);
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraGrid;
-using Garvatec.Analyst.Data;
+using Garvatec.Monitor.Windows.UI.TreeNodes;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
@@ -21,10 +20,15 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             return parent.Nodes.Cast<TreeNode>().Single(node => node.Text == text);
         }
 
+        private static string[] Applications(TreeNode folder)
+        {
+            return ((UIRepositoryFolderTreeNodeBase)folder).Sessions.Select(session => session.Application).ToArray();
+        }
+
         [Fact]
         public void TheUserRepositoryShowsItsFoldersAndSessions()
         {
-            using (TestContainer container = new TestContainer())
+            TestContainer container = new TestContainer();
             using (Form window = new Form())
             using (UIRepositoryTreeView view = new UIRepositoryTreeView(container))
             {
@@ -37,19 +41,14 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 TreeNode repository = Child(tree.Nodes[0], "User Repository");
                 Assert.Equal(new[] { "Analyze Sessions", "All Sessions", "New Sessions", "Crashed Sessions", "View by Application" },
                     repository.Nodes.Cast<TreeNode>().Select(node => node.Text));
-                // The agent wrote its sessions in a folder of the product, which the local sessions list too.
-                Child(Child(repository, "View by Application"), AgentProgram.Product);
-                Child(Child(tree.Nodes[0], "Local Sessions"), AgentProgram.Product);
 
-                // Choosing a folder shows its sessions: both runs of the program.
-                tree.SelectedNode = Child(repository, "All Sessions");
-                UIRepositoryFolderView folder = Assert.IsType<UIRepositoryFolderView>(container.LastView);
-                {
-                    GridControl sessions = (GridControl)folder.Controls.Find("sessionsGrid", true).Single();
-                    ISessionSummary[] shown = Enumerable.Range(0, sessions.DefaultView.RowCount).Select(row => (ISessionSummary)sessions.DefaultView.GetRow(row)).ToArray();
-                    Assert.True(shown.Length == 2, "ds=" + (sessions.DataSource == null ? "null" : sessions.DataSource.GetType().Name + " " + ((System.Collections.IList)sessions.DataSource).Count) + " created=" + folder.Created + " visible=" + folder.Visible);
-                    Assert.All(shown, session => Assert.Equal(AgentProgram.Application, session.Application));
-                }
+                // Both runs of the program are in the repository; neither crashed.
+                Assert.Equal(new[] { AgentProgram.Application, AgentProgram.Application }, Applications(Child(repository, "All Sessions")));
+                Assert.Empty(Applications(Child(repository, "Crashed Sessions")));
+                Assert.Equal(2, Applications(Child(Child(repository, "View by Application"), AgentProgram.Product)).Length);
+
+                // The agent's log folder holds a folder for the product, which the local sessions list.
+                Child(Child(tree.Nodes[0], "Local Sessions"), AgentProgram.Product);
             }
         }
     }

@@ -10,7 +10,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
     /// Stands for the main window the views report to: it runs calls at once, on the test's thread, creates the views
     /// it is given and keeps the last status shown.
     /// </summary>
-    internal sealed class TestContainer : IRepositoryContainer, IDisposable
+    internal sealed class TestContainer : IRepositoryContainer
     {
 
         public string LastStatus { get; private set; }
@@ -43,10 +43,6 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 control.CreateControl();
                 Application.DoEvents();
             }
-        }
-
-        public void Dispose()
-        {
         }
 
         public void CloseView(IUIView view)
