@@ -14,10 +14,19 @@ namespace Garvatec.Server.Data.Entity.Internal
         private readonly DbConnection connection;
         private InterprocessLock lockReuse;
 
+        static GarvatecConnection()
+        {
+            // Entity Framework must know the Garvatec.Data provider before the first model is loaded.
+            GarvatecDbConfiguration.Use();
+        }
+
         public GarvatecConnection(DatabaseProviderBase databaseProvider)
         {
             this.databaseProvider = databaseProvider;
             connection = this.databaseProvider.CreateConnection();
+
+            // Entity Framework follows the store connection's state through this event.
+            connection.StateChange += (sender, e) => OnStateChange(e);
         }
 
         public string ProviderName

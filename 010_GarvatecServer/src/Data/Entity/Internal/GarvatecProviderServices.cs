@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
+using System.Data.SQLite;
 
 namespace Garvatec.Server.Data.Entity.Internal
 {
@@ -37,7 +38,7 @@ namespace Garvatec.Server.Data.Entity.Internal
                 throw new ArgumentException("The provider manifest was not made by the Garvatec.Data provider.", "providerManifest");
 
             DbCommandDefinition innerDefinition = innerServices.CreateCommandDefinition(providerManifest, commandTree);
-            return new GarvatecCommandDefinition(innerDefinition, command => new GarvatecCommand(command));
+            return new GarvatecCommandDefinition(innerDefinition, command => new GarvatecCommand(ForWrappedConnection(command)));
         }
 
         protected override string GetDbProviderManifestToken(DbConnection connection)
@@ -59,6 +60,16 @@ namespace Garvatec.Server.Data.Entity.Internal
             DbProviderManifest manifest = innerServices.GetProviderManifest(manifestToken.Substring(separator + 1));
             m_ManifestServices[manifest] = innerServices;
             return manifest;
+        }
+
+        /// <summary>
+        /// SQLite's commands run on the SQLite connection inside the VistaDB connection the wrapper
+        /// holds; other providers' commands take the wrapped connection as it is.
+        /// </summary>
+        private static DbCommand ForWrappedConnection(DbCommand command)
+        {
+            SQLiteCommand engineCommand = command as SQLiteCommand;
+            return (engineCommand == null) ? command : new EngineCommand(engineCommand);
         }
 
         private static DbProviderServices GetServices(string invariantName)

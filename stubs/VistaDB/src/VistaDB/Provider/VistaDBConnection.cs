@@ -92,8 +92,8 @@ namespace VistaDB.Provider
             get { return false; }
         }
 
-        /// <summary>The SQLite connection while open.</summary>
-        internal SQLiteConnection Engine
+        /// <summary>The SQLite connection while open, for callers that run SQLite's own commands on it.</summary>
+        public SQLiteConnection Engine
         {
             get { return m_Engine; }
         }

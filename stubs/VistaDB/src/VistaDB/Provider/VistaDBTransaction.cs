@@ -20,6 +20,12 @@ namespace VistaDB.Provider
             m_Engine = engine;
         }
 
+        /// <summary>The SQLite transaction underneath, for SQLite's own commands on the connection.</summary>
+        public SQLiteTransaction Engine
+        {
+            get { return m_Engine; }
+        }
+
         /// <inheritdoc />
         public override IsolationLevel IsolationLevel
         {

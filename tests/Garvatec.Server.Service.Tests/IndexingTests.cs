@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Garvatec.Server.Data;
+using Garvatec.Server.Data.Entity;
+using Garvatec.Server.Indexing;
+using Garvatec.Server.Tests;
+using Lucene.Net.Index;
+using Lucene.Net.Search;
+using Xunit;
+
+namespace Garvatec.Server.Service.Tests
+{
+    public class IndexingTests
+    {
+        [Fact]
+        public void AnalysedSessionEventIsIndexedAndFound()
+        {
+            string sessionFile = AgentProgram.Run();
+            byte[] content = File.ReadAllBytes(sessionFile);
+            Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
+
+            using (Hub hub = new Hub())
+            {
+                using (MemoryStream upload = new MemoryStream(content))
+                {
+                    Assert.True(hub.Repository.AddSession(upload));
+                }
+
+                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+
+                Guid sessionEventId;
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    sessionEventId = context.Set<LogEvent>().Where(e => e.SessionId == header.Id && e.SessionEvent.Caption == "Upload failed").Select(e => e.SessionEvent.Id).Single();
+                }
+
+                // The writer the server context starts once licensing lets it, started here behind the refusal.
+                RepositoryIndexWriter writer = new RepositoryIndexWriter(hub.Context);
+                writer.Start();
+                try
+                {
+                    writer.AddUpdateSessionEvent(hub.Repository, sessionEventId);
+                    BooleanQuery query = new BooleanQuery();
+                    query.Add(new TermQuery(new Term("Keywords", "upload")), Occur.MUST);
+                    query.Add(new TermQuery(new Term("Type", IndexType.SessionEvent.ToString())), Occur.MUST);
+                    Assert.Equal(sessionEventId.ToString(), WaitForFirstHit(hub.Repository, query));
+                }
+                finally
+                {
+                    writer.Stop();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Searches the repository's index until the writer has committed a match, whose Id it returns, or half a
+        /// minute has passed.
+        /// </summary>
+        private static string WaitForFirstHit(CentralRepository repository, Query query)
+        {
+            DateTime giveUp = DateTime.UtcNow.AddSeconds(30);
+            while (true)
+            {
+                using (Lucene.Net.Store.Directory store = repository.GetIndexStore())
+                {
+                    if (DirectoryReader.IndexExists(store))
+                    {
+                        using (DirectoryReader reader = DirectoryReader.Open(store))
+                        {
+                            IndexSearcher searcher = new IndexSearcher(reader);
+                            ScoreDoc[] hits = searcher.Search(query, 10).ScoreDocs;
+                            if (hits.Length > 0)
+                                return searcher.Doc(hits[0].Doc).Get("Id");
+                            if (DateTime.UtcNow > giveUp)
+                                return null;
+                        }
+                    }
+                    else if (DateTime.UtcNow > giveUp)
+                    {
+                        return null;
+                    }
+                }
+
+                Thread.Sleep(200);
+            }
+        }
+    }
+}
