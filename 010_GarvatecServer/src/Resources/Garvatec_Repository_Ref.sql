@@ -2202,6 +2202,8 @@ CREATE TABLE Session_Event (
     Needs_Review BIT NOT NULL DEFAULT 0,
     Added_Dt DATETIME NOT NULL,
     Added_Dt_Offset INT NOT NULL DEFAULT 0,
+    FK_Last_Log_Event_Id UNIQUEIDENTIFIER NULL,
+    FK_Log_Message_Severity_Id UNIQUEIDENTIFIER NULL,
     UNIQUE (FK_Application_Id, Detail_Hash)
 );
 
@@ -2226,6 +2228,8 @@ CREATE TABLE Log_Event (
     Method_Name NVARCHAR(512) NULL,
     File_Name NVARCHAR(1024) NULL,
     Line_Number INT NOT NULL DEFAULT 0,
+    FK_Log_Message_Severity_Id UNIQUEIDENTIFIER NULL,
+    FK_Method_Source_Info_Id UNIQUEIDENTIFIER NULL,
     UNIQUE (FK_Session_Id, Detail_Hash)
 );
 
@@ -2290,6 +2294,114 @@ CREATE TABLE Issue_Note (
     Note NVARCHAR(4000) NOT NULL,
     Category_Name NVARCHAR(50) NOT NULL,
     FK_Added_User_Id UNIQUEIDENTIFIER NULL,
+    Added_Dt DATETIME NOT NULL,
+    Added_Dt_Offset INT NOT NULL DEFAULT 0
+);
+
+-- The lookups, filter rules and method sources that session analysis and notification read.
+CREATE TABLE Log_Message_Severity (
+    Log_Message_Severity_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(50) NOT NULL UNIQUE,
+    Sequence INT NOT NULL,
+    Caption NVARCHAR(120) NOT NULL,
+    Description NVARCHAR(1024) NULL
+);
+
+CREATE TABLE Filter_Operator (
+    Filter_Operator_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(50) NOT NULL UNIQUE,
+    Sequence INT NOT NULL,
+    Caption NVARCHAR(120) NOT NULL,
+    Description NVARCHAR(1024) NULL
+);
+
+CREATE TABLE Session_Event_Action (
+    Session_Event_Action_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(50) NOT NULL UNIQUE,
+    Sequence INT NOT NULL,
+    Caption NVARCHAR(120) NOT NULL,
+    Description NVARCHAR(1024) NULL
+);
+
+CREATE TABLE Notification_Source (
+    Notification_Source_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(50) NOT NULL UNIQUE,
+    Sequence INT NOT NULL,
+    Caption NVARCHAR(120) NOT NULL,
+    Description NVARCHAR(1024) NULL
+);
+
+CREATE TABLE Notification_Type (
+    Notification_Type_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(50) NOT NULL UNIQUE,
+    Sequence INT NOT NULL,
+    Caption NVARCHAR(120) NOT NULL,
+    Description NVARCHAR(1024) NULL
+);
+
+CREATE TABLE Notification_Event (
+    Notification_Event_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    FK_Notification_Source_Id UNIQUEIDENTIFIER NOT NULL,
+    Name NVARCHAR(50) NOT NULL UNIQUE,
+    Sequence INT NOT NULL,
+    Caption NVARCHAR(120) NOT NULL,
+    Description NVARCHAR(1024) NULL
+);
+
+-- The filter columns both kinds of rule share; each kind adds its own row, under the same key, in its table.
+CREATE TABLE Session_Filter (
+    Session_Filter_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Version BIGINT NOT NULL DEFAULT 0,
+    Caption NVARCHAR(1024) NULL,
+    Product_Name NVARCHAR(120) NULL,
+    Application_Name NVARCHAR(120) NULL,
+    FK_Application_Version_Operator_Id UNIQUEIDENTIFIER NULL,
+    Application_Version NVARCHAR(50) NULL,
+    Host_Name NVARCHAR(120) NULL,
+    FK_Minimum_Severity_Id UNIQUEIDENTIFIER NULL,
+    FK_Release_Type_Id UNIQUEIDENTIFIER NULL,
+    FK_Environment_Id UNIQUEIDENTIFIER NULL,
+    FK_Promotion_Level_Id UNIQUEIDENTIFIER NULL,
+    FK_Updated_User_Id UNIQUEIDENTIFIER NOT NULL,
+    Updated_Dt DATETIME NOT NULL,
+    Updated_Dt_Offset INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE Session_Event_Rule (
+    Session_Event_Rule_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY REFERENCES Session_Filter (Session_Filter_Id) ON DELETE CASCADE,
+    FK_Session_Event_Action_Id UNIQUEIDENTIFIER NOT NULL,
+    Sequence INT NOT NULL DEFAULT 0,
+    FK_Assigned_User_Id UNIQUEIDENTIFIER NULL
+);
+
+CREATE TABLE Notification_Rule (
+    Notification_Rule_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY REFERENCES Session_Filter (Session_Filter_Id) ON DELETE CASCADE,
+    FK_User_Id UNIQUEIDENTIFIER NOT NULL,
+    FK_Notification_Type_Id UNIQUEIDENTIFIER NULL,
+    FK_Notification_Event_Id UNIQUEIDENTIFIER NOT NULL,
+    Enabled BIT NOT NULL DEFAULT 1
+);
+
+CREATE TABLE Notification_Suppression_Rule (
+    Notification_Suppression_Rule_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Version BIGINT NOT NULL DEFAULT 0,
+    Host_Name NVARCHAR(120) NULL,
+    FK_Updated_User_Id UNIQUEIDENTIFIER NOT NULL,
+    Updated_Dt DATETIME NOT NULL,
+    Updated_Dt_Offset INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE Method_Source_Info (
+    Method_Source_Info_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Class_Name NVARCHAR(512) NULL,
+    Method_Name NVARCHAR(512) NULL,
+    File_Name NVARCHAR(1024) NULL,
+    Line_Number INT NULL
+);
+
+-- A session event waits here for review until a rule or a user handles it.
+CREATE TABLE Session_Event_Review (
+    Session_Event_Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     Added_Dt DATETIME NOT NULL,
     Added_Dt_Offset INT NOT NULL DEFAULT 0
 );
@@ -2420,6 +2532,10 @@ BEGIN
         VALUES (@o_uidSessionEventId, @l_ApplicationId, @i_strDetailHash, @i_strCaptionHash, @i_strTitle, @i_strSeverityName, 0,
             @i_dtFirstOccurrenceDt, @i_intFirstOccurrenceDtOffset, @i_dtLastOccurrenceDt, @i_intLastOccurrenceDtOffset, @l_VersionId, @l_VersionId,
             @l_ClientHostId, 0, 1, SYSUTCDATETIME(), DATEDIFF(minute, SYSUTCDATETIME(), SYSDATETIME()));
+        UPDATE Session_Event SET FK_Log_Message_Severity_Id = (SELECT Log_Message_Severity_Id FROM Log_Message_Severity WHERE Name = @i_strSeverityName)
+            WHERE Session_Event_Id = @o_uidSessionEventId;
+        INSERT INTO Session_Event_Review (Session_Event_Id, Added_Dt, Added_Dt_Offset)
+        VALUES (@o_uidSessionEventId, SYSUTCDATETIME(), DATEDIFF(minute, SYSUTCDATETIME(), SYSDATETIME()));
         SET @o_bAddedToReview = 1;
     END;
     -- The log event is the session's event with the same fingerprint.
@@ -2434,7 +2550,9 @@ BEGIN
         VALUES (@o_uidLogEventId, @i_uidSessionId, @o_uidSessionEventId, @i_strSeverityName, @i_strClassName, @i_strCategoryName, @i_strCaption, @i_strTitle,
             @i_strCaptionHash, @i_strDetailHash, @i_intOccurrences, @i_dtFirstOccurrenceDt, @i_intFirstOccurrenceDtOffset, @i_dtLastOccurrenceDt,
             @i_intLastOccurrenceDtOffset, @i_strDescription, @i_strDetails, @i_strMethodName, @i_strFileName, @i_intLineNumber);
-        UPDATE Session_Event SET Occurrence_Count = Occurrence_Count + @i_intOccurrences WHERE Session_Event_Id = @o_uidSessionEventId;
+        UPDATE Log_Event SET FK_Log_Message_Severity_Id = (SELECT Log_Message_Severity_Id FROM Log_Message_Severity WHERE Name = @i_strSeverityName)
+            WHERE Log_Event_Id = @o_uidLogEventId;
+        UPDATE Session_Event SET Occurrence_Count = Occurrence_Count + @i_intOccurrences, FK_Last_Log_Event_Id = @o_uidLogEventId WHERE Session_Event_Id = @o_uidSessionEventId;
     END ELSE BEGIN
         SET @o_bIsNew = 0;
         SET @o_bExceptionInfoChanged = 0;
@@ -2720,6 +2838,7 @@ BEGIN
         @i_uidAuditUserId, SYSUTCDATETIME(), DATEDIFF(minute, SYSUTCDATETIME(), SYSDATETIME())
     FROM Session_Event WHERE Session_Event_Id = @i_uidSessionEventId;
     UPDATE Session_Event SET FK_Issue_Id = @o_uidResult, Needs_Review = 0 WHERE Session_Event_Id = @i_uidSessionEventId;
+    DELETE FROM Session_Event_Review WHERE Session_Event_Id = @i_uidSessionEventId;
     IF @i_strSystemNote IS NOT NULL BEGIN
         INSERT INTO Issue_Note (Issue_Note_Id, FK_Issue_Id, Note, Category_Name, FK_Added_User_Id, Added_Dt, Added_Dt_Offset)
         VALUES (NEWID(), @o_uidResult, @i_strSystemNote, 'System', @i_uidAuditUserId, SYSUTCDATETIME(), DATEDIFF(minute, SYSUTCDATETIME(), SYSDATETIME()));
@@ -2773,6 +2892,7 @@ BEGIN
         RETURN;
     END;
     UPDATE Session_Event SET FK_Issue_Id = @i_uidIssueId, Needs_Review = 0 WHERE Session_Event_Id = @i_uidSessionEventId;
+    DELETE FROM Session_Event_Review WHERE Session_Event_Id = @i_uidSessionEventId;
     IF @i_strSystemNote IS NOT NULL BEGIN
         INSERT INTO Issue_Note (Issue_Note_Id, FK_Issue_Id, Note, Category_Name, FK_Added_User_Id, Added_Dt, Added_Dt_Offset)
         VALUES (NEWID(), @i_uidIssueId, @i_strSystemNote, 'System', @i_uidAuditUserId, SYSUTCDATETIME(), DATEDIFF(minute, SYSUTCDATETIME(), SYSDATETIME()));

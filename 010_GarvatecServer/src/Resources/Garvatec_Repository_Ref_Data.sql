@@ -30,5 +30,28 @@ INSERT INTO Application_Metric_Interval (Application_Metric_Interval_Id, Name, S
 INSERT INTO Application_Metric_Interval (Application_Metric_Interval_Id, Name, Sequence, Caption) VALUES ('616ece2a-f9d7-5bb1-853d-e1a95481c265', 'PreviousSevenDay', 2, 'PreviousSevenDay');
 INSERT INTO Application_Metric_Interval (Application_Metric_Interval_Id, Name, Sequence, Caption) VALUES ('f35bb095-2567-55ad-b490-e00832d25585', 'CurrentThirtyDay', 3, 'CurrentThirtyDay');
 INSERT INTO Application_Metric_Interval (Application_Metric_Interval_Id, Name, Sequence, Caption) VALUES ('a0b6db42-afc7-573c-9457-c59d1c871d2f', 'PreviousThirtyDay', 4, 'PreviousThirtyDay');
+INSERT INTO Log_Message_Severity (Log_Message_Severity_Id, Name, Sequence, Caption) VALUES ('5f5aa248-172d-2248-8eb2-71a2319edcba', 'Critical', 0, 'Critical');
+INSERT INTO Log_Message_Severity (Log_Message_Severity_Id, Name, Sequence, Caption) VALUES ('57522280-9c7b-b84b-991e-4ee42429741d', 'Error', 1, 'Error');
+INSERT INTO Log_Message_Severity (Log_Message_Severity_Id, Name, Sequence, Caption) VALUES ('43e87a31-079d-5d49-a138-40c19e39fd4b', 'Warning', 2, 'Warning');
+INSERT INTO Log_Message_Severity (Log_Message_Severity_Id, Name, Sequence, Caption) VALUES ('366f638d-005b-ec46-bce8-a93984d161b7', 'Information', 3, 'Information');
+INSERT INTO Log_Message_Severity (Log_Message_Severity_Id, Name, Sequence, Caption) VALUES ('a392b232-6fac-db43-8616-67a6e51f33f4', 'Verbose', 4, 'Verbose');
+INSERT INTO Filter_Operator (Filter_Operator_Id, Name, Sequence, Caption) VALUES ('fd78bf73-d21a-1343-8cac-6f52ecf0d4da', 'Equal', 0, 'Equal');
+INSERT INTO Filter_Operator (Filter_Operator_Id, Name, Sequence, Caption) VALUES ('150bad19-8a54-5648-9601-56b1d1e78f36', 'LessThan', 1, 'Less Than');
+INSERT INTO Filter_Operator (Filter_Operator_Id, Name, Sequence, Caption) VALUES ('96da807a-2344-104c-93ca-2feaff837d27', 'GreaterThan', 2, 'Greater Than');
+INSERT INTO Session_Event_Action (Session_Event_Action_Id, Name, Sequence, Caption) VALUES ('5ee83d76-ad28-394c-a2d4-e7f93b09b811', 'Ignore', 0, 'Ignore');
+INSERT INTO Session_Event_Action (Session_Event_Action_Id, Name, Sequence, Caption) VALUES ('433b9543-4ca4-cd4f-8755-fdf4e2f223d7', 'ManualReview', 1, 'Manual Review');
+INSERT INTO Session_Event_Action (Session_Event_Action_Id, Name, Sequence, Caption) VALUES ('a8460d57-8fba-b845-a73b-88bd956eac38', 'CreateIssue', 2, 'Create Issue');
+INSERT INTO Session_Event_Action (Session_Event_Action_Id, Name, Sequence, Caption) VALUES ('feb676b0-3440-4040-9fc4-6f4cb6d71f91', 'Suppress', 3, 'Suppress');
+INSERT INTO Notification_Type (Notification_Type_Id, Name, Sequence, Caption) VALUES ('c3deb925-c94b-b24e-b029-65a1ab903188', 'Session', 0, 'Session');
+INSERT INTO Notification_Type (Notification_Type_Id, Name, Sequence, Caption) VALUES ('a0efd4ef-e327-e240-8afd-858c155de5d1', 'Event', 1, 'Event');
+INSERT INTO Notification_Source (Notification_Source_Id, Name, Sequence, Caption) VALUES ('dff45efa-d44b-f146-b3a3-3d5d6681dd62', 'LogEvent', 0, 'LogEvent');
+INSERT INTO Notification_Source (Notification_Source_Id, Name, Sequence, Caption) VALUES ('fc061c6b-4ad2-ff47-bfc9-555f032202d7', 'SessionEvent', 1, 'SessionEvent');
+INSERT INTO Notification_Source (Notification_Source_Id, Name, Sequence, Caption) VALUES ('ea69b31c-daec-4548-aee3-0811fce3abdc', 'Issues', 2, 'Issues');
+INSERT INTO Notification_Event (Notification_Event_Id, FK_Notification_Source_Id, Name, Sequence, Caption) VALUES ('fb5dab19-d1e8-1b47-9329-e2f94c543927', 'dff45efa-d44b-f146-b3a3-3d5d6681dd62', 'SessionData', 0, 'SessionData');
+INSERT INTO Notification_Event (Notification_Event_Id, FK_Notification_Source_Id, Name, Sequence, Caption) VALUES ('853aa116-dc37-3c4d-ae7e-dd61efb390a7', 'fc061c6b-4ad2-ff47-bfc9-555f032202d7', 'SessionEventNew', 1, 'SessionEventNew');
+INSERT INTO Notification_Event (Notification_Event_Id, FK_Notification_Source_Id, Name, Sequence, Caption) VALUES ('1d52f100-73bf-874e-aa86-cde92b353c3a', 'fc061c6b-4ad2-ff47-bfc9-555f032202d7', 'SessionEventReview', 2, 'SessionEventReview');
+INSERT INTO Notification_Event (Notification_Event_Id, FK_Notification_Source_Id, Name, Sequence, Caption) VALUES ('48594458-8ce4-3945-a33e-bcfb76c1677c', 'ea69b31c-daec-4548-aee3-0811fce3abdc', 'IssueOpen', 3, 'IssueOpen');
+INSERT INTO Notification_Event (Notification_Event_Id, FK_Notification_Source_Id, Name, Sequence, Caption) VALUES ('21136075-51bf-fb45-9347-e81e64a59512', 'ea69b31c-daec-4548-aee3-0811fce3abdc', 'IssueUpdate', 4, 'IssueUpdate');
+INSERT INTO Notification_Event (Notification_Event_Id, FK_Notification_Source_Id, Name, Sequence, Caption) VALUES ('cc2d30cc-7fcd-4244-b48d-8f9d84f69d01', 'ea69b31c-daec-4548-aee3-0811fce3abdc', 'IssueClose', 5, 'IssueClose');
 INSERT INTO Repository_Attribute (Attribute_Name, Caption, Description, String_Value) VALUES ('Version', 'Repository Version', 'The version number of the repository database schema', '2.2');
 GO

@@ -121,6 +121,10 @@ BEGIN
         VALUES (@o_uidSessionEventId, @l_ApplicationId, @i_strDetailHash, @i_strCaptionHash, @i_strTitle, @i_strSeverityName, 0,
             @i_dtFirstOccurrenceDt, @i_intFirstOccurrenceDtOffset, @i_dtLastOccurrenceDt, @i_intLastOccurrenceDtOffset, @l_VersionId, @l_VersionId,
             @l_ClientHostId, 0, 1, strftime('%Y-%m-%d %H:%M:%f0000', 'now'), CAST(ROUND((julianday('now', 'localtime') - julianday('now')) * 1440) AS INTEGER));
+        UPDATE Session_Event SET FK_Log_Message_Severity_Id = (SELECT Log_Message_Severity_Id FROM Log_Message_Severity WHERE Name = @i_strSeverityName)
+            WHERE Session_Event_Id = @o_uidSessionEventId;
+        INSERT INTO Session_Event_Review (Session_Event_Id, Added_Dt, Added_Dt_Offset)
+        VALUES (@o_uidSessionEventId, strftime('%Y-%m-%d %H:%M:%f0000', 'now'), CAST(ROUND((julianday('now', 'localtime') - julianday('now')) * 1440) AS INTEGER));
         SET @o_bAddedToReview = 1;
     END;
     -- The log event is the session's event with the same fingerprint.
@@ -135,7 +139,9 @@ BEGIN
         VALUES (@o_uidLogEventId, @i_uidSessionId, @o_uidSessionEventId, @i_strSeverityName, @i_strClassName, @i_strCategoryName, @i_strCaption, @i_strTitle,
             @i_strCaptionHash, @i_strDetailHash, @i_intOccurrences, @i_dtFirstOccurrenceDt, @i_intFirstOccurrenceDtOffset, @i_dtLastOccurrenceDt,
             @i_intLastOccurrenceDtOffset, @i_strDescription, @i_strDetails, @i_strMethodName, @i_strFileName, @i_intLineNumber);
-        UPDATE Session_Event SET Occurrence_Count = Occurrence_Count + @i_intOccurrences WHERE Session_Event_Id = @o_uidSessionEventId;
+        UPDATE Log_Event SET FK_Log_Message_Severity_Id = (SELECT Log_Message_Severity_Id FROM Log_Message_Severity WHERE Name = @i_strSeverityName)
+            WHERE Log_Event_Id = @o_uidLogEventId;
+        UPDATE Session_Event SET Occurrence_Count = Occurrence_Count + @i_intOccurrences, FK_Last_Log_Event_Id = @o_uidLogEventId WHERE Session_Event_Id = @o_uidSessionEventId;
     END ELSE BEGIN
         SET @o_bIsNew = 0;
         SET @o_bExceptionInfoChanged = 0;

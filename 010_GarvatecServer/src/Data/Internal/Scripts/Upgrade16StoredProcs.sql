@@ -114,6 +114,7 @@ BEGIN
         @i_uidAuditUserId, strftime('%Y-%m-%d %H:%M:%f0000', 'now'), CAST(ROUND((julianday('now', 'localtime') - julianday('now')) * 1440) AS INTEGER)
     FROM Session_Event WHERE Session_Event_Id = @i_uidSessionEventId;
     UPDATE Session_Event SET FK_Issue_Id = @o_uidResult, Needs_Review = 0 WHERE Session_Event_Id = @i_uidSessionEventId;
+    DELETE FROM Session_Event_Review WHERE Session_Event_Id = @i_uidSessionEventId;
     IF @i_strSystemNote IS NOT NULL BEGIN
         INSERT INTO Issue_Note (Issue_Note_Id, FK_Issue_Id, Note, Category_Name, FK_Added_User_Id, Added_Dt, Added_Dt_Offset)
         VALUES (randomblob(16), @o_uidResult, @i_strSystemNote, 'System', @i_uidAuditUserId, strftime('%Y-%m-%d %H:%M:%f0000', 'now'), CAST(ROUND((julianday('now', 'localtime') - julianday('now')) * 1440) AS INTEGER));
@@ -167,6 +168,7 @@ BEGIN
         RETURN;
     END;
     UPDATE Session_Event SET FK_Issue_Id = @i_uidIssueId, Needs_Review = 0 WHERE Session_Event_Id = @i_uidSessionEventId;
+    DELETE FROM Session_Event_Review WHERE Session_Event_Id = @i_uidSessionEventId;
     IF @i_strSystemNote IS NOT NULL BEGIN
         INSERT INTO Issue_Note (Issue_Note_Id, FK_Issue_Id, Note, Category_Name, FK_Added_User_Id, Added_Dt, Added_Dt_Offset)
         VALUES (randomblob(16), @i_uidIssueId, @i_strSystemNote, 'System', @i_uidAuditUserId, strftime('%Y-%m-%d %H:%M:%f0000', 'now'), CAST(ROUND((julianday('now', 'localtime') - julianday('now')) * 1440) AS INTEGER));

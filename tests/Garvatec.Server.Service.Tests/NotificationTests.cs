@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Garvatec.Server.Data;
+using Garvatec.Server.Data.Entity;
+using Garvatec.Server.Mail;
+using Garvatec.Server.Notifications;
+using Garvatec.Server.Tests;
+using Xunit;
+
+namespace Garvatec.Server.Service.Tests
+{
+    public class NotificationTests
+    {
+        [Fact]
+        public void NewSessionEventMatchingARuleIsMailedToTheRulesUser()
+        {
+            string sessionFile = AgentProgram.Run();
+            Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
+
+            using (Hub hub = new Hub())
+            using (SmtpReceiver smtp = new SmtpReceiver())
+            {
+                hub.Configuration.Email.Server = "127.0.0.1";
+                hub.Configuration.Email.Port = smtp.Port;
+                hub.Configuration.Email.FromAddress = "hub@localhost";
+
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    UserProfile user = new UserProfile { Id = Guid.NewGuid(), UserName = "ops", EmailAddress = "ops@localhost", CreatedOn = DateTimeOffset.Now };
+                    context.Set<UserProfile>().Add(user);
+                    context.Set<NotificationRule>().Add(new NotificationRule
+                    {
+                        Id = Guid.NewGuid(),
+                        Caption = "New events of the agent's product",
+                        ProductName = header.Product,
+                        UserId = user.Id,
+                        EventId = context.Set<Garvatec.Server.Data.Entity.NotificationEvent>().Single(e => e.Name == "SessionEventNew").Id,
+                        Enabled = true,
+                        UpdatedUserId = user.Id,
+                        UpdatedOn = DateTimeOffset.Now
+                    });
+                    context.SaveChanges();
+                }
+
+                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
+                {
+                    Assert.True(hub.Repository.AddSession(upload));
+                }
+
+                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+
+                using (MailMessageQueue queue = new MailMessageQueue(hub.Configuration.Email))
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    // The engine the repository hands out once licensing lets the server context start, built here behind the refusal.
+                    NotificationEngine engine = (NotificationEngine)Activator.CreateInstance(typeof(NotificationEngine), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { hub.Repository, queue }, null);
+                    engine.Process(context.Set<SessionEvent>().Single(e => e.Caption == "Upload failed"), Garvatec.Server.Data.NotificationEvent.SessionEventNew);
+
+                    string data;
+                    Assert.True(smtp.Messages.TryTake(out data, TimeSpan.FromSeconds(30)));
+                    Assert.Contains("ops@localhost", data);
+                    Assert.Contains("Upload failed", data);
+                }
+            }
+        }
+    }
+}
