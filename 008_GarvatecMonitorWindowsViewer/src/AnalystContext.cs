@@ -466,7 +466,9 @@ namespace Garvatec.Monitor.Windows.Viewer
         {
             // The thread sets m_StartupDialog itself, so a second call made right after the first
             // may still find it null and start another thread.
-            if (m_StartupDialog == null)
+            // Mono's X11 forms share one display connection among the threads' message loops, so
+            // the splash thread's loop can take events the main thread waits for; there it is left out.
+            if (m_StartupDialog == null && Type.GetType("Mono.Runtime") == null)
             {
                 Thread showStartDialogThread = new Thread(AsyncShowStartupDialog);
                 // As a background STA thread, the splash cannot keep the process alive and can

@@ -428,6 +428,10 @@ namespace Garvatec.Monitor.Windows.Viewer
             string connectionStateMessage;
             switch (connectionState)
             {
+                case ChannelConnectionState.Unknown:
+                case ChannelConnectionState.Offline:
+                case ChannelConnectionState.Disconnected:
+                case ChannelConnectionState.Disconnecting:
                 case ChannelConnectionState.Closed:
                     connectionStateMessage = "Disconnected";
                     break;
@@ -436,6 +440,7 @@ namespace Garvatec.Monitor.Windows.Viewer
                     break;
                 case ChannelConnectionState.Connected:
                 case ChannelConnectionState.Authenticated:
+                case ChannelConnectionState.Transferring:
                     connectionStateMessage = "Connected";
                     break;
                 // Any connection state not listed throws here as well.

@@ -243,5 +243,13 @@ namespace Garvatec.Windows.UI
         /// Allow the filter editor to be shown.
         /// </summary>
         AllowFilterEditor,
+        /// <summary>
+        /// Shade every other row.
+        /// </summary>
+        UseAlternatingBackColor,
+        /// <summary>
+        /// Offer the grid's context menu.
+        /// </summary>
+        UseContextMenu,
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -158,32 +157,6 @@ namespace Garvatec.AddIns.Tests
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
-        }
-
-        /// <summary>
-        /// Answers the dialogs the add-ins open, as a user does, until disposed: presses a dialog's OK button once it is
-        /// enabled and acknowledges message boxes.
-        /// </summary>
-        public static IDisposable AcceptDialogs()
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    Control[] ok = form.Controls.Find("btnOk", true);
-                    if ((ok.Length > 0) && ok[0].Enabled && ok[0].Visible && form.Modal)
-                    {
-                        ((IButtonControl)ok[0]).PerformClick();
-                    }
-                    else if (form.GetType().Name == "MessageBoxForm")
-                    {
-                        form.Close();
-                    }
-                }
-            };
-            timer.Start();
-            return timer;
         }
 
         /// <summary>

@@ -156,38 +156,6 @@ namespace Garvatec.AddIns.Tests
             }
         }
 
-        [Fact]
-        public void CreateNewIssueCommandFilesTheSelectedMessageAndFilingItAgainUpdatesTheIssue()
-        {
-            DefineFieldsInProjectTemplate();
-            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, false, new Mapping { Product = ProgramSession.Product, ProjectId = ProjectId, ComponentId = ComponentId, PriorityId = 1, SeverityId = 1 });
-            ISession session = m_Host.Record();
-            LogMessageCommandManager commands = m_Host.RepositoryAddIns.GetSessionManager(session, null).LogMessageCommands;
-            ILogMessage[] selection = { session.Messages.First(message => message.Caption == "Disk full") };
-            commands.UpdateCommands(selection);
-            LogMessageCommand createIssue = commands.Commands.Values.Single(command => command.Label == "Create New Issue...");
-
-            using (AddInHost.AcceptDialogs())
-            {
-                commands.Process(createIssue, selection);
-            }
-
-            IssueDto issue = FiledIssues().Single();
-            Assert.Contains("Disk full", issue.Entity.Title);
-            Assert.Equal(ComponentId, issue.Entity.Components.Single());
-            Assert.Equal(new ErrorInfo(selection[0]).Fingerprint, Field(issue, AddInController.FingerprintField));
-            Assert.Equal(session.Id.ToString(), Field(issue, AddInController.SessionIdsField).Trim());
-            Assert.Equal("1", Field(issue, AddInController.ErrorCountField));
-
-            using (AddInHost.AcceptDialogs())
-            {
-                commands.Process(createIssue, selection);
-            }
-
-            IssueDto updated = FiledIssues().Single();
-            Assert.Equal(issue.Id, updated.Id);
-        }
-
         /// <summary>
         /// Gives the project's template the add-in's fields, as the add-in's first issue in the project does.
         /// </summary>

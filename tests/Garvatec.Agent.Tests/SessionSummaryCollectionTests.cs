@@ -21,13 +21,13 @@ namespace Garvatec.Agent.Tests
             sessions.Add(Summary("Test", "beta"));
             sessions.Add(Summary("Production", "ALPHA"));
             Assert.Equal(2, production.Count);
-            Assert.Single(hosts);
+            Assert.Equal(new[] { "(All)", "alpha" }, hosts.Select(pair => pair.Name), StringComparer.OrdinalIgnoreCase);
 
             sessions.Remove(first.Id);
             ISessionSummary found;
             Assert.False(production.TryGetValue(first.Id, out found));
             Assert.Equal(new[] { "Production" }, production.Select(summary => summary.Environment));
-            Assert.Single(hosts);
+            Assert.Equal(new[] { "(All)", "alpha" }, hosts.Select(pair => pair.Name), StringComparer.OrdinalIgnoreCase);
         }
 
         [Fact]

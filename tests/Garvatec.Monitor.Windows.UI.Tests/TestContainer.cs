@@ -8,9 +8,9 @@ namespace Garvatec.Monitor.Windows.UI.Tests
 {
     /// <summary>
     /// Stands for the main window the views report to: it runs calls at once, on the test's thread, creates the views
-    /// it is given and keeps the last status shown.
+    /// it is given and keeps the last status shown. It is a control, as the nodes take the main window for one.
     /// </summary>
-    internal sealed class TestContainer : IRepositoryContainer
+    internal sealed class TestContainer : Control, IRepositoryContainer
     {
 
         public string LastStatus { get; private set; }
@@ -24,7 +24,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             get { return null; }
         }
 
-        public bool InvokeRequired
+        public new bool InvokeRequired
         {
             get { return false; }
         }
@@ -58,17 +58,17 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             LastStatus = message;
         }
 
-        public IAsyncResult BeginInvoke(Delegate method, object[] args)
+        public new IAsyncResult BeginInvoke(Delegate method, object[] args)
         {
             throw new NotSupportedException("The tests run on one thread.");
         }
 
-        public object EndInvoke(IAsyncResult result)
+        public new object EndInvoke(IAsyncResult result)
         {
             throw new NotSupportedException("The tests run on one thread.");
         }
 
-        public object Invoke(Delegate method, object[] args)
+        public new object Invoke(Delegate method, object[] args)
         {
             return method.DynamicInvoke(args);
         }

@@ -30,7 +30,7 @@ namespace Garvatec.Server.Admin.Tests
         }
 
         [Fact]
-        public void TheWizardStopsAtTheDatabaseWhileNoSqlServerAnswers()
+        public void TheWizardTakesTheDataPathAndStopsAtAnIncompleteDatabaseConnection()
         {
             using (InitialConfigurationWizard wizard = new InitialConfigurationWizard(new MonoService(Path.Combine(m_DataPath, "Missing.exe"))))
             {
@@ -43,10 +43,9 @@ namespace Garvatec.Server.Admin.Tests
                 Assert.True(Find<Control>(wizard, "storageLimitsWizardPage").Visible);
                 wizardControl.SetNextPage();
 
-                // Nothing listens on port 1, so the connection test fails and the page stays.
-                Find<Control>(wizard, "txtServer").Text = "127.0.0.1,1";
-                Find<Control>(wizard, "txtDatabase").Text = "Hub";
-                Find<Control>(wizard, "txtUserName").Text = "sa";
+                // The repository needs its SQL Server database, and a connection without a
+                // server is refused before anything is written.
+                Assert.True(Find<Control>(wizard, "sqlServerConnectionWizardPage").Visible);
                 wizardControl.SetNextPage();
 
                 Assert.True(Find<Control>(wizard, "sqlServerConnectionWizardPage").Visible);

@@ -3,14 +3,22 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraGrid;
 using Garvatec.Data;
 using Garvatec.Server.Admin.Controls;
+using Garvatec.Server.Admin.TreeNodes;
 using Garvatec.Server.Admin.Views;
 using Garvatec.Server.Data;
+using Garvatec.Windows.UI;
 using Xunit;
+using UserProfile = Garvatec.Server.Data.Entity.UserProfile;
 
 namespace Garvatec.Server.Admin.Tests
 {
+    /// <summary>
+    /// The nodes and views that work on a mounted repository, over a new repository in a temporary
+    /// data folder.
+    /// </summary>
     public class RepositoryViewsTests : IDisposable
     {
         private readonly string m_DataPath;
@@ -89,12 +97,69 @@ namespace Garvatec.Server.Admin.Tests
         }
 
         [Fact]
-        public void TheUsersViewListsTheRepositoryUsers()
+        public void TheServerNodeHoldsTheLiveSessionsMailAndAddInNodesWithTheirViews()
+        {
+            using (TestContainer container = new TestContainer())
+            {
+                ServerTreeNode serverNode = new ServerTreeNode(container, m_Context, m_Repository, null, null);
+                container.Tree.Nodes.Add(serverNode);
+                serverNode.Register();
+
+                Assert.Equal(new[] { "Live Sessions", "Mail", "Add Ins" }, serverNode.Nodes.Cast<TreeNode>().Select(node => node.Text));
+                Assert.IsType<ServerView>(serverNode.OpenView());
+                Assert.IsType<LiveSessionsView>(((UITreeNode)serverNode.Nodes[0]).OpenView());
+                Assert.IsType<MailServerView>(((UITreeNode)serverNode.Nodes[1]).OpenView());
+                AddInsView addInsView = Assert.IsType<AddInsView>(((UITreeNode)serverNode.Nodes[2]).OpenView());
+                Assert.Same(addInsView, container.DisplayedView);
+                Assert.Equal("Add Ins", addInsView.Text);
+            }
+        }
+
+        [Fact]
+        public void TheUsersViewListsTheUsersAndAddsOneThroughTheUserDialog()
         {
             using (UserManager manager = new UserManager())
             {
                 manager.Initialize(m_Repository);
+                GridControl grid = Find<GridControl>(manager, "usersGrid");
+                int listed = ((List<UserProfile>)grid.DataSource).Count;
+
+                Application.Idle += FillUserDialog;
+                try
+                {
+                    manager.AddUser();
+                }
+                finally
+                {
+                    Application.Idle -= FillUserDialog;
+                }
+
+                List<UserProfile> users = (List<UserProfile>)grid.DataSource;
+                Assert.Equal(listed + 1, users.Count);
+                UserProfile added = users.Single(user => user.UserName == "jane");
+                Assert.Equal("Jane Doe", added.UserCaption);
+                Assert.Equal("jane@example.test", added.EmailAddress);
             }
+        }
+
+        /// <summary>
+        /// Fills in and accepts the user dialog once it shows.
+        /// </summary>
+        private static void FillUserDialog(object sender, EventArgs e)
+        {
+            UserProfileEditorDialog dialog = Application.OpenForms.OfType<UserProfileEditorDialog>().FirstOrDefault();
+            if ((dialog == null) || !dialog.Visible)
+            {
+                return;
+            }
+
+            Application.Idle -= FillUserDialog;
+            Find<Control>(dialog, "txtUserName").Text = "jane";
+            Find<Control>(dialog, "txtCaption").Text = "Jane Doe";
+            Find<Control>(dialog, "txtEmailAddress").Text = "jane@example.test";
+            Find<Control>(dialog, "txtPassword").Text = "secret-password";
+            Find<Control>(dialog, "txtConfirmPassword").Text = "secret-password";
+            Find<Button>(dialog, "btnOK").PerformClick();
         }
 
         private static T Find<T>(Control parent, string name) where T : Control

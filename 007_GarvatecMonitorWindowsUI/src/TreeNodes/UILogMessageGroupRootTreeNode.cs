@@ -69,6 +69,9 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
                 Nodes.Add(node);
                 // The node is added to Nodes before Register is called.
                 node.Register();
+                // A group that opened itself before it joined the tree has not been asked for its children.
+                if (node.IsExpanded)
+                    node.Load();
             }
         }
 

@@ -65,6 +65,9 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
                 node.Checked = Checked;
                 Nodes.Add(node);
                 node.Register();
+                // A group that opened itself before it joined the tree has not been asked for its children.
+                if (node.IsExpanded)
+                    node.Load();
             }
         }
 

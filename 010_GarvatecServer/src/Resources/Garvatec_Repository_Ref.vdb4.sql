@@ -137,7 +137,13 @@ CREATE TABLE User_Profile (
     Deleted BIT NOT NULL DEFAULT 0,
     FK_User_Type_Id UNIQUEIDENTIFIER NULL,
     Added_Dt DATETIME NOT NULL,
-    Added_Dt_Offset INT NOT NULL DEFAULT 0
+    Added_Dt_Offset INT NOT NULL DEFAULT 0,
+    Password NVARCHAR(128) NULL,
+    Password_Salt VARBINARY(64) NULL,
+    Password_Algorithm INT NOT NULL DEFAULT 0,
+    Password_Failures INT NOT NULL DEFAULT 0,
+    Is_Locked_Out BIT NOT NULL DEFAULT 0,
+    Is_Approved BIT NOT NULL DEFAULT 1
 );
 
 CREATE TABLE Client_Repository (

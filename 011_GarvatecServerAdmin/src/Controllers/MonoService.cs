@@ -27,6 +27,7 @@ namespace Garvatec.Server.Admin.Controllers
         private const string ServiceAssemblyName = "Garvatec.Server.Service.exe";
         private const string LogCategory = "Loupe.Server Admin.Windows Service";
         private const int TimeoutSeconds = 30;
+        private const int StartSettleSeconds = 5;
 
         /// <summary>
         /// Raised after a start or stop request finished.
@@ -84,8 +85,8 @@ namespace Garvatec.Server.Admin.Controllers
         }
 
         /// <summary>
-        /// Starts the service unless it is running; true once it runs, false when it didn't start
-        /// within the time allowed.
+        /// Starts the service unless it is running; true once it runs and stays up, false when it
+        /// didn't start within the time allowed or ended while starting.
         /// </summary>
         public bool Start()
         {
@@ -118,9 +119,18 @@ namespace Garvatec.Server.Admin.Controllers
             {
                 Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, ex, LogCategory, "Unable to start the team service",
                     "When attempting to start the service an exception was thrown.\r\nException: {0}", ex.Message);
+                OnStatusChanged();
+                return false;
             }
 
-            bool started = WaitForService(ServiceControllerStatus.Running);
+            // mono-service takes the lock before it calls the service's OnStart, and a service
+            // that refuses to start ends the daemon, so a start counts once the daemon stays up.
+            bool started = WaitForService(ServiceControllerStatus.Running) && StaysRunning();
+            if (started == false)
+            {
+                Log.Write(LogMessageSeverity.Warning, LogCategory, "The team service didn't start", "The service either didn't start or ended while starting.\r\nAssembly: {0}", m_AssemblyPath);
+            }
+
             OnStatusChanged();
             return started;
         }
@@ -220,6 +230,23 @@ namespace Garvatec.Server.Admin.Controllers
             {
                 return 0; // the lock file went away while being read
             }
+        }
+
+        private bool StaysRunning()
+        {
+            DateTime endTime = DateTime.Now.AddSeconds(StartSettleSeconds);
+            while (DateTime.Now < endTime)
+            {
+                if (Status != ServiceControllerStatus.Running)
+                {
+                    return false;
+                }
+
+                Thread.Sleep(100);
+                Application.DoEvents();
+            }
+
+            return Status == ServiceControllerStatus.Running;
         }
 
         private bool WaitForService(ServiceControllerStatus desiredStatus)

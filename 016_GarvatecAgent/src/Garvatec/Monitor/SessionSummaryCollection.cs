@@ -171,6 +171,14 @@ namespace Garvatec.Monitor
         }
 
         /// <summary>
+        /// The summary of the session with the id given; throws KeyNotFoundException when the collection holds none.
+        /// </summary>
+        public ISessionSummary this[Guid sessionId]
+        {
+            get { return m_ById[sessionId]; }
+        }
+
+        /// <summary>
         /// Finds the summary of the session with the id given.
         /// </summary>
         public bool TryGetValue(Guid id, out ISessionSummary summary)

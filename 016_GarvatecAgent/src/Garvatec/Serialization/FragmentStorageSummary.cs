@@ -14,8 +14,8 @@ namespace Garvatec.Serialization
         {
             FileId = fileId;
             FileSequence = fileSequence;
-            FragmentStartDateTime = startDateTime;
-            FragmentEndDateTime = endDateTime;
+            StartTime = startDateTime;
+            EndTime = endDateTime;
             FragmentSize = fragmentSize;
         }
 
@@ -26,10 +26,10 @@ namespace Garvatec.Serialization
         public int FileSequence { get; private set; }
 
         /// <summary>When the file began.</summary>
-        public DateTimeOffset FragmentStartDateTime { get; private set; }
+        public DateTimeOffset StartTime { get; private set; }
 
         /// <summary>When the file last recorded something.</summary>
-        public DateTimeOffset FragmentEndDateTime { get; private set; }
+        public DateTimeOffset EndTime { get; private set; }
 
         /// <summary>The size of the file in bytes.</summary>
         public long FragmentSize { get; private set; }

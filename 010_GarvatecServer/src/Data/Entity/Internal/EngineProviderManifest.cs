@@ -14,10 +14,13 @@ namespace Garvatec.Server.Data.Entity.Internal
         /// <summary>The name the repository scripts give 64-bit integer columns.</summary>
         public const string BigIntTypeName = "bigint";
 
+        /// <summary>The name the repository scripts give variable-length binary columns.</summary>
+        public const string VarBinaryTypeName = "varbinary";
+
         private readonly DbProviderManifest m_EngineManifest;
 
         /// <summary>
-        /// Reads the store types from the manifest document (SQLite's, with bigint added) and
+        /// Reads the store types from the manifest document (SQLite's, with bigint and varbinary added) and
         /// answers the rest through SQLite's manifest.
         /// </summary>
         public EngineProviderManifest(XmlReader manifestDocument, DbProviderManifest engineManifest)
@@ -36,6 +39,8 @@ namespace Garvatec.Server.Data.Entity.Internal
         {
             if (storeType.EdmType.Name == BigIntTypeName)
                 return TypeUsage.CreateDefaultTypeUsage(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.Int64));
+            if (storeType.EdmType.Name == VarBinaryTypeName)
+                return TypeUsage.CreateDefaultTypeUsage(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.Binary));
 
             return m_EngineManifest.GetEdmType(storeType);
         }

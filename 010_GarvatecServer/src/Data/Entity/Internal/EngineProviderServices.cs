@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml;
@@ -90,6 +91,10 @@ namespace Garvatec.Server.Data.Entity.Internal
 
             XElement types = document.Root.Element(document.Root.Name.Namespace + "Types");
             types.Add(new XElement(types.Name.Namespace + "Type", new XAttribute("Name", EngineProviderManifest.BigIntTypeName), new XAttribute("PrimitiveTypeKind", "Int64")));
+            // varbinary takes blob's facets, which a binary store type must declare.
+            XElement varBinary = new XElement(types.Elements(types.Name.Namespace + "Type").First(t => (string)t.Attribute("Name") == "blob"));
+            varBinary.SetAttributeValue("Name", EngineProviderManifest.VarBinaryTypeName);
+            types.Add(varBinary);
             using (XmlReader reader = document.CreateReader())
             {
                 return new EngineProviderManifest(reader, (DbProviderManifest)engineManifest);

@@ -8,6 +8,8 @@ namespace Garvatec.Analyst.Data
     /// The distinct values a property takes over the items of a list (such as the applications of a set of
     /// sessions), each as a <see cref="NameValuePair{T}"/> named by its text. It follows its list as an
     /// <see cref="IBindingListListener{T}"/>: a value appears with its first item and goes with its last.
+    /// The list starts with an "(All)" entry without a value, for choosing no value; items without a value
+    /// are listed as "(None)".
     /// </summary>
     /// <typeparam name="TItem">The type of the items of the list.</typeparam>
     /// <typeparam name="TValue">The type of the values.</typeparam>
@@ -16,6 +18,7 @@ namespace Garvatec.Analyst.Data
         private readonly Func<TItem, TValue> m_ValueOf;
         private readonly Dictionary<TValue, Counted> m_Values;
         private Counted m_Null;
+        private readonly NameValuePair<TValue> m_All = new NameValuePair<TValue>("(All)", default(TValue));
         private int m_UpdateDepth;
 
         /// <summary>
@@ -40,6 +43,7 @@ namespace Garvatec.Analyst.Data
             }
             m_ValueOf = valueOf;
             m_Values = new Dictionary<TValue, Counted>(comparer ?? EqualityComparer<TValue>.Default);
+            Add(m_All);
             if (items != null)
             {
                 foreach (TItem item in items)
@@ -80,6 +84,7 @@ namespace Garvatec.Analyst.Data
             m_Values.Clear();
             m_Null = null;
             Clear();
+            Add(m_All);
         }
 
         void IBindingListListener<TItem>.Add(TItem item)
@@ -112,7 +117,7 @@ namespace Garvatec.Analyst.Data
                 {
                     return;
                 }
-                counted = new Counted(new NameValuePair<TValue>((value == null) ? string.Empty : value.ToString(), value));
+                counted = new Counted(new NameValuePair<TValue>((value == null) ? "(None)" : value.ToString(), value));
                 if (value == null)
                 {
                     m_Null = counted;

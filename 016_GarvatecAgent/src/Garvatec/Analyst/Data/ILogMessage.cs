@@ -10,6 +10,9 @@ namespace Garvatec.Analyst.Data
         /// <summary>The message's unique id.</summary>
         Guid Id { get; }
 
+        /// <summary>The message's position in the order its session recorded it.</summary>
+        long Sequence { get; }
+
         /// <summary>The session the message belongs to.</summary>
         ISession Session { get; }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Garvatec.Analyst.Data
@@ -7,5 +8,9 @@ namespace Garvatec.Analyst.Data
     /// </summary>
     public interface ISessionSummaryCollection : IList<ISessionSummary>
     {
+        /// <summary>
+        /// The summary of the session with the id given; throws KeyNotFoundException when the set holds none.
+        /// </summary>
+        ISessionSummary this[Guid sessionId] { get; }
     }
 }

@@ -120,11 +120,7 @@ namespace DevExpress.XtraEditors
 
         private int IndexOfValue(object value)
         {
-            if (value == null)
-            {
-                return -1;
-            }
-
+            // A null value is a row's value too: lists may begin with a row without a value (such as "(All)").
             for (int index = 0; index < Items.Count; index++)
             {
                 if (Equals(ValueOf(Items[index]), value))

@@ -175,10 +175,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        /// <summary>The focused column.</summary>
+        /// <summary>The focused column; the first shown column until the user focuses another.</summary>
         public GridColumn FocusedColumn
         {
-            get { return m_FocusedColumn; }
+            get { return m_FocusedColumn ?? VisibleColumns.FirstOrDefault(); }
         }
 
         /// <summary>The row object of the focused row.</summary>
