@@ -2,18 +2,13 @@
 
 namespace DevExpress.XtraCharts
 {
-    /// <summary>How an area series is drawn.</summary>
-    public class AreaSeriesView : XYDiagramSeriesViewBase
+    /// <summary>How an area series is drawn: a line view whose area below is filled.</summary>
+    public class AreaSeriesView : LineSeriesView
     {
-        private readonly ViewType m_ViewType;
-
         /// <summary>Creates the view of an area kind.</summary>
         internal AreaSeriesView(ViewType viewType)
+            : base(viewType)
         {
-            m_ViewType = viewType;
         }
-
-        /// <summary>The kind of view.</summary>
-        public override ViewType ViewType { get { return m_ViewType; } }
     }
 }

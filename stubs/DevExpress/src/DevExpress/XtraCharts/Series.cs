@@ -35,6 +35,7 @@ namespace DevExpress.XtraCharts
             m_Points = new SeriesPointCollection(this);
             m_Name = name ?? string.Empty;
             m_View = SeriesViewBase.Create(viewType);
+            m_ValueDataMembers.Changed = Bind;
             if (m_View is BarSeriesView)
             {
                 Label = new SideBySideBarSeriesLabel();

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Garvatec.Data;
+using Garvatec.Monitor.Windows.UI.Internal;
+using Garvatec.Monitor.Windows.UI.TreeNodes;
+using Xunit;
+
+namespace Garvatec.Monitor.Windows.UI.Tests
+{
+    /// <summary>
+    /// Managing the sessions of the user repository as the tree's commands do: merging files, user folders and
+    /// marking sessions read. Each test leaves the repository as the other tests of the collection expect it.
+    /// </summary>
+    [Collection(UserRepositoryCollection.Name)]
+    public class SessionManagementTests : IDisposable
+    {
+        private readonly UserRepositoryFixture m_Fixture;
+        private readonly List<Exception> m_WindowFaults = new List<Exception>();
+
+        public SessionManagementTests(UserRepositoryFixture fixture)
+        {
+            m_Fixture = fixture;
+            Application.ThreadException += RecordWindowFault;
+        }
+
+        public void Dispose()
+        {
+            Application.ThreadException -= RecordWindowFault;
+            Assert.True(m_WindowFaults.Count == 0, string.Join(Environment.NewLine, m_WindowFaults));
+        }
+
+        private void RecordWindowFault(object sender, ThreadExceptionEventArgs e)
+        {
+            m_WindowFaults.Add(e.Exception);
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// Shows the tree as the main window does and gives the user repository's node.
+        /// </summary>
+        private static UIRepositoryTreeNode UserRepository(Form window, UIRepositoryTreeView view)
+        {
+            view.BarManager = new DevExpress.XtraBars.BarManager();
+            window.Controls.Add(view);
+            window.Show();
+            Application.DoEvents();
+            TreeView tree = Find<TreeView>(view, "repositoryTreeView");
+            UIRepositoryTreeNode repository = (UIRepositoryTreeNode)tree.Nodes[0].Nodes.Cast<TreeNode>().Single(node => node.Text == "User Repository");
+            repository.Expand();
+            return repository;
+        }
+
+        /// <summary>
+        /// Runs a command that asks through a modal dialog, handing the dialog to a reply once it shows.
+        /// </summary>
+        private static TResult Answer<TDialog, TResult>(Func<TResult> command, Action<TDialog> reply) where TDialog : Form
+        {
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    TDialog dialog = Application.OpenForms.OfType<TDialog>().FirstOrDefault(form => form.Visible && form.Modal);
+                    if (dialog != null)
+                    {
+                        timer.Stop();
+                        reply(dialog);
+                    }
+                };
+                timer.Start();
+                return command();
+            }
+        }
+
+        private static Guid[] SessionIds(UIRepositoryFolderTreeNodeBase folder)
+        {
+            Application.DoEvents();
+            return folder.Sessions.Select(session => session.Id).OrderBy(id => id).ToArray();
+        }
+
+        [Fact]
+        public void MergeFilesBringsInANewSessionSkippingAFileThatIsNotOneAndRemoveDeletesIt()
+        {
+            using (Form window = new Form())
+            using (UIRepositoryTreeView view = new UIRepositoryTreeView(new TestContainer()))
+            {
+                UIRepositoryTreeNode repository = UserRepository(window, view);
+                Guid[] before = SessionIds(repository.AllSessionsNode);
+
+                // The program ran once more; the user merges its new file along with one that holds no session.
+                AgentProgram.Run();
+                string productFolder = Path.Combine(PathManager.FindBestPath(PathType.Logs), AgentProgram.Product);
+                string newFile = Directory.GetFiles(productFolder, "*.glf").OrderBy(File.GetCreationTimeUtc).Last();
+                string notASession = Path.Combine(productFolder, "notes.glf");
+                File.WriteAllText(notASession, "Not a session");
+                try
+                {
+                    repository.ImportFiles(new[] { notASession, newFile });
+                }
+                finally
+                {
+                    File.Delete(notASession);
+                }
+
+                Guid added = SessionIds(repository.AllSessionsNode).Except(before).Single();
+
+                // Declining the confirmation keeps the session; agreeing deletes it.
+                Assert.False(Answer<RemoveSessionConfirmDialog, bool>(() => repository.RemoveSessions(new[] { added }),
+                    dialog => Find<Button>(dialog, "btnCancel").PerformClick()));
+                Assert.Contains(added, SessionIds(repository.AllSessionsNode));
+                Assert.True(Answer<RemoveSessionConfirmDialog, bool>(() => repository.RemoveSessions(new[] { added }),
+                    dialog => Find<Button>(dialog, "btnOK").PerformClick()));
+                Assert.Equal(before, SessionIds(repository.AllSessionsNode));
+            }
+        }
+
+        [Fact]
+        public void ANewFolderNeedsANameNotTakenAndDeleteRemovesIt()
+        {
+            using (Form window = new Form())
+            using (UIRepositoryTreeView view = new UIRepositoryTreeView(new TestContainer()))
+            {
+                UIRepositoryTreeNode repository = UserRepository(window, view);
+                RepositoryFolder folder = Answer<NewFolderDialog, RepositoryFolder>(repository.AddFolder, dialog =>
+                {
+                    Find<TextBox>(dialog, "txtName").Text = "Reviewed";
+                    Find<Button>(dialog, "btnOK").PerformClick();
+                });
+                Assert.Equal("Reviewed", folder.Name);
+                UIRepositoryFolderTreeNodeBase folderNode = repository.NavigateToSubFolder(folder.Id);
+                Assert.NotNull(folderNode);
+
+                // A second folder of the same name cannot be confirmed, only cancelled.
+                bool offered = true;
+                Assert.Null(Answer<NewFolderDialog, RepositoryFolder>(repository.AddFolder, dialog =>
+                {
+                    Find<TextBox>(dialog, "txtName").Text = "Reviewed";
+                    offered = Find<Button>(dialog, "btnOK").Enabled;
+                    Find<Button>(dialog, "btnCancel").PerformClick();
+                }));
+                Assert.False(offered);
+
+                Assert.True(folderNode.DeleteFolder());
+                Assert.False(m_Fixture.Repository.Folders.ContainsKey("Reviewed"));
+            }
+        }
+
+        [Fact]
+        public void MarkingSessionsReadTakesThemOutOfNewSessionsAndUnreadPutsThemBack()
+        {
+            using (Form window = new Form())
+            using (UIRepositoryTreeView view = new UIRepositoryTreeView(new TestContainer()))
+            {
+                UIRepositoryTreeNode repository = UserRepository(window, view);
+                Guid[] all = SessionIds(repository.AllSessionsNode);
+
+                Assert.True(repository.MarkSessionsRead(all));
+                Assert.Empty(SessionIds(repository.NewSessionsNode));
+
+                Assert.True(repository.MarkSessionsUnread(all));
+                Assert.Equal(all, SessionIds(repository.NewSessionsNode));
+            }
+        }
+    }
+}
