@@ -127,17 +127,7 @@ namespace Garvatec.Server.Data.Internal
         /// </summary>
         public long FoldersVersionAssign()
         {
-            using (InterprocessLock metaLock = GetLock())
-            using (DbConnection conn = CreateConnection())
-            using (DbCommand cmd = CreateCommand("msp_FoldersVersionAssign", conn, CommandType.StoredProcedure))
-            {
-                CreateParameter(cmd, "o_lResult", DbType.Int64, ParameterDirection.Output, null, null);
-                AddErrorOutputParameters(cmd);
-
-                ExecuteNonQuery(cmd);
-
-                return ReadValue<long>(cmd, "o_lResult");
-            }
+            return ExecuteVersionProcedure("msp_FoldersVersionAssign");
         }
 
         /// <summary>
@@ -145,17 +135,7 @@ namespace Garvatec.Server.Data.Internal
         /// </summary>
         public long SessionsVersionAssign()
         {
-            using (InterprocessLock metaLock = GetLock())
-            using (DbConnection conn = CreateConnection())
-            using (DbCommand cmd = CreateCommand("msp_SessionsVersionAssign", conn, CommandType.StoredProcedure))
-            {
-                CreateParameter(cmd, "o_lResult", DbType.Int64, ParameterDirection.Output, null, null);
-                AddErrorOutputParameters(cmd);
-
-                ExecuteNonQuery(cmd);
-
-                return ReadValue<long>(cmd, "o_lResult");
-            }
+            return ExecuteVersionProcedure("msp_SessionsVersionAssign");
         }
 
         /// <summary>
@@ -163,17 +143,7 @@ namespace Garvatec.Server.Data.Internal
         /// </summary>
         public long UsersVersionAssign()
         {
-            using (InterprocessLock metaLock = GetLock())
-            using (DbConnection conn = CreateConnection())
-            using (DbCommand cmd = CreateCommand("msp_UsersVersionAssign", conn, CommandType.StoredProcedure))
-            {
-                CreateParameter(cmd, "o_lResult", DbType.Int64, ParameterDirection.Output, null, null);
-                AddErrorOutputParameters(cmd);
-
-                ExecuteNonQuery(cmd);
-
-                return ReadValue<long>(cmd, "o_lResult");
-            }
+            return ExecuteVersionProcedure("msp_UsersVersionAssign");
         }
 
         /// <summary>
@@ -181,9 +151,17 @@ namespace Garvatec.Server.Data.Internal
         /// </summary>
         public long SessionsVersionGet()
         {
+            return ExecuteVersionProcedure("msp_SessionsVersionGet");
+        }
+
+        /// <summary>
+        /// Runs one of the version procedures, which hand back their number in o_lResult.
+        /// </summary>
+        private long ExecuteVersionProcedure(string procedureName)
+        {
             using (InterprocessLock metaLock = GetLock())
             using (DbConnection conn = CreateConnection())
-            using (DbCommand cmd = CreateCommand("msp_SessionsVersionGet", conn, CommandType.StoredProcedure))
+            using (DbCommand cmd = CreateCommand(procedureName, conn, CommandType.StoredProcedure))
             {
                 CreateParameter(cmd, "o_lResult", DbType.Int64, ParameterDirection.Output, null, null);
                 AddErrorOutputParameters(cmd);
