@@ -80,7 +80,7 @@ namespace Garvatec.Server.Profiles
             {
                 // ToList runs the query while the context is still open. The Select mapping runs
                 // later, when the caller enumerates, and reads only data already loaded.
-                // Include(Type) is required because the mapping reads Type.Caption. Profiles whose
+                // Include(Type) is required because the mapping reads Type.Name. Profiles whose
                 // type is named "system" are never listed.
                 IEnumerable<ProfileDetails> activeProfiles = context.Set<UserProfile>().Include(user => user.Type).Where(u => u.Type.Name != "system" && !u.Deleted).OrderBy(p=>p.UserCaption).ToList().Select(UserProfileToProfileDetails);
     
@@ -334,12 +334,12 @@ namespace Garvatec.Server.Profiles
             }
 
             // profile.Type must be loaded, through Include or tracking, before this runs.
-            // Otherwise Type.Caption is read from a null or unloaded reference.
+            // Otherwise Type.Name is read from a null or unloaded reference.
             var profileDetails = new ProfileDetails
             {
                 Id = profile.Id,
                 TypeId = profile.TypeId,
-                TypeName = profile.Type.Caption,
+                TypeName = profile.Type.Name,
                 UserName = profile.EmailAddress,
                 UserCaption = profile.UserCaption,
                 EmailAddress = profile.EmailAddress,

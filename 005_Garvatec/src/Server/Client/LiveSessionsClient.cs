@@ -107,10 +107,11 @@ namespace Garvatec.Server.Client
         }
 
         /// <summary>
-        /// Start watching; does nothing if the client is already running.
+        /// Start watching, connecting once before returning; does nothing if the client is already running.
         /// </summary>
         public void Start()
         {
+            Thread thread;
             lock (m_Lock)
             {
                 if (m_Disposed)
@@ -123,11 +124,24 @@ namespace Garvatec.Server.Client
                     return;
                 }
 
-                m_Thread = new Thread(ClientMain);
+                thread = m_Thread = new Thread(ClientMain);
                 m_Thread.Name = "Garvatec Live Sessions Client";
                 m_Thread.IsBackground = true;
-                m_Thread.Start();
             }
+
+            // The views show the client they are handed as connected or not and only look again when handed
+            // another, so the first connection is made before the client is handed on.
+            try
+            {
+                Connect();
+            }
+            catch (Exception ex)
+            {
+                Disconnect();
+                LogConnectionFailure(ex);
+            }
+
+            thread.Start();
         }
 
         /// <summary>
@@ -203,17 +217,16 @@ namespace Garvatec.Server.Client
             {
                 try
                 {
-                    Connect();
+                    if (IsConnected == false)
+                    {
+                        Connect();
+                    }
+
                     ReadFrames();
                 }
                 catch (Exception ex)
                 {
-                    if (m_Disposed == false)
-                    {
-                        Log.Write(LogMessageSeverity.Information, LogWriteMode.Queued, ex, LogCategory, "Live sessions connection lost",
-                            "The connection to the hub's live stream at {0}:{1} failed and will be tried again.\r\nException: {2}",
-                            m_Options.HostName, m_Options.Port, ex.Message);
-                    }
+                    LogConnectionFailure(ex);
                 }
                 finally
                 {
@@ -224,6 +237,16 @@ namespace Garvatec.Server.Client
                 {
                     Thread.Sleep(ReconnectDelayMilliseconds);
                 }
+            }
+        }
+
+        private void LogConnectionFailure(Exception ex)
+        {
+            if (m_Disposed == false)
+            {
+                Log.Write(LogMessageSeverity.Information, LogWriteMode.Queued, ex, LogCategory, "Live sessions connection lost",
+                    "The connection to the hub's live stream at {0}:{1} failed and will be tried again.\r\nException: {2}",
+                    m_Options.HostName, m_Options.Port, ex.Message);
             }
         }
 
