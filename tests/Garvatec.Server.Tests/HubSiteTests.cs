@@ -11,7 +11,7 @@ namespace Garvatec.Server.Tests
     public class HubSiteTests
     {
         [Fact]
-        public void DesktopClientReachesTheSiteWhichStaysUnavailableWhileTheLicenseIsRefused()
+        public void DesktopClientReachesTheSiteWhichRefusesEveryHubRequestAtTheLicenseCheck()
         {
             string site = Path.Combine(Path.GetTempPath(), "GarvatecServerTests", "site-" + Guid.NewGuid().ToString("N"));
             string bin = Path.Combine(site, "bin");
@@ -44,6 +44,16 @@ namespace Garvatec.Server.Tests
                     Assert.False(HubConnection.CanConnect(false, null, "127.0.0.1", port, false, null, out status, out reason));
                     Assert.Equal(HubStatus.Error, status);
                     Assert.Contains("(500)", reason);
+
+                    // Every hub request stops where the module reads the hub status, which validates the license.
+                    WebException refused = Assert.Throws<WebException>(() => new WebClient().DownloadString(string.Format("http://127.0.0.1:{0}/HUB/Sessions/{1}/session.glf", port, Guid.NewGuid())));
+                    Assert.Equal(HttpStatusCode.InternalServerError, ((HttpWebResponse)refused.Response).StatusCode);
+                    using (StreamReader body = new StreamReader(refused.Response.GetResponseStream()))
+                    {
+                        string page = body.ReadToEnd();
+                        Assert.Contains("The server could not initialize successfully", page);
+                        Assert.Contains("SessionDataModule.OnBeginRequest", page);
+                    }
                 }
                 finally
                 {
