@@ -18,8 +18,8 @@ namespace Garvatec.Monitor.AddIn
         /// </summary>
         Remote,
         /// <summary>
-        /// The Hub's own key, on the server
+        /// The Hub's own key, on the server: the key its add-ins' hub credentials (<see cref="Remote"/>) are kept with
         /// </summary>
-        Hub
+        Hub = Remote
     }
 }

@@ -6,9 +6,9 @@ namespace Garvatec.Analyst.AddIn
     public enum GarvatecEnvironment
     {
         /// <summary>
-        /// A host that is none of the specific programs below.
+        /// The Hub server as the add-in host's configuration names it (the same value as <see cref="Hub"/>).
         /// </summary>
-        Generic = 0,
+        Generic = Hub,
 
         /// <summary>
         /// The desktop analysis program.
@@ -16,7 +16,7 @@ namespace Garvatec.Analyst.AddIn
         Analyst = 1,
 
         /// <summary>
-        /// The Hub server.
+        /// The Hub server; add-ins compare against this name, the host's configuration against <see cref="Generic"/>.
         /// </summary>
         Hub = 2,
 
