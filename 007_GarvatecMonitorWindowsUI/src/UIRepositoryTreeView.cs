@@ -434,7 +434,7 @@ namespace Garvatec.Monitor.Windows.UI
             var selectedRepository = repositoryTreeView.SelectedNode as UIRepositoryTreeNode;
             if (selectedRepository != null)
             {
-                selectedRepository.Save();
+                selectedRepository.SaveAs();
             }
         }
 

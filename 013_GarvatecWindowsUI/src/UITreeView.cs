@@ -121,7 +121,7 @@ namespace Garvatec.Windows.UI
                     m_TreeNodes.Remove(victimNode);
 
                     // Remove from the tree
-                    this.Nodes.Remove(victimNode);
+                    victimNode.Remove();
 
                     //make sure we don't keep an objectref to this guy
                     if (ReferenceEquals(m_CurrentNode, victimNode))

@@ -38,7 +38,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             m_WindowFaults.Add(e.Exception);
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
+        internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
@@ -46,7 +46,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         /// <summary>
         /// Shows the tree as the main window does and gives the user repository's node.
         /// </summary>
-        private static UIRepositoryTreeNode UserRepository(Form window, UIRepositoryTreeView view)
+        internal static UIRepositoryTreeNode UserRepository(Form window, UIRepositoryTreeView view)
         {
             view.BarManager = new DevExpress.XtraBars.BarManager();
             window.Controls.Add(view);
@@ -61,7 +61,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         /// <summary>
         /// Runs a command that asks through a modal dialog, handing the dialog to a reply once it shows.
         /// </summary>
-        private static TResult Answer<TDialog, TResult>(Func<TResult> command, Action<TDialog> reply) where TDialog : Form
+        internal static TResult Answer<TDialog, TResult>(Func<TResult> command, Action<TDialog> reply) where TDialog : Form
         {
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
             {
@@ -79,7 +79,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             }
         }
 
-        private static Guid[] SessionIds(UIRepositoryFolderTreeNodeBase folder)
+        internal static Guid[] SessionIds(UIRepositoryFolderTreeNodeBase folder)
         {
             Application.DoEvents();
             return folder.Sessions.Select(session => session.Id).OrderBy(id => id).ToArray();
@@ -121,6 +121,80 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             }
         }
 
+        /// <summary>
+        /// Runs a merge command of the tree, picking the file or folder in the dialog it opens as a user does.
+        /// </summary>
+        private static void Pick(Action command, string path)
+        {
+            Answer<Form, bool>(() =>
+            {
+                command();
+                return true;
+            }, dialog =>
+            {
+                TreeView folders = dialog.Controls.OfType<TreeView>().SingleOrDefault();
+                if (folders == null)
+                {
+                    dialog.Controls.OfType<ComboBox>().Single(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                }
+                else
+                {
+                    // The folder browser lists the computer's folders below its root, one level at a time.
+                    TreeNode node = folders.Nodes[0].Nodes.Cast<TreeNode>().Single(item => item.Text == "My Computer");
+                    node.Expand();
+                    node = node.Nodes.Cast<TreeNode>().Single(item => "/".Equals(item.Tag));
+                    foreach (string folder in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        node.Expand();
+                        node = node.Nodes.Cast<TreeNode>().Single(item => item.Text == folder);
+                    }
+
+                    folders.SelectedNode = node;
+                }
+
+                dialog.Controls.OfType<Button>().Single(button => button.Text == "Open" || button.Text == "OK").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void TheRibbonsMergeFilesAndMergeFolderBringInWhatTheUserPicks()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Merge" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            using (Form window = new Form())
+            using (UIRepositoryTreeView view = new UIRepositoryTreeView(new TestContainer()))
+            {
+                UIRepositoryTreeNode repository = UserRepository(window, view);
+                Guid[] before = SessionIds(repository.AllSessionsNode);
+
+                // Two more runs of the program, whose files the user keeps in a folder of their own.
+                string productFolder = Path.Combine(PathManager.FindBestPath(PathType.Logs), AgentProgram.Product);
+                string[] files = new string[2];
+                for (int run = 0; run < files.Length; run++)
+                {
+                    AgentProgram.Run();
+                    files[run] = Path.Combine(folder, "Run" + run + ".glf");
+                    File.Move(Directory.GetFiles(productFolder, "*.glf").OrderBy(File.GetCreationTimeUtc).Last(), files[run]);
+                }
+
+                // The ribbon merges into the repository of the selected node.
+                repository.TreeView.SelectedNode = repository;
+                Pick(view.ImportFiles, files[0]);
+                Guid first = SessionIds(repository.AllSessionsNode).Except(before).Single();
+                Pick(view.ImportFolder, folder);
+                Guid[] added = SessionIds(repository.AllSessionsNode).Except(before).ToArray();
+                Assert.Equal(2, added.Length);
+                Assert.Contains(first, added);
+
+                using (ProgressMonitorStack monitors = new ProgressMonitorStack("Removing"))
+                {
+                    m_Fixture.Repository.Remove(monitors, added);
+                }
+            }
+
+            Directory.Delete(folder, true);
+        }
+
         [Fact]
         public void ANewFolderNeedsANameNotTakenAndDeleteRemovesIt()
         {
@@ -149,6 +223,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
 
                 Assert.True(folderNode.DeleteFolder());
                 Assert.False(m_Fixture.Repository.Folders.ContainsKey("Reviewed"));
+                Assert.Null(repository.NavigateToSubFolder(folder.Id));
             }
         }
 

@@ -285,15 +285,16 @@ namespace Garvatec.Monitor.Windows.UI.Internal
                             // the subscription block below is skipped otherwise.
                             sessionDataServicePropertyPage.TabVisible = false;
                             break;
+                        case PathType.User:
                         case PathType.Profile:
                             lblLocation.Text = "Local User Profile";
                             lblType.Text = "Current user repository";
                             sessionDataServicePropertyPage.TabVisible = true;
                             break;
                         default:
-                            // Only Global and Profile are handled. Any other PathType throws, and
-                            // because OnDisplay runs from OnLoad, the dialog then fails while
-                            // loading.
+                            // Only Global and the user repository (User or Profile) are handled.
+                            // Any other PathType throws, and because OnDisplay runs from OnLoad,
+                            // the dialog then fails while loading.
                             throw new ArgumentOutOfRangeException();
                     }
 
