@@ -573,11 +573,13 @@ namespace Garvatec.Monitor.Windows.UI
             TimeSpan variance = refTimeStamp - compTimeStamp;
             bool isEquivalent;
 
-            // How close two timestamps must be depends on the sampling interval. Every sub-minute
-            // interval uses a one-second window; coarser intervals use half of their base unit (30
-            // seconds, 30 minutes, 12 hours). Any interval outside these cases throws.
+            // How close two timestamps must be depends on the sampling interval. The default of one
+            // value per sample and every sub-minute interval use a one-second window; coarser
+            // intervals use half of their base unit (30 seconds, 30 minutes, 12 hours). Any interval
+            // outside these cases throws.
             switch (m_MetricInterval)
             {
+                case MetricSampleInterval.Default:
                 case MetricSampleInterval.Second:
                 case MetricSampleInterval.TenSecond:
                 case MetricSampleInterval.TwentySecond:

@@ -555,6 +555,9 @@ namespace Garvatec.Monitor.Windows.UI.Internal
                     m_IntervalCaption = "Shortest Possible";
                     return;
                 }
+                case MetricSampleInterval.Millisecond:
+                case MetricSampleInterval.TenthSecond:
+                case MetricSampleInterval.HalfSecond:
                 case MetricSampleInterval.Second:
                 case MetricSampleInterval.Minute:
                 case MetricSampleInterval.Hour:
@@ -599,10 +602,11 @@ namespace Garvatec.Monitor.Windows.UI.Internal
                 return perfCounter.IsPercentage;
             }
 
-            string unit = UnitCaption;
+            // An event value, or a count of events, may have no unit.
+            string unit = UnitCaption ?? string.Empty;
 
             // The unit match is case-sensitive except for the two spellings of "percent" checked
-            // here. A null UnitCaption would throw.
+            // here.
             bool isPercentage = unit.Contains("percent") || unit.Contains("%") || unit.Contains("Percent");
             return isPercentage;
         }

@@ -89,9 +89,9 @@ namespace Garvatec.Monitor.Windows.UI.Internal {
 		FixedInterval = 2,
 
 		/// <summary>
-		/// Computes one group for each distinct value
+		/// Same as <see cref="None"/>: no range groups are computed, so each distinct value is a group of its own
 		/// </summary>
-		Distinct = 3,
+		Distinct = None,
 	}
 
 	/// <summary>

@@ -7,6 +7,10 @@ namespace DevExpress.XtraCharts
     {
         private readonly ScrollBarOptions m_ScrollBarOptions = new ScrollBarOptions();
 
+        // The bounds the pane was last drawn in, which callers read by reflection; the stand-in draws no pane,
+        // so it stays unset.
+        private System.Drawing.Rectangle? lastMappingBounds;
+
         /// <summary>Creates a pane with a name.</summary>
         protected XYDiagramPaneBase(string name)
         {

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraCharts;
+using Garvatec.Analyst.Data;
+using Garvatec.Data;
+using Janus.Windows.GridEX;
+using Xunit;
+
+namespace Garvatec.Monitor.Windows.UI.Tests
+{
+    /// <summary>
+    /// The metric views of a session window over a session holding a known series of event and sampled
+    /// metrics. The message loop hands the exceptions of its windows to Application.ThreadException, so each
+    /// test gathers them and expects none.
+    /// </summary>
+    [Collection(UserRepositoryCollection.Name)]
+    public class MetricViewsTests : IDisposable
+    {
+        private static byte[] s_SessionFile;
+        private readonly UserRepositoryFixture m_Fixture;
+        private readonly List<Exception> m_WindowFaults = new List<Exception>();
+
+        public MetricViewsTests(UserRepositoryFixture fixture)
+        {
+            m_Fixture = fixture;
+            Application.ThreadException += RecordWindowFault;
+            if (s_SessionFile == null)
+            {
+                MetricsAgentProgram.Run();
+                string productFolder = Path.Combine(PathManager.FindBestPath(PathType.Logs), MetricsAgentProgram.Product);
+                s_SessionFile = File.ReadAllBytes(Directory.GetFiles(productFolder, "*.glf").Single());
+            }
+        }
+
+        public void Dispose()
+        {
+            Application.ThreadException -= RecordWindowFault;
+            Assert.True(m_WindowFaults.Count == 0, string.Join(Environment.NewLine, m_WindowFaults));
+        }
+
+        private void RecordWindowFault(object sender, ThreadExceptionEventArgs e)
+        {
+            m_WindowFaults.Add(e.Exception);
+        }
+
+        private static IEnumerable<T> FindAll<T>(Control parent) where T : Control
+        {
+            return parent.Controls.Cast<Control>().SelectMany(child => (child is T ? new[] { (T)child } : new T[0]).Concat(FindAll<T>(child)));
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        private static Session ReadSession()
+        {
+            return new SessionCollection().Add(new MemoryStream(s_SessionFile), false);
+        }
+
+        private static Metric FindMetric(Session session, string category, string counter)
+        {
+            IMetricDefinition definition;
+            Assert.True(session.MetricDefinitions.TryGetValue("Tests", category, counter, out definition));
+            return (Metric)definition.Metrics.Single();
+        }
+
+        /// <summary>
+        /// Shows a view in a window of its own and hands it over.
+        /// </summary>
+        private static void Shown<T>(T view, Action<T> use) where T : Control
+        {
+            using (Form window = new Form())
+            {
+                view.Dock = DockStyle.Fill;
+                window.Controls.Add(view);
+                window.Show();
+                Application.DoEvents();
+                use(view);
+            }
+        }
+
+        /// <summary>
+        /// Runs an action that shows a dialog of the given kind and answers the dialog as the user would, from
+        /// inside the dialog's own message loop once it is on screen.
+        /// </summary>
+        private static void Answering(string dialogType, Action<Form> answer, Action show)
+        {
+            EventHandler reply = null;
+            reply = (sender, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && form.GetType().Name == dialogType);
+                if (dialog != null)
+                {
+                    Application.Idle -= reply;
+                    answer(dialog);
+                }
+            };
+            Application.Idle += reply;
+            try
+            {
+                show();
+            }
+            finally
+            {
+                Application.Idle -= reply;
+            }
+        }
+
+        /// <summary>
+        /// Raises an event of a grid as the grid does when the user acts on it.
+        /// </summary>
+        private static void Raise(GridEX grid, string eventName, EventArgs args)
+        {
+            Delegate handlers = (Delegate)typeof(GridEX).GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+            handlers.DynamicInvoke(grid, args);
+        }
+
+        private static Series PlottedSeries(Control view)
+        {
+            return FindAll<ChartControl>(view).SelectMany(chart => chart.Series.Cast<Series>()).Single();
+        }
+
+        private static double[] PlottedValues(Control view)
+        {
+            return PlottedSeries(view).Points.Cast<SeriesPoint>().Select(point => point.Values[0]).ToArray();
+        }
+
+        private static double[] QueueLengths
+        {
+            get { return MetricsAgentProgram.QueueLengths.Select(length => (double)length).ToArray(); }
+        }
+
+        [Fact]
+        public void TheMetricsTabListsTheSessionsMetrics()
+        {
+            Session session = ReadSession();
+            using (UISessionView window = new UISessionView((IAnalystRepository)m_Fixture.Repository, session, m_Fixture.SessionAddIns(session), null))
+            {
+                window.Show();
+                Application.DoEvents();
+
+                // Picking the Metrics tab offers a new view beside it, which the user declines.
+                Janus.Windows.UI.Dock.UIPanel tab = FindAll<Janus.Windows.UI.Dock.UIPanel>(window).Single(panel => panel.Name == "metricsPanel");
+                Answering("NewSessionViewDialog", dialog => dialog.Close(), () => tab.ParentGroup.SelectedPanel = tab);
+                Application.DoEvents();
+
+                UIMetricsSelectionView metrics = FindAll<UIMetricsSelectionView>(window).Single();
+                Assert.Same(session, metrics.Session);
+                // The folder opened itself before it joined its tree, which Mono takes as opened with nothing
+                // loaded; the user closes and opens it again.
+                foreach (TreeView tree in FindAll<TreeView>(metrics))
+                {
+                    tree.CollapseAll();
+                    tree.ExpandAll();
+                }
+
+                string[] nodes = FindAll<TreeView>(metrics).SelectMany(tree => Descendants(tree.Nodes)).Select(node => node.Text).ToArray();
+                Assert.Contains("Operation", nodes);
+                Assert.Contains("Length", nodes);
+            }
+        }
+
+        private static IEnumerable<TreeNode> Descendants(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(node => new[] { node }.Concat(Descendants(node.Nodes)));
+        }
+
+        [Fact]
+        public void AGraphPlotsTheSampledSeriesInTheIntervalChosen()
+        {
+            Session session = ReadSession();
+            Shown(new UIMetricsGraphView(), view =>
+            {
+                view.AddMetric(FindMetric(session, "Tests.Queue", "Length"));
+                Application.DoEvents();
+                // A session shorter than four hours is read in fifteen minute intervals: one, holding the mean.
+                Assert.Equal(new[] { 6.0 }, PlottedValues(view));
+
+                // The user changes the trend's interval to one value for each sample.
+                GridEX trends = Find<GridEX>(view, "trendDefinitionGrid");
+                trends.Row = 0;
+                Answering("UIMetricSampleIntervalDialog", dialog =>
+                {
+                    Find<RadioButton>(dialog, "optShortest").Checked = true;
+                    Find<Button>(dialog, "btnOK").PerformClick();
+                }, () => Raise(trends, "ColumnButtonClick", new ColumnActionEventArgs(trends.RootTable.Columns["Interval"])));
+                Application.DoEvents();
+                Assert.Equal(QueueLengths, PlottedValues(view));
+            });
+        }
+
+        [Fact]
+        public void AGridListsTheSampledSeriesOneRowForEachSample()
+        {
+            Session session = ReadSession();
+            Shown(new UIMetricsGridView(), view =>
+            {
+                // The session window gives its views its bar manager for their context menus.
+                view.BarManager = new DevExpress.XtraBars.BarManager();
+                view.AddMetric(FindMetric(session, "Tests.Queue", "Length"));
+                Application.DoEvents();
+                Assert.Equal("Length", view.Title);
+                GridEX rows = FindAll<GridEX>(view).Single(grid => grid.Name == "metricGrid");
+                Assert.Equal(QueueLengths, rows.GetDataRows().Select(row => (double)row.Cells["Value_0"].Value));
+            });
+        }
+
+        [Fact]
+        public void AnEventMetricIsGraphedByTheValueTheUserTicksInTheTrendDialog()
+        {
+            Session session = ReadSession();
+            Shown(new UIMetricsGraphView(), view =>
+            {
+                Answering("NewMetricTrendDialog", dialog =>
+                {
+                    // The dialog offers one trend for each value of the metric and preselects the default one.
+                    GridEX choices = Find<GridEX>(dialog, "metricsGrid");
+                    choices.CurrentRow.Cells["Visible"].Value = true;
+                    Raise(choices, "CellUpdated", new ColumnActionEventArgs(choices.RootTable.Columns["Visible"]));
+                    Find<Button>(dialog, "btnOK").PerformClick();
+                }, () => view.AddMetric(FindMetric(session, "Tests.Storage", "Operation")));
+                Application.DoEvents();
+                // A metric spanning less than three seconds is read in tenths of a second: one, holding the mean.
+                Assert.Equal(new[] { MetricsAgentProgram.Durations.Average() }, PlottedValues(view));
+            });
+        }
+
+        [Fact]
+        public void AChartOfAnEventMetricSummarisesItsValues()
+        {
+            Session session = ReadSession();
+            Shown(new UIMetricsChartView(), view =>
+            {
+                // The user accepts the new chart as the dialog offers it.
+                EventMetric operations = (EventMetric)FindMetric(session, "Tests.Storage", "Operation");
+                Answering("NewMetricChartDialog", dialog => Find<Button>(dialog, "btnOK").PerformClick(), () => view.AddMetric(new[] { operations }));
+                Application.DoEvents();
+                // A new chart groups the events by their first value that is not a number, the operation's name,
+                // and plots the default value, the duration, of each group.
+                Assert.Equal(MetricsAgentProgram.Durations.Select(duration => "Op" + duration + "=" + duration).OrderBy(text => text, StringComparer.Ordinal),
+                    PlottedSeries(view).Points.Cast<SeriesPoint>().Select(point => point.Argument + "=" + point.Values[0]).OrderBy(text => text, StringComparer.Ordinal));
+            });
+        }
+    }
+}
