@@ -8,7 +8,11 @@ using System.Windows.Forms;
 using DevExpress.XtraCharts;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Monitor.Windows.UI.Internal;
+using Janus.Windows.EditControls;
 using Janus.Windows.GridEX;
+using Janus.Windows.UI.CommandBars;
+using Janus.Windows.UI.Dock;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
@@ -142,13 +146,8 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             Session session = ReadSession();
             using (UISessionView window = new UISessionView((IAnalystRepository)m_Fixture.Repository, session, m_Fixture.SessionAddIns(session), null))
             {
-                window.Show();
-                Application.DoEvents();
-
                 // Picking the Metrics tab offers a new view beside it, which the user declines.
-                Janus.Windows.UI.Dock.UIPanel tab = FindAll<Janus.Windows.UI.Dock.UIPanel>(window).Single(panel => panel.Name == "metricsPanel");
-                Answering("NewSessionViewDialog", dialog => dialog.Close(), () => tab.ParentGroup.SelectedPanel = tab);
-                Application.DoEvents();
+                OpenMetricsTab(window, dialog => dialog.Close());
 
                 UIMetricsSelectionView metrics = FindAll<UIMetricsSelectionView>(window).Single();
                 Assert.Same(session, metrics.Session);
@@ -169,6 +168,37 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         private static IEnumerable<TreeNode> Descendants(TreeNodeCollection nodes)
         {
             return nodes.Cast<TreeNode>().SelectMany(node => new[] { node }.Concat(Descendants(node.Nodes)));
+        }
+
+        /// <summary>
+        /// Shows a session window and picks its Metrics tab, answering the New View dialog that the tab offers.
+        /// </summary>
+        private static void OpenMetricsTab(UISessionView window, Action<Form> answer)
+        {
+            window.Show();
+            Application.DoEvents();
+            UIPanel tab = FindAll<UIPanel>(window).Single(panel => panel.Name == "metricsPanel");
+            Answering("NewSessionViewDialog", answer, () => tab.ParentGroup.SelectedPanel = tab);
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void AGraphChosenInTheNewViewDialogOpensInItsOwnTab()
+        {
+            Session session = ReadSession();
+            using (UISessionView window = new UISessionView((IAnalystRepository)m_Fixture.Repository, session, m_Fixture.SessionAddIns(session), null))
+            {
+                OpenMetricsTab(window, dialog => Find<Button>(dialog, "btnGraph").PerformClick());
+
+                // The placeholder tab becomes the graph's tab, and a new placeholder follows it.
+                UIMetricsGraphView graph = FindAll<UIMetricsGraphView>(window).Single();
+                UIPanel graphTab = (UIPanel)graph.Parent.Parent;
+                UIPanelCollection tabs = graphTab.ParentGroup.Panels;
+                Assert.Same(graphTab, graphTab.ParentGroup.SelectedPanel);
+                Assert.Equal(graph.Title, graphTab.Text);
+                Assert.Same(graphTab, tabs[tabs.Count - 2]);
+                Assert.Equal("New View", tabs[tabs.Count - 1].Text);
+            }
         }
 
         [Fact]
@@ -231,8 +261,13 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             });
         }
 
+        private static string[] PlottedPoints(Series series)
+        {
+            return series.Points.Cast<SeriesPoint>().Select(point => point.Argument + "=" + point.Values[0]).OrderBy(text => text, StringComparer.Ordinal).ToArray();
+        }
+
         [Fact]
-        public void AChartOfAnEventMetricSummarisesItsValues()
+        public void AChartOfAnEventMetricSummarisesItsValuesInEachSeries()
         {
             Session session = ReadSession();
             Shown(new UIMetricsChartView(), view =>
@@ -244,7 +279,23 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 // A new chart groups the events by their first value that is not a number, the operation's name,
                 // and plots the default value, the duration, of each group.
                 Assert.Equal(MetricsAgentProgram.Durations.Select(duration => "Op" + duration + "=" + duration).OrderBy(text => text, StringComparer.Ordinal),
-                    PlottedSeries(view).Points.Cast<SeriesPoint>().Select(point => point.Argument + "=" + point.Values[0]).OrderBy(text => text, StringComparer.Ordinal));
+                    PlottedPoints(PlottedSeries(view)));
+
+                // The user adds a second series counting the events of each group; the choice reaches the series
+                // when the focus leaves the list for the OK button.
+                UICommand addSeries = (UICommand)typeof(UIMetricsChartView).GetField("cmdMetricAdd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+                Answering("NewMetricChartSeriesDialog", dialog =>
+                {
+                    UIComboBox summaries = Find<UIComboBox>(dialog, "cboSummarization");
+                    summaries.Focus();
+                    summaries.SelectedValue = ChartSummary.Count;
+                    Button ok = Find<Button>(dialog, "btnOK");
+                    ok.Focus();
+                    ok.PerformClick();
+                }, addSeries.PerformClick);
+                Application.DoEvents();
+                Series counts = FindAll<ChartControl>(view).SelectMany(chart => chart.Series.Cast<Series>()).Last();
+                Assert.Equal(MetricsAgentProgram.Durations.Select(duration => "Op" + duration + "=1").OrderBy(text => text, StringComparer.Ordinal), PlottedPoints(counts));
             });
         }
     }

@@ -38,7 +38,8 @@ namespace Janus.Windows.EditControls
             {
                 if (DataSource != null)
                 {
-                    return base.SelectedValue;
+                    // A bound combo with no value member stands for the bound item itself.
+                    return string.IsNullOrEmpty(ValueMember) ? base.SelectedItem : base.SelectedValue;
                 }
                 UIComboBoxItem item = SelectedItem;
                 return (item == null) ? null : item.Value;
@@ -47,7 +48,15 @@ namespace Janus.Windows.EditControls
             {
                 if (DataSource != null)
                 {
-                    base.SelectedValue = value;
+                    if (string.IsNullOrEmpty(ValueMember))
+                    {
+                        // The list control refuses a value without a value member; the item itself is selected instead.
+                        SelectedIndex = (value == null) ? -1 : base.Items.IndexOf(value);
+                    }
+                    else
+                    {
+                        base.SelectedValue = value;
+                    }
                     return;
                 }
                 foreach (UIComboBoxItem item in m_Items)

@@ -14,6 +14,13 @@ namespace Janus.Windows.UI.Dock
     {
         private UIPanelInnerContainer m_InnerContainer;
 
+        /// <summary>Creates a panel with an empty inner container, which a designer may replace.</summary>
+        public UIPanel()
+        {
+            // Code that builds a panel at run time adds its controls straight to the inner container.
+            InnerContainer = new UIPanelInnerContainer();
+        }
+
         /// <summary>Gets or sets the container of the panel's controls.</summary>
         public UIPanelInnerContainer InnerContainer
         {
