@@ -1,86 +1,225 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Skins;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Monitor.Windows.UI;
 using Garvatec.Monitor.Windows.UI.Association.BOL;
 using Garvatec.Monitor.Windows.UI.TreeNodes;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.Viewer.Tests
 {
-    public class ProgramTests
+    /// <summary>
+    /// The jobs of the running program, in the order a user meets them; the last one exits.
+    /// </summary>
+    [TestCaseOrderer(DeclarationOrder.TypeName, DeclarationOrder.AssemblyName)]
+    public class ProgramTests : IClassFixture<RunningProgram>
     {
-        private static readonly TimeSpan s_Patience = TimeSpan.FromSeconds(90);
+        private readonly RunningProgram m_Program;
+        private readonly MainWindow m_Window;
+
+        public ProgramTests(RunningProgram program)
+        {
+            m_Program = program;
+            m_Window = program.Window;
+        }
 
         private static TreeNode Child(TreeNode parent, string text)
         {
             return parent.Nodes.Cast<TreeNode>().Single(node => node.Text == text);
         }
 
-        [Fact]
-        public void TheProgramShowsTheUserRepositoryAndEndsItsSessionOnExit()
+        private static IEnumerable<T> All<T>(Control parent) where T : Control
         {
-            // The agent, the user repository and the program's settings live under the user's local data folder.
-            string dataFolder = Path.Combine(Path.GetTempPath(), "ViewerTests" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataFolder);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dataFolder, "Config"));
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T)
+                {
+                    yield return (T)child;
+                }
 
-            // A program has logged through the agent on this computer.
-            AgentProgram.Run();
+                foreach (T inner in All<T>(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
 
-            Thread programThread = new Thread(Program.Main);
-            programThread.SetApartmentState(ApartmentState.STA);
-            programThread.IsBackground = true;
-            programThread.Start();
+        private static T WaitFor<T>(Func<T> read) where T : class
+        {
+            return RunningProgram.WaitFor(read);
+        }
 
-            // The program's thread starts the agent and with it the display, whose quit message goes to the thread
-            // that opened it; this thread logs and reads forms only after that.
-            WaitFor(() => (AnalystContext.Current == null) ? null : AnalystContext.Current.TrayManager);
+        [Fact]
+        public void TheStartPageIsShownWhenTheProgramOpens()
+        {
+            UIStartDashboardView start = WaitFor(() => m_Program.Read(() => All<UIStartDashboardView>(m_Window).FirstOrDefault(view => view.Visible)));
 
-            // The user answered the agent's consent question on an earlier start; it keeps the answer per product.
-            string logs = PathManager.FindBestPath(PathType.Logs);
-            string ownLogs = Path.Combine(logs, Log.SessionSummary.Product);
-            Directory.CreateDirectory(ownLogs);
-            File.WriteAllText(Path.Combine(ownLogs, "Consent.txt"), bool.FalseString);
+            Assert.Same(m_Window, m_Program.Read(start.FindForm));
+        }
 
-            MainWindow window = WaitFor(() => Application.OpenForms.OfType<MainWindow>().FirstOrDefault(form => form.IsInitialized));
-            TreeView tree = (TreeView)window.Invoke((Func<Control>)(() => window.Controls.Find("repositoryTreeView", true).Single()));
+        [Fact]
+        public void TheTimeZoneAndThemeChosenApplyToTheWholeProgram()
+        {
+            RibbonControl ribbon = m_Program.Read(() => (RibbonControl)m_Window.Controls.Find("ribbon", true).Single());
+            BarEditItem timeZone = ribbon.Items.OfType<BarEditItem>().Single(item => item.Name == "barEditTimeZone");
+            BarEditItem theme = ribbon.Items.OfType<BarEditItem>().Single(item => item.Name == "barEditTheme");
+            TimeZoneInfo zone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(candidate => candidate.Id != TimeZoneInfo.Local.Id) ?? TimeZoneInfo.Utc;
+            string skin = SkinManager.Default.Skins.Select(container => container.SkinName).Last(name => name != UserLookAndFeel.Default.SkinName);
 
-            // The user gathers the program's session into the repository the window shows, which it then lists.
+            // Each change ends with a refresh of the user repository in the background, under a wait cursor; the user
+            // makes the next change once it is done.
+            WaitFor(() => m_Program.Read(() => m_Window.UseWaitCursor ? null : m_Window));
+            m_Program.Read(() => timeZone.EditValue = zone);
+            WaitFor(() => m_Program.Read(() => m_Window.UseWaitCursor ? null : m_Window));
+            m_Program.Read(() => theme.EditValue = skin);
+
+            UserDataPreferences preferences = RepositoryManager.UserDataPreferences;
+            Assert.Same(AnalystContext.Current.UserPreferencesManager.Data, preferences);
+            Assert.Equal(TimeZonePreference.ExplicitTimeZone, preferences.DisplayTimeOption);
+            Assert.Equal(zone, preferences.DisplayTimeZone);
+            Assert.Equal(skin, UserLookAndFeel.Default.SkinName);
+
+            m_Program.Read(() => timeZone.EditValue = TimeZonePreference.DisplaySourceTimeZone);
+            WaitFor(() => m_Program.Read(() => m_Window.UseWaitCursor ? null : m_Window));
+            Assert.Equal(TimeZonePreference.DisplaySourceTimeZone, preferences.DisplayTimeOption);
+            Assert.Null(preferences.DisplayTimeZone);
+        }
+
+        [Fact]
+        public void TheBackstageOpensTheAboutBox()
+        {
+            BackstageViewControl backstage = m_Program.Read(() => (BackstageViewControl)m_Window.Controls.Find("backstageView", true).Single());
+            int about = backstage.Items.IndexOf(backstage.Items.Single(item => item.Name == "backstageViewButtonAbout"));
+            ToolStrip menu = backstage.Controls.OfType<ToolStrip>().Single();
+
+            // The menu's first entry goes back to the window; the items follow it.
+            IAsyncResult chosen = m_Window.BeginInvoke((MethodInvoker)menu.Items[about + 1].PerformClick);
+            AboutDialog dialog = WaitFor(() => Application.OpenForms.OfType<AboutDialog>().FirstOrDefault());
+            string[] lines = dialog.Controls.OfType<Label>().Select(label => label.Text).ToArray();
+            dialog.Invoke((MethodInvoker)dialog.Close);
+            m_Window.EndInvoke(chosen);
+
+            Assert.Contains("Version " + typeof(AboutDialog).Assembly.GetName().Version, lines);
+        }
+
+        [Fact]
+        public void TheTraysEntriesShowTheMainWindowAndItsAboutBox()
+        {
+            m_Program.Read(() => m_Window.WindowState = FormWindowState.Minimized);
+            m_Window.EndInvoke(m_Program.ChooseInTray("m_DisplayForm"));
+            Assert.NotEqual(FormWindowState.Minimized, m_Program.Read(() => m_Window.WindowState));
+
+            IAsyncResult chosen = m_Program.ChooseInTray("m_AboutForm");
+            AboutDialog about = WaitFor(() => Application.OpenForms.OfType<AboutDialog>().FirstOrDefault());
+            Assert.Same(m_Window, about.Invoke((Func<Form>)(() => about.Owner)));
+            about.Invoke((MethodInvoker)about.Close);
+            m_Window.EndInvoke(chosen);
+        }
+
+        [Fact]
+        public void TheDesktopAlertsChoiceInTheTrayIsKeptForTheNextStart()
+        {
+            AnalystTrayManager tray = AnalystContext.Current.TrayManager;
+            ContextMenuStrip menu = (ContextMenuStrip)typeof(AnalystTrayManager).GetField("m_ContextMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tray);
+            Assert.True(new AnalystSettings().ShowNewSessionDesktopAlert);
+
+            // The menu shows the stored choice when it opens; the user unticks it.
+            m_Program.Read(() =>
+            {
+                menu.Show(m_Window, Point.Empty);
+                return true;
+            });
+            m_Window.EndInvoke(m_Program.ChooseInTray("m_ShowDesktopAlerts"));
+            m_Program.Read(() =>
+            {
+                menu.Close();
+                return true;
+            });
+
+            Assert.False(new AnalystSettings().ShowNewSessionDesktopAlert);
+        }
+
+        [Fact]
+        public void TheProgramShowsTheUserRepositoryAndTheLocalSessions()
+        {
+            TreeView tree = m_Program.Read(() => (TreeView)m_Window.Controls.Find("repositoryTreeView", true).Single());
+
+            // The user gathers the other program's sessions into the repository the window shows, which it then lists.
             using (ProgressMonitorStack monitors = new ProgressMonitorStack("Merging"))
             {
-                RepositoryManager.User.Merge(monitors, Path.Combine(logs, AgentProgram.Product), null);
+                RepositoryManager.User.Merge(monitors, Path.Combine(PathManager.FindBestPath(PathType.Logs), AgentProgram.Product), null);
             }
 
-            string[] allSessions = WaitFor(() => (string[])window.Invoke((Func<string[]>)(() =>
+            string[] allSessions = WaitFor(() => m_Program.Read(() =>
             {
                 string[] applications = ((UIRepositoryFolderTreeNodeBase)Child(Child(tree.Nodes[0], "User Repository"), "All Sessions")).Sessions
                     .Select(session => session.Application).ToArray();
                 return (applications.Length == 0) ? null : applications;
-            })));
-            Assert.Equal(new[] { AgentProgram.Application }, allSessions);
+            }));
+            Assert.Equal(new[] { AgentProgram.Application }, allSessions.Distinct());
 
             // The local sessions list a folder for each product whose agent wrote to this computer, found in the background.
-            WaitFor(() => (TreeNode)window.Invoke((Func<TreeNode>)(() =>
-                Child(tree.Nodes[0], "Local Sessions").Nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == AgentProgram.Product))));
-            Assert.Equal(SessionStatus.Running, Log.SessionSummary.Status);
+            WaitFor(() => m_Program.Read(() =>
+                Child(tree.Nodes[0], "Local Sessions").Nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == AgentProgram.Product)));
+        }
 
-            // Exit from the tray ends the program's context; the program then ends the agent's session.
-            window.Invoke((MethodInvoker)AnalystContext.Current.ExitThread);
-            Assert.True(programThread.Join(s_Patience));
-            Assert.Equal(SessionStatus.Normal, Log.SessionSummary.Status);
+        [Fact]
+        public void ASecondStartHandsItsFilesToTheFirstAndEnds()
+        {
+            // The user opens both session files of the other program from outside the program.
+            string[] sessionFiles = Directory.GetFiles(Path.Combine(PathManager.FindBestPath(PathType.Logs), AgentProgram.Product), "*.glf");
+            Assert.Equal(2, sessionFiles.Length);
+            Assert.DoesNotContain(RepositoryManager.Repositories, repository => repository is Package);
 
-            try
+            string program = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Garvatec.Monitor.Windows.Viewer.exe");
+            ProcessStartInfo start = new ProcessStartInfo("mono", string.Join(" ", new[] { program }.Concat(sessionFiles).Select(argument => "\"" + argument + "\"")));
+            start.UseShellExecute = false;
+            using (Process secondStart = Process.Start(start))
             {
-                Directory.Delete(dataFolder, true);
+                bool ended = secondStart.WaitForExit((int)RunningProgram.Patience.TotalMilliseconds);
+                if (!ended)
+                {
+                    secondStart.Kill();
+                }
+
+                Assert.True(ended, "The second start did not end.");
+                Assert.Equal(0, secondStart.ExitCode);
             }
-            catch (IOException)
+
+            // The first copy merges the files into a package of its own and selects it in the tree.
+            TreeView tree = m_Program.Read(() => (TreeView)m_Window.Controls.Find("repositoryTreeView", true).Single());
+            Package package = WaitFor(() => m_Program.Read(() =>
             {
-                // The user repository may still hold its index open.
-            }
+                UIRepositoryTreeNode selected = tree.SelectedNode as UIRepositoryTreeNode;
+                return (selected == null) ? null : selected.Repository as Package;
+            }));
+
+            // The package indexes the sessions of the files in the background.
+            WaitFor(() =>
+            {
+                int sessions, logs, pages;
+                long size;
+                package.GetStats(out sessions, out logs, out pages, out size);
+                return (sessions == sessionFiles.Length) ? package : null;
+            });
+
+            // The user closes the package without saving it.
+            UIPackagesTreeNode packages = m_Program.Read(() => (UIPackagesTreeNode)Child(tree.Nodes[0], "Packages"));
+            IAsyncResult closing = m_Window.BeginInvoke((Func<DialogResult>)packages.CloseAllPackages);
+            m_Program.Answer(DialogResult.No);
+            Assert.Equal(DialogResult.OK, m_Window.EndInvoke(closing));
+            Assert.DoesNotContain(RepositoryManager.Repositories, repository => repository is Package);
         }
 
         [Fact]
@@ -96,17 +235,16 @@ namespace Garvatec.Monitor.Windows.Viewer.Tests
             Assert.Null(new Arguments(new[] { "/autoRun:true" }, 1)["autoRun"]);
         }
 
-        private static T WaitFor<T>(Func<T> read) where T : class
+        [Fact]
+        public void ExitInTheTrayEndsTheProgramAndItsSession()
         {
-            DateTime giveUp = DateTime.UtcNow + s_Patience;
-            T value;
-            while ((value = read()) == null)
-            {
-                Assert.True(DateTime.UtcNow < giveUp, "Gave up waiting for the window.");
-                Thread.Sleep(250);
-            }
+            Assert.Equal(SessionStatus.Running, Log.SessionSummary.Status);
 
-            return value;
+            m_Program.ChooseInTray("m_ExitApplication");
+
+            Assert.True(m_Program.ProgramThread.Join(RunningProgram.Patience), "The program did not end.");
+            Assert.True(m_Window.IsDisposed);
+            Assert.Equal(SessionStatus.Normal, Log.SessionSummary.Status);
         }
     }
 }
