@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
@@ -12,9 +14,12 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Monitor.AddIn;
 using Garvatec.Monitor.Windows.UI;
 using Garvatec.Monitor.Windows.UI.Association.BOL;
 using Garvatec.Monitor.Windows.UI.TreeNodes;
+using Garvatec.Server.Client;
+using Garvatec.Tests.TestAddIn;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.Viewer.Tests
@@ -69,48 +74,33 @@ namespace Garvatec.Monitor.Windows.Viewer.Tests
         }
 
         [Fact]
-        public void TheTimeZoneAndThemeChosenApplyToTheWholeProgram()
-        {
-            RibbonControl ribbon = m_Program.Read(() => (RibbonControl)m_Window.Controls.Find("ribbon", true).Single());
-            BarEditItem timeZone = ribbon.Items.OfType<BarEditItem>().Single(item => item.Name == "barEditTimeZone");
-            BarEditItem theme = ribbon.Items.OfType<BarEditItem>().Single(item => item.Name == "barEditTheme");
-            TimeZoneInfo zone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(candidate => candidate.Id != TimeZoneInfo.Local.Id) ?? TimeZoneInfo.Utc;
-            string skin = SkinManager.Default.Skins.Select(container => container.SkinName).Last(name => name != UserLookAndFeel.Default.SkinName);
-
-            // Each change ends with a refresh of the user repository in the background, under a wait cursor; the user
-            // makes the next change once it is done.
-            WaitFor(() => m_Program.Read(() => m_Window.UseWaitCursor ? null : m_Window));
-            m_Program.Read(() => timeZone.EditValue = zone);
-            WaitFor(() => m_Program.Read(() => m_Window.UseWaitCursor ? null : m_Window));
-            m_Program.Read(() => theme.EditValue = skin);
-
-            UserDataPreferences preferences = RepositoryManager.UserDataPreferences;
-            Assert.Same(AnalystContext.Current.UserPreferencesManager.Data, preferences);
-            Assert.Equal(TimeZonePreference.ExplicitTimeZone, preferences.DisplayTimeOption);
-            Assert.Equal(zone, preferences.DisplayTimeZone);
-            Assert.Equal(skin, UserLookAndFeel.Default.SkinName);
-
-            m_Program.Read(() => timeZone.EditValue = TimeZonePreference.DisplaySourceTimeZone);
-            WaitFor(() => m_Program.Read(() => m_Window.UseWaitCursor ? null : m_Window));
-            Assert.Equal(TimeZonePreference.DisplaySourceTimeZone, preferences.DisplayTimeOption);
-            Assert.Null(preferences.DisplayTimeZone);
-        }
-
-        [Fact]
         public void TheBackstageOpensTheAboutBox()
         {
             BackstageViewControl backstage = m_Program.Read(() => (BackstageViewControl)m_Window.Controls.Find("backstageView", true).Single());
-            int about = backstage.Items.IndexOf(backstage.Items.Single(item => item.Name == "backstageViewButtonAbout"));
-            ToolStrip menu = backstage.Controls.OfType<ToolStrip>().Single();
+            ToolStripItem about = backstage.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(entry => entry.Text.StartsWith("About "));
 
-            // The menu's first entry goes back to the window; the items follow it.
-            IAsyncResult chosen = m_Window.BeginInvoke((MethodInvoker)menu.Items[about + 1].PerformClick);
+            IAsyncResult chosen = m_Window.BeginInvoke((MethodInvoker)about.PerformClick);
             AboutDialog dialog = WaitFor(() => Application.OpenForms.OfType<AboutDialog>().FirstOrDefault());
             string[] lines = dialog.Controls.OfType<Label>().Select(label => label.Text).ToArray();
             dialog.Invoke((MethodInvoker)dialog.Close);
             m_Window.EndInvoke(chosen);
 
             Assert.Contains("Version " + typeof(AboutDialog).Assembly.GetName().Version, lines);
+        }
+
+        [Fact]
+        public void TheInstalledAddInsCommandIsInTheRibbonAndRuns()
+        {
+            RibbonControl ribbon = m_Program.Read(() => (RibbonControl)m_Window.Controls.Find("ribbon", true).Single());
+
+            // The add-in has a page of its own, whose button runs its command.
+            BarItem button = m_Program.Read(() => ribbon.Pages.Single(page => page.Text == "Test").Groups
+                .SelectMany(group => group.ItemLinks).Select(link => link.Item).Single());
+            Assert.Equal(TestCommand.Name, ((GlobalCommand)button.Tag).Name);
+
+            IAsyncResult clicked = m_Window.BeginInvoke((MethodInvoker)button.PerformClick);
+            WaitFor(() => Calls.All.Contains("global:" + TestCommand.Name) ? button : null);
+            m_Window.EndInvoke(clicked);
         }
 
         [Fact]
@@ -172,6 +162,64 @@ namespace Garvatec.Monitor.Windows.Viewer.Tests
             // The local sessions list a folder for each product whose agent wrote to this computer, found in the background.
             WaitFor(() => m_Program.Read(() =>
                 Child(tree.Nodes[0], "Local Sessions").Nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == AgentProgram.Product)));
+        }
+
+        [Fact]
+        public void TheTimeZoneAndThemeChosenApplyToTheWholeProgram()
+        {
+            RibbonControl ribbon = m_Program.Read(() => (RibbonControl)m_Window.Controls.Find("ribbon", true).Single());
+            BarEditItem timeZone = ribbon.Items.OfType<BarEditItem>().Single(item => item.Name == "barEditTimeZone");
+            BarEditItem theme = ribbon.Items.OfType<BarEditItem>().Single(item => item.Name == "barEditTheme");
+            TimeZoneInfo zone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(candidate => candidate.Id != TimeZoneInfo.Local.Id) ?? TimeZoneInfo.Utc;
+            string skin = SkinManager.Default.Skins.Select(container => container.SkinName).Last(name => name != UserLookAndFeel.Default.SkinName);
+
+            // Each change ends with a refresh of the user repository's sessions in the background; the user makes the
+            // next change while it runs.
+            m_Program.Read(() => timeZone.EditValue = zone);
+            m_Program.Read(() => theme.EditValue = skin);
+
+            UserDataPreferences preferences = RepositoryManager.UserDataPreferences;
+            Assert.Same(AnalystContext.Current.UserPreferencesManager.Data, preferences);
+            Assert.Equal(TimeZonePreference.ExplicitTimeZone, preferences.DisplayTimeOption);
+            Assert.Equal(zone, preferences.DisplayTimeZone);
+            Assert.Equal(skin, UserLookAndFeel.Default.SkinName);
+
+            m_Program.Read(() => timeZone.EditValue = TimeZonePreference.DisplaySourceTimeZone);
+            Assert.Equal(TimeZonePreference.DisplaySourceTimeZone, preferences.DisplayTimeOption);
+            Assert.Null(preferences.DisplayTimeZone);
+        }
+
+        [Fact]
+        public void TheStatusBarShowsTheStateOfASubscriptionWhoseHubCannotBeReached()
+        {
+            RibbonControl ribbon = m_Program.Read(() => (RibbonControl)m_Window.Controls.Find("ribbon", true).Single());
+            BarItem connection = ribbon.Items.Single(item => item.Name == "statusBarSubscriptionConnectionState");
+            BarItem data = ribbon.Items.Single(item => item.Name == "statusBarSubscriptionDataState");
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            // A subscription the wizard made earlier, to a Hub that is gone now.
+            RepositorySubscriptionEngine engine = RepositoryManager.User.SubscriptionEngine;
+            RepositorySubscription subscription = engine.GetSubscription();
+            subscription.HostName = "127.0.0.1";
+            subscription.Port = closedPort;
+            subscription.ComputerKey = Guid.NewGuid().ToString();
+            subscription.Save();
+            bool wentOffline = false;
+            engine.StateChanged += (sender, e) => wentOffline |= (e.ConnectionState == ChannelConnectionState.Offline);
+            engine.RefreshSubscription();
+
+            // The engine finds the Hub offline; the status bar shows that as Disconnected.
+            WaitFor(() => wentOffline ? engine : null);
+            WaitFor(() => m_Program.Read(() => (connection.Visibility == BarItemVisibility.Always) && (connection.Caption == "Disconnected") ? connection : null));
+            Assert.Equal("Waiting to connect to server", m_Program.Read(() => data.Caption));
+            Assert.Equal(BarItemVisibility.Always, m_Program.Read(() => data.Visibility));
+
+            engine.GetSubscription().Disconnect();
+            engine.RefreshSubscription();
+            WaitFor(() => m_Program.Read(() => (connection.Visibility == BarItemVisibility.Never) ? connection : null));
         }
 
         [Fact]

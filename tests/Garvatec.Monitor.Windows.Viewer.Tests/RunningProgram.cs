@@ -4,8 +4,11 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Monitor.AddIn;
+using Garvatec.Tests.TestAddIn;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.Viewer.Tests
@@ -39,6 +42,18 @@ namespace Garvatec.Monitor.Windows.Viewer.Tests
             // The user declined to register on an earlier start, so the program does not ask again.
             File.WriteAllText(Path.Combine(PathManager.CreatePath(Environment.SpecialFolder.LocalApplicationData, "Analyst"), "Registration.xml"),
                 "<userRegistration xmlns=\"http://www.vendor.example\"><optedOut>true</optedOut></userRegistration>");
+
+            // An add-in offering a global command is installed in the shared add-in folder and enabled.
+            Environment.SetEnvironmentVariable("CommonProgramFiles(x86)", Path.Combine(m_DataFolder, "Programs"));
+            string addInFolder = Path.Combine(Path.Combine(m_DataFolder, "Programs"), "Garvatec\\Add In");
+            Directory.CreateDirectory(addInFolder);
+            string addIn = typeof(TestController).Assembly.Location;
+            File.Copy(addIn, Path.Combine(addInFolder, Path.GetFileName(addIn)));
+            using (StreamWriter writer = new StreamWriter(Path.Combine(PathManager.FindBestPath(PathType.ApplicationSettingsFolder), "addInConfiguration.xml")))
+            {
+                new XmlSerializer(typeof(GlobalAddInConfiguration[])).Serialize(writer,
+                    new[] { new GlobalAddInConfiguration { TypeName = typeof(TestController).FullName, Enabled = true } });
+            }
 
             // A program has logged through the agent on this computer, in two sessions.
             AgentProgram.Run();

@@ -110,6 +110,22 @@ namespace Garvatec.Analyst.Data
 
         private void RefreshNow(bool force)
         {
+            // The whole pass goes to the list's thread before the lock is taken, so a pass on that thread never
+            // waits for the lock held by one that waits for that thread.
+            ISynchronizeInvoke syncObject = SyncObject;
+            if ((syncObject != null) && syncObject.InvokeRequired)
+            {
+                try
+                {
+                    syncObject.Invoke(new Action<bool>(RefreshNow), new object[] { force });
+                }
+                catch (Exception ex)
+                {
+                    Trace.TraceError("{0}: unable to synchronize the list: {1}", m_Source.LogCategory, ex);
+                }
+                return;
+            }
+
             lock (m_RefreshLock)
             {
                 if (!force && !m_Dirty)
@@ -122,15 +138,7 @@ namespace Garvatec.Analyst.Data
                 Stopwatch watch = Stopwatch.StartNew();
                 try
                 {
-                    ISynchronizeInvoke syncObject = SyncObject;
-                    if ((syncObject != null) && syncObject.InvokeRequired)
-                    {
-                        syncObject.Invoke(new Action(Synchronize), null);
-                    }
-                    else
-                    {
-                        Synchronize();
-                    }
+                    Synchronize();
                     m_LastRefresh = DateTimeOffset.Now;
                     if (VerboseLogging)
                     {

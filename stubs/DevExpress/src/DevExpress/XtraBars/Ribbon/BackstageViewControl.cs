@@ -65,7 +65,7 @@ namespace DevExpress.XtraBars.Ribbon
             Visible = false;
         }
 
-        /// <summary>Called when items are added: the menu follows.</summary>
+        /// <summary>Called when items are added or captioned: the menu follows.</summary>
         internal void OnItemsChanged()
         {
             m_Menu.Items.Clear();

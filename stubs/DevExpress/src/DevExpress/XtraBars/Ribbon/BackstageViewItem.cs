@@ -7,8 +7,23 @@ namespace DevExpress.XtraBars.Ribbon
     /// <summary>An item of a backstage view.</summary>
     public abstract class BackstageViewItem : Component
     {
+        private string m_Caption;
+
         /// <summary>The caption.</summary>
-        public string Caption { get; set; }
+        public string Caption
+        {
+            get { return m_Caption; }
+            set
+            {
+                m_Caption = value;
+
+                // The designer sets the caption after adding the item to its view, so the view's menu follows.
+                if (Control != null)
+                {
+                    Control.OnItemsChanged();
+                }
+            }
+        }
 
         /// <summary>The image.</summary>
         public Image Glyph { get; set; }
