@@ -111,10 +111,15 @@ namespace Garvatec.Analyst.Data
         private void RefreshNow(bool force)
         {
             // The whole pass goes to the list's thread before the lock is taken, so a pass on that thread never
-            // waits for the lock held by one that waits for that thread.
+            // waits for the lock held by one that waits for that thread; a clean list needs no pass at all.
             ISynchronizeInvoke syncObject = SyncObject;
             if ((syncObject != null) && syncObject.InvokeRequired)
             {
+                if (!force && !m_Dirty)
+                {
+                    return;
+                }
+
                 try
                 {
                     syncObject.Invoke(new Action<bool>(RefreshNow), new object[] { force });
