@@ -1039,60 +1039,7 @@ namespace Garvatec.Server.Data.Internal
         /// </summary>
         public void SessionDetailAdd(Guid sessionId, string productName, string applicationName, string applicationVersion, string applicationTypeName, string applicationDescription, string caption, string statusName, string timeZoneCaption, DateTimeOffset startDt, DateTimeOffset endDt, int durationSec, string agentVersion, string userName, string userDomainName, string hostName, string dnsDomainName, int messageCount, int criticalMessageCount, int errorMessageCount, int warningMessageCount, int osPlatformCode, string osVersion, string osServicePack, string osCultureName, string osArchitectureName, string osBootModeName, int osSuiteMaskCode, int osProductTypeCode, string runtimeVersion, string runtimeArchitectureName, string currentCultureName, string currentUiCultureName, int memoryMb, int processors, int processorCores, bool userInteractive, bool terminalServer, int screenWidth, int screenHeight, int colorDepth, string commandLine, string promotionLevelName, string environmentName)
         {
-            using (InterprocessLock metaLock = GetLock())
-            using (DbConnection conn = CreateConnection())
-            using (DbCommand cmd = CreateCommand("msp_SessionDetailAdd", conn, CommandType.StoredProcedure))
-            {
-                CreateParameter(cmd, "i_uidSessionId", DbType.Guid, ParameterDirection.Input, null, sessionId);
-                CreateParameter(cmd, "i_strProductName", DbType.String, ParameterDirection.Input, 1024, productName);
-                CreateParameter(cmd, "i_strApplicationName", DbType.String, ParameterDirection.Input, 1024, applicationName);
-                CreateParameter(cmd, "i_strApplicationVersion", DbType.String, ParameterDirection.Input, 1024, applicationVersion);
-                CreateParameter(cmd, "i_strApplicationTypeName", DbType.String, ParameterDirection.Input, 1024, applicationTypeName);
-                CreateParameter(cmd, "i_strApplicationDescription", DbType.String, ParameterDirection.Input, 4000, applicationDescription);
-                CreateParameter(cmd, "i_strCaption", DbType.String, ParameterDirection.Input, 4000, caption);
-                CreateParameter(cmd, "i_strStatusName", DbType.String, ParameterDirection.Input, 1024, statusName);
-                CreateParameter(cmd, "i_strTimeZoneCaption", DbType.String, ParameterDirection.Input, 4000, timeZoneCaption);
-                CreateParameter(cmd, "i_dtStartDt", DbType.DateTime, ParameterDirection.Input, null, startDt.UtcDateTime);
-                CreateParameter(cmd, "i_intStartDtOffset", DbType.Int32, ParameterDirection.Input, null, (int)startDt.Offset.TotalMinutes);
-                CreateParameter(cmd, "i_dtEndDt", DbType.DateTime, ParameterDirection.Input, null, endDt.UtcDateTime);
-                CreateParameter(cmd, "i_intEndDtOffset", DbType.Int32, ParameterDirection.Input, null, (int)endDt.Offset.TotalMinutes);
-                CreateParameter(cmd, "i_intDurationSec", DbType.Int32, ParameterDirection.Input, null, durationSec);
-                CreateParameter(cmd, "i_strAgentVersion", DbType.String, ParameterDirection.Input, 1024, agentVersion);
-                CreateParameter(cmd, "i_strUserName", DbType.String, ParameterDirection.Input, 1024, userName);
-                CreateParameter(cmd, "i_strUserDomainName", DbType.String, ParameterDirection.Input, 1024, userDomainName);
-                CreateParameter(cmd, "i_strHostName", DbType.String, ParameterDirection.Input, 1024, hostName);
-                CreateParameter(cmd, "i_strDnsDomainName", DbType.String, ParameterDirection.Input, 1024, dnsDomainName);
-                CreateParameter(cmd, "i_intMessageCount", DbType.Int32, ParameterDirection.Input, null, messageCount);
-                CreateParameter(cmd, "i_intCriticalMessageCount", DbType.Int32, ParameterDirection.Input, null, criticalMessageCount);
-                CreateParameter(cmd, "i_intErrorMessageCount", DbType.Int32, ParameterDirection.Input, null, errorMessageCount);
-                CreateParameter(cmd, "i_intWarningMessageCount", DbType.Int32, ParameterDirection.Input, null, warningMessageCount);
-                CreateParameter(cmd, "i_intOsPlatformCode", DbType.Int32, ParameterDirection.Input, null, osPlatformCode);
-                CreateParameter(cmd, "i_strOsVersion", DbType.String, ParameterDirection.Input, 1024, osVersion);
-                CreateParameter(cmd, "i_strOsServicePack", DbType.String, ParameterDirection.Input, 1024, osServicePack);
-                CreateParameter(cmd, "i_strOsCultureName", DbType.String, ParameterDirection.Input, 1024, osCultureName);
-                CreateParameter(cmd, "i_strOsArchitectureName", DbType.String, ParameterDirection.Input, 1024, osArchitectureName);
-                CreateParameter(cmd, "i_strOsBootModeName", DbType.String, ParameterDirection.Input, 1024, osBootModeName);
-                CreateParameter(cmd, "i_intOsSuiteMaskCode", DbType.Int32, ParameterDirection.Input, null, osSuiteMaskCode);
-                CreateParameter(cmd, "i_intOsProductTypeCode", DbType.Int32, ParameterDirection.Input, null, osProductTypeCode);
-                CreateParameter(cmd, "i_strRuntimeVersion", DbType.String, ParameterDirection.Input, 1024, runtimeVersion);
-                CreateParameter(cmd, "i_strRuntimeArchitectureName", DbType.String, ParameterDirection.Input, 1024, runtimeArchitectureName);
-                CreateParameter(cmd, "i_strCurrentCultureName", DbType.String, ParameterDirection.Input, 1024, currentCultureName);
-                CreateParameter(cmd, "i_strCurrentUiCultureName", DbType.String, ParameterDirection.Input, 1024, currentUiCultureName);
-                CreateParameter(cmd, "i_intMemoryMb", DbType.Int32, ParameterDirection.Input, null, memoryMb);
-                CreateParameter(cmd, "i_intProcessors", DbType.Int32, ParameterDirection.Input, null, processors);
-                CreateParameter(cmd, "i_intProcessorCores", DbType.Int32, ParameterDirection.Input, null, processorCores);
-                CreateParameter(cmd, "i_bUserInteractive", DbType.Boolean, ParameterDirection.Input, null, userInteractive);
-                CreateParameter(cmd, "i_bTerminalServer", DbType.Boolean, ParameterDirection.Input, null, terminalServer);
-                CreateParameter(cmd, "i_intScreenWidth", DbType.Int32, ParameterDirection.Input, null, screenWidth);
-                CreateParameter(cmd, "i_intScreenHeight", DbType.Int32, ParameterDirection.Input, null, screenHeight);
-                CreateParameter(cmd, "i_intColorDepth", DbType.Int32, ParameterDirection.Input, null, colorDepth);
-                CreateParameter(cmd, "i_strCommandLine", DbType.String, ParameterDirection.Input, 4000, commandLine);
-                CreateParameter(cmd, "i_strPromotionLevelName", DbType.String, ParameterDirection.Input, 1024, promotionLevelName);
-                CreateParameter(cmd, "i_strEnvironmentName", DbType.String, ParameterDirection.Input, 1024, environmentName);
-                AddErrorOutputParameters(cmd);
-
-                ExecuteNonQuery(cmd);
-            }
+            SessionDetailRun("msp_SessionDetailAdd", sessionId, productName, applicationName, applicationVersion, applicationTypeName, applicationDescription, caption, statusName, timeZoneCaption, startDt, endDt, durationSec, agentVersion, userName, userDomainName, hostName, dnsDomainName, messageCount, criticalMessageCount, errorMessageCount, warningMessageCount, osPlatformCode, osVersion, osServicePack, osCultureName, osArchitectureName, osBootModeName, osSuiteMaskCode, osProductTypeCode, runtimeVersion, runtimeArchitectureName, currentCultureName, currentUiCultureName, memoryMb, processors, processorCores, userInteractive, terminalServer, screenWidth, screenHeight, colorDepth, commandLine, promotionLevelName, environmentName);
         }
 
         /// <summary>
@@ -1100,9 +1047,15 @@ namespace Garvatec.Server.Data.Internal
         /// </summary>
         public void SessionDetailUpdate(Guid sessionId, string productName, string applicationName, string applicationVersion, string applicationTypeName, string applicationDescription, string caption, string statusName, string timeZoneCaption, DateTimeOffset startDt, DateTimeOffset endDt, int durationSec, string agentVersion, string userName, string userDomainName, string hostName, string dnsDomainName, int messageCount, int criticalMessageCount, int errorMessageCount, int warningMessageCount, int osPlatformCode, string osVersion, string osServicePack, string osCultureName, string osArchitectureName, string osBootModeName, int osSuiteMaskCode, int osProductTypeCode, string runtimeVersion, string runtimeArchitectureName, string currentCultureName, string currentUiCultureName, int memoryMb, int processors, int processorCores, bool userInteractive, bool terminalServer, int screenWidth, int screenHeight, int colorDepth, string commandLine, string promotionLevelName, string environmentName)
         {
+            SessionDetailRun("msp_SessionDetailUpdate", sessionId, productName, applicationName, applicationVersion, applicationTypeName, applicationDescription, caption, statusName, timeZoneCaption, startDt, endDt, durationSec, agentVersion, userName, userDomainName, hostName, dnsDomainName, messageCount, criticalMessageCount, errorMessageCount, warningMessageCount, osPlatformCode, osVersion, osServicePack, osCultureName, osArchitectureName, osBootModeName, osSuiteMaskCode, osProductTypeCode, runtimeVersion, runtimeArchitectureName, currentCultureName, currentUiCultureName, memoryMb, processors, processorCores, userInteractive, terminalServer, screenWidth, screenHeight, colorDepth, commandLine, promotionLevelName, environmentName);
+        }
+
+        // Add and update take the same parameters; only the procedure differs.
+        private void SessionDetailRun(string procedureName, Guid sessionId, string productName, string applicationName, string applicationVersion, string applicationTypeName, string applicationDescription, string caption, string statusName, string timeZoneCaption, DateTimeOffset startDt, DateTimeOffset endDt, int durationSec, string agentVersion, string userName, string userDomainName, string hostName, string dnsDomainName, int messageCount, int criticalMessageCount, int errorMessageCount, int warningMessageCount, int osPlatformCode, string osVersion, string osServicePack, string osCultureName, string osArchitectureName, string osBootModeName, int osSuiteMaskCode, int osProductTypeCode, string runtimeVersion, string runtimeArchitectureName, string currentCultureName, string currentUiCultureName, int memoryMb, int processors, int processorCores, bool userInteractive, bool terminalServer, int screenWidth, int screenHeight, int colorDepth, string commandLine, string promotionLevelName, string environmentName)
+        {
             using (InterprocessLock metaLock = GetLock())
             using (DbConnection conn = CreateConnection())
-            using (DbCommand cmd = CreateCommand("msp_SessionDetailUpdate", conn, CommandType.StoredProcedure))
+            using (DbCommand cmd = CreateCommand(procedureName, conn, CommandType.StoredProcedure))
             {
                 CreateParameter(cmd, "i_uidSessionId", DbType.Guid, ParameterDirection.Input, null, sessionId);
                 CreateParameter(cmd, "i_strProductName", DbType.String, ParameterDirection.Input, 1024, productName);
