@@ -21,11 +21,18 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         /// </summary>
         public static void Run()
         {
-            AppDomain domain = AppDomain.CreateDomain(Application, null, AppDomain.CurrentDomain.SetupInformation);
+            RunInDomain<AgentProgram>(Application, program => program.LogAndEnd());
+        }
+
+        /// <summary>
+        /// Makes a program in a new application domain of the given name, runs it, and unloads the domain.
+        /// </summary>
+        internal static void RunInDomain<TProgram>(string domainName, Action<TProgram> run) where TProgram : MarshalByRefObject
+        {
+            AppDomain domain = AppDomain.CreateDomain(domainName, null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
-                AgentProgram program = (AgentProgram)domain.CreateInstanceAndUnwrap(typeof(AgentProgram).Assembly.FullName, typeof(AgentProgram).FullName);
-                program.LogAndEnd();
+                run((TProgram)domain.CreateInstanceAndUnwrap(typeof(TProgram).Assembly.FullName, typeof(TProgram).FullName));
             }
             finally
             {

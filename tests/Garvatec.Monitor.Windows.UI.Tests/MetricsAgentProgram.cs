@@ -24,16 +24,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         /// </summary>
         public static void Run()
         {
-            AppDomain domain = AppDomain.CreateDomain(Application, null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                MetricsAgentProgram program = (MetricsAgentProgram)domain.CreateInstanceAndUnwrap(typeof(MetricsAgentProgram).Assembly.FullName, typeof(MetricsAgentProgram).FullName);
-                program.RecordAndEnd();
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            AgentProgram.RunInDomain<MetricsAgentProgram>(Application, program => program.RecordAndEnd());
         }
 
         /// <summary>
