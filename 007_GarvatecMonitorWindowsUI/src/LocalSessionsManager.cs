@@ -14,7 +14,7 @@ namespace Garvatec.Monitor.Windows.UI
     /// </summary>
     public class LocalSessionsManager : IDisposable
     {
-        private const string LogCategory = "Loupe.User Interface.Local Sessions";
+        private const string LogCategory = "Garvatec.User Interface.Local Sessions";
         private const string SessionFileFilter = "*.glf";
 
         private readonly object m_Lock = new object();

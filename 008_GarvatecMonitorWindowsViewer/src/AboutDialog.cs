@@ -27,7 +27,7 @@ namespace Garvatec.Monitor.Windows.Viewer
             title.Font = new Font(Font.FontFamily, 14F, FontStyle.Bold);
             title.Location = new Point(16, 16);
             title.Size = new Size(328, 32);
-            title.Text = "Loupe Desktop";
+            title.Text = "Garvatec Desktop";
             version.Location = new Point(16, 56);
             version.Size = new Size(328, 20);
             version.Text = "Version " + program.GetName().Version;
@@ -51,7 +51,7 @@ namespace Garvatec.Monitor.Windows.Viewer
             MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            Text = "About Loupe Desktop";
+            Text = "About Garvatec Desktop";
             ResumeLayout(false);
         }
     }

@@ -20,7 +20,7 @@ namespace Garvatec.Server.Admin
         /// </summary>
         public const int FeatureName = ProductFeatureType.Standard;
 
-        private const string LogCategory = "Loupe.Server Admin";
+        private const string LogCategory = "Garvatec.Server Admin";
 
         /// <summary>
         /// The entry point of the administrator.

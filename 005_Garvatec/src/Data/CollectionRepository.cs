@@ -13,7 +13,7 @@ namespace Garvatec.Data
     /// </summary>
     public class CollectionRepository : RepositoryBase
     {
-        private const string LogCategory = "Loupe.Repository.Collection";
+        private const string LogCategory = "Garvatec.Repository.Collection";
         private const string SessionFileFilter = "*.glf";
         private const string SessionFileExtension = ".glf";
 

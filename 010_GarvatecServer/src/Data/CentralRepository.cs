@@ -131,7 +131,7 @@ namespace Garvatec.Server.Data
                     if (!(m_ProviderSettings is VistaDBDatabaseProviderSettings))
                         throw;
 
-                    Log.Write(LogMessageSeverity.Warning, LogWriteMode.Queued, ex, "Loupe.Server.Repository", "First chance repository validation failed, will repair and retry", "Repository Path: {0}", m_RepositoryPath);
+                    Log.Write(LogMessageSeverity.Warning, LogWriteMode.Queued, ex, "Garvatec.Server.Repository", "First chance repository validation failed, will repair and retry", "Repository Path: {0}", m_RepositoryPath);
                     database.Validate(autoUpgradeDatabase, true, progressMonitors);
                 }
 

@@ -123,11 +123,11 @@ namespace Garvatec.Server.Mail
                     }
                 }
 
-                Log.Write(LogMessageSeverity.Information, "Loupe.Server.Mail", "Loaded package into repository", "Package: {0}\r\nSessions: {1}", fileNamePath, sessionCount);
+                Log.Write(LogMessageSeverity.Information, "Garvatec.Server.Mail", "Loaded package into repository", "Package: {0}\r\nSessions: {1}", fileNamePath, sessionCount);
             }
             catch (Exception ex)
             {
-                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, ex, "Loupe.Server.Mail", "Unable to load package into repository", "Package: {0}\r\nException: {1}", fileNamePath, ex.Message);
+                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, ex, "Garvatec.Server.Mail", "Unable to load package into repository", "Package: {0}\r\nException: {1}", fileNamePath, ex.Message);
             }
             finally
             {

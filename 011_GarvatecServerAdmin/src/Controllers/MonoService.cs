@@ -25,7 +25,7 @@ namespace Garvatec.Server.Admin.Controllers
         public const string ServicePathSetting = "Garvatec.Server.Admin.ServicePath";
 
         private const string ServiceAssemblyName = "Garvatec.Server.Service.exe";
-        private const string LogCategory = "Loupe.Server Admin.Windows Service";
+        private const string LogCategory = "Garvatec.Server Admin.Windows Service";
         private const int TimeoutSeconds = 30;
         private const int StartSettleSeconds = 5;
 

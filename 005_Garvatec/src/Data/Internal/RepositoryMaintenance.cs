@@ -107,7 +107,7 @@ namespace Garvatec.Data.Internal
             {
                 if (m_LoggingEnabled)
                 {
-                    Log.Write(LogMessageSeverity.Verbose, "Loupe.Repository.Maintenance", "Session files changed", "The session files in {0} changed; the repository will be refreshed.", m_RepositoryPath);
+                    Log.Write(LogMessageSeverity.Verbose, "Garvatec.Repository.Maintenance", "Session files changed", "The session files in {0} changed; the repository will be refreshed.", m_RepositoryPath);
                 }
 
                 CollectionChangeEventHandler handler = CollectionChanged;
@@ -120,7 +120,7 @@ namespace Garvatec.Data.Internal
             {
                 if (m_LoggingEnabled)
                 {
-                    Log.Write(LogMessageSeverity.Warning, LogWriteMode.Queued, ex, "Loupe.Repository.Maintenance", "Unable to report changed session files", "While reporting that the session files in {0} changed an exception was thrown.\r\nException: {1}", m_RepositoryPath, ex.Message);
+                    Log.Write(LogMessageSeverity.Warning, LogWriteMode.Queued, ex, "Garvatec.Repository.Maintenance", "Unable to report changed session files", "While reporting that the session files in {0} changed an exception was thrown.\r\nException: {1}", m_RepositoryPath, ex.Message);
                 }
             }
             finally

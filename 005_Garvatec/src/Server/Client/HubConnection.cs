@@ -22,7 +22,7 @@ namespace Garvatec.Server.Client
     /// "Customers/&lt;customer&gt;/" on the hosted service.</remarks>
     public class HubConnection : IDisposable
     {
-        private const string LogCategory = "Loupe.Server.Client";
+        private const string LogCategory = "Garvatec.Server.Client";
 
         /// <summary>
         /// The host of the hosted service.

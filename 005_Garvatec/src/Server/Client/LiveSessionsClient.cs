@@ -20,7 +20,7 @@ namespace Garvatec.Server.Client
     /// port, reconnecting when it drops, and exchanges <see cref="LiveStreamFrame"/> frames over it.</remarks>
     public class LiveSessionsClient : IDisposable
     {
-        private const string LogCategory = "Loupe.Network.Client";
+        private const string LogCategory = "Garvatec.Network.Client";
         private const int ReconnectDelayMilliseconds = 10 * 1000;
 
         private readonly object m_Lock = new object();

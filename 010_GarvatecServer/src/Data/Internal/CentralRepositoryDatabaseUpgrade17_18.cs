@@ -18,7 +18,7 @@ namespace Garvatec.Server.Data.Internal
 
         protected override string LogCategory
         {
-            get { return "Loupe.Server.Repository.Upgrade"; }
+            get { return "Garvatec.Server.Repository.Upgrade"; }
         }
 
         protected override void OnBeforeSchemaUpgrade(ProgressMonitorStack progressMonitors)

@@ -29,7 +29,7 @@ namespace Garvatec.Monitor.Windows.UI.Association.BOL
             m_Title.Font = new Font(Font.FontFamily, 14F, FontStyle.Bold);
             m_Title.Location = new Point(16, 16);
             m_Title.Size = new Size(368, 32);
-            m_Title.Text = "Loupe Desktop";
+            m_Title.Text = "Garvatec Desktop";
             m_Status.Location = new Point(16, 60);
             m_Status.Size = new Size(368, 20);
             m_Progress.Location = new Point(16, 88);
@@ -43,7 +43,7 @@ namespace Garvatec.Monitor.Windows.UI.Association.BOL
             ControlBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterScreen;
-            Text = "Loupe Desktop";
+            Text = "Garvatec Desktop";
             ResumeLayout(false);
         }
 
