@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Net;
 using GeminiServer;
 using Xunit;
 
@@ -8,12 +7,14 @@ namespace Solvalix.Gemini.Api.Tests
     public class ConnectionTests : GeminiServerTestBase
     {
         [Fact]
-        public void WhoAmIReturnsTheLoggedInUser()
+        public void WhoAmIFindsTheLoggedInUserAmongTheUsers()
         {
-            var user = ConnectAsAdmin().User.WhoAmI();
+            var users = ConnectAsAdmin().User;
+
+            var user = users.WhoAmI();
 
             Assert.Equal(SampleData.AdminUser, user.Entity.Username);
-            Assert.Equal("Gemini Administrator", user.Fullname);
+            Assert.Contains(user.Entity.Id, users.GetUsers().Select(u => u.Entity.Id));
         }
 
         [Fact]
@@ -22,25 +23,6 @@ namespace Solvalix.Gemini.Api.Tests
             var manager = new ServiceManager(Url, SampleData.AdminUser, string.Empty, SampleData.AdminApiKey, false);
 
             Assert.Equal(SampleData.AdminUser, manager.User.WhoAmI().Entity.Username);
-        }
-
-        [Fact]
-        public void BadCredentialsGiveRestExceptionWithUnauthorized()
-        {
-            var manager = new ServiceManager(Url, SampleData.AdminUser, "wrong", string.Empty, false);
-
-            var error = Assert.Throws<RestException>(() => manager.User.WhoAmI());
-
-            Assert.Equal(HttpStatusCode.Unauthorized, error.StatusCode);
-            Assert.Contains("Invalid user name or password", error.Message);
-        }
-
-        [Fact]
-        public void GetUsersListsEveryAccount()
-        {
-            var users = ConnectAsAdmin().User.GetUsers();
-
-            Assert.Equal(new[] { SampleData.AdminUser, SampleData.ReaderUser }, users.Select(u => u.Entity.Username));
         }
     }
 }

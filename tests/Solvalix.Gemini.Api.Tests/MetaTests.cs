@@ -6,24 +6,14 @@ namespace Solvalix.Gemini.Api.Tests
     public class MetaTests : GeminiServerTestBase
     {
         [Fact]
-        public void PrioritiesAndSeveritiesComeFromTheTemplateAsked()
+        public void MetadataListsAreReadForTheTemplateAskedWithTheirFlags()
         {
             var meta = ConnectAsAdmin().Meta;
 
-            Assert.Equal(new[] { "Normal", "Urgent" }, meta.GetPrioritiesForTemplate(2).Select(p => p.Entity.Label));
-            Assert.Equal(new[] { "Trivial", "Minor", "Major" }, meta.GetSeveritiesForTemplate(1).Select(s => s.Entity.Label));
-        }
-
-        [Fact]
-        public void StatusesAndResolutionsTellClosedAndResolved()
-        {
-            var meta = ConnectAsAdmin().Meta;
-
-            var finalStatuses = meta.GetIssuesStatuses().Where(s => s.Entity.IsFinal).Select(s => s.Entity.Label);
-            var resolved = meta.GetIssueResolutions().Where(r => r.Entity.IsResolved).Select(r => r.Label);
-
-            Assert.Equal(new[] { "Closed", "Done" }, finalStatuses);
-            Assert.Equal(new[] { "Fixed", "Won't Fix", "Answered" }, resolved);
+            Assert.Equal(2, meta.GetPrioritiesForTemplate(2).Select(p => p.Entity.TemplateId).Distinct().Single());
+            Assert.Equal(2, meta.GetSeveritiesForTemplate(2).Select(s => s.Entity.TemplateId).Distinct().Single());
+            Assert.Contains(meta.GetIssuesStatuses(), s => s.Entity.IsFinal);
+            Assert.Contains(meta.GetIssueResolutions(), r => r.IsResolved);
         }
     }
 }

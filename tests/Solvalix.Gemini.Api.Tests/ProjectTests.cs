@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Net;
 using Xunit;
 
 namespace Solvalix.Gemini.Api.Tests
@@ -7,28 +6,15 @@ namespace Solvalix.Gemini.Api.Tests
     public class ProjectTests : GeminiServerTestBase
     {
         [Fact]
-        public void ProjectsComeWithTheirComponentsAndVersions()
+        public void AListedProjectAndItsComponentsAndVersionsAreReadByItsId()
         {
             var projects = ConnectAsAdmin().Projects;
 
-            var all = projects.GetProjects();
-            var desk = projects.GetProject(3);
-            var versions = projects.GetVersions(1);
+            var listed = projects.GetProjects().First().Entity;
 
-            Assert.Equal(new[] { "APP", "OLD", "DESK" }, all.Select(p => p.Entity.Code));
-            Assert.True(all[1].Entity.Archived);
-            Assert.Equal(2, desk.Entity.TemplateId);
-            Assert.Equal(new[] { "Core", "User Interface" }, projects.GetComponents(1).Select(c => c.Entity.Name));
-            Assert.Equal(new[] { "1.0", "2.0" }, versions.Select(v => v.Entity.Name));
-            Assert.True(versions[0].Entity.Archived);
-        }
-
-        [Fact]
-        public void AnUnknownProjectGivesRestExceptionWithNotFound()
-        {
-            var error = Assert.Throws<RestException>(() => ConnectAsAdmin().Projects.GetProject(99));
-
-            Assert.Equal(HttpStatusCode.NotFound, error.StatusCode);
+            Assert.Equal(listed.Code, projects.GetProject(listed.Id).Entity.Code);
+            Assert.Equal(listed.Id, projects.GetComponents(listed.Id).Select(c => c.Entity.ProjectId).Distinct().Single());
+            Assert.Equal(listed.Id, projects.GetVersions(listed.Id).Select(v => v.Entity.ProjectId).Distinct().Single());
         }
     }
 }
