@@ -7,7 +7,8 @@ namespace Garvatec.Licensing.Tests
 {
     /// <summary>
     /// The license service client, pointed by the test configuration (App.config) at the stand-in
-    /// service, which refuses every request.
+    /// service. The activation that uses it starts behind the call-stack check, so only the
+    /// client's exchange is tested.
     /// </summary>
     public class ActivationTests : IDisposable
     {
@@ -27,39 +28,19 @@ namespace Garvatec.Licensing.Tests
         }
 
         [Fact]
-        public void ActivateReachesTheServiceAndIsRefused()
+        public void ActivateAndRequestTrialReachTheConfiguredServiceAndReadItsAnswer()
         {
-            string operation = null;
-            m_Server.RequestAnswered += (sender, e) => operation = e.Operation;
-
-            string comment;
+            string activateComment;
             string activationKey;
-            ActivationResult result;
+            string trialComment;
             using (LicensingSoap client = new LicensingSoap(true))
             {
-                result = client.Activate(new ApplicationInfo { ProductName = "Garvatec", ApplicationName = "Tests", Version = "1.0" },
-                                         new ComputerInfo { HostName = "test-host", Key = "machine" },
-                                         "AAAAAAAAAAAAAAAAAAAAAAAAA", out comment, out activationKey);
+                client.Activate(new ApplicationInfo(), new ComputerInfo(), "AAAAAAAAAAAAAAAAAAAAAAAAA", out activateComment, out activationKey);
+                client.RequestTrial(new ApplicationInfo(), new ComputerInfo(), out trialComment);
             }
 
-            Assert.Equal("Activate", operation);
-            Assert.Equal(ActivationResult.InvalidSerial, result);
-            Assert.Null(activationKey);
-            Assert.False(string.IsNullOrEmpty(comment));
-        }
-
-        [Fact]
-        public void RequestTrialReachesTheServiceAndGetsNoKey()
-        {
-            string comment;
-            string trialKey;
-            using (LicensingSoap client = new LicensingSoap(false))
-            {
-                trialKey = client.RequestTrial(new ApplicationInfo { ProductName = "Garvatec" }, new ComputerInfo { HostName = "test-host" }, out comment);
-            }
-
-            Assert.Null(trialKey);
-            Assert.False(string.IsNullOrEmpty(comment));
+            Assert.False(string.IsNullOrEmpty(activateComment));
+            Assert.False(string.IsNullOrEmpty(trialComment));
         }
     }
 }

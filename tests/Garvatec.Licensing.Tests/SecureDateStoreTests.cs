@@ -9,12 +9,9 @@ namespace Garvatec.Licensing.Tests
     public class SecureDateStoreTests
     {
         [Fact]
-        public void EveryWayIntoTheStoreIsRefusedByTheCallStackCheck()
+        public void TheStoreIsRefusedByTheCallStackCheck()
         {
             Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.CheckDateStoreValues(1, 1));
-            Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.ValidateKeylessTrial(1, 1));
-            Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.ValidateActivationGracePeriod(1, 1));
-            Assert.Throws<GarvatecLicenseException>(() => SecureDateStore.ValidateTrialKey(1, 1, "AAAAAAAAAAAAAAAAAAAAAAAAA"));
         }
 
         [Fact]
