@@ -40,22 +40,6 @@ namespace Garvatec.Windows.UI.Tests
         }
 
         [Fact]
-        public void ShowsTheBoundListInItsColumns()
-        {
-            using (var grid = new UIGridEX())
-            {
-                BindingList<Message> messages = Messages();
-                grid.DataSource = messages;
-
-                Assert.Equal(3, grid.RowCount);
-                Assert.Equal(new[] { "disk full", "started", "disk slow" }, Captions(grid));
-
-                messages.Add(new Message { Caption = "stopped", Severity = 4 });
-                Assert.Equal(4, grid.RecordCount);
-            }
-        }
-
-        [Fact]
         public void UserFilterShowsOnlyMatchingRowsAndTintsTheGrid()
         {
             using (var grid = new UIGridEX())

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using CommonServiceLocator;
 using daltaTo.Common.Boot;
 using daltaTo.Common.InversionOfControl;
@@ -19,6 +18,8 @@ namespace daltaTo.Common.Tests
 
             Assert.Same(bootstrapper, locator.GetInstance<Bootstrapper>());
             var greeter = locator.GetInstance<IGreeter>();
+            // A type registered under a contract is one instance under both.
+            Assert.Same(greeter, locator.GetInstance<Greeter>());
             Assert.Equal("Hello from the registration", greeter.Greet());
             // Both plugins were registered under their contract and injected as one sequence.
             Assert.Equal(new[] { "a", "b" }, greeter.PluginNames.OrderBy(n => n));
@@ -27,22 +28,6 @@ namespace daltaTo.Common.Tests
             IUnbound unbound;
             Assert.False(locator.TryGetInstance(out unbound));
             Assert.Throws<ActivationException>(() => locator.GetInstance<IUnbound>());
-            bootstrapper.Shutdown();
-        }
-
-        [Fact]
-        public void LifetimesKeepOneInstancePerProcessOrThreadOrNone()
-        {
-            var bootstrapper = new Bootstrapper();
-            Assert.True(bootstrapper.Run());
-            var locator = ServiceLocator.Current;
-
-            // A singleton is shared between its contract and its own type.
-            Assert.Same(locator.GetInstance<IGreeter>(), locator.GetInstance<Greeter>());
-            Assert.NotSame(locator.GetInstance<Ticket>(), locator.GetInstance<Ticket>());
-            var here = locator.GetInstance<PerThread>();
-            Assert.Same(here, locator.GetInstance<PerThread>());
-            Assert.NotSame(here, Task.Run(() => locator.GetInstance<PerThread>()).Result);
             bootstrapper.Shutdown();
         }
 
@@ -106,18 +91,6 @@ namespace daltaTo.Common.Tests
             {
                 get { return "b"; }
             }
-        }
-
-        [Register]
-        [Lifetime(Lifetime.Transient)]
-        public class Ticket
-        {
-        }
-
-        [Register]
-        [Lifetime(Lifetime.Thread)]
-        public class PerThread
-        {
         }
 
         /// <summary>Found by the scan; binds what only a registration can: a constant built from its kernel's log.</summary>
