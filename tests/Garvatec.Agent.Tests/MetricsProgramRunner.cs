@@ -10,22 +10,27 @@ namespace Garvatec.Agent.Tests
     public sealed class MetricsProgramRunner : MarshalByRefObject
     {
         /// <summary>
-        /// Starts the program's session, continued in a new file whenever a file reaches the size given, and returns its id.
+        /// Starts the program's session and returns its id.
         /// </summary>
-        public Guid Start(long maxFileSize)
+        public Guid Start()
         {
-            Publisher.MaxFileSize = maxFileSize;
             return Log.SessionSummary.Id;
         }
 
         /// <summary>
-        /// Records the number of readings given of one sampled metric, and ends the session.
+        /// Records the number of readings given of one sampled metric, the second half after a message as
+        /// large as a whole session file so that they go into the session's next file, and ends the session.
         /// </summary>
         public void RecordReadingsAndEnd(int count)
         {
             CustomSampledMetric metric = new CustomSampledMetricDefinition("Tests", "Tests.Queue", "Length", MetricSampleType.TotalCount, null, null).Metrics.Add(null);
             for (int reading = 1; reading <= count; reading++)
             {
+                if (reading == count / 2 + 1)
+                {
+                    Log.Write(LogMessageSeverity.Information, "Tests", "Full", new string('x', 20 * 1024 * 1024));
+                }
+
                 Log.Write(metric.CreateSample(reading));
             }
 

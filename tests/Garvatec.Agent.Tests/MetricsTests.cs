@@ -48,7 +48,7 @@ namespace Garvatec.Agent.Tests
         public void MetricsOfASessionInSeveralFilesAreReadOnce()
         {
             // Every file repeats the definitions and metrics so that it can be read alone.
-            Session session = RecordAndReadBack(runner => runner.RecordReadingsAndEnd(500), 4096);
+            Session session = RecordAndReadBack(runner => runner.RecordReadingsAndEnd(500));
 
             Assert.True(session.FileStorageSummary.FragmentList.Count > 1);
             CustomSampledMetric metric = (CustomSampledMetric)session.MetricDefinitions.Single().Metrics.Single();
@@ -145,7 +145,7 @@ namespace Garvatec.Agent.Tests
         /// <summary>
         /// Runs the recording given in a program of its own, then reads its session back and removes its files.
         /// </summary>
-        private static Session RecordAndReadBack(Action<MetricsProgramRunner> record, long maxFileSize = 20 * 1024 * 1024)
+        private static Session RecordAndReadBack(Action<MetricsProgramRunner> record)
         {
             // The agent names the product after the domain's name, so the files go into the tests' log folder.
             AppDomain domain = AppDomain.CreateDomain(ProgramDomain.Product + ".Metrics" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
@@ -153,7 +153,7 @@ namespace Garvatec.Agent.Tests
             try
             {
                 MetricsProgramRunner runner = (MetricsProgramRunner)domain.CreateInstanceAndUnwrap(typeof(MetricsProgramRunner).Assembly.FullName, typeof(MetricsProgramRunner).FullName);
-                Guid sessionId = runner.Start(maxFileSize);
+                Guid sessionId = runner.Start();
                 record(runner);
                 AppDomain.Unload(domain);
                 domain = null;

@@ -18,14 +18,14 @@ namespace Garvatec.Agent.Tests
         private AppDomain m_Domain;
 
         /// <summary>
-        /// Starts a program whose session continues in a new file once a file reaches the size given.
+        /// Starts a program and its session.
         /// </summary>
-        public ProgramDomain(long maxFileSize = 20 * 1024 * 1024)
+        public ProgramDomain()
         {
             // Without an entry assembly the agent names the program after its domain, and the product after the name's first part.
             m_Domain = AppDomain.CreateDomain(Product + ".Run" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
             Runner = (ProgramRunner)m_Domain.CreateInstanceAndUnwrap(typeof(ProgramRunner).Assembly.FullName, typeof(ProgramRunner).FullName);
-            SessionId = Runner.Start(maxFileSize);
+            SessionId = Runner.Start();
         }
 
         /// <summary>The code running in the program.</summary>

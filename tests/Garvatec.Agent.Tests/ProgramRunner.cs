@@ -19,10 +19,17 @@ namespace Garvatec.Agent.Tests
         /// <summary>
         /// Starts the program's session and returns its id.
         /// </summary>
-        public Guid Start(long maxFileSize)
+        public Guid Start()
         {
-            Publisher.MaxFileSize = maxFileSize;
             return Log.SessionSummary.Id;
+        }
+
+        /// <summary>
+        /// Logs a message as large as a whole session file, after which the session goes on in its next file.
+        /// </summary>
+        public void WriteFileFull()
+        {
+            Log.Write(LogMessageSeverity.Information, Category, "Full", new string('x', 20 * 1024 * 1024));
         }
 
         /// <summary>

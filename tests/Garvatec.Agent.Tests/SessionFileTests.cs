@@ -93,10 +93,11 @@ namespace Garvatec.Agent.Tests
         [Fact]
         public void SessionWrittenInFragmentsReadsBackWhole()
         {
-            // A file is full as soon as it holds a message, so each message starts a new file.
-            using (ProgramDomain program = new ProgramDomain(1))
+            using (ProgramDomain program = new ProgramDomain())
             {
-                program.Runner.WriteQueued("One", "Two");
+                program.Runner.WriteQueued("One");
+                program.Runner.WriteFileFull();
+                program.Runner.WriteQueued("Two");
                 program.Exit();
 
                 List<string> files = program.FindSessionFiles();
@@ -115,7 +116,7 @@ namespace Garvatec.Agent.Tests
                 Assert.Equal(Enumerable.Range(1, files.Count), headers.Select(header => header.FileSequence));
                 Assert.Equal(new[] { true }, headers.Where(header => header.IsLastFile).Select(header => header == headers.Last()));
                 Assert.Equal(files.Count, headers.Select(header => header.FileId).Distinct().Count());
-                Assert.Equal(new[] { "One", "Two" }, session.Messages.Select((LogMessage message) => message.Caption));
+                Assert.Equal(new[] { "One", "Full", "Two" }, session.Messages.Select((LogMessage message) => message.Caption));
                 Assert.Equal(SessionStatus.Normal, session.Status);
                 Assert.Equal(files.Count, session.FileStorageSummary.FragmentList.Count);
                 Assert.Equal(0, session.PacketsLostCount);
@@ -125,7 +126,7 @@ namespace Garvatec.Agent.Tests
                 session.Write(whole);
                 whole.Position = 0;
                 Session rewritten = new SessionCollection().Add(whole, true);
-                Assert.Equal(new[] { "One", "Two" }, rewritten.Messages.Select((LogMessage message) => message.Caption));
+                Assert.Equal(new[] { "One", "Full", "Two" }, rewritten.Messages.Select((LogMessage message) => message.Caption));
                 Assert.True(rewritten.Summary.IsComplete);
             }
         }

@@ -33,7 +33,7 @@ namespace Garvatec.Agent
         /// <summary>
         /// The size after which a session continues in a further file.
         /// </summary>
-        internal static long MaxFileSize = 20 * 1024 * 1024;
+        private const long MaxFileSize = 20 * 1024 * 1024;
 
         /// <summary>
         /// Starts a session of the running program: its first file and its writing thread.
