@@ -1,5 +1,5 @@
 using System;
-
+using System.Data.SqlClient;
 using System.Transactions;
 
 using Ionic.Zlib;
@@ -57,6 +57,24 @@ namespace Garvatec
             // dispose it.
             var transaction = new TransactionScope(TransactionScopeOption.RequiresNew, transactionOptions);
             return transaction;
+        }
+
+        /// <summary>
+        /// Makes the connection to SQL Server go over TCP/IP, in the form the running framework's client takes.
+        /// </summary>
+        /// <remarks>Set the server name (DataSource) first.</remarks>
+        public static void UseTcpIp(this SqlConnectionStringBuilder builder)
+        {
+            // Mono's client has no network library setting (its setter throws); it takes the
+            // protocol as a prefix of the server name instead.
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                builder.NetworkLibrary = "dbmssocn";
+            }
+            else if (builder.DataSource.StartsWith("tcp:", StringComparison.OrdinalIgnoreCase) == false)
+            {
+                builder.DataSource = "tcp:" + builder.DataSource;
+            }
         }
     }
 }

@@ -40,6 +40,51 @@ namespace Garvatec.AddIns.Tests
             }
         }
 
+        [Fact]
+        public void FindLogMessagesOpensTheSearchDialogWhichReportsAnUnreachableServer()
+        {
+            GlobalAddIn addIn = m_Host.Manager.GetLoadedAddIn(AddInHost.SearchAddIn);
+            AddInConfiguration configuration = addIn.GetConfiguration();
+            configuration.Load();
+            configuration.Common = new Garvatec.AddIn.Search.CommonConfig { SqlServer = "127.0.0.1", Database = "LogSearch" };
+            configuration.User = new Garvatec.AddIn.Search.UserConfig();
+            addIn.UpdateConfiguration(configuration);
+
+            GlobalCommandManager commands = m_Host.Manager.GlobalCommands;
+            commands.UpdateCommands();
+            GlobalCommand find = commands.Commands.Values.Single(command => command.Label == "Find Log Messages...");
+
+            // The dialog is modal: the timer searches in it and closes it once the search is over.
+            string status = null;
+            using (Timer timer = new Timer { Interval = 200, Enabled = true })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Name == "LogMessageSearchDialog");
+                    if ((dialog == null) || (dialog.Visible == false))
+                    {
+                        return;
+                    }
+
+                    Control text = AddInHost.Find<Control>(dialog, "txtSearchCondition");
+                    if (text.Text.Length == 0)
+                    {
+                        text.Text = "Disk";
+                        AddInHost.Find<Button>(dialog, "btnSearch").PerformClick();
+                    }
+
+                    status = AddInHost.Find<Janus.Windows.UI.StatusBar.UIStatusBar>(dialog, "statusBar").Panels["Status"].Text;
+                    if (status.StartsWith("Unable"))
+                    {
+                        dialog.Close();
+                    }
+                };
+                commands.Process(find);
+            }
+
+            Assert.Equal("Unable to complete search.  Check that the query is valid.", status);
+        }
+
         /// <summary>
         /// Searches as a user does: enters the text, picks the part of the messages, presses Search, and reads the
         /// messages the view lists.

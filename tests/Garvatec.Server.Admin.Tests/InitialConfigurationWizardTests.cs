@@ -30,7 +30,7 @@ namespace Garvatec.Server.Admin.Tests
         }
 
         [Fact]
-        public void TheWizardTakesTheDataPathAndStopsAtAnIncompleteDatabaseConnection()
+        public void TheWizardTakesTheDataPathAndStopsAtAnIncompleteOrUnreachableDatabaseConnection()
         {
             using (InitialConfigurationWizard wizard = new InitialConfigurationWizard(new MonoService(Path.Combine(m_DataPath, "Missing.exe"))))
             {
@@ -51,6 +51,16 @@ namespace Garvatec.Server.Admin.Tests
                 Assert.True(Find<Control>(wizard, "sqlServerConnectionWizardPage").Visible);
                 Assert.False(string.IsNullOrEmpty(Find<Control>(wizard, "lblSqlConnectionTestResult").Text));
                 Assert.NotEqual("Connection Valid", Find<Control>(wizard, "lblSqlConnectionTestResult").Text);
+
+                // A complete connection to a server with nothing listening reports the failure.
+                string incomplete = Find<Control>(wizard, "lblSqlConnectionTestResult").Text;
+                Find<Control>(wizard, "txtServer").Text = "127.0.0.1";
+                Find<Control>(wizard, "txtDatabase").Text = "Garvatec";
+                Find<Control>(wizard, "txtUserName").Text = "hub";
+                wizardControl.SetNextPage();
+
+                Assert.True(Find<Control>(wizard, "sqlServerConnectionWizardPage").Visible);
+                Assert.NotEqual(incomplete, Find<Control>(wizard, "lblSqlConnectionTestResult").Text);
             }
         }
 

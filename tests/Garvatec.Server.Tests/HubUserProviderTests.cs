@@ -1,4 +1,5 @@
 using System.Collections.Specialized;
+using System.Linq;
 using System.Web.Security;
 using Garvatec.Server.Security;
 using Xunit;
@@ -27,7 +28,7 @@ namespace Garvatec.Server.Tests
         }
 
         [Fact]
-        public void NewUserIsCreatedOnceAsAFullUser()
+        public void NewUserIsCreatedOnceAndListedBesideTheRepositorysOwnUser()
         {
             using (TestRepository test = new TestRepository())
             {
@@ -36,6 +37,8 @@ namespace Garvatec.Server.Tests
                 MembershipUser user = membership.CreateUser("ann", "secret1", "ann@example.com", null, null, true, null, out status);
                 Assert.Equal(MembershipCreateStatus.Success, status);
                 Assert.Equal("ann", user.UserName);
+                int total;
+                Assert.Equal(new[] { "ann", "LocalSystem" }, membership.GetAllUsers(0, 10, out total).Cast<MembershipUser>().Select(listed => listed.UserName));
 
                 Assert.Null(membership.CreateUser("ann", "secret1", "other@example.com", null, null, true, null, out status));
                 Assert.Equal(MembershipCreateStatus.DuplicateUserName, status);

@@ -164,9 +164,8 @@ namespace Garvatec.AddIn.Search.Internal
             // rejects null property values.
             builder.DataSource = sqlServer ?? string.Empty;
             builder.InitialCatalog = database ?? string.Empty;
-            // DBMSSOCN selects the TCP/IP network library, forcing TCP instead of named pipes or
-            // shared memory.
-            builder.NetworkLibrary = "DBMSSOCN";
+            // Forces TCP instead of named pipes or shared memory.
+            builder.UseTcpIp();
 
             if (useIntegratedAuthentication)
             {

@@ -107,15 +107,15 @@ namespace Garvatec.Server.Data
                                                                                             string sqlPassword)
         {
             // MultipleActiveResultSets lets one connection hold several open readers, and the
-            // dbmssocn network library forces TCP/IP.
+            // connection is forced to TCP/IP.
             SqlConnectionStringBuilder connectionString = new SqlConnectionStringBuilder
             {
                 MultipleActiveResultSets = true,
-                NetworkLibrary = "dbmssocn",
                 DataSource = serverInstanceName,
                 InitialCatalog = database,
                 IntegratedSecurity = useIntegratedAuth
             };
+            connectionString.UseTcpIp();
 
             // SQL credentials are set only without integrated security; with integrated auth,
             // sqlUser and sqlPassword are ignored even when given.

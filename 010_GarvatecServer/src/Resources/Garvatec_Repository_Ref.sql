@@ -752,7 +752,7 @@ INSERT INTO Client_Host_Session (FK_Client_Host_Id, FK_Session_Id, Network_Addre
 END
 GO
 
--- Adds a user profile.
+-- Adds a user profile of the System type: the repository's own user, which the user lists leave out.
 CREATE OR ALTER PROCEDURE msp_UserProfileAdd
     @i_uidId UNIQUEIDENTIFIER,
     @i_lVersion BIGINT,
@@ -770,8 +770,9 @@ BEGIN
     SET @o_bError = 0;
     SET @o_intErrCode = 0;
     INSERT INTO User_Profile (User_Profile_Id, Version, Name, Caption, Is_Email_User, Email, Settings, Display_Welcome, Deleted,
-        Added_Dt, Added_Dt_Offset)
-    VALUES (@i_uidId, @i_lVersion, @i_strName, @i_strCaption, @i_bIsEmailUser, @i_strEmail, @i_strSettings, @i_bDisplayWelcome, 0, SYSUTCDATETIME(), DATEDIFF(minute, SYSUTCDATETIME(), SYSDATETIME()));
+        FK_User_Type_Id, Added_Dt, Added_Dt_Offset)
+    SELECT @i_uidId, @i_lVersion, @i_strName, @i_strCaption, @i_bIsEmailUser, @i_strEmail, @i_strSettings, @i_bDisplayWelcome, 0,
+        User_Type_Id, SYSUTCDATETIME(), DATEDIFF(minute, SYSUTCDATETIME(), SYSDATETIME()) FROM User_Type WHERE Name = 'System';
 END
 GO
 

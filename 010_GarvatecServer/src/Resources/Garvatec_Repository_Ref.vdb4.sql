@@ -788,7 +788,7 @@ BEGIN
 END
 GO
 
--- Adds a user profile.
+-- Adds a user profile of the System type: the repository's own user, which the user lists leave out.
 CREATE OR ALTER PROCEDURE msp_UserProfileAdd
     @i_uidId UNIQUEIDENTIFIER,
     @i_lVersion BIGINT,
@@ -806,8 +806,9 @@ BEGIN
     SET @o_bError = 0;
     SET @o_intErrCode = 0;
     INSERT INTO User_Profile (User_Profile_Id, Version, Name, Caption, Is_Email_User, Email, Settings, Display_Welcome, Deleted,
-        Added_Dt, Added_Dt_Offset)
-    VALUES (@i_uidId, @i_lVersion, @i_strName, @i_strCaption, @i_bIsEmailUser, @i_strEmail, @i_strSettings, @i_bDisplayWelcome, 0, strftime('%Y-%m-%d %H:%M:%f0000', 'now'), CAST(ROUND((julianday('now', 'localtime') - julianday('now')) * 1440) AS INTEGER));
+        FK_User_Type_Id, Added_Dt, Added_Dt_Offset)
+    SELECT @i_uidId, @i_lVersion, @i_strName, @i_strCaption, @i_bIsEmailUser, @i_strEmail, @i_strSettings, @i_bDisplayWelcome, 0,
+        User_Type_Id, strftime('%Y-%m-%d %H:%M:%f0000', 'now'), CAST(ROUND((julianday('now', 'localtime') - julianday('now')) * 1440) AS INTEGER) FROM User_Type WHERE Name = 'System';
 END
 GO
 
