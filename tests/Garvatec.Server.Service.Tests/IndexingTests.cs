@@ -21,7 +21,7 @@ namespace Garvatec.Server.Service.Tests
             byte[] content = File.ReadAllBytes(sessionFile);
             Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
 
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             {
                 using (MemoryStream upload = new MemoryStream(content))
                 {

@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Garvatec.Server.Mail;
+using Garvatec.Server.Tests;
 using Xunit;
 
 namespace Garvatec.Server.Service.Tests
@@ -12,7 +13,7 @@ namespace Garvatec.Server.Service.Tests
         [Fact]
         public void QueuedMessageIsSentToTheSmtpServer()
         {
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             using (SmtpReceiver smtp = new SmtpReceiver())
             {
                 hub.Configuration.Email.Server = "127.0.0.1";
@@ -40,7 +41,7 @@ namespace Garvatec.Server.Service.Tests
             int port = ((IPEndPoint)closed.LocalEndpoint).Port;
             closed.Stop();
 
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             {
                 hub.Configuration.Email.Server = "127.0.0.1";
                 hub.Configuration.Email.Port = port;

@@ -25,7 +25,7 @@ namespace Garvatec.Server.Service.Tests
                 package.Save(monitors, packagePath);
             }
 
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             using (Pop3Mailbox pop3 = new Pop3Mailbox(MessageWith(File.ReadAllBytes(packagePath))))
             using (RepositoryMailEngine engine = new RepositoryMailEngine(hub.Context))
             {
@@ -54,7 +54,7 @@ namespace Garvatec.Server.Service.Tests
         [Fact]
         public void AttachmentThatIsNoPackageIsIgnored()
         {
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             using (Pop3Mailbox pop3 = new Pop3Mailbox(MessageWith(new byte[] { 1, 2, 3, 4 })))
             using (RepositoryMailEngine engine = new RepositoryMailEngine(hub.Context))
             {
@@ -64,7 +64,7 @@ namespace Garvatec.Server.Service.Tests
             }
         }
 
-        private static void CheckMailbox(Hub hub, RepositoryMailEngine engine, int port)
+        private static void CheckMailbox(TestRepository hub, RepositoryMailEngine engine, int port)
         {
             Mailbox mailbox = hub.Repository.AddOrGetMailbox();
             mailbox.Server = "127.0.0.1";

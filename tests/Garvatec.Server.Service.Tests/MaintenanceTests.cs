@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using Garvatec.Server.Data;
+using Garvatec.Server.Tests;
 using Xunit;
 
 namespace Garvatec.Server.Service.Tests
@@ -15,7 +16,7 @@ namespace Garvatec.Server.Service.Tests
         [Fact]
         public void MaintenancePrunesSessionsOlderThanTheMaximumAge()
         {
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             {
                 CentralRepositorySettings settings = hub.Repository.GetRepositorySettings();
                 settings.AutoPruneData = true;

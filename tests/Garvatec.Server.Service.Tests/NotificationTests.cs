@@ -19,7 +19,7 @@ namespace Garvatec.Server.Service.Tests
             string sessionFile = AgentProgram.Run();
             Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
 
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             using (SmtpReceiver smtp = new SmtpReceiver())
             {
                 hub.Configuration.Email.Server = "127.0.0.1";

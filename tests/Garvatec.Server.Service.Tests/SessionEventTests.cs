@@ -17,7 +17,7 @@ namespace Garvatec.Server.Service.Tests
             string sessionFile = AgentProgram.Run();
             Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
 
-            using (Hub hub = new Hub())
+            using (TestRepository hub = new TestRepository())
             {
                 using (IDbContext context = hub.Repository.GetContext())
                 {

@@ -8,7 +8,7 @@ namespace Garvatec.Server.Tests
     /// <summary>
     /// A hub repository in a temporary data folder, opened (created and upgraded) through its own code.
     /// </summary>
-    internal sealed class TestRepository : IDisposable
+    public sealed class TestRepository : IDisposable
     {
         public TestRepository()
         {
@@ -16,9 +16,9 @@ namespace Garvatec.Server.Tests
             RepositoryPath = Path.Combine(DataPath, "Repository");
             Directory.CreateDirectory(DataPath);
 
-            ServerConfiguration configuration = new ServerConfiguration(Path.Combine(DataPath, "Server.config"));
-            configuration.ServerStorage.DataPath = DataPath;
-            Context = new ServerContext(true, configuration);
+            Configuration = new ServerConfiguration(Path.Combine(DataPath, "Server.config"));
+            Configuration.ServerStorage.DataPath = DataPath;
+            Context = new ServerContext(true, Configuration);
 
             VistaDBDatabaseProviderSettings settings = new VistaDBDatabaseProviderSettings
             {
@@ -37,6 +37,8 @@ namespace Garvatec.Server.Tests
         {
             get { return Path.Combine(RepositoryPath, "repository.vdb4"); }
         }
+
+        public ServerConfiguration Configuration { get; private set; }
 
         public ServerContext Context { get; private set; }
 
