@@ -16,31 +16,11 @@ namespace Garvatec.Monitor.Windows.UI.Tests
     /// marking sessions read. Each test leaves the repository as the other tests of the collection expect it.
     /// </summary>
     [Collection(UserRepositoryCollection.Name)]
-    public class SessionManagementTests : IDisposable
+    public class SessionManagementTests : UserRepositoryWindowTests
     {
-        private readonly UserRepositoryFixture m_Fixture;
-        private readonly List<Exception> m_WindowFaults = new List<Exception>();
-
         public SessionManagementTests(UserRepositoryFixture fixture)
+            : base(fixture)
         {
-            m_Fixture = fixture;
-            Application.ThreadException += RecordWindowFault;
-        }
-
-        public void Dispose()
-        {
-            Application.ThreadException -= RecordWindowFault;
-            Assert.True(m_WindowFaults.Count == 0, string.Join(Environment.NewLine, m_WindowFaults));
-        }
-
-        private void RecordWindowFault(object sender, ThreadExceptionEventArgs e)
-        {
-            m_WindowFaults.Add(e.Exception);
-        }
-
-        internal static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
         }
 
         /// <summary>

@@ -16,35 +16,14 @@ namespace Garvatec.Monitor.Windows.UI.Tests
 {
     /// <summary>
     /// Reading a session as the user reaches it: the repository folder's session list, the session window and
-    /// its parts. The message loop hands the exceptions of its windows to Application.ThreadException, so each
-    /// test gathers them and expects none.
+    /// its parts.
     /// </summary>
     [Collection(UserRepositoryCollection.Name)]
-    public class SessionReadingTests : IDisposable
+    public class SessionReadingTests : UserRepositoryWindowTests
     {
-        private readonly UserRepositoryFixture m_Fixture;
-        private readonly List<Exception> m_WindowFaults = new List<Exception>();
-
         public SessionReadingTests(UserRepositoryFixture fixture)
+            : base(fixture)
         {
-            m_Fixture = fixture;
-            Application.ThreadException += RecordWindowFault;
-        }
-
-        public void Dispose()
-        {
-            Application.ThreadException -= RecordWindowFault;
-            Assert.True(m_WindowFaults.Count == 0, string.Join(Environment.NewLine, m_WindowFaults));
-        }
-
-        private void RecordWindowFault(object sender, ThreadExceptionEventArgs e)
-        {
-            m_WindowFaults.Add(e.Exception);
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
         }
 
         private static TreeNode Child(TreeNode parent, string text)
