@@ -19,47 +19,22 @@ namespace Garvatec.Monitor.Windows.UI.Tests
 {
     /// <summary>
     /// The metric views of a session window over a session holding a known series of event and sampled
-    /// metrics. The message loop hands the exceptions of its windows to Application.ThreadException, so each
-    /// test gathers them and expects none.
+    /// metrics.
     /// </summary>
     [Collection(UserRepositoryCollection.Name)]
-    public class MetricViewsTests : IDisposable
+    public class MetricViewsTests : UserRepositoryWindowTests
     {
         private static byte[] s_SessionFile;
-        private readonly UserRepositoryFixture m_Fixture;
-        private readonly List<Exception> m_WindowFaults = new List<Exception>();
 
         public MetricViewsTests(UserRepositoryFixture fixture)
+            : base(fixture)
         {
-            m_Fixture = fixture;
-            Application.ThreadException += RecordWindowFault;
             if (s_SessionFile == null)
             {
                 MetricsAgentProgram.Run();
                 string productFolder = Path.Combine(PathManager.FindBestPath(PathType.Logs), MetricsAgentProgram.Product);
                 s_SessionFile = File.ReadAllBytes(Directory.GetFiles(productFolder, "*.glf").Single());
             }
-        }
-
-        public void Dispose()
-        {
-            Application.ThreadException -= RecordWindowFault;
-            Assert.True(m_WindowFaults.Count == 0, string.Join(Environment.NewLine, m_WindowFaults));
-        }
-
-        private void RecordWindowFault(object sender, ThreadExceptionEventArgs e)
-        {
-            m_WindowFaults.Add(e.Exception);
-        }
-
-        private static IEnumerable<T> FindAll<T>(Control parent) where T : Control
-        {
-            return parent.Controls.Cast<Control>().SelectMany(child => (child is T ? new[] { (T)child } : new T[0]).Concat(FindAll<T>(child)));
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
         }
 
         private static Session ReadSession()

@@ -268,11 +268,6 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             });
         }
 
-        private static IEnumerable<T> FindAll<T>(Control parent) where T : Control
-        {
-            return parent.Controls.Cast<Control>().SelectMany(child => (child is T ? new[] { (T)child } : new T[0]).Concat(FindAll<T>(child)));
-        }
-
         [Fact]
         public void ACommentIsAddedThroughItsDialogAndNotWhenCanceled()
         {

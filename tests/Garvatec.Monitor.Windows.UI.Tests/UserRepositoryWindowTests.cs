@@ -37,5 +37,10 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
+
+        internal static IEnumerable<T> FindAll<T>(Control parent) where T : Control
+        {
+            return parent.Controls.Cast<Control>().SelectMany(child => (child is T ? new[] { (T)child } : new T[0]).Concat(FindAll<T>(child)));
+        }
     }
 }
