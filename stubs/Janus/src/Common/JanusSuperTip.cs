@@ -37,11 +37,12 @@ namespace Janus.Windows.Common
             get { return m_ActiveControl != null; }
         }
 
-        /// <summary>Gets or sets how long a tip stays (milliseconds).</summary>
+        /// <summary>Gets or sets how long a tip stays (milliseconds); 0 keeps it until it is hidden.</summary>
         public int AutoPopDelay
         {
             get { return m_ToolTip.AutoPopDelay; }
-            set { m_ToolTip.AutoPopDelay = value; }
+            // A WinForms tip must time out, so one that is kept gets the longest time it takes.
+            set { m_ToolTip.AutoPopDelay = (value > 0) ? value : short.MaxValue; }
         }
 
         /// <summary>Gets or sets the delay before a tip appears (milliseconds).</summary>

@@ -65,8 +65,13 @@ namespace Janus.Windows.GridEX
                 FullRowSelect = true,
                 HideSelection = false,
                 MultiSelect = false,
-                VirtualMode = true
+                VirtualMode = true,
+                OwnerDraw = true
             };
+            // The list draws itself, except for the cells given an image, which the grid draws.
+            m_List.DrawColumnHeader += (sender, e) => e.DrawDefault = true;
+            m_List.DrawItem += (sender, e) => e.DrawDefault = false;
+            m_List.DrawSubItem += List_DrawSubItem;
             m_List.RetrieveVirtualItem += List_RetrieveVirtualItem;
             m_List.SelectedIndexChanged += List_SelectedIndexChanged;
             m_List.MouseDown += (sender, e) => OnMouseDown(e);
@@ -471,9 +476,17 @@ namespace Janus.Windows.GridEX
             }
         }
 
-        /// <summary>Sizes every visible column to its widest text.</summary>
+        /// <summary>Sizes every visible column to its widest cell, measured as formatted for showing.</summary>
         public void AutoSizeColumns()
         {
+            RowLoadEventHandler formatting = FormattingRow;
+            if (formatting != null)
+            {
+                foreach (GridEXRow row in m_Records)
+                {
+                    formatting(this, new RowLoadEventArgs(row));
+                }
+            }
             foreach (GridEXColumn column in VisibleColumns())
             {
                 AutoSizeColumn(column);
@@ -815,7 +828,9 @@ namespace Janus.Windows.GridEX
             int width = TextRenderer.MeasureText(column.Caption ?? string.Empty, Font).Width;
             foreach (GridEXRow row in m_Records)
             {
-                width = Math.Max(width, TextRenderer.MeasureText(row.Cells[column].Text, Font).Width);
+                GridEXCell cell = row.Cells[column];
+                int image = (string.IsNullOrEmpty(cell.ImageKey) || (ImageList == null)) ? 0 : ImageList.ImageSize.Width + 4;
+                width = Math.Max(width, image + TextRenderer.MeasureText(cell.Text, Font).Width);
             }
             column.Width = width + 12;
             RefreshList();
@@ -1240,6 +1255,33 @@ namespace Janus.Windows.GridEX
             var item = new ListViewItem(texts) { Tag = row };
             ApplyFormatConditions(row, item);
             return item;
+        }
+
+        /// <summary>Draws a record's cell with the image of its key before its text.</summary>
+        private void List_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
+        {
+            var row = e.Item.Tag as GridEXRow;
+            string key = ((row == null) || (row.RowType != RowType.Record) || (e.ColumnIndex >= m_VisibleColumns.Length))
+                ? null : row.Cells[m_VisibleColumns[e.ColumnIndex]].ImageKey;
+            int image = (string.IsNullOrEmpty(key) || (ImageList == null)) ? -1 : ImageList.Images.IndexOfKey(key);
+            e.DrawDefault = (image < 0);
+            if (image < 0)
+            {
+                return;
+            }
+
+            // A selection shows as the list shows it: highlighted while the list has the focus.
+            bool selected = ((e.ItemState & ListViewItemStates.Selected) != 0) && m_List.Focused;
+            bool inactive = ((e.ItemState & ListViewItemStates.Selected) != 0) && !m_List.Focused;
+            using (var back = new SolidBrush(selected ? SystemColors.Highlight : (inactive ? SystemColors.Control : e.Item.BackColor)))
+            {
+                e.Graphics.FillRectangle(back, e.Bounds);
+            }
+            Size size = ImageList.ImageSize;
+            ImageList.Draw(e.Graphics, e.Bounds.X + 2, e.Bounds.Y + (e.Bounds.Height - size.Height) / 2, image);
+            var text = new Rectangle(e.Bounds.X + size.Width + 4, e.Bounds.Y, Math.Max(0, e.Bounds.Width - size.Width - 4), e.Bounds.Height);
+            TextRenderer.DrawText(e.Graphics, e.SubItem.Text, e.Item.Font, text, selected ? SystemColors.HighlightText : e.Item.ForeColor,
+                TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
         }
 
         /// <summary>Gives a record the colours and boldness of the enabled format conditions it passes.</summary>

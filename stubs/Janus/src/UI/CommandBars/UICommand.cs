@@ -21,6 +21,7 @@ namespace Janus.Windows.UI.CommandBars
         private TextBox m_TextBox;
         private readonly UICommandCollection m_Commands;
         private InheritableBoolean m_Checked;
+        private InheritableBoolean m_Enabled;
         private object m_ControlValue;
         private UIComboBox m_ComboBox;
 
@@ -93,8 +94,20 @@ namespace Janus.Windows.UI.CommandBars
             set { Checked = value ? InheritableBoolean.True : InheritableBoolean.False; }
         }
 
-        /// <summary>Gets or sets whether the command can be used.</summary>
-        public InheritableBoolean Enabled { get; set; }
+        /// <summary>Gets or sets whether the command can be used; a change reaches the bars' items showing it.</summary>
+        public InheritableBoolean Enabled
+        {
+            get { return Master.m_Enabled; }
+            set
+            {
+                UICommand master = Master;
+                master.m_Enabled = value;
+                if (Manager != null)
+                {
+                    Manager.OnCommandEnabledChanged(master);
+                }
+            }
+        }
 
         /// <summary>Gets or sets whether the command shows.</summary>
         public InheritableBoolean Visible { get; set; }

@@ -173,6 +173,31 @@ namespace Janus.Windows.UI.CommandBars
             }
         }
 
+        internal void OnCommandEnabledChanged(UICommand command)
+        {
+            foreach (UICommandBar bar in m_CommandBars)
+            {
+                ShowEnabled(bar.Items, command);
+            }
+        }
+
+        private static void ShowEnabled(ToolStripItemCollection items, UICommand command)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                var shown = item.Tag as UICommand;
+                if ((shown != null) && ReferenceEquals(shown.Master, command))
+                {
+                    item.Enabled = command.Enabled != InheritableBoolean.False;
+                }
+                var dropDown = item as ToolStripDropDownItem;
+                if (dropDown != null)
+                {
+                    ShowEnabled(dropDown.DropDownItems, command);
+                }
+            }
+        }
+
         private void AdoptCommands()
         {
             foreach (UICommand command in m_Commands)

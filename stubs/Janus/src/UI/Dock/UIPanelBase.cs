@@ -35,6 +35,10 @@ namespace Janus.Windows.UI.Dock
                 }
                 m_Closed = value;
                 Visible = !value;
+                if (ParentGroup != null)
+                {
+                    ParentGroup.Arrange();
+                }
                 if (Manager != null)
                 {
                     Manager.OnPanelClosedChanged(this);

@@ -9,17 +9,20 @@ using System.Windows.Forms;
 
 namespace Janus.Windows.UI.Dock
 {
-    /// <summary>A group of panels; as tabs it shows only its selected panel.</summary>
+    /// <summary>A group of panels; as tabs it shows only its selected panel, under a tab for each open panel.</summary>
     public class UIPanelGroup : UIPanelBase
     {
         private readonly UIPanelCollection m_Panels;
         private UIPanelBase m_SelectedPanel;
         private PanelGroupStyle m_GroupStyle;
+        private TabAlignment m_TabAlignment;
+        private readonly ToolStrip m_TabStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Visible = false };
 
         /// <summary>Creates an empty group.</summary>
         public UIPanelGroup()
         {
             m_Panels = new UIPanelCollection(PanelAdded, PanelRemoved);
+            Controls.Add(m_TabStrip);
         }
 
         /// <summary>Raised when another panel is selected.</summary>
@@ -46,7 +49,15 @@ namespace Janus.Windows.UI.Dock
         public bool StaticGroup { get; set; }
 
         /// <summary>Gets or sets where tabs sit.</summary>
-        public TabAlignment TabAlignment { get; set; }
+        public TabAlignment TabAlignment
+        {
+            get { return m_TabAlignment; }
+            set
+            {
+                m_TabAlignment = value;
+                Arrange();
+            }
+        }
 
         /// <summary>Gets or sets the selected panel.</summary>
         public UIPanelBase SelectedPanel
@@ -86,6 +97,7 @@ namespace Janus.Windows.UI.Dock
         {
             panel.ParentGroup = this;
             panel.Manager = Manager;
+            panel.TextChanged += Panel_TextChanged;
             Controls.Add(panel);
             if (m_SelectedPanel == null)
             {
@@ -97,6 +109,7 @@ namespace Janus.Windows.UI.Dock
         private void PanelRemoved(UIPanelBase panel)
         {
             panel.ParentGroup = null;
+            panel.TextChanged -= Panel_TextChanged;
             Controls.Remove(panel);
             if (ReferenceEquals(m_SelectedPanel, panel))
             {
@@ -105,14 +118,28 @@ namespace Janus.Windows.UI.Dock
             Arrange();
         }
 
-        private void Arrange()
+        private void Panel_TextChanged(object sender, EventArgs e)
         {
+            Arrange();
+        }
+
+        /// <summary>Shows the panels as the group style says, and a tab for each open panel of a Tab group.</summary>
+        internal void Arrange()
+        {
+            m_TabStrip.Items.Clear();
             foreach (UIPanelBase panel in m_Panels)
             {
                 if (m_GroupStyle == PanelGroupStyle.Tab)
                 {
                     panel.Dock = DockStyle.Fill;
                     panel.Visible = ReferenceEquals(panel, m_SelectedPanel) && !panel.Closed;
+                    if (!panel.Closed)
+                    {
+                        UIPanelBase tabPanel = panel;
+                        var tab = new ToolStripButton(panel.Text) { Checked = ReferenceEquals(panel, m_SelectedPanel), AutoToolTip = false, ToolTipText = panel.ToolTipText };
+                        tab.Click += (sender, e) => SelectPanel(tabPanel, true);
+                        m_TabStrip.Items.Add(tab);
+                    }
                 }
                 else
                 {
@@ -120,6 +147,11 @@ namespace Janus.Windows.UI.Dock
                     panel.Visible = !panel.Closed;
                 }
             }
+
+            // At the back the strip is docked first, keeping its edge; the selected panel fills the rest.
+            m_TabStrip.Dock = (m_TabAlignment == TabAlignment.Top) ? DockStyle.Top : DockStyle.Bottom;
+            m_TabStrip.Visible = (m_GroupStyle == PanelGroupStyle.Tab);
+            m_TabStrip.SendToBack();
         }
     }
 }

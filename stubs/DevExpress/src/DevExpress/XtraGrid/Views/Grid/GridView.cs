@@ -536,10 +536,18 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        /// <summary>The value of a field of a row object.</summary>
+        /// <summary>The value of a field of a row object; a dotted name is followed one property at a time.</summary>
         internal object GetFieldValue(object row, string fieldName)
         {
             var property = m_Properties.Find(fieldName, false) ?? TypeDescriptor.GetProperties(row).Find(fieldName, false);
+            if ((property == null) && fieldName.Contains("."))
+            {
+                foreach (string part in fieldName.Split('.'))
+                {
+                    row = (row == null) ? null : TypeDescriptor.GetProperties(row).Find(part, false)?.GetValue(row);
+                }
+                return row;
+            }
             return property?.GetValue(row);
         }
 
