@@ -829,7 +829,9 @@ namespace Garvatec.Monitor.Windows.Viewer
         {
             using (new CommandMetric("ActionFileExit"))
             {
-                Application.ExitThread();
+                // Ended through the program's context, as .NET's Application.ExitThread ends it: Mono's leaves the
+                // context out, so its clean-up is skipped and a fault closing a window keeps the loop running.
+                AnalystContext.Current.ExitThread();
             }
         }
 

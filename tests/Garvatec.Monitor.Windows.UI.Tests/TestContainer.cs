@@ -7,7 +7,7 @@ using Garvatec.Windows.UI;
 namespace Garvatec.Monitor.Windows.UI.Tests
 {
     /// <summary>
-    /// Stands for the main window the views report to: it runs calls at once, on the test's thread, creates the views
+    /// Stands for the main window the views report to: it runs calls on the test's thread, creates the views
     /// it is given and keeps the last status shown. It is a control, as the nodes take the main window for one.
     /// </summary>
     internal sealed class TestContainer : Control, IRepositoryContainer
@@ -60,12 +60,17 @@ namespace Garvatec.Monitor.Windows.UI.Tests
 
         public new IAsyncResult BeginInvoke(Delegate method, object[] args)
         {
-            throw new NotSupportedException("The tests run on one thread.");
+            // Queued to the test's own loop, as the main window queues a call made on its thread.
+            if (!IsHandleCreated)
+            {
+                CreateHandle();
+            }
+            return base.BeginInvoke(method, args);
         }
 
         public new object EndInvoke(IAsyncResult result)
         {
-            throw new NotSupportedException("The tests run on one thread.");
+            return base.EndInvoke(result);
         }
 
         public new object Invoke(Delegate method, object[] args)

@@ -153,6 +153,14 @@ namespace Garvatec.Monitor.Windows.UI.Internal
     /// </summary>
     private void StartUIThread()
     {
+      // Mono's X11 forms share one display connection among the threads' message loops, so there the
+      // window is shown by the main window's loop once the node has attached to this view's events.
+      if (Type.GetType("Mono.Runtime") != null)
+      {
+        m_Container.BeginInvoke(new Action<object>(UIThreadMain), new object[] { null });
+        return;
+      }
+
       //start this in a background thread since we don't want to hang the view we're conceptually launching it from
       m_UIThread = new Thread(UIThreadMain);
       // WinForms controls, including the COM-based ones, need a single-threaded apartment, so this
@@ -295,6 +303,18 @@ namespace Garvatec.Monitor.Windows.UI.Internal
       };
 
       //now that we're all setup, start the actual UI
+      if (m_UIThread == null)
+      {
+        // Shown in the main window's loop: the clean-up below runs when the window has closed.
+        m_SessionViewer.FormClosed += delegate
+        {
+          m_SessionViewer = null;
+          m_Container.QueueFinalization();
+        };
+        m_SessionViewer.Show();
+        return;
+      }
+
       Application.Run(m_SessionViewer);
 
       //remove the window we're holding since it no longer exists

@@ -22,6 +22,9 @@ namespace Garvatec.Analyst.Data
         private readonly BindingListEx<TItem> m_Master;
         private readonly TList m_RootList;
         private volatile bool m_Dirty = true;
+        private bool m_Refreshing;
+        private bool m_RefreshAgain;
+        private bool m_RefreshQueued;
         private DateTimeOffset m_LastRefresh = DateTimeOffset.MinValue;
 
         /// <summary>
@@ -94,35 +97,57 @@ namespace Garvatec.Analyst.Data
         }
 
         /// <summary>
-        /// Synchronizes the list if it is dirty (or always, when forced), now or on a pool thread.
+        /// Synchronizes the list if it is dirty (or always, when forced), now or on a pool thread; while another thread
+        /// synchronizes it, that thread makes the pass again instead.
         /// </summary>
         public void Refresh(bool async, bool force)
         {
+            if (force)
+            {
+                m_Dirty = true;
+            }
+
             if (async)
             {
-                ThreadPool.QueueUserWorkItem(state => RefreshNow(force));
+                // One pass waits in the pool at a time; it serves every call made before it starts.
+                lock (m_RefreshLock)
+                {
+                    if (m_RefreshQueued)
+                    {
+                        return;
+                    }
+                    m_RefreshQueued = true;
+                }
+                ThreadPool.QueueUserWorkItem(state =>
+                {
+                    lock (m_RefreshLock)
+                    {
+                        m_RefreshQueued = false;
+                    }
+                    RefreshNow();
+                });
             }
             else
             {
-                RefreshNow(force);
+                RefreshNow();
             }
         }
 
-        private void RefreshNow(bool force)
+        private void RefreshNow()
         {
-            // The whole pass goes to the list's thread before the lock is taken, so a pass on that thread never
-            // waits for the lock held by one that waits for that thread; a clean list needs no pass at all.
+            // The whole pass goes to the list's thread, so bound controls see the changes there; a clean list needs
+            // no pass at all.
             ISynchronizeInvoke syncObject = SyncObject;
             if ((syncObject != null) && syncObject.InvokeRequired)
             {
-                if (!force && !m_Dirty)
+                if (!m_Dirty)
                 {
                     return;
                 }
 
                 try
                 {
-                    syncObject.Invoke(new Action<bool>(RefreshNow), new object[] { force });
+                    syncObject.Invoke(new Action(RefreshNow), null);
                 }
                 catch (Exception ex)
                 {
@@ -131,29 +156,47 @@ namespace Garvatec.Analyst.Data
                 return;
             }
 
+            // The lock is not held while the source synchronizes, as the source takes locks of its own that its
+            // callers may hold: a call made during another thread's pass has that pass run again instead of waiting.
             lock (m_RefreshLock)
             {
-                if (!force && !m_Dirty)
+                if (m_Refreshing)
                 {
+                    m_RefreshAgain = true;
                     return;
                 }
+                m_Refreshing = true;
+            }
 
-                // Cleared before the pass, so a change noted while the source reads is not lost.
-                m_Dirty = false;
-                Stopwatch watch = Stopwatch.StartNew();
-                try
+            bool again = true;
+            while (again)
+            {
+                if (m_Dirty)
                 {
-                    Synchronize();
-                    m_LastRefresh = DateTimeOffset.Now;
-                    if (VerboseLogging)
+                    // Cleared before the pass, so a change noted while the source reads is not lost.
+                    m_Dirty = false;
+                    Stopwatch watch = Stopwatch.StartNew();
+                    try
                     {
-                        Trace.TraceInformation("{0}: list of {1} items synchronized in {2} ms", m_Source.LogCategory, m_RootList.Count, watch.ElapsedMilliseconds);
+                        Synchronize();
+                        m_LastRefresh = DateTimeOffset.Now;
+                        if (VerboseLogging)
+                        {
+                            Trace.TraceInformation("{0}: list of {1} items synchronized in {2} ms", m_Source.LogCategory, m_RootList.Count, watch.ElapsedMilliseconds);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        m_Dirty = true;
+                        Trace.TraceError("{0}: unable to synchronize the list: {1}", m_Source.LogCategory, ex);
                     }
                 }
-                catch (Exception ex)
+
+                lock (m_RefreshLock)
                 {
-                    m_Dirty = true;
-                    Trace.TraceError("{0}: unable to synchronize the list: {1}", m_Source.LogCategory, ex);
+                    again = m_RefreshAgain;
+                    m_RefreshAgain = false;
+                    m_Refreshing = again;
                 }
             }
         }
