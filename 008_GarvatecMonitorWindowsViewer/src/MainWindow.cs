@@ -829,8 +829,8 @@ namespace Garvatec.Monitor.Windows.Viewer
         {
             using (new CommandMetric("ActionFileExit"))
             {
-                // Ended through the program's context, as .NET's Application.ExitThread ends it: Mono's leaves the
-                // context out, so its clean-up is skipped and a fault closing a window keeps the loop running.
+                // Ended through the program's context, as .NET's Application.ExitThread ends it: Mono's closes the
+                // forms but leaves the context, whose loop then runs on without its clean-up.
                 AnalystContext.Current.ExitThread();
             }
         }

@@ -210,7 +210,8 @@ namespace DevExpress.XtraGrid
         {
             base.OnCurrentCellChanged(e);
             var view = View;
-            if ((view == null) || m_Owner.IsSyncing)
+            // A table being disposed drops its rows, which is no choice of the user's.
+            if ((view == null) || Disposing || m_Owner.IsSyncing)
             {
                 return;
             }
@@ -225,7 +226,7 @@ namespace DevExpress.XtraGrid
         {
             base.OnSelectionChanged(e);
             var view = View;
-            if ((view == null) || m_Owner.IsSyncing || !view.OptionsSelection.MultiSelect)
+            if ((view == null) || Disposing || m_Owner.IsSyncing || !view.OptionsSelection.MultiSelect)
             {
                 return;
             }
