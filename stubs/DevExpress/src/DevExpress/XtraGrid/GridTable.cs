@@ -210,8 +210,9 @@ namespace DevExpress.XtraGrid
         {
             base.OnCurrentCellChanged(e);
             var view = View;
-            // A table being disposed drops its rows, which is no choice of the user's.
-            if ((view == null) || Disposing || m_Owner.IsSyncing)
+            // A table being disposed drops its rows, which is no choice of the user's; Mono's table clears its
+            // selection before it counts as disposing, while its grid already does.
+            if ((view == null) || Disposing || m_Owner.Disposing || m_Owner.IsSyncing)
             {
                 return;
             }
@@ -226,7 +227,7 @@ namespace DevExpress.XtraGrid
         {
             base.OnSelectionChanged(e);
             var view = View;
-            if ((view == null) || Disposing || m_Owner.IsSyncing || !view.OptionsSelection.MultiSelect)
+            if ((view == null) || Disposing || m_Owner.Disposing || m_Owner.IsSyncing || !view.OptionsSelection.MultiSelect)
             {
                 return;
             }
