@@ -93,7 +93,7 @@ namespace Garvatec.Monitor
             {
                 if (m_ApplicationVersions == null)
                 {
-                    m_ApplicationVersions = new DistinctValueList<ISessionSummary, Version>(summary => summary.ApplicationVersion, this, null);
+                    m_ApplicationVersions = new DistinctValueList<ISessionSummary, Version>(summary => summary.ApplicationVersion, null, null);
                     Register(m_ApplicationVersions);
                 }
 
@@ -202,8 +202,8 @@ namespace Garvatec.Monitor
         }
 
         /// <summary>
-        /// Tells the listener of every later change of the collection; it is expected to have taken
-        /// the summaries already present itself.
+        /// Hands the listener the summaries already present, as each later one is, then tells it of
+        /// every change of the collection.
         /// </summary>
         public void Register(IBindingListListener<ISessionSummary> listener)
         {
@@ -215,6 +215,10 @@ namespace Garvatec.Monitor
             if (m_Listeners.Contains(listener) == false)
             {
                 m_Listeners.Add(listener);
+                foreach (ISessionSummary summary in this)
+                {
+                    listener.Add(summary);
+                }
             }
         }
 
@@ -315,7 +319,7 @@ namespace Garvatec.Monitor
             if (list == null)
             {
                 // Names differing only in case are one value, as everywhere names of products and computers are compared.
-                list = new DistinctValueList<ISessionSummary, string>(valueOf, this, StringComparer.OrdinalIgnoreCase);
+                list = new DistinctValueList<ISessionSummary, string>(valueOf, null, StringComparer.OrdinalIgnoreCase);
                 Register(list);
             }
 
