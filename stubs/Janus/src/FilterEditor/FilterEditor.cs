@@ -22,6 +22,7 @@ namespace Janus.Windows.FilterEditor
         private readonly ComboBox m_Join = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 60 };
         private readonly Button m_Add = new Button { Text = "Add condition", AutoSize = true };
         private readonly FlowLayoutPanel m_Rows = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true };
+        private readonly FlowLayoutPanel m_Header = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 30 };
         private IJanusCondition m_FilterCondition;
         private bool m_Edited;
         private bool m_Loading;
@@ -31,12 +32,13 @@ namespace Janus.Windows.FilterEditor
         {
             m_Join.Items.AddRange(new object[] { LogicalOperator.And, LogicalOperator.Or });
             m_Join.SelectedIndex = 0;
-            var header = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 30 };
-            header.Controls.Add(m_Not);
-            header.Controls.Add(m_Join);
-            header.Controls.Add(m_Add);
+            m_Header.Controls.Add(m_Not);
+            m_Header.Controls.Add(m_Join);
+            m_Header.Controls.Add(m_Add);
             Controls.Add(m_Rows);
-            Controls.Add(header);
+            Controls.Add(m_Header);
+            m_Rows.ControlAdded += (sender, e) => FitHeight();
+            m_Rows.ControlRemoved += (sender, e) => FitHeight();
 
             m_Not.CheckedChanged += (sender, e) => Edited();
             m_Join.SelectedIndexChanged += (sender, e) => Edited();
@@ -146,6 +148,20 @@ namespace Janus.Windows.FilterEditor
                 Edited();
             };
             m_Rows.Controls.Add(row);
+        }
+
+        /// <summary>
+        /// With <see cref="AutomaticHeightResize"/> on, sizes the editor to its header and rows; the height is also its
+        /// <see cref="MinSize"/>, which a host that docks the editor reads when the editor's size changes.
+        /// </summary>
+        private void FitHeight()
+        {
+            if (AutomaticHeightResize)
+            {
+                int height = m_Header.Height + m_Rows.GetPreferredSize(Size.Empty).Height;
+                MinSize = new Size(MinSize.Width, height);
+                Height = height;
+            }
         }
 
         private GridEXFilterCondition Build()
