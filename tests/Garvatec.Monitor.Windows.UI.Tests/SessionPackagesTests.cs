@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using Garvatec.Data;
+using Garvatec.Monitor.Windows.UI.Data;
 using Garvatec.Monitor.Windows.UI.TreeNodes;
 using Xunit;
 
@@ -148,14 +151,22 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 string damaged = Path.Combine(folder, "Damaged.glp");
                 File.WriteAllBytes(damaged, File.ReadAllBytes(saved).Take(100).ToArray());
 
+                TestContainer container = new TestContainer();
                 using (Form window = new Form())
-                using (UIRepositoryTreeView view = new UIRepositoryTreeView(new TestContainer()))
+                using (UIRepositoryTreeView view = new UIRepositoryTreeView(container))
                 {
                     UIPackagesTreeNode packages = Packages(window, view);
                     packages.OpenPackage(saved);
                     UIRepositoryTreeNode opened = Shown(packages).Single();
                     Assert.Equal("Saved", opened.Text);
-                    Assert.Equal(Directory.GetFiles(productFolder, "*.glf").Length, SessionManagementTests.SessionIds(opened.AllSessionsNode).Length);
+                    int sessions = Directory.GetFiles(productFolder, "*.glf").Length;
+                    Assert.Equal(sessions, SessionManagementTests.SessionIds(opened.AllSessionsNode).Length);
+
+                    // Its page counts the sessions it opened with by timeframe; the user picks one of them.
+                    Control page = (Control)container.LastView;
+                    GridControl timeframes = UserRepositoryWindowTests.Find<GridControl>(page, "sessionsSummaryGrid");
+                    Assert.Equal(sessions, ((SessionsByTimeframeCollection)timeframes.DataSource).Single(timeframe => timeframe.Label == "All").Sessions);
+                    ((GridView)UserRepositoryWindowTests.Find<GridControl>(page, "sessionsGrid").MainView).SelectRow(0);
 
                     // Opening it again shows the same package; the damaged file adds nothing.
                     packages.OpenPackage(saved);

@@ -47,6 +47,12 @@ namespace Garvatec.Monitor.Windows.UI.Tests
 
         public void CloseView(IUIView view)
         {
+            // As the main window does, a closed view is disposed.
+            Control control = view as Control;
+            if (control != null)
+            {
+                control.Dispose();
+            }
         }
 
         public void QueueFinalization()
