@@ -156,6 +156,68 @@ namespace Garvatec.AddIns.Tests
             }
         }
 
+        [Fact]
+        public void RepositoryViewListsTheFiledIssuesWithTheirKeysOnItsOwnThread()
+        {
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+            RepositoryAddInManager repositoryAddIns = m_Host.RepositoryAddIns;
+            repositoryAddIns.GetSessionAnalyzers().Single().Process(m_Host.Record());
+
+            IRepositorySummaryView view = repositoryAddIns.GetRepositorySummaryViews().Single(extension => extension.Label == "Gemini").CreateView();
+            Janus.Windows.GridEX.GridEX grid = AddInHost.Find<Janus.Windows.GridEX.GridEX>((Control)view, "issueListGridView");
+            // The desktop places the view only after creating it; the search's results wait for the view's thread.
+            System.Threading.Thread.Sleep(1000);
+            Assert.Null(grid.DataSource);
+            using (Form window = AddInHost.Show((Control)view))
+            {
+                AddInHost.WaitFor(() => grid.RowCount == 2);
+                Assert.Equal(FiledIssues().Select(issue => issue.IssueKey).OrderBy(key => key), grid.GetRows().Select(row => row.Cells["Project"].Text + "-" + row.Cells["IssueId"].Text).OrderBy(key => key));
+            }
+        }
+
+        [Fact]
+        public void CreateNewIssueWithComponentEmptyFilesTheMessageWithoutAComponent()
+        {
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, false, new Mapping { Product = ProgramSession.Product, ProjectId = ProjectId, PriorityId = 1, SeverityId = 1 });
+            ISession session = m_Host.Record();
+            LogMessageCommandManager commands = m_Host.RepositoryAddIns.GetSessionManager(session, null).LogMessageCommands;
+            ILogMessage[] selection = { session.Messages.First(message => message.Caption == "Disk full") };
+            commands.UpdateCommands(selection);
+
+            // The dialog opens on the mapping's project with Component empty; OK files the message and a message box
+            // tells how that went. A refused filing leaves the dialog open, so it is cancelled then. OK is clicked
+            // after the tick, as the timer does not tick again inside its own handler.
+            string report = null;
+            bool submitted = false;
+            using (Timer timer = new Timer { Interval = 100, Enabled = true })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    Form[] forms = Application.OpenForms.Cast<Form>().Where(form => form.Visible).ToArray();
+                    Form box = forms.FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+                    Form dialog = forms.FirstOrDefault(form => form.Name == "AddDefectDialog");
+                    if (box != null)
+                    {
+                        report = box.Text;
+                        box.Close();
+                    }
+                    else if ((dialog != null) && (report != null))
+                    {
+                        dialog.DialogResult = DialogResult.Cancel;
+                    }
+                    else if ((dialog != null) && !submitted && AddInHost.Find<Button>(dialog, "btnOk").Enabled)
+                    {
+                        submitted = true;
+                        dialog.BeginInvoke((MethodInvoker)AddInHost.Find<Button>(dialog, "btnOk").PerformClick);
+                    }
+                };
+                commands.Process(commands.Commands.Values.Single(command => command.Label == "Create New Issue..."), selection);
+            }
+
+            Assert.Equal("Issue Submitted to Gemini", report);
+            Assert.Empty(FiledIssues().Single().Entity.Components);
+        }
+
         /// <summary>
         /// Gives the project's template the add-in's fields, as the add-in's first issue in the project does.
         /// </summary>

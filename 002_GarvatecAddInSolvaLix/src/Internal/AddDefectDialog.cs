@@ -366,7 +366,11 @@ namespace Garvatec.AddIn.SolvaLix.Internal
             dto.Entity.Title = title;
             dto.Entity.Description = logMessage;
             dto.Entity.ProjectId = projectId;
-            dto.Entity.AddComponent(componentId);
+            // A component id of zero means none, so no component is added.
+            if (componentId != 0)
+            {
+                dto.Entity.AddComponent(componentId);
+            }
             dto.Entity.PriorityId = priorityId;
             dto.Entity.SeverityId = severityId;
             dto.Entity.TypeId = m_Controller.DefaultIssueType;

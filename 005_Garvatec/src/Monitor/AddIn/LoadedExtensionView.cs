@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 
 using Garvatec.Analyst.AddIn;
 
@@ -65,6 +66,14 @@ namespace Garvatec.Monitor.AddIn
             // The add in type must have a public parameterless constructor; the result is cast to
             // T, so a type that does not implement T throws here.
             T instance = (T)Activator.CreateInstance(Registration.AddInType);
+
+            // A view's background work returns to the thread that owns its window, so the window
+            // is made here, on the thread that shows the view, before Initialize starts that work.
+            Control control = instance as Control;
+            if (control != null)
+            {
+                control.CreateControl();
+            }
 
             // Initialization runs before the instance is handed back, so callers never get an
             // uninitialized view.

@@ -67,8 +67,19 @@ namespace Janus.Windows.GridEX
 
         internal static object ReadValue(object dataRow, GridEXColumn column)
         {
-            PropertyDescriptor property = FindProperty(dataRow, column);
-            return (property == null) ? null : property.GetValue(dataRow);
+            if (string.IsNullOrEmpty(column.DataMember) || (column.BoundMode == ColumnBoundMode.Unbound))
+            {
+                return null;
+            }
+
+            // A data member may name a property of a property ("Issue.Id"): each step is read in turn.
+            object value = dataRow;
+            foreach (string name in column.DataMember.Split('.'))
+            {
+                PropertyDescriptor property = (value == null) ? null : TypeDescriptor.GetProperties(value).Find(name, true);
+                value = (property == null) ? null : property.GetValue(value);
+            }
+            return value;
         }
 
         private static PropertyDescriptor FindProperty(object dataRow, GridEXColumn column)
