@@ -45,6 +45,7 @@ namespace Janus.Windows.GridEX
         private SelectionMode m_SelectionMode;
         private GridEXColumn[] m_VisibleColumns = new GridEXColumn[0];
         private bool m_SizePending;
+        private const int ColumnButtonWidth = 18;
 
         /// <summary>Creates an empty grid.</summary>
         public GridEX()
@@ -75,7 +76,7 @@ namespace Janus.Windows.GridEX
             m_List.RetrieveVirtualItem += List_RetrieveVirtualItem;
             m_List.SelectedIndexChanged += List_SelectedIndexChanged;
             m_List.MouseDown += (sender, e) => OnMouseDown(e);
-            m_List.MouseUp += (sender, e) => OnMouseUp(e);
+            m_List.MouseUp += List_MouseUp;
             m_List.KeyDown += List_KeyDown;
             m_List.KeyUp += (sender, e) => OnKeyUp(e);
             m_List.DoubleClick += List_DoubleClick;
@@ -266,7 +267,8 @@ namespace Janus.Windows.GridEX
 
         /// <summary>
         /// Adds to the root table the columns a layout string names (GridEXLayoutData/RootTable/Columns, each with
-        /// Key, DataMember and Caption) and its format conditions (RootTable/FormatConditions, each with Key,
+        /// Key, DataMember and Caption, and where given ColumnType, EditType, HasValueList and a ButtonStyle other
+        /// than NoButton) and its format conditions (RootTable/FormatConditions, each with Key,
         /// ColumnKey, ConditionOperator, Value1 and FormatStyle/FontBold).
         /// </summary>
         private void LoadLayout(string layoutString)
@@ -287,10 +289,15 @@ namespace Janus.Windows.GridEX
                 {
                     continue;
                 }
+                string buttonStyle = (string)definition.Element("ButtonStyle");
                 RootTable.Columns.Add(new GridEXColumn(key)
                 {
                     DataMember = (string)definition.Element("DataMember") ?? key,
-                    Caption = (string)definition.Element("Caption") ?? key
+                    Caption = (string)definition.Element("Caption") ?? key,
+                    ColumnType = (ColumnType)Enum.Parse(typeof(ColumnType), (string)definition.Element("ColumnType") ?? "Text"),
+                    EditType = (EditType)Enum.Parse(typeof(EditType), (string)definition.Element("EditType") ?? "NoEdit"),
+                    HasValueList = (string)definition.Element("HasValueList") == "True",
+                    HasButton = (buttonStyle != null) && (buttonStyle != "NoButton")
                 });
             }
             // A format condition names its column by key; a column the binding creates later is read the same way.
@@ -1189,6 +1196,10 @@ namespace Janus.Windows.GridEX
                 {
                     m_List.Columns.Add(column.Caption ?? column.Key, column.Width);
                 }
+                if (m_ColumnAutoResize)
+                {
+                    FillWidth();
+                }
                 m_List.VirtualListSize = m_Rows.Count;
                 foreach (int position in m_SelectedItems.Positions)
                 {
@@ -1257,15 +1268,21 @@ namespace Janus.Windows.GridEX
             return item;
         }
 
-        /// <summary>Draws a record's cell with the image of its key before its text.</summary>
+        /// <summary>
+        /// Draws a record's cell with the image of its key before its text, as a check box in a check box column, and
+        /// with a button at its end in a column that has one.
+        /// </summary>
         private void List_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
         {
             var row = e.Item.Tag as GridEXRow;
-            string key = ((row == null) || (row.RowType != RowType.Record) || (e.ColumnIndex >= m_VisibleColumns.Length))
-                ? null : row.Cells[m_VisibleColumns[e.ColumnIndex]].ImageKey;
+            GridEXColumn column = ((row == null) || (row.RowType != RowType.Record) || !ReferenceEquals(row.Table, RootTable) ||
+                (e.ColumnIndex >= m_VisibleColumns.Length)) ? null : m_VisibleColumns[e.ColumnIndex];
+            string key = (column == null) ? null : row.Cells[column].ImageKey;
             int image = (string.IsNullOrEmpty(key) || (ImageList == null)) ? -1 : ImageList.Images.IndexOfKey(key);
-            e.DrawDefault = (image < 0);
-            if (image < 0)
+            bool checkBox = (column != null) && (column.ColumnType == ColumnType.CheckBox);
+            bool button = (column != null) && column.HasButton;
+            e.DrawDefault = (image < 0) && !checkBox && !button;
+            if (e.DrawDefault)
             {
                 return;
             }
@@ -1277,11 +1294,122 @@ namespace Janus.Windows.GridEX
             {
                 e.Graphics.FillRectangle(back, e.Bounds);
             }
-            Size size = ImageList.ImageSize;
-            ImageList.Draw(e.Graphics, e.Bounds.X + 2, e.Bounds.Y + (e.Bounds.Height - size.Height) / 2, image);
-            var text = new Rectangle(e.Bounds.X + size.Width + 4, e.Bounds.Y, Math.Max(0, e.Bounds.Width - size.Width - 4), e.Bounds.Height);
+            if (checkBox)
+            {
+                object value = row.Cells[column].Value;
+                var box = new Rectangle(e.Bounds.X + (e.Bounds.Width - 13) / 2, e.Bounds.Y + (e.Bounds.Height - 13) / 2, 13, 13);
+                ControlPaint.DrawCheckBox(e.Graphics, box, ((value is bool) && (bool)value) ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
+                return;
+            }
+            var text = e.Bounds;
+            if (button)
+            {
+                var face = new Rectangle(e.Bounds.Right - ColumnButtonWidth, e.Bounds.Y, ColumnButtonWidth, e.Bounds.Height);
+                ControlPaint.DrawButton(e.Graphics, face, ButtonState.Normal);
+                TextRenderer.DrawText(e.Graphics, "...", e.Item.Font, face, SystemColors.ControlText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                text.Width = Math.Max(0, text.Width - ColumnButtonWidth);
+            }
+            if (image >= 0)
+            {
+                Size size = ImageList.ImageSize;
+                ImageList.Draw(e.Graphics, e.Bounds.X + 2, e.Bounds.Y + (e.Bounds.Height - size.Height) / 2, image);
+                text = new Rectangle(text.X + size.Width + 4, text.Y, Math.Max(0, text.Width - size.Width - 4), text.Height);
+            }
             TextRenderer.DrawText(e.Graphics, e.SubItem.Text, e.Item.Font, text, selected ? SystemColors.HighlightText : e.Item.ForeColor,
                 TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+        }
+
+        /// <summary>
+        /// A click on a record's cell edits it as its column says: a column button raises ColumnButtonClick; where the
+        /// grid may be edited, a check box cell is ticked or cleared and a drop-down cell offers its value list.
+        /// </summary>
+        private void List_MouseUp(object sender, MouseEventArgs e)
+        {
+            OnMouseUp(e);
+            ListViewItem item = (e.Button == MouseButtons.Left) ? m_List.HitTest(e.Location).Item : null;
+            var row = (item == null) ? null : item.Tag as GridEXRow;
+            if ((row == null) || (row.RowType != RowType.Record) || !ReferenceEquals(row.Table, RootTable))
+            {
+                return;
+            }
+
+            // The list's columns sit side by side from the row's left edge, which moves as the list scrolls.
+            int left = item.Bounds.X;
+            int index = 0;
+            while ((index < m_VisibleColumns.Length) && (index < m_List.Columns.Count) && (e.X >= left + m_List.Columns[index].Width))
+            {
+                left += m_List.Columns[index++].Width;
+            }
+            if ((index >= m_VisibleColumns.Length) || (index >= m_List.Columns.Count))
+            {
+                return;
+            }
+
+            GridEXColumn column = m_VisibleColumns[index];
+            GridEXCell cell = row.Cells[column];
+            bool editable = (AllowEdit != InheritableBoolean.False);
+            if (m_Position != row.Position)
+            {
+                MoveTo(row.Position);
+            }
+            if (column.HasButton && (e.X >= left + m_List.Columns[index].Width - ColumnButtonWidth))
+            {
+                RaiseColumnEvent(ColumnButtonClick, column);
+            }
+            else if (editable && (column.EditType == EditType.CheckBox))
+            {
+                cell.Value = !((cell.Value is bool) && (bool)cell.Value);
+                RaiseColumnEvent(CellValueChanged, column);
+                RaiseColumnEvent(CellUpdated, column);
+            }
+            else if (editable && ((column.EditType == EditType.DropDownList) || (column.EditType == EditType.Combo)) && (column.ValueList.Count > 0))
+            {
+                ShowValueList(cell, new Point(left, item.Bounds.Bottom));
+            }
+            m_List.Invalidate();
+        }
+
+        /// <summary>
+        /// Offers a cell's value list under it; the value picked is the cell's, and the grid raises CellValueChanged,
+        /// then DropDownHide as the list closes and CellUpdated when a value was picked.
+        /// </summary>
+        private void ShowValueList(GridEXCell cell, Point location)
+        {
+            var list = new ContextMenuStrip();
+            bool picked = false;
+            foreach (GridEXValueListItem entry in cell.Column.ValueList)
+            {
+                list.Items.Add(entry.Text).Tag = entry;
+            }
+            list.ItemClicked += (sender, e) =>
+            {
+                picked = true;
+                cell.Value = ((GridEXValueListItem)e.ClickedItem.Tag).Value;
+                RaiseColumnEvent(CellValueChanged, cell.Column);
+            };
+            list.Closed += (sender, e) =>
+            {
+                DropDownHideEventHandler hide = DropDownHide;
+                if (hide != null)
+                {
+                    hide(this, new DropDownHideEventArgs());
+                }
+                if (picked)
+                {
+                    RaiseColumnEvent(CellUpdated, cell.Column);
+                }
+                m_List.Invalidate();
+                BeginInvoke((MethodInvoker)list.Dispose);
+            };
+            list.Show(m_List, location);
+        }
+
+        private void RaiseColumnEvent(ColumnActionEventHandler handler, GridEXColumn column)
+        {
+            if (handler != null)
+            {
+                handler(this, new ColumnActionEventArgs(column));
+            }
         }
 
         /// <summary>Gives a record the colours and boldness of the enabled format conditions it passes.</summary>

@@ -110,6 +110,9 @@ namespace Janus.Windows.GridEX
         /// <summary>Gets or sets whether the column translates values through its value list.</summary>
         public bool HasValueList { get; set; }
 
+        /// <summary>Gets or sets whether the column's cells show a button that raises the grid's ColumnButtonClick.</summary>
+        internal bool HasButton { get; set; }
+
         /// <summary>Gets or sets the alignment of the header.</summary>
         public TextAlignment HeaderAlignment { get; set; }
 
