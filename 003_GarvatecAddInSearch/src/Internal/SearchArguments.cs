@@ -107,6 +107,14 @@ namespace Garvatec.AddIn.Search.Internal
         }
 
         /// <summary>
+        /// The text the user entered, as the search's status names it.
+        /// </summary>
+        public override string ToString()
+        {
+            return Criteria;
+        }
+
+        /// <summary>
         /// Splits the criteria into words and quoted phrases (without their quotes).
         /// </summary>
         private static List<string> Tokenize(string criteria)
