@@ -181,10 +181,11 @@ namespace Garvatec.Monitor.Windows.UI.Internal
 
         private void optCustom_CheckedChanged(object sender, EventArgs e)
         {
-            if (optCustom.Checked)
+            // Switching to a specific interval takes whatever unit is showing, which is Seconds if
+            // the dialog opened on Default or Shortest; an interval the unit list lacks (a tenth or
+            // half second) shows no unit and is kept until one is picked.
+            if (optCustom.Checked && (cboInterval.SelectedValue != null))
             {
-                // Switching to a specific interval takes whatever unit is showing, which is
-                // Seconds if the dialog opened on Default or Shortest.
                 m_Interval = (MetricSampleInterval)cboInterval.SelectedValue;
             }
 

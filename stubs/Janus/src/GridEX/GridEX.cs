@@ -1196,10 +1196,6 @@ namespace Janus.Windows.GridEX
                 {
                     m_List.Columns.Add(column.Caption ?? column.Key, column.Width);
                 }
-                if (m_ColumnAutoResize)
-                {
-                    FillWidth();
-                }
                 m_List.VirtualListSize = m_Rows.Count;
                 foreach (int position in m_SelectedItems.Positions)
                 {
@@ -1320,8 +1316,8 @@ namespace Janus.Windows.GridEX
         }
 
         /// <summary>
-        /// A click on a record's cell edits it as its column says: a column button raises ColumnButtonClick; where the
-        /// grid may be edited, a check box cell is ticked or cleared and a drop-down cell offers its value list.
+        /// A click on a record's cell edits it as its column says: a column button raises ColumnButtonClick, and where the
+        /// grid may be edited a check box cell is ticked or cleared.
         /// </summary>
         private void List_MouseUp(object sender, MouseEventArgs e)
         {
@@ -1347,7 +1343,6 @@ namespace Janus.Windows.GridEX
 
             GridEXColumn column = m_VisibleColumns[index];
             GridEXCell cell = row.Cells[column];
-            bool editable = (AllowEdit != InheritableBoolean.False);
             if (m_Position != row.Position)
             {
                 MoveTo(row.Position);
@@ -1356,52 +1351,13 @@ namespace Janus.Windows.GridEX
             {
                 RaiseColumnEvent(ColumnButtonClick, column);
             }
-            else if (editable && (column.EditType == EditType.CheckBox))
+            else if ((AllowEdit != InheritableBoolean.False) && (column.EditType == EditType.CheckBox))
             {
                 cell.Value = !((cell.Value is bool) && (bool)cell.Value);
                 RaiseColumnEvent(CellValueChanged, column);
                 RaiseColumnEvent(CellUpdated, column);
             }
-            else if (editable && ((column.EditType == EditType.DropDownList) || (column.EditType == EditType.Combo)) && (column.ValueList.Count > 0))
-            {
-                ShowValueList(cell, new Point(left, item.Bounds.Bottom));
-            }
             m_List.Invalidate();
-        }
-
-        /// <summary>
-        /// Offers a cell's value list under it; the value picked is the cell's, and the grid raises CellValueChanged,
-        /// then DropDownHide as the list closes and CellUpdated when a value was picked.
-        /// </summary>
-        private void ShowValueList(GridEXCell cell, Point location)
-        {
-            var list = new ContextMenuStrip();
-            bool picked = false;
-            foreach (GridEXValueListItem entry in cell.Column.ValueList)
-            {
-                list.Items.Add(entry.Text).Tag = entry;
-            }
-            list.ItemClicked += (sender, e) =>
-            {
-                picked = true;
-                cell.Value = ((GridEXValueListItem)e.ClickedItem.Tag).Value;
-                RaiseColumnEvent(CellValueChanged, cell.Column);
-            };
-            list.Closed += (sender, e) =>
-            {
-                DropDownHideEventHandler hide = DropDownHide;
-                if (hide != null)
-                {
-                    hide(this, new DropDownHideEventArgs());
-                }
-                if (picked)
-                {
-                    RaiseColumnEvent(CellUpdated, cell.Column);
-                }
-                m_List.Invalidate();
-                BeginInvoke((MethodInvoker)list.Dispose);
-            };
-            list.Show(m_List, location);
         }
 
         private void RaiseColumnEvent(ColumnActionEventHandler handler, GridEXColumn column)
@@ -1504,6 +1460,12 @@ namespace Janus.Windows.GridEX
             foreach (ColumnHeader header in m_List.Columns)
             {
                 header.Width = width;
+            }
+
+            // The columns keep the width, so a list built again after a change still fills the grid.
+            foreach (GridEXColumn column in m_VisibleColumns.Take(count))
+            {
+                column.Width = width;
             }
         }
 
