@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Garvatec.Reporting.UI;
 using Xunit;
+using static Garvatec.Monitor.Windows.UI.Tests.UserRepositoryWindowTests;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
 {
@@ -14,11 +15,6 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         public ReportDefinitionsNavigatorTests(UserRepositoryFixture fixture)
         {
             m_Fixture = fixture;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
         }
 
         [Fact]

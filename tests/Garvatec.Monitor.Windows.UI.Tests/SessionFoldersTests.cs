@@ -5,6 +5,7 @@ using Garvatec.Data;
 using Garvatec.Monitor.Windows.UI.Internal;
 using Garvatec.Monitor.Windows.UI.TreeNodes;
 using Xunit;
+using static Garvatec.Monitor.Windows.UI.Tests.UserRepositoryWindowTests;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
 {
@@ -20,11 +21,6 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         public SessionFoldersTests(UserRepositoryFixture fixture)
         {
             m_Fixture = fixture;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return SessionManagementTests.Find<T>(parent, name);
         }
 
         private static TreeNode Child(TreeNode parent, string text)
