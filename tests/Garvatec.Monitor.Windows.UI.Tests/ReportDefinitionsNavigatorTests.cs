@@ -1,6 +1,10 @@
+using System;
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Garvatec.Data;
 using Garvatec.Reporting.UI;
 using Xunit;
 using static Garvatec.Monitor.Windows.UI.Tests.UserRepositoryWindowTests;
@@ -18,28 +22,35 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
-        public void TheReportingPageShowsAReportForAProductOfTheUserRepository()
+        public void TheReportingPageShowsAReportForAProductMergedAfterThePageWasBuilt()
         {
+            const string Product = "UIReportsProgram";
             TestContainer container = new TestContainer();
             using (UIReportDefinitionsNavigator navigator = new UIReportDefinitionsNavigator(container))
             {
                 ListBox reports = Find<ListBox>(navigator, "reportsList");
                 Assert.Equal(new[] { "Product Health", "Product Errors" }, reports.Items.Cast<string>());
 
-                // The choices come from the repository: its product, then that product's application.
+                // The page is built once; a product merged afterwards is offered when the list opens.
+                AgentProgram.RunInDomain<AgentProgram>(Product + ".Desktop", program => program.LogAndEnd());
+                using (ProgressMonitorStack monitors = new ProgressMonitorStack("Merging"))
+                {
+                    m_Fixture.Repository.Merge(monitors, Path.Combine(PathManager.FindBestPath(PathType.Logs), Product), null);
+                }
                 ComboBox product = Find<ComboBox>(navigator, "productCombo");
-                Assert.Contains(AgentProgram.Product, product.Items.Cast<string>());
-                product.SelectedItem = AgentProgram.Product;
-                Assert.Equal(new[] { AgentProgram.Application }, Find<ComboBox>(navigator, "applicationCombo").Items.Cast<string>());
+                Assert.DoesNotContain(Product, product.Items.Cast<string>());
+                typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(product, new object[] { EventArgs.Empty });
+                product.SelectedItem = Product;
+                Assert.Equal(new[] { Product + ".Desktop" }, Find<ComboBox>(navigator, "applicationCombo").Items.Cast<string>());
 
                 Find<Button>(navigator, "showButton").PerformClick();
 
                 TabControl tables = Find<TabControl>(navigator, "reportTables");
                 DataTable versions = (DataTable)((DataGridView)tables.TabPages["ApplicationVersion"].Controls[0]).DataSource;
                 DataRow version = versions.Rows.Cast<DataRow>().Single();
-                Assert.Equal(AgentProgram.Product, version["ProductName"]);
-                Assert.Equal(2, version["Sessions"]);
-                Assert.Equal("Product Health for " + AgentProgram.Product, container.LastStatus);
+                Assert.Equal(Product, version["ProductName"]);
+                Assert.Equal(1, version["Sessions"]);
+                Assert.Equal("Product Health for " + Product, container.LastStatus);
             }
         }
     }

@@ -66,6 +66,10 @@ namespace Garvatec.Reporting.UI
             // Each choice narrows the next: a product's applications, an application's versions.
             m_Product.SelectedIndexChanged += (sender, e) => FillApplications();
             m_Application.SelectedIndexChanged += (sender, e) => FillVersions();
+            // The pane is built once, so each list is read again as it opens, offering what was merged since.
+            m_Product.DropDown += (sender, e) => RefreshData();
+            m_Application.DropDown += (sender, e) => FillApplications();
+            m_Version.DropDown += (sender, e) => FillVersions();
             m_Show.Click += (sender, e) => ShowReport();
 
             RefreshData();
