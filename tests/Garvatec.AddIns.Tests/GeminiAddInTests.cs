@@ -86,6 +86,23 @@ namespace Garvatec.AddIns.Tests
         }
 
         [Fact]
+        public void AfterARestartTheAddInAddsItsFieldsToTheProjectAgainAndGoesOnFiling()
+        {
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+            m_Host.RepositoryAddIns.GetSessionAnalyzers().Single().Process(m_Host.Record());
+
+            // The restarted add-in starts from the first field of each name, so it finds the error filed first and
+            // updates it, clones its fields into the project's template again, and files the critical anew with them.
+            m_Host.Manager.Dispose();
+            using (AddInManager restarted = new AddInManager(GarvatecEnvironment.Analyst, RepositoryManager.User, null))
+            {
+                restarted.GetRepositoryManager(RepositoryManager.User).GetSessionAnalyzers().Single().Process(m_Host.Record());
+            }
+
+            Assert.Equal(3, FiledIssues().Count(issue => Field(issue, AddInController.FingerprintField) != null));
+        }
+
+        [Fact]
         public void SessionWithoutMatchingMappingOrWithAnalysisOffIsFiledOnlyByTheUsersCommand()
         {
             SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();

@@ -361,13 +361,13 @@ namespace GeminiServer
         }
 
         /// <summary>
-        /// Adds a definition; its name must be new within its template.
+        /// Adds a definition; it must have a name.
         /// </summary>
         public CustomFieldDto CreateCustomField(CustomField field)
         {
             lock (m_Lock)
             {
-                CheckCustomFieldName(field, 0);
+                CheckCustomFieldName(field);
                 CustomFieldDto created = new CustomFieldDto();
                 created.Entity = new CustomField(field);
                 created.Entity.Id = m_NextCustomFieldId++;
@@ -384,7 +384,7 @@ namespace GeminiServer
             lock (m_Lock)
             {
                 CustomFieldDto existing = FindCustomField(field.Id);
-                CheckCustomFieldName(field, field.Id);
+                CheckCustomFieldName(field);
                 existing.Entity = new CustomField(field);
                 return existing;
             }
@@ -569,17 +569,11 @@ namespace GeminiServer
             return issue;
         }
 
-        private void CheckCustomFieldName(CustomField field, int ownId)
+        private void CheckCustomFieldName(CustomField field)
         {
             if (string.IsNullOrEmpty(field.Name))
             {
                 throw new HttpError(HttpStatusCode.BadRequest, "A custom field needs a name");
-            }
-
-            if (m_CustomFields.Any(f => f.Entity.Id != ownId && f.Entity.TemplateId == field.TemplateId
-                && string.Equals(f.Entity.Name, field.Name, StringComparison.OrdinalIgnoreCase)))
-            {
-                throw new HttpError(HttpStatusCode.BadRequest, "Template " + field.TemplateId + " already has a custom field named " + field.Name);
             }
         }
 
