@@ -189,6 +189,8 @@ namespace Garvatec.AddIns.Tests
             {
                 AddInHost.WaitFor(() => grid.RowCount == 2);
                 Assert.Equal(FiledIssues().Select(issue => issue.IssueKey).OrderBy(key => key), grid.GetRows().Select(row => row.Cells["Project"].Text + "-" + row.Cells["IssueId"].Text).OrderBy(key => key));
+                // The view opens an issue from a click on its id, which the grid reports for link columns only.
+                Assert.Equal(Janus.Windows.GridEX.ColumnType.Link, grid.RootTable.Columns["IssueId"].ColumnType);
             }
         }
 

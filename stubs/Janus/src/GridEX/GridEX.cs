@@ -1316,8 +1316,8 @@ namespace Janus.Windows.GridEX
         }
 
         /// <summary>
-        /// A click on a record's cell edits it as its column says: a column button raises ColumnButtonClick, and where the
-        /// grid may be edited a check box cell is ticked or cleared.
+        /// A click on a record's cell edits it as its column says: a column button raises ColumnButtonClick, a link cell
+        /// LinkClicked, and where the grid may be edited a check box cell is ticked or cleared.
         /// </summary>
         private void List_MouseUp(object sender, MouseEventArgs e)
         {
@@ -1350,6 +1350,10 @@ namespace Janus.Windows.GridEX
             if (column.HasButton && (e.X >= left + m_List.Columns[index].Width - ColumnButtonWidth))
             {
                 RaiseColumnEvent(ColumnButtonClick, column);
+            }
+            else if (column.ColumnType == ColumnType.Link)
+            {
+                RaiseColumnEvent(LinkClicked, column);
             }
             else if ((AllowEdit != InheritableBoolean.False) && (column.EditType == EditType.CheckBox))
             {
