@@ -103,6 +103,9 @@ namespace Garvatec.Monitor.Windows.Viewer
             m_Components = new Container();
 
             m_NotifyIcon = new NotifyIcon(m_Components);
+            // Mono's constructor leaves the icon out of the container, which then would not dispose it; where the
+            // constructor added it, adding it again does nothing.
+            m_Components.Add(m_NotifyIcon);
             m_NotifyIcon.Icon = icons.Loupe;
             m_NotifyIcon.Text = @"Loupe Desktop";
             m_NotifyIcon.Visible = true;

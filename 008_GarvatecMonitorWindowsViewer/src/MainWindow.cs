@@ -830,8 +830,12 @@ namespace Garvatec.Monitor.Windows.Viewer
             using (new CommandMetric("ActionFileExit"))
             {
                 // Ended through the program's context, as .NET's Application.ExitThread ends it: Mono's closes the
-                // forms but leaves the context, whose loop then runs on without its clean-up.
-                AnalystContext.Current.ExitThread();
+                // forms but leaves the context, whose loop then runs on without its clean-up. The packages are closed
+                // first: the context disposes the window even when Cancel on a save prompt cancelled its close.
+                if (m_RepositoryTreeView.CloseAllPackages() != DialogResult.Cancel)
+                {
+                    AnalystContext.Current.ExitThread();
+                }
             }
         }
 

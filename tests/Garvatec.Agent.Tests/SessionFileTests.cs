@@ -24,6 +24,8 @@ namespace Garvatec.Agent.Tests
                     GLFReader reader = new GLFReader(stream);
                     Assert.Equal(program.SessionId, reader.SessionHeader.Id);
                     Assert.Equal(ProgramDomain.Product, reader.SessionHeader.Product);
+                    // Only a program that a service host runs is a service, though Mono calls no program interactive.
+                    Assert.NotEqual(ApplicationType.Service, reader.SessionHeader.ApplicationType);
                     Assert.Equal(SessionStatus.Normal, reader.SessionHeader.Status);
                     Assert.True(reader.SessionHeader.IsLastFile);
                     Assert.Equal(1, reader.SessionHeader.WarningCount);

@@ -53,6 +53,38 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
+        public void ThePromptToSaveAPackageClosedInTheBackgroundIsShownOnTheWindowsThread()
+        {
+            using (Form window = new Form())
+            using (UIRepositoryTreeView view = new UIRepositoryTreeView(new TestContainer()))
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                UIPackagesTreeNode packages = (UIPackagesTreeNode)SessionManagementTests.UserRepository(window, view).Parent.Nodes.Cast<TreeNode>().Single(node => node.Text == "Packages");
+                packages.NewPackage();
+                string productFolder = Path.Combine(PathManager.FindBestPath(PathType.Logs), AgentProgram.Product);
+                packages.Nodes.OfType<UIRepositoryTreeNode>().Single().ImportFiles(Directory.GetFiles(productFolder, "*.glf").Take(1).ToArray());
+
+                // Close All closes the packages on the progress dialog's thread; the question about the unsaved one is
+                // answered No once it shows.
+                bool? onWindowsThread = null;
+                timer.Tick += (sender, e) =>
+                {
+                    Form prompt = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().DeclaringType == typeof(MessageBox));
+                    if (prompt != null)
+                    {
+                        timer.Stop();
+                        onWindowsThread = !prompt.InvokeRequired;
+                        prompt.BeginInvoke((MethodInvoker)prompt.Controls.OfType<Button>().Single(button => button.Text == "No").PerformClick);
+                    }
+                };
+                timer.Start();
+
+                Assert.Equal(DialogResult.OK, packages.CloseAllPackages());
+                Assert.True(onWindowsThread);
+            }
+        }
+
+        [Fact]
         public void RefreshingTheLocalRepositoriesDoesNotWaitForAPassThatWaitsForTheWindowsThread()
         {
             // A product's folder appears in the agent's log folder; mounting it waits for the window's thread, as the

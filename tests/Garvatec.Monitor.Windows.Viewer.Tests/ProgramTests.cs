@@ -287,11 +287,16 @@ namespace Garvatec.Monitor.Windows.Viewer.Tests
         public void ExitInTheTrayEndsTheProgramAndItsSession()
         {
             Assert.Equal(SessionStatus.Running, Log.SessionSummary.Status);
+            bool iconDisposed = false;
+            NotifyIcon icon = (NotifyIcon)typeof(AnalystTrayManager).GetField("m_NotifyIcon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AnalystContext.Current.TrayManager);
+            icon.Disposed += (sender, e) => iconDisposed = true;
 
             m_Program.ChooseInTray("m_ExitApplication");
 
             Assert.True(m_Program.ProgramThread.Join(RunningProgram.Patience), "The program did not end.");
             Assert.True(m_Window.IsDisposed);
+            // The tray's icon goes with the tray, not later in finalization, once the display has closed.
+            Assert.True(iconDisposed);
             Assert.Equal(SessionStatus.Normal, Log.SessionSummary.Status);
         }
     }

@@ -1622,11 +1622,15 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
                 //it's a package, check to see if it's dirty and needs an save prior to deciding we're closing,
                 if (package.IsDirty)
                 {
-                    DialogResult result = XtraMessageBox.Show(string.Format("Do you want to save the changes to \"{0}\"?", package.Caption),
+                    Func<DialogResult> ask = () => XtraMessageBox.Show(string.Format("Do you want to save the changes to \"{0}\"?", package.Caption),
                                                               Application.ProductName,
                                                               MessageBoxButtons.YesNoCancel,
                                                               MessageBoxIcon.Warning,
                                                               MessageBoxDefaultButton.Button1);
+
+                    // Mono's X11 forms give a box shown on a progress task's thread no input while the progress
+                    // dialog's loop runs, so there the window's thread shows it.
+                    DialogResult result = (Type.GetType("Mono.Runtime") != null) ? (DialogResult)TreeView.Invoke(ask) : ask();
 
                     switch (result)
                     {

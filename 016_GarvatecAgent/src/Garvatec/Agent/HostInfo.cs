@@ -136,7 +136,9 @@ namespace Garvatec.Agent
                 return ApplicationType.AspNet;
             }
 
-            if (Environment.UserInteractive == false)
+            // Mono reports every program as not interactive; there a service is the program mono-service runs, which
+            // is then the process's first argument.
+            if ((Type.GetType("Mono.Runtime") == null) ? (Environment.UserInteractive == false) : Environment.GetCommandLineArgs()[0].EndsWith("mono-service.exe", StringComparison.OrdinalIgnoreCase))
             {
                 return ApplicationType.Service;
             }
