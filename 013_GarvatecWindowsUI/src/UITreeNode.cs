@@ -38,6 +38,10 @@ namespace Garvatec.Windows.UI
         /// </summary>
         private bool m_Registered;
         /// <summary>
+        /// Set under Mono when the node is expanded before it joins a tree; Register expands it then.
+        /// </summary>
+        private bool m_ExpandOnJoin;
+        /// <summary>
         /// Once true, Close returns true at once, and OpenView, EnsureExpanded and Refresh do
         /// nothing.
         /// </summary>
@@ -274,6 +278,21 @@ namespace Garvatec.Windows.UI
         }
 
         /// <summary>
+        /// Expands the node; the tree loads its children first.
+        /// </summary>
+        public new void Expand()
+        {
+            // Mono marks a node outside a tree expanded without raising BeforeExpand, so the tree would never
+            // load it; there the expansion waits for Register or a later Expand, as Windows keeps it until the node
+            // joins a tree.
+            m_ExpandOnJoin = (base.TreeView == null) && (Type.GetType("Mono.Runtime") != null);
+            if (m_ExpandOnJoin == false)
+            {
+                base.Expand();
+            }
+        }
+
+        /// <summary>
         /// Activates the view that is already active in this node, or loads the node's primary view and displays it.
         /// This method ensures the node is registered, creates a wait cursor, and calls the OnOpenView method.
         /// </summary>
@@ -395,6 +414,12 @@ namespace Garvatec.Windows.UI
             // Called after the flag is set, so derived code in OnRegistered may use Views without
             // calling Register again.
             OnRegistered();
+
+            if (m_ExpandOnJoin)
+            {
+                m_ExpandOnJoin = false;
+                base.Expand();
+            }
         }
 
         /// <summary>

@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Janus.Windows.FilterEditor;
 using Janus.Windows.GridEX;
 using Xunit;
 
@@ -18,7 +20,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
-        public void ASessionOpensWithItsMessagesListedAndFilteredBySeverity()
+        public void ASessionOpensWithItsMessagesListedAndFilteredBySeverityAndTime()
         {
             Session session = m_Fixture.ReadSession();
 
@@ -36,6 +38,13 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 int severe = session.Messages.Cast<LogMessage>().Count(message => message.Severity <= LogMessageSeverity.Warning);
                 Assert.Equal(2, severe);
                 Assert.Equal(severe, grid.RecordCount);
+
+                // A condition in the filter editor keeps, of those, the ones from the time of the last; the editor
+                // hands the grid the time as text, as the user types it.
+                FilterEditor editor = (FilterEditor)view.Controls.Find("messagesFilter", true).Single();
+                DateTimeOffset time = session.Messages.Cast<LogMessage>().Last(message => message.Severity <= LogMessageSeverity.Warning).Timestamp;
+                editor.FilterCondition = new GridEXFilterCondition(grid.RootTable.Columns["TimeStamp"], ConditionOperator.GreaterThanOrEqualTo, time.ToString("o"));
+                Assert.Equal(1, grid.RecordCount);
             }
         }
     }

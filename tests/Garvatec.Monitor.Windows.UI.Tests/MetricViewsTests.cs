@@ -126,17 +126,15 @@ namespace Garvatec.Monitor.Windows.UI.Tests
 
                 UIMetricsSelectionView metrics = FindAll<UIMetricsSelectionView>(window).Single();
                 Assert.Same(session, metrics.Session);
-                // The folder opened itself before it joined its tree, which Mono takes as opened with nothing
-                // loaded; the user closes and opens it again.
+                // The folders and metrics open themselves before they join their trees; each tree, by counter and by
+                // instance, lists the metrics down to their instances with no click.
                 foreach (TreeView tree in FindAll<TreeView>(metrics))
                 {
-                    tree.CollapseAll();
-                    tree.ExpandAll();
+                    string[] nodes = Descendants(tree.Nodes).Select(node => node.Text).ToArray();
+                    Assert.Contains("Operation", nodes);
+                    Assert.Contains("Disk C", nodes);
+                    Assert.Contains("Length", nodes);
                 }
-
-                string[] nodes = FindAll<TreeView>(metrics).SelectMany(tree => Descendants(tree.Nodes)).Select(node => node.Text).ToArray();
-                Assert.Contains("Operation", nodes);
-                Assert.Contains("Length", nodes);
             }
         }
 
@@ -201,7 +199,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
-        public void AGridListsTheSampledSeriesOneRowForEachSample()
+        public void AGridListsEachMetricInAColumnOneRowForEachSample()
         {
             Session session = ReadSession();
             Shown(new UIMetricsGridView(), view =>
@@ -213,6 +211,11 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 Assert.Equal("Length", view.Title);
                 GridEX rows = FindAll<GridEX>(view).Single(grid => grid.Name == "metricGrid");
                 Assert.Equal(QueueLengths, rows.GetDataRows().Select(row => (double)row.Cells["Value_0"].Value));
+
+                // A second metric gets a column beside the first, and the grid shows just the columns it lays out.
+                view.AddMetric(FindMetric(session, "Tests.Storage", "Operation"));
+                Application.DoEvents();
+                Assert.Equal(new[] { "Time Stamp", "Length", "Operation" }, rows.RootTable.Columns.Cast<GridEXColumn>().Where(column => column.Visible).Select(column => column.Caption));
             });
         }
 

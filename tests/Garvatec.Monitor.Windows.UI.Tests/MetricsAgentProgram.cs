@@ -28,14 +28,14 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         /// <summary>
-        /// Records an event metric of storage operations and a sampled queue length, then ends the session.
+        /// Records an event metric of storage operations on a disk and a sampled queue length, then ends the session.
         /// </summary>
         public void RecordAndEnd()
         {
             EventMetricDefinition definition = new EventMetricDefinition("Tests", "Tests.Storage", "Operation");
             definition.Values.Add("name", typeof(string), "Operation Name", null);
             definition.DefaultValue = definition.Values.Add("duration", typeof(TimeSpan), "Duration", null);
-            EventMetric operations = EventMetric.AddOrGet(definition.Register(), null);
+            EventMetric operations = EventMetric.AddOrGet(definition.Register(), "Disk C");
             foreach (int duration in Durations)
             {
                 EventMetricSample sample = operations.CreateSample();

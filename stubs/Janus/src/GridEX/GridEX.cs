@@ -39,6 +39,7 @@ namespace Janus.Windows.GridEX
         private int m_Position = -1;
         private int m_InitCount;
         private bool m_BindingSuspended;
+        private bool m_RetrieveStructure;
         private bool m_Rebuilding;
         private bool m_Syncing;
         private bool m_ColumnAutoResize;
@@ -183,6 +184,9 @@ namespace Janus.Windows.GridEX
             }
             m_Position = -1;
             m_SelectedItems.Reset(new int[0]);
+            // A root table without columns takes them from the data source when it is bound, not when the code
+            // sets or clears a table of its own later.
+            m_RetrieveStructure = true;
             Rebuild();
         }
 
@@ -935,9 +939,10 @@ namespace Janus.Windows.GridEX
                     .Where(row => (row != null) && (row.RowType == RowType.Record)).Select(row => row.DataRow).ToList();
 
                 IList list = GetList();
-                if (m_DataSource != null)
+                if ((m_DataSource != null) && m_RetrieveStructure)
                 {
                     EnsureColumns(RootTable, list ?? m_DataSource);
+                    m_RetrieveStructure = (RootTable.Columns.Count == 0);
                 }
                 BuildRecords(list);
                 BuildRows();

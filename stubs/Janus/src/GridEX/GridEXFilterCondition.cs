@@ -250,6 +250,12 @@ namespace Janus.Windows.GridEX
                     {
                         other = Convert.ChangeType(other, value.GetType(), CultureInfo.CurrentCulture);
                     }
+                    else if (value is DateTimeOffset)
+                    {
+                        // A time is not IConvertible: a date is taken in the cell's offset, a text is parsed as a time.
+                        other = (other is DateTime) ? new DateTimeOffset((DateTime)other, ((DateTimeOffset)value).Offset)
+                            : DateTimeOffset.Parse(Convert.ToString(other, CultureInfo.CurrentCulture), CultureInfo.CurrentCulture);
+                    }
                 }
                 catch (Exception ex) when ((ex is FormatException) || (ex is InvalidCastException) || (ex is ArgumentException) || (ex is OverflowException))
                 {
