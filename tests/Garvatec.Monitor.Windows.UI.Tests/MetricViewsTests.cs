@@ -250,12 +250,19 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             Session session = ReadSession();
             Shown(new UIMetricsChartView(), view =>
             {
-                // The user accepts the new chart as the dialog offers it.
                 EventMetric operations = (EventMetric)FindMetric(session, "Tests.Storage", "Operation");
-                Answering("NewMetricChartDialog", dialog => Find<Button>(dialog, "btnOK").PerformClick(), () => view.AddMetric(new[] { operations }));
+                // The metric has two numbers, so the user opens the new chart's series from its list and takes the
+                // first number the series editor offers.
+                Answering("NewMetricChartDialog", dialog =>
+                {
+                    GridEX series = Find<GridEX>(dialog, "seriesGrid");
+                    Answering("NewMetricChartSeriesDialog", editor => Find<Button>(editor, "btnOK").PerformClick(),
+                        () => Raise(series, "RowDoubleClick", new RowActionEventArgs(series.GetRow(0))));
+                    Find<Button>(dialog, "btnOK").PerformClick();
+                }, () => view.AddMetric(new[] { operations }));
                 Application.DoEvents();
                 // A new chart groups the events by their first value that is not a number, the operation's name,
-                // and plots the default value, the duration, of each group.
+                // and plots the value chosen, the duration, of each group.
                 Assert.Equal(MetricsAgentProgram.Durations.Select(duration => "Op" + duration + "=" + duration).OrderBy(text => text, StringComparer.Ordinal),
                     PlottedPoints(PlottedSeries(view)));
 

@@ -35,12 +35,14 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             EventMetricDefinition definition = new EventMetricDefinition("Tests", "Tests.Storage", "Operation");
             definition.Values.Add("name", typeof(string), "Operation Name", null);
             definition.DefaultValue = definition.Values.Add("duration", typeof(TimeSpan), "Duration", null);
+            definition.Values.Add("bytes", typeof(long), "Bytes", null);
             EventMetric operations = EventMetric.AddOrGet(definition.Register(), "Disk C");
             foreach (int duration in Durations)
             {
                 EventMetricSample sample = operations.CreateSample();
                 sample.SetValue("name", "Op" + duration);
                 sample.SetValue("duration", TimeSpan.FromMilliseconds(duration));
+                sample.SetValue("bytes", duration * 1000L);
                 sample.Write();
             }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Garvatec.Windows.UI;
@@ -22,6 +23,9 @@ namespace Garvatec.Monitor.Windows.UI.Internal
             InitializeComponent();
             FormTools.ApplyOSFont(this);
             definitionEditor.VisualStyle = visualStyle;
+
+            // The series list's context menu comes from the hidden ribbon's bar manager.
+            definitionEditor.BarManager = ribbonControl.Manager;
         }
 
         /// <summary>
@@ -33,7 +37,7 @@ namespace Garvatec.Monitor.Windows.UI.Internal
         {
             Text = AddFormText;
             MetricAnalysisDefinition definition = new MetricAnalysisDefinition(metrics);
-            definitionEditor.Definition = definition;
+            SetDisplayDefinition(definition);
 
             DialogResult result = ShowDialog();
             definitionEditor.Definition = null;
@@ -54,7 +58,7 @@ namespace Garvatec.Monitor.Windows.UI.Internal
 
             // The user edits a copy, so Cancel leaves the chart as it was.
             MetricAnalysisDefinition workingCopy = new MetricAnalysisDefinition(chartDefinition);
-            definitionEditor.Definition = workingCopy;
+            SetDisplayDefinition(workingCopy);
 
             DialogResult result = ShowDialog();
             definitionEditor.Definition = null;
@@ -65,6 +69,44 @@ namespace Garvatec.Monitor.Windows.UI.Internal
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Shows the chart, and the values it can be grouped by: those that are not numbers. The chart picks its group
+        /// when the metric has just one such value; otherwise the user picks it here.
+        /// </summary>
+        private void SetDisplayDefinition(MetricAnalysisDefinition definition)
+        {
+            definitionEditor.Definition = definition;
+            cboGroupArgument.DisplayMember = "Caption";
+            cboGroupArgument.DataSource = definition.Arguments.Where(argument => !argument.IsTrendable).ToList();
+            cboGroupArgument.SelectedItem = definition.GroupArgument;
+            ValidateData();
+        }
+
+        /// <summary>
+        /// OK is offered only while the chart has its group and every series what it charts.
+        /// </summary>
+        private void ValidateData()
+        {
+            string message;
+            btnOK.Enabled = definitionEditor.Definition.IsValid(out message);
+        }
+
+        private void cboGroupArgument_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            definitionEditor.Definition.GroupArgument = (MetricAnalysisArgumentDefinition)cboGroupArgument.SelectedItem;
+            ValidateData();
+        }
+
+        private void definitionEditor_SeriesOpened(object sender, MetricAnalysisSeriesDefinitionEventArgs e)
+        {
+            using (NewMetricChartSeriesDialog dialog = new NewMetricChartSeriesDialog(definitionEditor.VisualStyle))
+            {
+                dialog.EditMetricChartSeries(e.Definition);
+            }
+
+            ValidateData();
         }
     }
 }

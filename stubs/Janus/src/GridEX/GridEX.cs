@@ -271,9 +271,10 @@ namespace Janus.Windows.GridEX
 
         /// <summary>
         /// Adds to the root table the columns a layout string names (GridEXLayoutData/RootTable/Columns, each with
-        /// Key, DataMember and Caption, and where given ColumnType, EditType, HasValueList and a ButtonStyle other
-        /// than NoButton) and its format conditions (RootTable/FormatConditions, each with Key,
-        /// ColumnKey, ConditionOperator, Value1 and FormatStyle/FontBold).
+        /// Key, DataMember and Caption, and where given ColumnType, EditType, HasValueList, Visible and a ButtonStyle
+        /// other than NoButton), its format conditions (RootTable/FormatConditions, each with Key,
+        /// ColumnKey, ConditionOperator, Value1 and FormatStyle/FontBold) and its named styles (FormatStyles, each with
+        /// Key and where given BackColor, BackColorGradient and BackgroundGradientMode).
         /// </summary>
         private void LoadLayout(string layoutString)
         {
@@ -281,7 +282,17 @@ namespace Janus.Windows.GridEX
             {
                 return;
             }
-            XElement table = XElement.Parse(layoutString).Element("RootTable");
+            XElement layout = XElement.Parse(layoutString);
+            foreach (XElement definition in layout.Elements("FormatStyles").Elements())
+            {
+                m_FormatStyles.Add(new GridEXFormatStyle((string)definition.Element("Key") ?? (string)definition.Attribute("ID"))
+                {
+                    BackColor = LayoutColor(definition.Element("BackColor")),
+                    BackColorGradient = LayoutColor(definition.Element("BackColorGradient")),
+                    BackgroundGradientMode = (BackgroundGradientMode)Enum.Parse(typeof(BackgroundGradientMode), (string)definition.Element("BackgroundGradientMode") ?? "None")
+                });
+            }
+            XElement table = layout.Element("RootTable");
             if (table == null)
             {
                 return;
@@ -301,7 +312,8 @@ namespace Janus.Windows.GridEX
                     ColumnType = (ColumnType)Enum.Parse(typeof(ColumnType), (string)definition.Element("ColumnType") ?? "Text"),
                     EditType = (EditType)Enum.Parse(typeof(EditType), (string)definition.Element("EditType") ?? "NoEdit"),
                     HasValueList = (string)definition.Element("HasValueList") == "True",
-                    HasButton = (buttonStyle != null) && (buttonStyle != "NoButton")
+                    HasButton = (buttonStyle != null) && (buttonStyle != "NoButton"),
+                    Visible = (string)definition.Element("Visible") != "False"
                 });
             }
             // A format condition names its column by key; a column the binding creates later is read the same way.
@@ -322,6 +334,12 @@ namespace Janus.Windows.GridEX
                 }
                 RootTable.FormatConditions.Add(condition);
             }
+        }
+
+        /// <summary>Reads a colour of a layout (a name, #RRGGBB or "R, G, B"); none is the empty colour.</summary>
+        private static Color LayoutColor(XElement value)
+        {
+            return (value == null) ? Color.Empty : (Color)new ColorConverter().ConvertFromInvariantString(value.Value);
         }
 
         /// <summary>Gets the saved layouts.</summary>
