@@ -1294,8 +1294,7 @@ namespace Janus.Windows.GridEX
         private void List_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
         {
             var row = e.Item.Tag as GridEXRow;
-            GridEXColumn column = ((row == null) || (row.RowType != RowType.Record) || !ReferenceEquals(row.Table, RootTable) ||
-                (e.ColumnIndex >= m_VisibleColumns.Length)) ? null : m_VisibleColumns[e.ColumnIndex];
+            GridEXColumn column = (!IsRootRecord(row) || (e.ColumnIndex >= m_VisibleColumns.Length)) ? null : m_VisibleColumns[e.ColumnIndex];
             string key = (column == null) ? null : row.Cells[column].ImageKey;
             int image = (string.IsNullOrEmpty(key) || (ImageList == null)) ? -1 : ImageList.Images.IndexOfKey(key);
             bool checkBox = (column != null) && (column.ColumnType == ColumnType.CheckBox);
@@ -1347,7 +1346,7 @@ namespace Janus.Windows.GridEX
             OnMouseUp(e);
             ListViewItem item = (e.Button == MouseButtons.Left) ? m_List.HitTest(e.Location).Item : null;
             var row = (item == null) ? null : item.Tag as GridEXRow;
-            if ((row == null) || (row.RowType != RowType.Record) || !ReferenceEquals(row.Table, RootTable))
+            if (!IsRootRecord(row))
             {
                 return;
             }
@@ -1385,6 +1384,12 @@ namespace Janus.Windows.GridEX
                 RaiseColumnEvent(CellUpdated, column);
             }
             m_List.Invalidate();
+        }
+
+        /// <summary>Whether a list row is a record of the root table, whose cells the columns draw and edit.</summary>
+        private bool IsRootRecord(GridEXRow row)
+        {
+            return (row != null) && (row.RowType == RowType.Record) && ReferenceEquals(row.Table, RootTable);
         }
 
         private void RaiseColumnEvent(ColumnActionEventHandler handler, GridEXColumn column)
