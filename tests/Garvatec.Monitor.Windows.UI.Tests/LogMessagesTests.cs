@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Garvatec.Analyst.Data;
@@ -46,6 +47,32 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 editor.FilterCondition = new GridEXFilterCondition(grid.RootTable.Columns["TimeStamp"], ConditionOperator.GreaterThanOrEqualTo, time.ToString("o"));
                 Assert.Equal(1, grid.RecordCount);
             }
+        }
+
+        [Fact]
+        public void TheSearchBoxStaysOnTheToolbarWhenASearchChangesItsCommands()
+        {
+            Session session = m_Fixture.ReadSession();
+
+            using (UISessionView window = new UISessionView((IAnalystRepository)m_Fixture.Repository, session, m_Fixture.SessionAddIns(session), null))
+            {
+                window.Show();
+                Application.DoEvents();
+                UILogMessages view = (UILogMessages)window.Controls.Find("logMessages", true).Single();
+                TextBox searchBox = SearchBoxes(view).First();
+
+                // A search that finds a message turns Find Next on, and the toolbars are laid out again.
+                string caption = session.Messages.Cast<LogMessage>().First(message => !string.IsNullOrEmpty(message.Caption)).Caption;
+                Assert.True(view.Find(caption));
+                Assert.Contains(searchBox, SearchBoxes(view));
+                Assert.False(searchBox.IsDisposed);
+            }
+        }
+
+        private static IEnumerable<TextBox> SearchBoxes(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(child => SearchBoxes(child).Concat(
+                (child as ToolStrip)?.Items.OfType<ToolStripControlHost>().Select(host => host.Control).OfType<TextBox>() ?? Enumerable.Empty<TextBox>()));
         }
     }
 }

@@ -173,10 +173,17 @@ namespace Garvatec.Monitor.Windows.Viewer.Tests
             TimeZoneInfo zone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(candidate => candidate.Id != TimeZoneInfo.Local.Id) ?? TimeZoneInfo.Utc;
             string skin = SkinManager.Default.Skins.Select(container => container.SkinName).Last(name => name != UserLookAndFeel.Default.SkinName);
 
+            // The ribbon's lists are made again with each change. The replaced ones are disposed: a list left to the
+            // finalizers is disposed by them at exit, where that fails and ends the program with an error.
+            ComboBox[] lists = m_Program.Read(() => ribbon.Controls.OfType<ToolStrip>()
+                .SelectMany(strip => strip.Items.OfType<ToolStripComboBox>()).Select(item => item.ComboBox).ToArray());
+            Assert.NotEmpty(lists);
+
             // Each change ends with a refresh of the user repository's sessions in the background; the user makes the
             // next change while it runs.
             m_Program.Read(() => timeZone.EditValue = zone);
             m_Program.Read(() => theme.EditValue = skin);
+            Assert.All(lists, list => Assert.True(m_Program.Read(() => list.IsDisposed)));
 
             UserDataPreferences preferences = RepositoryManager.UserDataPreferences;
             Assert.Same(AnalystContext.Current.UserPreferencesManager.Data, preferences);

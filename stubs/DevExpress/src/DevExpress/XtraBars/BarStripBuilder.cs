@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 
@@ -45,6 +46,20 @@ namespace DevExpress.XtraBars
             var stripButton = new ToolStripButton(item.Caption, item.LargeGlyph ?? item.Glyph) { Enabled = item.Enabled, ToolTipText = item.Hint, Checked = (button != null) && button.Down };
             stripButton.Click += (sender, e) => link.PerformClick();
             return stripButton;
+        }
+
+        /// <summary>
+        /// Removes and disposes the items of a strip before it is built again: an editor's host left to the finalizer
+        /// disposes its control there, on the finalizer's thread.
+        /// </summary>
+        public static void Clear(ToolStripItemCollection items)
+        {
+            foreach (var item in items.Cast<ToolStripItem>().ToList())
+            {
+                item.Dispose();
+            }
+
+            items.Clear();
         }
 
         /// <summary>Shows an edit item as the WinForms editor of its settings, writing the user's choice back to EditValue.</summary>

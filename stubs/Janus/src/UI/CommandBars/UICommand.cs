@@ -24,6 +24,7 @@ namespace Janus.Windows.UI.CommandBars
         private InheritableBoolean m_Enabled;
         private object m_ControlValue;
         private UIComboBox m_ComboBox;
+        private ToolStripControlHost m_Host;
 
         /// <summary>Creates a command with a key.</summary>
         public UICommand(string key)
@@ -278,6 +279,19 @@ namespace Janus.Windows.UI.CommandBars
             }
         }
 
+        /// <summary>
+        /// Gets the one item hosting the command's control: a control shows in one place, and a second host, once
+        /// finalized, would dispose the control the first still shows.
+        /// </summary>
+        private ToolStripControlHost GetHost(Control control)
+        {
+            if ((m_Host == null) || m_Host.IsDisposed || !ReferenceEquals(m_Host.Control, control))
+            {
+                m_Host = new ToolStripControlHost(control);
+            }
+            return m_Host;
+        }
+
         /// <summary>Builds the tool strip item showing the command.</summary>
         internal ToolStripItem CreateItem()
         {
@@ -288,15 +302,13 @@ namespace Janus.Windows.UI.CommandBars
             }
             if ((master.CommandType == CommandType.ControlContainer) && (master.Control != null))
             {
-                return new ToolStripControlHost(master.Control);
+                return master.GetHost(master.Control);
             }
-            if (master.CommandType == CommandType.ComboBoxCommand)
+            if ((master.CommandType == CommandType.ComboBoxCommand) || (master.CommandType == CommandType.TextBoxCommand))
             {
-                return new ToolStripControlHost(GetUIComboBox()) { Width = (ControlWidth > 0) ? ControlWidth : 120 };
-            }
-            if (master.CommandType == CommandType.TextBoxCommand)
-            {
-                return new ToolStripControlHost(Control) { Width = (ControlWidth > 0) ? ControlWidth : 120 };
+                ToolStripControlHost host = master.GetHost(Control);
+                host.Width = (ControlWidth > 0) ? ControlWidth : 120;
+                return host;
             }
 
             ToolStripItem item;

@@ -86,11 +86,19 @@ namespace Janus.Windows.UI.CommandBars
 
         internal void RebuildItems()
         {
+            List<ToolStripItem> oldItems = Items.Cast<ToolStripItem>().ToList();
             Items.Clear();
             foreach (UICommand command in m_Commands)
             {
                 command.Manager = m_CommandManager;
                 Items.Add(command.CreateItem());
+            }
+
+            // An item left undisposed is finalized later, and a control host's finalizer disposes the control it
+            // hosts; the hosts of the commands' own controls come back in the new items and stay.
+            foreach (ToolStripItem item in oldItems.Where(item => !Items.Contains(item)))
+            {
+                item.Dispose();
             }
         }
     }

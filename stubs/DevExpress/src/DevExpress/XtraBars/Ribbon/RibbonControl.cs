@@ -220,7 +220,7 @@ namespace DevExpress.XtraBars.Ribbon
                 m_SelectedPage = pages[0];
             }
 
-            m_PageStrip.Items.Clear();
+            BarStripBuilder.Clear(m_PageStrip.Items);
             if (ApplicationButtonDropDownControl != null)
             {
                 var applicationButton = new ToolStripButton("File");
@@ -252,7 +252,7 @@ namespace DevExpress.XtraBars.Ribbon
             }
 
             m_WatchedItems.Clear();
-            m_ItemStrip.Items.Clear();
+            BarStripBuilder.Clear(m_ItemStrip.Items);
             if (m_SelectedPage == null)
             {
                 return;

@@ -36,7 +36,7 @@ namespace DevExpress.XtraBars.Ribbon
             }
 
             m_WatchedItems.Clear();
-            m_Strip.Items.Clear();
+            BarStripBuilder.Clear(m_Strip.Items);
             foreach (BarItemLink link in m_ItemLinks)
             {
                 var item = link.Item;
