@@ -50,7 +50,7 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
-        public void TheSearchBoxStaysOnTheToolbarWhenASearchChangesItsCommands()
+        public void TheSearchBoxStaysInUseWhenTheToolbarIsLaidOutAgain()
         {
             Session session = m_Fixture.ReadSession();
 
@@ -61,11 +61,13 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 UILogMessages view = (UILogMessages)window.Controls.Find("logMessages", true).Single();
                 TextBox searchBox = SearchBoxes(view).First();
 
-                // A search that finds a message turns Find Next on, and the toolbars are laid out again.
-                string caption = session.Messages.Cast<LogMessage>().First(message => !string.IsNullOrEmpty(message.Caption)).Caption;
-                Assert.True(view.Find(caption));
+                // Showing the filter editor checks its command, and the toolbars are laid out again; the items they
+                // replace are disposed, and the search box goes on in use.
+                view.ShowFilterEditor = !view.ShowFilterEditor;
                 Assert.Contains(searchBox, SearchBoxes(view));
                 Assert.False(searchBox.IsDisposed);
+                string caption = session.Messages.Cast<LogMessage>().First(message => !string.IsNullOrEmpty(message.Caption)).Caption;
+                Assert.True(view.Find(caption));
             }
         }
 
