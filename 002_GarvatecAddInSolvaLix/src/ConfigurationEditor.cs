@@ -1155,6 +1155,16 @@ namespace Garvatec.AddIn.SolvaLix
             {
                 // We did not successfully execute at all, it is likely we have crashed the thread.
                 m_Context.Log.ReportException(ex, "AddIn.SolvaLix", true);
+
+                // The dialog may have been closed meanwhile; then there is nothing to re-enable.
+                if (IsHandleCreated)
+                {
+                    BeginInvoke((MethodInvoker)delegate
+                                                   {
+                                                       UseWaitCursor = false;
+                                                       EnableRuleButtons();
+                                                   });
+                }
             }
         }
 
