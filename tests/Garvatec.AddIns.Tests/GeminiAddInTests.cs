@@ -237,6 +237,61 @@ namespace Garvatec.AddIns.Tests
             Assert.Empty(FiledIssues().Single().Entity.Components);
         }
 
+        [Fact]
+        public void CreateNewIssueOnAFiledErrorUpdatesItWithTheChosenPrioritySeverityAndComponent()
+        {
+            DefineFieldsInProjectTemplate();
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, new Mapping { Product = ProgramSession.Product, ProjectId = ProjectId, PriorityId = 1, SeverityId = 1 });
+            ISession session = m_Host.Record();
+            m_Host.RepositoryAddIns.GetSessionAnalyzers().Single().Process(session);
+            LogMessageCommandManager commands = m_Host.RepositoryAddIns.GetSessionManager(session, null).LogMessageCommands;
+            ILogMessage[] selection = { session.Messages.First(message => message.Caption == "Disk full") };
+            commands.UpdateCommands(selection);
+
+            // The dialog opens the issue filed for the message, filed without a component; once the project's lists
+            // are in, the user picks another priority and severity and a component, and presses OK.
+            string report = null;
+            bool chosen = false;
+            bool submitted = false;
+            using (Timer timer = new Timer { Interval = 100, Enabled = true })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    Form[] forms = Application.OpenForms.Cast<Form>().Where(form => form.Visible).ToArray();
+                    Form box = forms.FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+                    Form dialog = forms.FirstOrDefault(form => form.Name == "AddDefectDialog");
+                    if (box != null)
+                    {
+                        report = box.Text;
+                        box.Close();
+                    }
+                    else if ((dialog != null) && (report != null))
+                    {
+                        dialog.DialogResult = DialogResult.Cancel;
+                    }
+                    else if ((dialog != null) && !chosen && dialog.Text.StartsWith("Edit Issue") && (AddInHost.Find<ComboBox>(dialog, "cboSeverity").Items.Count > 0))
+                    {
+                        chosen = true;
+                        AddInHost.Find<DevExpress.XtraEditors.LookUpEdit>(dialog, "cboComponent").EditValue = ComponentId;
+                        AddInHost.Find<DevExpress.XtraEditors.LookUpEdit>(dialog, "cboPriority").EditValue = 3;
+                        AddInHost.Find<DevExpress.XtraEditors.LookUpEdit>(dialog, "cboSeverity").EditValue = 2;
+                    }
+                    else if ((dialog != null) && chosen && !submitted && AddInHost.Find<Button>(dialog, "btnOk").Enabled)
+                    {
+                        submitted = true;
+                        dialog.BeginInvoke((MethodInvoker)AddInHost.Find<Button>(dialog, "btnOk").PerformClick);
+                    }
+                };
+                commands.Process(commands.Commands.Values.Single(command => command.Label == "Create New Issue..."), selection);
+            }
+
+            Assert.Equal("Issue Submitted to Gemini", report);
+            IssueDto diskFull = FiledIssues().Single(issue => issue.Entity.Title.Contains("Disk full"));
+            Assert.Equal(3, diskFull.Entity.PriorityId);
+            Assert.Equal(2, diskFull.Entity.SeverityId);
+            Assert.Equal(ComponentId, diskFull.Entity.Components.Single());
+        }
+
         /// <summary>
         /// Gives the project's template the add-in's fields, as the add-in's first issue in the project does.
         /// </summary>

@@ -238,13 +238,14 @@ namespace Garvatec.AddIn.SolvaLix.Internal
                 // project may touch the UI.
                 lock (m_Lock)
                 {
-                    if (m_CurrentProject != thisProject) { return; } //too late, the User changed the project again.
-
-                    // This runs while still holding m_Lock and marshals to the UI thread with
-                    // Invoke, so the UI thread must never wait on m_Lock while this is pending or
-                    // the two will deadlock.
-                    ThreadSafeDisplayProject();
+                    objectIsCurrent = m_CurrentProject == thisProject;
                 }
+
+                if (!objectIsCurrent) { return; } //too late, the User changed the project again.
+
+                // This marshals to the UI thread with Invoke after m_Lock is released, so the UI
+                // thread may take m_Lock while this is pending.
+                ThreadSafeDisplayProject();
             }
             catch (Exception ex)
             {
@@ -440,6 +441,9 @@ namespace Garvatec.AddIn.SolvaLix.Internal
 
             issue.Entity.Title = title;
             issue.Entity.Description = logMessage;
+            issue.Entity.PriorityId = priorityId;
+            issue.Entity.SeverityId = severityId;
+            if ((componentId != 0) && !issue.Entity.GetComponents().Contains(componentId)) { issue.Entity.AddComponent(componentId); }
 
             // The session count grows only when this session id was newly added, so reporting
             // twice from one session counts two errors but one session.
