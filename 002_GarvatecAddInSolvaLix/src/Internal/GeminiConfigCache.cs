@@ -214,8 +214,8 @@ namespace Garvatec.AddIn.SolvaLix.Internal
                 {
                     // Projects missing from the cache, such as archived ones that
                     // EnsureProjectsLoaded skipped, are fetched on their own and added so their
-                    // TemplateId can be read. This assumes m_Projects has already been loaded; if
-                    // it is still null, this line throws.
+                    // TemplateId can be read. m_Projects is loaded first if it is still null.
+                    EnsureProjectsLoaded();
                     if (!m_Projects.ContainsKey(projectId))
                     {
                         m_Projects.Add(projectId, m_Manager.Projects.GetProject(projectId).Entity);
@@ -251,8 +251,8 @@ namespace Garvatec.AddIn.SolvaLix.Internal
             {
                 if (!m_Severities.TryGetValue(projectId, out severities))
                 {
-                    // Same lazy project fetch as in GetPriorities, with the same need for
-                    // m_Projects to be loaded first.
+                    // Same lazy project fetch as in GetPriorities, with m_Projects loaded first.
+                    EnsureProjectsLoaded();
                     if (!m_Projects.ContainsKey(projectId))
                     {
                         m_Projects.Add(projectId, m_Manager.Projects.GetProject(projectId).Entity);
