@@ -204,6 +204,9 @@ namespace Garvatec.AddIn.SolvaLix.Internal
         /// </summary>
         public CustomFieldDataDto GetCustomField(string name)
         {
+            if (Issue.CustomFields == null)
+                return null;
+
             return Issue.CustomFields[name];
         }
 
