@@ -629,7 +629,13 @@ namespace Garvatec.AddIn.SolvaLix
             assignedToColumn.ValueList.PopulateValueList(m_Controller.GeminiConfigCache.Users.Values, "UserID", "FullName");
 
             //SetDataBinding is the fastest way to update the displayed cases
-            issueListGridView.SetDataBinding(m_FilteredIssueList, String.Empty);
+            List<IssueController> boundIssueList = null;
+            lock (m_Lock)
+            {
+                if (m_FilteredIssueList != null)
+                    boundIssueList = new List<IssueController>(m_FilteredIssueList);
+            }
+            issueListGridView.SetDataBinding(boundIssueList, String.Empty);
 
             //then adjust the size of the columns to the size of the content
             ((System.Windows.Forms.Control)issueListGridView).BindingContext = new BindingContext();
