@@ -474,7 +474,7 @@ namespace Garvatec.AddIn.Search
 
         protected override void OnLoad(EventArgs e)
         {
-            // A single list backs both combo boxes. Each box is bound with DataSource, and the
+            // Each combo box is bound to its own copy of one list of choices with DataSource, and the
             // true/false values are cast back to bool in the SelectedValueChanged handlers.
             var authenticationTypeChoices = new List<NameValuePair<bool>>(2);
             authenticationTypeChoices.Add(new NameValuePair<bool>("Windows Authentication", true));
@@ -486,7 +486,7 @@ namespace Garvatec.AddIn.Search
 
             cboHubAuthenticationType.DisplayMember = "Name";
             cboHubAuthenticationType.ValueMember = "Value";
-            cboHubAuthenticationType.DataSource = authenticationTypeChoices;
+            cboHubAuthenticationType.DataSource = new List<NameValuePair<bool>>(authenticationTypeChoices);
 
             // The data sources are bound before base.OnLoad, so the combos already hold their
             // choices when the Load event and OnShown set SelectedValue.
