@@ -305,6 +305,12 @@ namespace Garvatec.AddIn.Search
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (m_SearchEngine != null))
+            {
+                m_SearchEngine.SearchComplete -= SearchEngine_SearchComplete;
+                m_SearchEngine.StatusUpdated -= SearchEngine_StatusUpdated;
+            }
+
             if (disposing && (components != null))
             {
                 components.Dispose();

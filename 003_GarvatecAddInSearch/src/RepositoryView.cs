@@ -480,6 +480,11 @@ namespace Garvatec.AddIn.Search
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (m_SearchEngine != null))
+            {
+                m_SearchEngine.SearchComplete -= SearchEngine_SearchComplete;
+            }
+
             if (disposing && (components != null))
             {
                 components.Dispose();
