@@ -50,6 +50,7 @@ namespace Garvatec.Core.Windows.UI.Internal
 
 			// The port defaults to 80 until OnEnter loads a non-zero stored port.
 			cboServerPort.SelectedText = "80";
+			cboServerPort.TextChanged += new EventHandler(cboServerPort_TextChanged);
 		}
 
 		public void Initialize(object requestData)
@@ -402,6 +403,11 @@ namespace Garvatec.Core.Windows.UI.Internal
 		}
 
 		private void chkOverridePort_CheckedChanged(object sender, EventArgs e)
+		{
+			ValidateData();
+		}
+
+		private void cboServerPort_TextChanged(object sender, EventArgs e)
 		{
 			ValidateData();
 		}
