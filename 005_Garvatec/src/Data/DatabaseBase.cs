@@ -228,11 +228,10 @@ namespace Garvatec.Data
 
                         ExecuteNonQuery(repositoryAttributeGet);
 
-                        // Caption and description are cast directly, without a DBNull check. If
-                        // the procedure returns NULL for either one, this cast throws
-                        // InvalidCastException.
-                        caption = (string)repositoryAttributeGet.Parameters["o_strCaption"].Value;
-                        description = (string)repositoryAttributeGet.Parameters["o_strDescription"].Value;
+                        // Caption and description are checked for DBNull in the same way as the
+                        // values below, so a NULL from the procedure arrives as null.
+                        caption = (string)(repositoryAttributeGet.Parameters["o_strCaption"].Value == DBNull.Value ? null : repositoryAttributeGet.Parameters["o_strCaption"].Value);
+                        description = (string)(repositoryAttributeGet.Parameters["o_strDescription"].Value == DBNull.Value ? null : repositoryAttributeGet.Parameters["o_strDescription"].Value);
                         // The DBNull checks turn database nulls into C# nulls, so missing values
                         // arrive as null and not as DBNull.
                         stringValue = (string)(repositoryAttributeGet.Parameters["o_strStringValue"].Value == DBNull.Value ? null : repositoryAttributeGet.Parameters["o_strStringValue"].Value);

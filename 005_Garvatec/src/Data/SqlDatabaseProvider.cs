@@ -1436,8 +1436,8 @@ namespace Garvatec.Data
                         ExecuteNonQuery(command);
 
                         //get the outputs so we can return them
-                        caption = (string)command.Parameters["o_strCaption"].Value;
-                        description = (string)command.Parameters["o_strDescription"].Value;
+                        caption = (string)(command.Parameters["o_strCaption"].Value == DBNull.Value ? null : command.Parameters["o_strCaption"].Value);
+                        description = (string)(command.Parameters["o_strDescription"].Value == DBNull.Value ? null : command.Parameters["o_strDescription"].Value);
                         // DBNull is mapped to null here, so the version and upgrade checks can
                         // rely on string.IsNullOrEmpty.
                         stringValue = (string)(command.Parameters["o_strStringValue"].Value == DBNull.Value ? null : command.Parameters["o_strStringValue"].Value);

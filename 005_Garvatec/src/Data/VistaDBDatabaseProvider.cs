@@ -1355,11 +1355,9 @@ namespace Garvatec.Data
 
                         ExecuteNonQuery(cmd);
 
-                        caption = (string)cmd.Parameters["o_strCaption"].Value;
-                        description = (string)cmd.Parameters["o_strDescription"].Value;
-                        // The string, number and date outputs map DBNull to null. Caption and
-                        // description are cast directly and throw InvalidCastException if they
-                        // come back as DBNull.
+                        // Every output maps DBNull to null.
+                        caption = (string)(cmd.Parameters["o_strCaption"].Value == DBNull.Value ? null : cmd.Parameters["o_strCaption"].Value);
+                        description = (string)(cmd.Parameters["o_strDescription"].Value == DBNull.Value ? null : cmd.Parameters["o_strDescription"].Value);
                         stringValue = (string)(cmd.Parameters["o_strStringValue"].Value == DBNull.Value ? null : cmd.Parameters["o_strStringValue"].Value);
                         numericValue = (int?)(cmd.Parameters["o_intNumericValue"].Value == DBNull.Value ? null : cmd.Parameters["o_intNumericValue"].Value);
                         dateTimeValue = (DateTime?)(cmd.Parameters["o_dtDateTimeValue"].Value == DBNull.Value ? null : cmd.Parameters["o_dtDateTimeValue"].Value);
