@@ -39,23 +39,24 @@ namespace Garvatec.Data
                 m_Dependency = null;
             }
 
-            var connection = new SqlConnection(m_ConnectionString);
-            var command = connection.CreateCommand();
-
-            command.CommandText = m_ReferenceQuery;
-            // The dependency has to be bound to the command before the command runs, because the
-            // subscription is registered when the query executes.
-            m_Dependency = new SqlDependency(command);
-            m_Dependency.OnChange += OnDependencyChange;
-
-            if (connection.State == System.Data.ConnectionState.Closed)
+            using (var connection = new SqlConnection(m_ConnectionString))
+            using (var command = connection.CreateCommand())
             {
-                connection.Open();
-            }
+                command.CommandText = m_ReferenceQuery;
+                // The dependency has to be bound to the command before the command runs, because the
+                // subscription is registered when the query executes.
+                m_Dependency = new SqlDependency(command);
+                m_Dependency.OnChange += OnDependencyChange;
 
-            // Running the query is what registers the notification. The scalar result itself is
-            // discarded.
-            command.ExecuteScalar();
+                if (connection.State == System.Data.ConnectionState.Closed)
+                {
+                    connection.Open();
+                }
+
+                // Running the query is what registers the notification. The scalar result itself is
+                // discarded.
+                command.ExecuteScalar();
+            }
         }
 
         protected void OnDependencyChange(object sender, SqlNotificationEventArgs e)
