@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Data;
 using System.Data.SqlClient;
+using System.Threading;
 using System.Threading.Tasks;
 using Garvatec.Monitor;
 
@@ -100,30 +101,45 @@ namespace Garvatec.Data
                                 Task[] inserterTasks = new Task[MaxDataParallelism];
                                 for (int index = 0; index < MaxDataParallelism; index++)
                                 {
-                                    // The inserters connect with destination.ConnectionString
+                                    // The inserters connect with a clone of the destination
                                     // rather than the open destination connection, because one
-                                    // connection cannot run commands from several threads.
-                                    inserterTasks[index] = Task.Factory.StartNew(() => AsyncProcessCommand(pendingCommandQueue, destination.ConnectionString));
+                                    // connection cannot run commands from several threads. A clone
+                                    // keeps the login even once an opened connection hides the
+                                    // password from its ConnectionString.
+                                    var insertConnection = (SqlConnection)((ICloneable)destination).Clone();
+                                    inserterTasks[index] = Task.Factory.StartNew(() => AsyncProcessCommand(pendingCommandQueue, insertConnection));
                                 }
 
-                                while (reader.Read())
+                                var insertersDone = new CancellationTokenSource();
+                                Task.Factory.ContinueWhenAll(inserterTasks, completedTasks => insertersDone.Cancel());
+
+                                try
                                 {
-                                    foreach (IDbDataParameter dataParameter in insertCommand.Parameters)
+                                    while (reader.Read())
                                     {
-                                        object value = reader[dataParameter.SourceColumn];
-                                        dataParameter.Value = value ?? DBNull.Value;
-                                    }
+                                        foreach (IDbDataParameter dataParameter in insertCommand.Parameters)
+                                        {
+                                            object value = reader[dataParameter.SourceColumn];
+                                            dataParameter.Value = value ?? DBNull.Value;
+                                        }
 
-                                    // Each row is cloned because insertCommand is reused for the
-                                    // next row. The cast means this only works with a SqlClient
-                                    // destination.
-                                    pendingCommandQueue.Add((IDbCommand)((SqlCommand)insertCommand).Clone());
+                                        // Each row is cloned because insertCommand is reused for the
+                                        // next row. The cast means this only works with a SqlClient
+                                        // destination.
+                                        pendingCommandQueue.Add((IDbCommand)((SqlCommand)insertCommand).Clone(), insertersDone.Token);
+                                    }
                                 }
-                                
-                                // CompleteAdding lets GetConsumingEnumerable finish once the queue
-                                // is empty. Without it, the inserters and WaitAll would never
-                                // return.
-                                pendingCommandQueue.CompleteAdding();
+                                catch (OperationCanceledException)
+                                {
+                                    // Every inserter has stopped, so WaitAll below reports why.
+                                }
+                                finally
+                                {
+                                    // CompleteAdding lets GetConsumingEnumerable finish once the queue
+                                    // is empty. Without it, the inserters and WaitAll would never
+                                    // return.
+                                    pendingCommandQueue.CompleteAdding();
+                                }
                                 // If an insert fails, WaitAll throws an AggregateException. The
                                 // rows run on several connections in no fixed order, without a
                                 // shared transaction, so the rows already inserted stay in place.
@@ -140,11 +156,11 @@ namespace Garvatec.Data
             }
         }
 
-        static void AsyncProcessCommand(BlockingCollection<IDbCommand> pendingCommands, string connectionString)
+        static void AsyncProcessCommand(BlockingCollection<IDbCommand> pendingCommands, SqlConnection insertConnection)
         {
             try
             {
-                using (var insertConnection = new SqlConnection(connectionString))
+                using (insertConnection)
                 {
                     insertConnection.Open();
                     foreach (IDbCommand pendingCommand in pendingCommands.GetConsumingEnumerable())
