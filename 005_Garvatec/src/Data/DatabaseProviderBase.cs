@@ -104,6 +104,7 @@ namespace Garvatec.Data
             m_DatabaseType = providerSettings.DatabaseType;
             m_DefaultLockTimeout = providerSettings.LockTimeout;
             m_DefaultMaintenanceLockTimeout = providerSettings.MaintenanceLockTimeout;
+            IsLoggingEnabled = loggingEnabled;
         }
 
         #endregion
