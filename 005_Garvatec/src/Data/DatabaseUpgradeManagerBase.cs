@@ -135,9 +135,10 @@ namespace Garvatec.Data
                 //calculate our steps to do
                 m_UpgradeSteps = CalculateExecutionPlan();
 
-                // An empty plan is reported as a Failure event. OnUpgradeStart, OnUpgradeAbort and
-                // OnUpgradeCommit are not called on this path.
-                if ((m_UpgradeSteps == null) || (m_UpgradeSteps.Count == 0))
+                // An empty plan, or one that stops short of the latest version, is reported as a
+                // Failure event. OnUpgradeStart, OnUpgradeAbort and OnUpgradeCommit are not called on this path.
+                if ((m_UpgradeSteps == null) || (m_UpgradeSteps.Count == 0)
+                    || (m_UpgradeSteps[m_UpgradeSteps.Count - 1].DestinationVersion < m_LatestVersion))
                 {
                     Trace.TraceError("Unable to calculate the upgrade steps from version {0} to {1}", m_CurrentVersion, m_LatestVersion);
 
@@ -225,16 +226,18 @@ namespace Garvatec.Data
                             Trace.TraceInformation("Committing Overall Database Upgrade\r\nThe database upgrade completed all steps without an error, committing overall upgrade from {0} to {1}.",
                                                    originalVersion, LatestVersion);
 
-                            // Exceptions from OnUpgradeCommit are only traced, and the result
-                            // remains Success.
+                            // Exceptions from OnUpgradeCommit are traced and the result
+                            // becomes Failure.
                             OnUpgradeCommit();
 
                             Trace.TraceInformation("Overall Databse Upgrade Committed");
                         }
                         catch (Exception exception)
                         {
-                            Trace.TraceWarning("Error Committing Overall Database Upgrade\r\nWhile attempting to commit the database upgrade from {0} to {1} an exception was thrown.  The upgrade process will still be considered committed.  Exception: {2}",
+                            Trace.TraceWarning("Error Committing Overall Database Upgrade\r\nWhile attempting to commit the database upgrade from {0} to {1} an exception was thrown.  The upgrade process will be considered failed.  Exception: {2}",
                                                originalVersion, LatestVersion, exception);
+                            lastUpgradeEvent = new DatabaseUpgradeEventArgs(originalVersion, m_LatestVersion, AsyncTaskResult.Failure, "The database upgrade could not be committed.", exception);
+                            OnUpgradeProgress(this, lastUpgradeEvent);
                         }
                     }
                 }
@@ -348,7 +351,7 @@ namespace Garvatec.Data
             //verify that we reached our desired version
             if (steps.Count == 0)
             {
-                // Only a warning is traced. Upgrade rejects an empty plan but runs a plan that
+                // Only a warning is traced. Upgrade rejects an empty plan and a plan that
                 // stops short of the latest version.
                 Trace.TraceWarning("Unable to Calculate Upgrade Execution Plan\r\nStarting from version {0} no steps could be found to upgrade to the target version {1}", m_CurrentVersion, m_LatestVersion);
             }
