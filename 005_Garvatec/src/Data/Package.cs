@@ -189,6 +189,7 @@ namespace Garvatec.Data
 
                         // And place all temporary staged files into the zip archive
                         int recent = 1;
+                        Dictionary<Guid, string> unsavedSessions = new Dictionary<Guid, string>();
                         foreach (KeyValuePair<Guid, string> entry in m_TempSessionCache)
                         {
                             Guid sessionId = entry.Key;
@@ -201,6 +202,7 @@ namespace Garvatec.Data
                             Stream dataStream = Win32Helper.OpenFileStream(cacheFile, FileMode.Open, FileAccess.Read, FileShare.Read);
                             if (dataStream == null)
                             {
+                                unsavedSessions[sessionId] = cacheFile;
                                 if (Log.SilentMode == false)
                                 {
                                     Log.Write(LogMessageSeverity.Warning, "Loupe.Repository.Package", "New session in package could not be opened from cache", "The session {0} could not be opened from its cache location and can not be added to the archive to be saved.", sessionId);
@@ -220,11 +222,15 @@ namespace Garvatec.Data
                         m_Archive.Save(fileNamePath);
                         m_Archive.Dispose();
                         m_Archive = new ZipFile(fileNamePath);
-                        this.IsDirty = false;
+                        this.IsDirty = unsavedSessions.Count > 0;
 
                         // Clear away all of our temp files
                         foreach(KeyValuePair<Guid, string> fileToDelete in m_TempSessionCache)
                         {
+                            if (unsavedSessions.ContainsKey(fileToDelete.Key))
+                            {
+                                continue;
+                            }
                             try
                             {
                                 File.Delete(fileToDelete.Value);
@@ -232,9 +238,13 @@ namespace Garvatec.Data
                             catch
                             {}
                         }
-                        // After clearing, every session is served from the archive, which matches
-                        // the package that has just been written.
+                        // After clearing, every saved session is served from the archive; sessions
+                        // that could not be saved stay staged for the next save.
                         m_TempSessionCache.Clear();
+                        foreach (KeyValuePair<Guid, string> unsaved in unsavedSessions)
+                        {
+                            m_TempSessionCache[unsaved.Key] = unsaved.Value;
+                        }
                         m_FileNamePath = fileNamePath; // Update the path in case it changed.
                     }
                     // Waiters on the session writer lock are woken once the package and its cache
