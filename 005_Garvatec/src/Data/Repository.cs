@@ -495,7 +495,7 @@ namespace Garvatec.Data
             }
 
             //first try assuming it's a session file since that's most common.
-            using (Stream stream = new FileStream(fileNamePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (Stream stream = new FileStream(fileNamePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
             {
                 using (GLFReader reader = new GLFReader(stream))
                 {
@@ -595,8 +595,8 @@ namespace Garvatec.Data
             //write it to a temporary file...
             String tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             // DeleteOnClose removes the temp file as soon as the handle closes. OnMergeFile opens
-            // it again with read sharing while this handle is still open, which is why the stream
-            // is only closed after the merge.
+            // it again with read, write and delete sharing while this handle is still open, which
+            // is why the stream is only closed after the merge.
             FileStream stream = new FileStream(tempPath, FileMode.CreateNew, FileAccess.ReadWrite, FileShare.Read, 8192, FileOptions.DeleteOnClose);
             try
             {
