@@ -10,14 +10,26 @@ namespace Garvatec.Data
     public class RepositoryApplicationVersion : IRepositoryApplicationVersion
     {
         /// <summary>
-        /// new Version(name) throws on null or on text that is not a dotted numeric version, so a
-        /// row with an unparsable version name fails the whole refresh.
+        /// The version is read from the leading dotted numeric part of the name; a name with no usable
+        /// numeric part yields an empty (0.0) version rather than failing the whole refresh.
         /// </summary>
         internal RepositoryApplicationVersion(RepositoryApplication application, string name)
         {
             Name = name;
             Application = application;
-            Version = new Version(name);
+            Version = ParseVersion(name);
+        }
+
+        private static Version ParseVersion(string name)
+        {
+            Version version;
+            if (Version.TryParse(name, out version)) return version;
+            if (name == null) return new Version();
+            int length = 0;
+            while (length < name.Length && ((name[length] >= '0' && name[length] <= '9') || name[length] == '.')) length++;
+            string prefix = name.Substring(0, length).TrimEnd('.');
+            if (prefix.Length > 0 && prefix.IndexOf('.') < 0) prefix += ".0";
+            return Version.TryParse(prefix, out version) ? version : new Version();
         }
 
         /// <summary>
