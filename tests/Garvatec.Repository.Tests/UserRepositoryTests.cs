@@ -82,6 +82,19 @@ namespace Garvatec.Repository.Tests
         }
 
         [Fact]
+        public void MergingWithoutProgressMonitorsAddsTheSessions()
+        {
+            Data.Repository repository = m_Fixture.Repository;
+            string file = m_Fixture.SessionFiles(UserRepositoryFixture.Beta).Single();
+
+            // Progress reporting is optional for a merge.
+            repository.Merge(null, m_Fixture.ProductFolder(UserRepositoryFixture.Beta));
+            repository.MergeFile(null, file);
+
+            Assert.True(repository.SessionExists(m_Fixture.SessionIds(UserRepositoryFixture.Beta).Single()));
+        }
+
+        [Fact]
         public void SessionsAreMarkedReadAndRemoved()
         {
             Data.Repository repository = m_Fixture.Repository;

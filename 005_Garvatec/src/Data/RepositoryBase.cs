@@ -439,9 +439,10 @@ namespace Garvatec.Data
                 if (session == null)
                     throw new ArgumentNullException("session", "No session was provided to add to the respository.");
 
+                IndexManager index = Index;
                 lock(SessionWriterLock)
                 {
-                    result = Index.AddOrUpdateSession(session);
+                    result = index.AddOrUpdateSession(session);
                     // Wakes threads waiting on the writer lock now that the write is done.
                     Monitor.PulseAll(SessionWriterLock);
                 }
@@ -577,6 +578,14 @@ namespace Garvatec.Data
         /// <remarks>This method can be used to add both individual session files as well as folders full of sessions.</remarks>
         public void Merge(ProgressMonitorStack progressMonitors, string fileOrFolderPath, RepositoryFolder destinationFolder)
         {
+            if (progressMonitors == null)
+            {
+                using(ProgressMonitorStack monitors = new ProgressMonitorStack("Merging"))
+                {
+                    Merge(monitors, fileOrFolderPath, destinationFolder);
+                }
+                return;
+            }
             using(RepositoryMetric metric = new RepositoryMetric(this, "Merge",
                                                     Log.SilentMode == false,
                                                     "Merging file or folder path to repository.\r\nFile or Folder Path: '{0}'\r\nRepository: '{1}'",
@@ -625,6 +634,14 @@ namespace Garvatec.Data
         /// <param name="destinationFolder">The repository folder to which the file(s) should be imported</param>
         public void MergeFolder(ProgressMonitorStack progressMonitors, string path, RepositoryFolder destinationFolder)
         {
+            if (progressMonitors == null)
+            {
+                using(ProgressMonitorStack monitors = new ProgressMonitorStack("Merging"))
+                {
+                    MergeFolder(monitors, path, destinationFolder);
+                }
+                return;
+            }
             using(RepositoryMetric metric = new RepositoryMetric(this, "MergeFolder",
                                                     Log.SilentMode == false,
                                                     "Merging folder to repository\r\nFolder Path: '{0}'\r\nRepository: '{1}'",
@@ -671,6 +688,14 @@ namespace Garvatec.Data
         /// <param name="destinationFolder">The repository folder to which the file(s) should be imported</param>
         public void MergeFile(ProgressMonitorStack progressMonitors, string fileNamePath, RepositoryFolder destinationFolder)
         {
+            if (progressMonitors == null)
+            {
+                using(ProgressMonitorStack monitors = new ProgressMonitorStack("Merging"))
+                {
+                    MergeFile(monitors, fileNamePath, destinationFolder);
+                }
+                return;
+            }
             using(RepositoryMetric metric = new RepositoryMetric(this, "MergeFile",
                                                     Log.SilentMode == false,
                                                     "Merging file to repository\r\nFolder Path: '{0}'\r\nRepository: '{1}'",
@@ -3247,10 +3272,16 @@ namespace Garvatec.Data
                         while(result == null)
                         {
                             // Waits in 128 unit slices and reads the field again each time. The
-                            // loop only ends once some thread has stored a non-null result, so a
-                            // waiter can stay here for the whole query.
+                            // loop ends once a result is stored, or when no query is running and
+                            // this thread takes the query over.
                             Monitor.Wait(m_SessionsCacheLock, 128);
                             result = m_AllSessions;
+                            if ((result == null) && (m_SessionsQueryInProgress == false))
+                            {
+                                performQuery = true;
+                                m_SessionsQueryInProgress = true;
+                                break;
+                            }
                         }
                     }
                 }
@@ -3265,7 +3296,19 @@ namespace Garvatec.Data
                 // Runs with no lock held, so ClearSessionCache and other readers are not blocked
                 // during the query. ClearSessionCache can run in between, and this result is
                 // stored afterwards anyway.
-                result = GetSessionsRaw();
+                try
+                {
+                    result = GetSessionsRaw();
+                }
+                catch
+                {
+                    lock(m_SessionsCacheLock)
+                    {
+                        m_SessionsQueryInProgress = false;
+                        Monitor.PulseAll(m_SessionsCacheLock);
+                    }
+                    throw;
+                }
 
                 lock(m_SessionsCacheLock)
                 {
@@ -3333,6 +3376,12 @@ namespace Garvatec.Data
                         {
                             Monitor.Wait(m_SessionsCacheLock, 128);
                             result = m_AllSessionsDetails;
+                            if ((result == null) && (m_SessionsDetailsQueryInProgress == false))
+                            {
+                                performQuery = true;
+                                m_SessionsDetailsQueryInProgress = true;
+                                break;
+                            }
                         }
                     }
                 }
@@ -3343,7 +3392,19 @@ namespace Garvatec.Data
             {
                 // Same single-query pattern as GetSessionsUnsafe, but storing the details result
                 // does not refresh the controller.
-                result = GetSessionDetailsRaw();
+                try
+                {
+                    result = GetSessionDetailsRaw();
+                }
+                catch
+                {
+                    lock(m_SessionsCacheLock)
+                    {
+                        m_SessionsDetailsQueryInProgress = false;
+                        Monitor.PulseAll(m_SessionsCacheLock);
+                    }
+                    throw;
+                }
 
                 lock(m_SessionsCacheLock)
                 {
