@@ -294,7 +294,8 @@ namespace Garvatec.Data
 
             // Both stores are checked separately so an item present in only one of them is still
             // cleaned up and reported as removed.
-            if (m_DictionaryByName.ContainsKey(item.Name))
+            IAnalystRepository existing;
+            if (m_DictionaryByName.TryGetValue(item.Name, out existing) && object.ReferenceEquals(existing, item))
             {
                 m_DictionaryByName.Remove(item.Name);
                 removed = true;
