@@ -95,6 +95,20 @@ namespace Garvatec.Repository.Tests
         }
 
         [Fact]
+        public void AFolderNameIsTakenOnlyOnce()
+        {
+            Data.Repository repository = m_Fixture.Repository;
+            string name = "Runs " + Guid.NewGuid();
+            repository.Folders.Add(name, RepositoryFolderType.Normal);
+
+            // Folder names differ only by case, so the second folder is refused and nothing of it is stored.
+            Assert.Throws<ArgumentException>(() => repository.Folders.Add(name.ToUpperInvariant(), RepositoryFolderType.Normal));
+            repository.Folders.Refresh();
+
+            Assert.Single(repository.Folders, folder => string.Equals(folder.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        [Fact]
         public void SessionsAreMarkedReadAndRemoved()
         {
             Data.Repository repository = m_Fixture.Repository;

@@ -77,7 +77,10 @@ namespace Garvatec.Data
             EnsureLoaded();
 
             // A fresh id for the new folder, so the id dictionary cannot clash. A duplicate name
-            // still throws in OnItemAdd, but only after the index has already stored the folder.
+            // throws here, before the index stores the folder.
+            if (m_DictionaryByName.ContainsKey(name))
+                throw new ArgumentException("A folder with this name already exists in the collection.", "name");
+
             Guid newFolderId = Guid.NewGuid();
 
             //first add it to the index (which will write-lock the index and honor concurrency issues) -- then add it to the collection and return the new object.
@@ -463,6 +466,11 @@ namespace Garvatec.Data
                     string selectCriteria = (string)row["Select_Criteria_XML"];
 
                     RepositoryFolder newFolder = new RepositoryFolder(m_Repository, folderId, m_ParentFolder, name, folderType, selectCriteria);
+                    // A folder no longer in the index that holds the same name is removed first.
+                    RepositoryFolder staleFolder;
+                    if (TryGetValue(name, out staleFolder) && !ContainsFolderId(folderList.Tables[0], staleFolder.Id))
+                        Remove(staleFolder);
+
                     // New rows go through Add, so listeners get one Add event per folder found on
                     // refresh.
                     Add(newFolder);
@@ -497,6 +505,16 @@ namespace Garvatec.Data
                 // survivors can never outnumber the list.
                 throw new GarvatecException("There are more valid folders than there are folders in the collection after refresh, an invalid state.");
             }
+        }
+
+        private static bool ContainsFolderId(System.Data.DataTable table, Guid folderId)
+        {
+            foreach (System.Data.DataRow row in table.Rows)
+            {
+                if ((Guid)row["Folder_Id"] == folderId)
+                    return true;
+            }
+            return false;
         }
 
         private void EnsureLoaded()
