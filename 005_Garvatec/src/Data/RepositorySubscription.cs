@@ -243,7 +243,7 @@ namespace Garvatec.Data
             connection.EnableLogging = true; //enable logging by default
 
             //We be using our own special machine credentials - the stored computer key and our repository Id.
-            connection.SetCredentials(RepositoryId, "Garvatec_Repository_Key", false);
+            connection.SetCredentials(RepositoryId, m_ComputerKey, false);
 
             return connection;
         }
