@@ -123,6 +123,32 @@ namespace Garvatec.HubClient.Tests
             }
         }
 
+        [Fact]
+        public void ASessionQueuedForItsDataIsKeptOnDisk()
+        {
+            // A subscription the wizard made earlier.
+            RepositorySubscription subscription = m_Engine.GetSubscription();
+            subscription.HostName = "127.0.0.1";
+            subscription.Save();
+            RepositorySubscriptionState state = subscription.State;
+            Guid sessionId = Guid.NewGuid();
+            try
+            {
+                // The queue's version is not raised by this session, which still has to be stored.
+                state.QueueSessionData(sessionId, 0);
+
+                // The next start reads the queue back from disk.
+                state.RefreshSessionDataQueue();
+                Assert.True(state.HasPendingSessionData(sessionId));
+            }
+            finally
+            {
+                state.DequeueSessionData();
+                subscription.Disconnect();
+                m_Engine.RefreshSubscription();
+            }
+        }
+
         /// <summary>
         /// Opens the wizard from the options backstage, enters a server on a loopback port and a password, presses
         /// Next, and returns the title of the page the wizard then shows.

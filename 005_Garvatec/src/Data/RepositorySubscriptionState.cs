@@ -145,10 +145,16 @@ namespace Garvatec.Data
 
                     m_SessionDataQueue.Enqueue(sessionId);
 
-                    // This saves the whole queue to disk, including the id just enqueued, but only
-                    // when dataVersion is higher than the stored queue version. Otherwise the new
-                    // id stays in memory only until the next save.
-                    SaveSessionDataQueueSessionVersion(dataVersion);
+                    // This saves the whole queue to disk, including the id just enqueued, and raises
+                    // the stored queue version when dataVersion is higher than it.
+                    if (dataVersion > m_SessionDataQueueSessionVersion)
+                    {
+                        SaveSessionDataQueueSessionVersion(dataVersion);
+                    }
+                    else
+                    {
+                        SaveSessionDataQueue();
+                    }
 
                     qodSession = true;
                 }
@@ -516,10 +522,12 @@ namespace Garvatec.Data
         {
             lock (m_Lock)
             {
-                // The ".bak" files are left in place, so the following Refresh and
-                // RefreshSessionDataQueue restore from them if they exist.
+                // The ".bak" files are removed as well, so the following Refresh and
+                // RefreshSessionDataQueue have nothing to restore from.
                 Win32Helper.SafeDeleteFile(m_FileNamePath);
+                Win32Helper.SafeDeleteFile(m_BackupFileNamePath);
                 Win32Helper.SafeDeleteFile(m_SessionDataQueueFileNamePath);
+                Win32Helper.SafeDeleteFile(m_BackupSessionDataQueueFileNamePath);
                 Refresh();
                 RefreshSessionDataQueue();
             }
@@ -664,13 +672,14 @@ namespace Garvatec.Data
                 {
                     sessionIdArray = m_SessionDataQueue.ToArray();
 
-                    // An empty queue is persisted by deleting the file. Any existing ".bak" stays,
-                    // so a later load with no primary would restore that older queue.
+                    // An empty queue is persisted by deleting the file and its ".bak", so a later
+                    // load with no primary finds no older queue to restore.
                     if ((sessionIdArray == null) || (sessionIdArray.Length == 0))
                     {
                         Log.Write(LogMessageSeverity.Verbose, LogCategory, "Session data queue is empty, clearing stored state", "Because the session data queue is empty, it will be persisted by simply deleting the file on disk.\r\nSession Queue Data File: {0}", m_SessionDataQueueFileNamePath);
 
                         File.Delete(m_SessionDataQueueFileNamePath);
+                        File.Delete(m_BackupSessionDataQueueFileNamePath);
 
                         return;
                     }
