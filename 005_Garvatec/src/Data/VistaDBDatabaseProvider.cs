@@ -192,15 +192,16 @@ namespace Garvatec.Data
 
                 using (DbConnection cn = CreateConnection())
                 {
+                    cn.Open();
 
                     // The engine version query only confirms that the file can be opened. m_IsOpen
                     // is set only when it returns a row, so an empty result leaves the provider
                     // closed without an error.
-                    using (DbCommand cmd = CreateCommand("Select @@VERSION", cn, CommandType.StoredProcedure))
+                    using (DbCommand cmd = CreateCommand("Select @@VERSION", cn, CommandType.Text))
                     {
                         using (DbDataReader reader = cmd.ExecuteReader())
                         {
-                            if (reader.HasRows)
+                            if (reader.Read())
                             {
                                 string vistaDBVersion = reader.GetString(0);
 
