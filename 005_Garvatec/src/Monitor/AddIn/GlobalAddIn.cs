@@ -392,6 +392,7 @@ namespace Garvatec.Monitor.AddIn
         {
             //load the configuration to a side bar
             AddInConfiguration configuration = GetConfiguration();
+            configuration.Load();
 
             //apply it
             SetRunningConfiguration(configuration);
