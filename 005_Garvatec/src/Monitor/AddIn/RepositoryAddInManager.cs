@@ -464,6 +464,19 @@ namespace Garvatec.Monitor.AddIn
                     }
                     m_SessionCommandExtensions.Clear();
 
+                    foreach (SessionAnalyzerExtension extension in m_SessionAnalyzerExtensions)
+                    {
+                        try
+                        {
+                            extension.Dispose();
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Write(LogMessageSeverity.Warning, LogWriteMode.Queued, ex, "Loupe.Add Ins", "Unable to dispose session analyzer", "While disposing the analyzer an exception was thrown.  Some resources may not be freed until the process exits.\r\nException: {0}", ex.Message);
+                        }
+                    }
+                    m_SessionAnalyzerExtensions.Clear();
+
                     // Session managers in m_LoadedSessionManagers are not disposed here. Each one
                     // must be released through DisposeSessionManager.
                     foreach (RepositoryAddIn addIn in m_LoadedRepositoryAddIns.Values)
