@@ -255,9 +255,22 @@ namespace Garvatec.Monitor.AddIn
                         continue;
                     }
 
-                    // Keys are compared case-insensitively. Dictionary.Add throws on a duplicate
-                    // name, and that exception is not caught, so it aborts the whole load and
-                    // leaves m_IsLoaded false.
+                    // Keys are compared case-insensitively. A later add-in whose name duplicates
+                    // one already loaded is released and skipped so the rest still load.
+                    if (m_LoadedSessionAddIns.ContainsKey(sessionAddIn.Name))
+                    {
+                        try
+                        {
+                            sessionAddIn.Dispose();
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Write(LogMessageSeverity.Warning, LogWriteMode.Queued, ex, "Loupe.Add Ins", "Unable to dispose Session Add In", "While disposing the addin an exception was thrown.  Some resources may not be freed until the process exits.\r\nException: {0}", ex.Message);
+                        }
+
+                        continue;
+                    }
+
                     m_LoadedSessionAddIns.Add(sessionAddIn.Name, sessionAddIn);
 
                     //successfully added the session controller (the minimum requirement), so see what else we've got.
