@@ -197,6 +197,7 @@ namespace Garvatec.Monitor {
                         m_Repository.DequeueSessionForAnalysis(serverName, loggingProcessId, out sessionsRemaining, out sessionFileId, out sessionUserBlocked, out sessionLastQueuedTime, out fragments);
                     }
                     catch (GarvatecDatabaseException gde) {
+                        sessionsRemaining = 0;
                         if (!Log.SilentMode) {
                             Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, gde, "Loupe.Repository.Analysis", "Failed to dequeue session for analysis due to " + gde.GetType() + " exception.", "While polling the database for sessions to analyze an exception was thrown.  We'll sleep and retry again.\r\nDetails: {0}", gde.Message);
                         }
