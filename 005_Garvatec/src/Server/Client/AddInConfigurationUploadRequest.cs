@@ -91,11 +91,12 @@ namespace Garvatec.Server.Client
             }
             catch(Exception ex)
             {
-                // A serialization failure is logged here rather than thrown.
+                // A serialization failure is logged here and then rethrown.
                 Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, ex,
                     "Loupe.Add Ins", "Failed to serialize local configuration for uploade",
                     "The provided configuration object couldn't be serialized to xml for transport to the server.\r\nAdd In: {0}\r\nCategory: {1}\r\n",
                     AddInName, Category);
+                throw;
             }
            
             // This is a PUT to the same path the get request reads, so it replaces the stored
