@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
+using Garvatec.Server.Data;
 using Xunit;
 
 namespace Garvatec.Repository.Tests
@@ -106,6 +107,20 @@ namespace Garvatec.Repository.Tests
             repository.Folders.Refresh();
 
             Assert.Single(repository.Folders, folder => string.Equals(folder.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        [Fact]
+        public void ASessionNotYetReadGoesToTheHubAsNotProcessed()
+        {
+            Data.Repository repository = m_Fixture.Repository;
+            Guid alpha = m_Fixture.SessionIds(UserRepositoryFixture.Alpha)[0];
+
+            using (ProgressMonitorStack monitors = Monitors())
+            {
+                repository.SetSessionsNew(monitors, new[] { alpha }, true);
+            }
+
+            Assert.False(RepositoryDataConverter.RepositoryToSessionXml(repository, alpha).sessionDetail.isProcessed);
         }
 
         [Fact]

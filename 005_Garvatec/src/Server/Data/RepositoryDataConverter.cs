@@ -290,7 +290,7 @@ namespace Garvatec.Server.Data
 
                 // Version 0 and not-deleted are fixed here; the version and the last three values
                 // (false, 0, no extra dictionary) are not taken from the repository.
-                SessionXml session = DataConverter.ToSessionXml(sessionId, 0L, false, isComplete, true, addedDateTime, updatedDateTime, updateUser,
+                SessionXml session = DataConverter.ToSessionXml(sessionId, 0L, false, isComplete, !isNew, addedDateTime, updatedDateTime, updateUser,
                     productName, applicationName, environmentName, promotionLevelName, applicationVersion.ToString(),
                     applicationType.ToString(), applicationDescription, caption, status.ToString(), timeZoneCaption,
                     startDateTime, endDateTime, durationSec, agentVersion.ToString(), userName, userDomainName, hostName,
