@@ -99,9 +99,13 @@ namespace Garvatec.Monitor.Windows.UI.Backstage
             {
                 using (UIRepositorySyncConfigurationDialog configurationDialog = new UIRepositorySyncConfigurationDialog())
                 {
-                    // Reads RepositoryManager.User directly rather than m_UserRepository, so this
-                    // throws if there is no user repository or engine.
-                    configurationDialog.ConfigureRepositorySync(RepositoryManager.User.SubscriptionEngine);
+                    // Reads RepositoryManager.User directly rather than m_UserRepository; without a
+                    // user repository or engine there is nothing to configure.
+                    Repository userRepository = RepositoryManager.User;
+                    if (userRepository != null && userRepository.SubscriptionEngine != null)
+                    {
+                        configurationDialog.ConfigureRepositorySync(userRepository.SubscriptionEngine);
+                    }
                 }
             }
         }
