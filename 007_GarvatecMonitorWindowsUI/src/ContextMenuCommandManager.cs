@@ -35,12 +35,12 @@ namespace Garvatec.Monitor.Windows.UI
 
             //one section per supporting add-in, no ands
             SortedList<string, GlobalAddIn> addInNames = new SortedList<string, GlobalAddIn>();
-            // Builds one caption-keyed entry per distinct add-in; two different add-ins with the
-            // same caption make Add throw.
+            // Builds one caption-keyed entry per distinct add-in; when two different add-ins share
+            // a caption, the later one replaces the earlier.
             foreach (T command in m_CommandManager.Commands.Values)
             {
                 if (addInNames.ContainsValue(command.AddIn) == false)
-                    addInNames.Add(command.AddIn.AddInAttribute.Caption, command.AddIn);
+                    addInNames[command.AddIn.AddInAttribute.Caption] = command.AddIn;
             }
 
             //now add all our commands from the command manager to the appropriate groups.
