@@ -136,8 +136,8 @@ namespace Garvatec.Monitor.Windows.UI.Data
                     {
                         // Only a deleted-args subclass carries the removed item; a plain
                         // ItemDeleted event has nothing to look up and is ignored.
-                        m_MatchingItems.Remove(deleteArgs.Item.Id);
-                        //Don't need to update the count here - we responded to the update event when we ejected the node.
+                        if (m_MatchingItems.Remove(deleteArgs.Item.Id))
+                            Count = m_MatchingItems.Count; //a matching session was deleted, so the count drops.
                     }
                     break;
                 case ListChangedType.Reset:
