@@ -108,7 +108,7 @@ namespace Garvatec.Monitor.Windows.UI
             {
                 //unfortunately we have to do this manually in our code to make sure our
                 // our null value is correctly set
-                cboDropList.Properties.NullText = cboDropList.GetColumnValue(DisplayMember).ToString();
+                cboDropList.Properties.NullText = Convert.ToString(cboDropList.GetColumnValue(DisplayMember));
             }
 
             OnSelectedItemChanged();
@@ -191,8 +191,8 @@ namespace Garvatec.Monitor.Windows.UI
             cboDropList.Properties.Columns.Add(new LookUpColumnInfo(DisplayMember));
             cboDropList.Properties.EndUpdate();
             // If GetColumnValue returns null here, for example when there is no current row,
-            // ToString throws.
-            cboDropList.Properties.NullText = cboDropList.GetColumnValue(DisplayMember).ToString();
+            // the null text becomes empty.
+            cboDropList.Properties.NullText = Convert.ToString(cboDropList.GetColumnValue(DisplayMember));
             cboDropList.Properties.BestFit();  //auto sizes the dropdown when it is displayed
             DisplayDataSource(preferAutoSelect);
 
@@ -510,17 +510,17 @@ namespace Garvatec.Monitor.Windows.UI
                     SetDisplayDataSource(cboDropList.Properties.DataSource);
                     break;
                 case ListChangedType.ItemAdded:
-                    // DropDownRows is the editor's visible row setting, not the record count, so
-                    // this branch runs only when that setting equals the threshold.
-                    if (cboDropList.Properties.DropDownRows == emptyMinimumSize)
+                    // The display is recalculated when the list grows from no value or a single
+                    // value, since the label form may need to change.
+                    if (Records <= emptyMinimumSize + 1)
                     {
                         DisplayDataSource(true);
                     }
                     break;
                 case ListChangedType.ItemDeleted:
-                    // One row above the threshold means the list is down to a single real value,
-                    // so the display switches back to the label form.
-                    if (Records == emptyMinimumSize + 1)
+                    // At or below the threshold means the list is down to a single real value or
+                    // none, so the display switches back to the label form.
+                    if (Records <= emptyMinimumSize)
                     {
                         //only one item remains
                         DisplayDataSource(true);

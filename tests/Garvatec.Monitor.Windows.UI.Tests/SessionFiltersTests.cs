@@ -1,0 +1,48 @@
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Garvatec.Monitor.Windows.UI.Tests
+{
+    /// <summary>
+    /// The filter lists and session counts a repository's page shows above its sessions, as the sessions change.
+    /// </summary>
+    [Collection(UserRepositoryCollection.Name)]
+    public class SessionFiltersTests : UserRepositoryWindowTests
+    {
+        public SessionFiltersTests(UserRepositoryFixture fixture)
+            : base(fixture)
+        {
+        }
+
+        [Fact]
+        public void AFilterShowsOneValueAsALabelAndSeveralAsAList()
+        {
+            BindingList<NameValuePair<string>> products = new BindingList<NameValuePair<string>>
+            {
+                new NameValuePair<string>("(All)", null),
+                new NameValuePair<string>("First", "First")
+            };
+            using (Form window = new Form())
+            using (UIDBDropdownList filter = new UIDBDropdownList { ContainsSelectAll = true, DisplayMember = "Name" })
+            {
+                window.Controls.Add(filter);
+                window.Show();
+                filter.DataSource = products;
+                Application.DoEvents();
+                Assert.True(Find<Label>(filter, "lblSingleValue").Visible);
+
+                // A session of a second product arrives: the user can now pick one of them.
+                products.Add(new NameValuePair<string>("Second", "Second"));
+                Assert.True(Find<Control>(filter, "cboDropList").Visible);
+                Assert.False(Find<Label>(filter, "lblSingleValue").Visible);
+
+                // Its sessions go again: one product is left, shown as the label.
+                products.RemoveAt(2);
+                Assert.True(Find<Label>(filter, "lblSingleValue").Visible);
+                Assert.False(Find<Control>(filter, "cboDropList").Visible);
+            }
+        }
+    }
+}
