@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using Garvatec.Analyst.Data;
+using Garvatec.Monitor.Windows.UI.Data;
 using Xunit;
 
 namespace Garvatec.Monitor.Windows.UI.Tests
@@ -42,6 +44,22 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 products.RemoveAt(2);
                 Assert.True(Find<Label>(filter, "lblSingleValue").Visible);
                 Assert.False(Find<Control>(filter, "cboDropList").Visible);
+            }
+        }
+
+        [Fact]
+        public void ASessionReadAgainIsStillCountedOnce()
+        {
+            ISessionSummary session = m_Fixture.Repository.Sessions.First();
+            using (SessionSummaryCollection sessions = new SessionSummaryCollection())
+            {
+                sessions.Add(session);
+                using (SessionsByTimeframeCollection timeframes = new SessionsByTimeframeCollection(sessions))
+                {
+                    // The refreshed summary of the same session takes the place of the one listed.
+                    sessions.Add(session);
+                    Assert.Equal(1, timeframes.Single(timeframe => timeframe.Label == "All").Sessions);
+                }
             }
         }
     }

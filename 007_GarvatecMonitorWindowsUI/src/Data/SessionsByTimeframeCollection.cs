@@ -202,8 +202,8 @@ namespace Garvatec.Monitor.Windows.UI.Data
         {
             //if we know anything about this session...
             SessionMessageMetric metric;
-            // Remove uses the last recorded severities, but the metric stays in the dictionary, so
-            // a later Add of the same id is not counted as a new session.
+            // Remove uses the last recorded severities and then drops the metric from the dictionary,
+            // so a later Add of the same id is counted as a new session.
             if(m_SessionMessageMetrics.TryGetValue(item.Id, out metric))
             {
                 //apply it's messages to each matching timeframe
@@ -214,6 +214,8 @@ namespace Garvatec.Monitor.Windows.UI.Data
                         timeframe.Remove(metric.HasCritical, metric.HasErrors, metric.HasWarnings);
                     }
                 }
+
+                m_SessionMessageMetrics.Remove(item.Id);
             }
         }
 
