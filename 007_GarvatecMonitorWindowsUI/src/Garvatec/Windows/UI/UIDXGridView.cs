@@ -26,8 +26,12 @@ namespace Garvatec.Windows.UI
     {
       Name = name;
 
-      foreach (GridColumn column in initialConfigView.Columns)
+      foreach (GridColumn column in initialConfigView.VisibleColumns)
         m_ColumnPreferences.Add(new UIDXGridColumnPreference(column));
+
+      foreach (GridColumn column in initialConfigView.Columns)
+        if (!initialConfigView.VisibleColumns.Contains(column))
+          m_ColumnPreferences.Add(new UIDXGridColumnPreference(column));
 
       for(int index = 0; index < initialConfigView.SortInfo.Count; index++)
       {

@@ -451,7 +451,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>The shown columns in shown order.</summary>
-        internal IList<GridColumn> VisibleColumns
+        public IList<GridColumn> VisibleColumns
         {
             get
             {
