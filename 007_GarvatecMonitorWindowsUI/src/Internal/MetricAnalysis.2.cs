@@ -677,7 +677,7 @@ namespace Garvatec.Monitor.Windows.UI.Internal
           int percentileIndex = Convert.ToInt32(0.95 * sampleCount);
 
           //Sort the values
-          if (sampleCount > 0) Array.Sort(values);
+          if (sampleCount > 0) Array.Sort(values, 0, sampleCount);
 
           //And get the value at the 95%ile point
           if (percentileIndex > 0)
