@@ -287,9 +287,9 @@ namespace Garvatec.Monitor.Windows.UI.Internal
             if (sampleValue != null)
             {
                 // TimeSpan arguments are measured in milliseconds, so interval and threshold
-                // settings for them are in milliseconds too. Any other sample is cast straight to
+                // settings for them are in milliseconds too. Any other sample is converted to
                 // double.
-                value = isTimeSpan ? ((TimeSpan)sampleValue).TotalMilliseconds : (double)sampleValue;
+                value = isTimeSpan ? ((TimeSpan)sampleValue).TotalMilliseconds : Convert.ToDouble(sampleValue);
             }
 
             // A value outside start..end gets no range group here and falls to the 'Other' group
@@ -349,10 +349,9 @@ namespace Garvatec.Monitor.Windows.UI.Internal
             foreach (MetricAnalysisDetail analysisDetail in Details)
             {
                 object rawValue = analysisDetail.GetSampleValue(m_Definition.GroupArgument);
-                // The raw value is read through "as string" here but passed directly in
-                // CalculateGroupByValue. Both go through SanitizeValue before they are used as
-                // keys.
-                string value = MetricAnalysisGroup.SanitizeValue(rawValue as string);
+                // The raw value is passed directly here, as in CalculateGroupByValue. Both go
+                // through SanitizeValue before they are used as keys.
+                string value = MetricAnalysisGroup.SanitizeValue(rawValue);
 
                 if (value2New.ContainsKey(value) == false)
                 {
@@ -642,6 +641,11 @@ namespace Garvatec.Monitor.Windows.UI.Internal
                         //There were points that exceeded Top N, we have to do stuff!
                         foreach (MetricAnalysisGroup group in topPoints)
                         {
+                            if (group == m_OtherGroup)
+                            {
+                                continue;
+                            }
+
                             using (new ChangeEventManager<MetricAnalysisDetail>(group.Details, true))
                             {
                                 //Assign the details to the overflow group
