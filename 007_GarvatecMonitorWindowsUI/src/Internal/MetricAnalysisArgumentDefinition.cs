@@ -206,7 +206,7 @@ namespace Garvatec.Monitor.Windows.UI.Internal
         public override int GetHashCode()
         {
             // ReSharper disable BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return m_Name.GetHashCode();
             // ReSharper restore BaseObjectGetHashCodeCallInGetHashCode
         }
 
@@ -304,18 +304,21 @@ namespace Garvatec.Monitor.Windows.UI.Internal
             EventMetricDefinition metricDefinition = metric.Definition;
             int findIndex;
 
-            //dirty read avoids lock (since index can never change or be removed anyway and dictionary uses a separate synclock)
-            if (!m_ValueOffsets.TryGetValue(metricDefinition.Name, out findIndex))
+            //the dictionary is not safe for concurrent use, so every read and write is made under its lock
+            lock (m_ValueOffsets)
             {
-                //missing - let's create it, fastest call is Definition.Values[]
-                Analyst.Data.IEventMetricValueDefinition findDefinition = metricDefinition.Values[m_Name];
-                // The offset is looked up through the definition object so it matches its position
-                // in the sample's Values array.
-                findIndex = metricDefinition.Values.IndexOf(findDefinition);
+                if (!m_ValueOffsets.TryGetValue(metricDefinition.Name, out findIndex))
+                {
+                    //missing - let's create it, fastest call is Definition.Values[]
+                    Analyst.Data.IEventMetricValueDefinition findDefinition = metricDefinition.Values[m_Name];
+                    // The offset is looked up through the definition object so it matches its position
+                    // in the sample's Values array.
+                    findIndex = metricDefinition.Values.IndexOf(findDefinition);
 
-                // Add throws if another thread inserted the same key after the TryGetValue above
-                // found it missing.
-                m_ValueOffsets.Add(metricDefinition.Name, findIndex);
+                    // The lock ensures no other thread inserted the same key after the TryGetValue above
+                    // found it missing.
+                    m_ValueOffsets.Add(metricDefinition.Name, findIndex);
+                }
             }
 
             //return the index in the array where it's found.
