@@ -288,7 +288,10 @@ namespace Garvatec.Monitor.Windows.UI.Internal
                 // The backing field is copied rather than the property. This avoids copying the
                 // auto caption as if it were a manual caption, and an empty value keeps auto
                 // captioning on.
-                m_Caption = source.m_Caption;
+                if (Field<string>.SetValue(ref m_Caption, source.m_Caption))
+                {
+                    OnPropertyChanged("Caption");
+                }
             }
             finally
             {
