@@ -171,7 +171,10 @@ namespace Garvatec.Monitor.Windows.UI.Internal
             OnDisplay();
 
             //listen for changes in repository properties.
-            m_Repository.PropertyChanged += m_Repository_PropertyChanged;
+            if (m_Repository != null)
+            {
+                m_Repository.PropertyChanged += m_Repository_PropertyChanged;
+            }
         }
 
         /// <summary>
