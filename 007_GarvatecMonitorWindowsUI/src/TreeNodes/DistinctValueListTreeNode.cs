@@ -136,6 +136,12 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
                 }
                 while (nodeFound == false);
             }
+
+            //anything left past the last value is no longer in the list, so remove it.
+            while (Nodes.Count > m_ValueList.Count - skippedNodes)
+            {
+                TreeView.RemoveNode((UITreeNode)Nodes[Nodes.Count - 1]);
+            }
         }
 
         private void ValueList_Changed(object sender, ListChangedEventArgs e)
