@@ -158,13 +158,18 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
         {
             UIMetricDefinitionTreeNode matchedNode = null;
 
-            // Only direct children are checked, so definitions filed under category folders, or
-            // shown as single metrics, give null here.
+            // Category folders are searched down through their children; definitions shown as
+            // single metrics give null here.
             foreach (TreeNode currentNode in Nodes)
             {
                 UIMetricDefinitionTreeNode currentMetricNode = currentNode as UIMetricDefinitionTreeNode;
                 if (currentMetricNode == null)
+                {
+                    matchedNode = FindMetricDefinitionNode(currentNode.Nodes, target);
+                    if (matchedNode != null)
+                        break;
                     continue;
+                }
 
                 // Definitions are matched by Id, not by reference or name.
                 if (currentMetricNode.MetricDefinition.Id == target.Id)
@@ -175,6 +180,26 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
             }
 
             return matchedNode;
+        }
+
+        private static UIMetricDefinitionTreeNode FindMetricDefinitionNode(TreeNodeCollection nodes, MetricDefinition target)
+        {
+            foreach (TreeNode currentNode in nodes)
+            {
+                UIMetricDefinitionTreeNode currentMetricNode = currentNode as UIMetricDefinitionTreeNode;
+                if (currentMetricNode == null)
+                {
+                    currentMetricNode = FindMetricDefinitionNode(currentNode.Nodes, target);
+                    if (currentMetricNode != null)
+                        return currentMetricNode;
+                }
+                else if (currentMetricNode.MetricDefinition.Id == target.Id)
+                {
+                    return currentMetricNode;
+                }
+            }
+
+            return null;
         }
 
         /// <summary>
