@@ -599,7 +599,9 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
                 case CollectionAction.Cleared:
                     // Only folder and search folder children are removed; session nodes are left
                     // in place.
-                    foreach (TreeNode node in Nodes)
+                    TreeNode[] childNodes = new TreeNode[Nodes.Count];
+                    Nodes.CopyTo(childNodes, 0);
+                    foreach (TreeNode node in childNodes)
                     {
                         if ((node is UIRepositoryFolderTreeNode) || (node is UIRepositorySearchFolderTreeNode))
                         {
