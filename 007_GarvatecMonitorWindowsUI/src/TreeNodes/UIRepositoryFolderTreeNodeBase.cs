@@ -304,13 +304,14 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
         {
             base.OnClosed();
 
-            // Dispose the session collection when the node closes. EnsureInitialized will not
-            // rebuild it, because m_Initialized stays true.
+            // Dispose the session collection when the node closes. EnsureInitialized will
+            // rebuild it on next use, because m_Initialized is cleared.
             if (m_Sessions != null)
             { 
                 m_Sessions.Dispose();
                 m_Sessions = null;
             }
+            m_Initialized = false;
         }
         
         protected override void OnRegistered()
