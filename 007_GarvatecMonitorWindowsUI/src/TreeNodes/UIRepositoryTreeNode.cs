@@ -133,6 +133,9 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
             Display();
 
             m_Repository.PropertyChanged += Repository_PropertyChanged;
+            m_Repository.CollectionChanged += Repository_CollectionChanged;
+            m_Repository.BatchOperationStart += Repository_BatchOperationStart;
+            m_Repository.BatchOperationEnd += Repository_BatchOperationEnd;
             ((RepositoryFolderCollection)m_Repository.Folders).CollectionChanged += Folders_CollectionChanged;
             // DisplaySession requests for this repository reach this node from anywhere through
             // UIContext.
@@ -1526,6 +1529,12 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
                         TreeView.RemoveNode((UITreeNode)rootNode.Nodes[nodeCounter]);
                     }
                 } while (match == false);
+            }
+
+            //Remove any remaining nodes beyond the end of the value list
+            while (rootNode.Nodes.Count > valueList.Count)
+            {
+                TreeView.RemoveNode((UITreeNode)rootNode.Nodes[valueList.Count]);
             }
 
             //Now, if we have 10 or more environments found, only show first level in the tree
