@@ -331,6 +331,13 @@ namespace Garvatec.Monitor.Windows.UI
                 sessionsMasterDetailView.SessionsOpenFullScreen += sessionsMasterDetailView_SessionsOpenFullScreen;
                 sessionsMasterDetailView.SessionsRemove += sessionsMasterDetailView_SessionsRemove;
 
+                //hook the parent form's activation so returning to it re-checks the data.
+                Form parentForm = FindForm();
+                if (parentForm != null)
+                {
+                    parentForm.Activated += Form_Activated;
+                }
+
                 // Runs once, on first load; from then on visibility changes and form activation
                 // trigger the checks.
                 CheckRefreshData();
