@@ -143,9 +143,9 @@ namespace Garvatec.Monitor.Windows.UI
                             sessionData = m_Repository.GetSessionLogMessagesByCategory(m_SessionId);
                             break;
                         default:
-                            // This is thrown inside the try, so it is only logged by the catch
-                            // below and the grid stays unbound.
-                            throw new ArgumentOutOfRangeException();
+                            // Views without a grouping query show an empty grid for the session.
+                            ThreadSafeGridBind(null, sessionId, dataExists);
+                            return;
                     }
 
                     messageTable = sessionData.Tables[0];
