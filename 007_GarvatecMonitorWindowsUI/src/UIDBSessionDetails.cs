@@ -339,6 +339,7 @@ namespace Garvatec.Monitor.Windows.UI
                 m_Session = session;
                 if (m_Session == null)
                 {
+                    ThreadSafeSwitchView(m_SelectedView);
                     DisplaySessionNone();
                 }
                 else
