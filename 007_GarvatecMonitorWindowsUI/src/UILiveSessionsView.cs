@@ -153,7 +153,7 @@ namespace Garvatec.Monitor.Windows.UI
 
                 // Grid setup and column choices must run before the handlers are attached and the
                 // first refresh, so the first data shown already uses this layout.
-                sessionsMasterDetailView.Initialize(null, null, null, SessionsGridView.None, SessionDetailsView.Details);
+                sessionsMasterDetailView.Initialize(null, null, null, m_UserPreferences == null ? SessionsGridView.None : m_UserPreferences.SessionsGridView, SessionDetailsView.Details);
 
                 sessionsMasterDetailView.AllowDownload = false;
                 sessionsMasterDetailView.AllowMarkRead = false;
