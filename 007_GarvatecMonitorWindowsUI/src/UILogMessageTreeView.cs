@@ -580,6 +580,7 @@ namespace Garvatec.Monitor.Windows.UI
             if (m_MessageTree != null)
             {
                 Close();
+                m_CheckInflectionNodes.Clear();
                 m_MessageTree = null;
             }
 
