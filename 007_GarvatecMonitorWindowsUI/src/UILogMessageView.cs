@@ -141,7 +141,7 @@ namespace Garvatec.Monitor.Windows.UI
             if (WindowState == FormWindowState.Minimized)
             {
                 //unminimize...
-                WindowState = m_UserPreferences.MainWindowMaximized ? FormWindowState.Maximized : FormWindowState.Normal;
+                WindowState = (m_UserPreferences != null && m_UserPreferences.MainWindowMaximized) ? FormWindowState.Maximized : FormWindowState.Normal;
             }
         }
 
