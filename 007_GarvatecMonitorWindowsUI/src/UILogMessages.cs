@@ -1666,12 +1666,12 @@ namespace Garvatec.Monitor.Windows.UI
                     }
                     else
                     {
-                        treeCondition = new GridEXFilterCondition();
+                        markerCondition = new GridEXFilterCondition();
 
                         foreach (Marker marker in m_MarkerFilter)
                         {
                             GridEXFilterCondition actualCondition = new GridEXFilterCondition(column, ConditionOperator.Contains, marker.Id);
-                            treeCondition.AddCondition(LogicalOperator.And, actualCondition);
+                            markerCondition.AddCondition(LogicalOperator.And, actualCondition);
                         }
                     }
                 }

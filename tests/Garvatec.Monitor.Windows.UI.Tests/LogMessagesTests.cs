@@ -50,6 +50,30 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
+        public void MarkersFilterTheMessagesOfTheThreadsChosen()
+        {
+            Session session = m_Fixture.ReadSession();
+
+            using (UISessionView window = new UISessionView((IAnalystRepository)m_Fixture.Repository, session, m_Fixture.SessionAddIns(session), null))
+            {
+                window.Show();
+                Application.DoEvents();
+                UILogMessages view = (UILogMessages)window.Controls.Find("logMessages", true).Single();
+                GridEX grid = (GridEX)view.Controls.Find("messagesGrid", true).Single();
+
+                // The messages of the session's first thread are listed.
+                ThreadInfo thread = session.Threads.First();
+                view.ThreadFilter = new Dictionary<int, ThreadInfo> { { thread.ThreadId, thread } };
+                Assert.Equal(session.Messages.Cast<LogMessage>().Count(message => message.ThreadId == thread.ThreadId), grid.RecordCount);
+                Assert.NotEqual(0, grid.RecordCount);
+
+                // Of those, two markers that no message carries keep none.
+                view.MarkerFilter = new List<Marker> { new Marker("red"), new Marker("blue") };
+                Assert.Equal(0, grid.RecordCount);
+            }
+        }
+
+        [Fact]
         public void TheSearchBoxStaysInUseWhenTheToolbarIsLaidOutAgain()
         {
             Session session = m_Fixture.ReadSession();
