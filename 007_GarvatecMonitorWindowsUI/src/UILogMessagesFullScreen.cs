@@ -242,6 +242,7 @@ namespace Garvatec.Monitor.Windows.UI
             BarButtonItem fixedFont = (BarButtonItem)e.ContextMenu.AddCommand("Use Fixed-width Font", MenuKeyFixedFont, true, null).Item;
             fixedFont.ItemClick += uicFixedFont_Click;
             fixedFont.ButtonStyle = BarButtonStyle.Check;
+            fixedFont.Down = m_UseFixedSizedFont;
         }
 
         /// <summary>
@@ -474,6 +475,10 @@ namespace Garvatec.Monitor.Windows.UI
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (m_Session != null))
+            {
+                m_Session.PropertyChanged -= m_Session_PropertyChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
