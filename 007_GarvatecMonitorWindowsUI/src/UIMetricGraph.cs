@@ -1503,7 +1503,7 @@ namespace Garvatec.Monitor.Windows.UI
       if ((yAxis.Title.Visible == false) && (string.IsNullOrEmpty(trend.UnitCaption) == false))
       {
         yAxis.Title.Text = trend.UnitCaption;
-        yAxis.Title.Visible = trend.AnalysisDefinition.Graph.ShowAxisTitle;
+        yAxis.Title.Visible = trend.AnalysisDefinition.Graph.ShowAxisTitle && m_TrendGraphOverride.ShowAxisTitle;
       }
 
       //apply our custom options
@@ -1547,6 +1547,7 @@ namespace Garvatec.Monitor.Windows.UI
         m_MouseTrackArgumentValue = null;
 
         diagram.AxisX.ConstantLines.Clear();
+        diagram.AxisY.ConstantLines.Clear();
         diagram.Panes.Clear();
         diagram.SecondaryAxesX.Clear();
         diagram.SecondaryAxesY.Clear();
