@@ -1329,9 +1329,12 @@ namespace Garvatec.Monitor.Windows.UI
 
                     Metric metric = treeNode.Metric;
 
-                    // This goes through AddMetric, so a second metric dropped in Details mode
-                    // throws. DragEnter does not check the existing count.
-                    AddMetric(metric);
+                    // This goes through AddMetric only when the grid can take the metric, so a
+                    // second metric dropped in Details mode is ignored.
+                    if (CanAddMetric(metric))
+                    {
+                        AddMetric(metric);
+                    }
                 }
                 else
                 {
@@ -1354,7 +1357,7 @@ namespace Garvatec.Monitor.Windows.UI
                 Metric metric = treeNode.Metric;
 
                 //in details mode we can only show event metrics.
-                if ((m_MetricGridMode == MetricGridMode.Details && (metric is EventMetric)) || m_MetricGridMode == MetricGridMode.Trends)
+                if (((m_MetricGridMode == MetricGridMode.Details && (metric is EventMetric)) || m_MetricGridMode == MetricGridMode.Trends) && CanAddMetric(metric))
                 {
                     e.Effect = DragDropEffects.Copy;
                 }

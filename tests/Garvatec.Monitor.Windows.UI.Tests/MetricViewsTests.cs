@@ -9,6 +9,7 @@ using DevExpress.XtraCharts;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
 using Garvatec.Monitor.Windows.UI.Internal;
+using Garvatec.Monitor.Windows.UI.TreeNodes;
 using Janus.Windows.EditControls;
 using Janus.Windows.GridEX;
 using Janus.Windows.UI.CommandBars;
@@ -216,6 +217,28 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 view.AddMetric(FindMetric(session, "Tests.Storage", "Operation"));
                 Application.DoEvents();
                 Assert.Equal(new[] { "Time Stamp", "Length", "Operation" }, rows.RootTable.Columns.Cast<GridEXColumn>().Where(column => column.Visible).Select(column => column.Caption));
+            });
+        }
+
+        [Fact]
+        public void ADetailGridTurnsAwayASecondMetricDroppedOnIt()
+        {
+            Session session = ReadSession();
+            Shown(new UIMetricGrid { Mode = MetricGridMode.Details, BarManager = new DevExpress.XtraBars.BarManager() }, view =>
+            {
+                Metric operations = FindMetric(session, "Tests.Storage", "Operation");
+                view.AddMetric(operations);
+                Application.DoEvents();
+                GridEX rows = Find<GridEX>(view, "metricGrid");
+                int shown = rows.RecordCount;
+
+                // The grid shows one metric in detail, so a second dragged from the metrics tree is not taken.
+                DragEventArgs drop = new DragEventArgs(new DataObject(new UIMetricTreeNode(new TestContainer(), operations, MetricNodeView.InstanceName)),
+                    0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+                typeof(Control).GetMethod("OnDragEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rows, new object[] { drop });
+                Assert.Equal(DragDropEffects.None, drop.Effect);
+                typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rows, new object[] { drop });
+                Assert.Equal(shown, rows.RecordCount);
             });
         }
 
