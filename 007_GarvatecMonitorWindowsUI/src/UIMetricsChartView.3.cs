@@ -365,9 +365,9 @@ namespace Garvatec.Monitor.Windows.UI
                             if (oldAxisSeries.Count > 0)
                             {
                                 //ok we have some that we need to handle - create a secondary axis for them...
-                                SecondaryAxisY replicatedAxisY = new SecondaryAxisY(valueAxis);
+                                SecondaryAxisY replicatedAxisY = new SecondaryAxisY(axisCaption);
                                 xyDiagram.SecondaryAxesY.Add(replicatedAxisY);
-                                replicatedAxisY.Title.Text = valueAxis;
+                                replicatedAxisY.Title.Text = axisCaption;
                                 replicatedAxisY.Title.Visible = true;
                                 replicatedAxisY.GridLines.Visible = true;
 
