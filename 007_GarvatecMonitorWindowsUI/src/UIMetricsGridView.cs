@@ -508,6 +508,10 @@ namespace Garvatec.Monitor.Windows.UI
             {
                 cmdMetricAnalyze.Visible = InheritableBoolean.True;
                 cmdMetricAnalyzeLabel.Visible = InheritableBoolean.True;
+                cmdMetricSortBy.Visible = InheritableBoolean.True;
+                cmdMetricSortByLabel.Visible = InheritableBoolean.True;
+                cmdMetricSortAscending.Visible = InheritableBoolean.True;
+                cmdMetricSortDescending.Visible = InheritableBoolean.True;
             }
             else
             {
