@@ -98,6 +98,7 @@ namespace Garvatec.Monitor.Windows.UI
 		/// </summary>
 		private SessionSummaryCollection m_FilteredSessions; //these are repo.Sessions, filtered by the screen filter panel - Multiple Summary Views will use this as source of their filtering
 		private SessionSummaryCollection m_SummarySessions; //these are the m_FilteredSessions, further filtered by the data in the DataSummary views.
+		private SessionSummaryCollection m_TreeNodeSessions; //the tree node's sessions whose environment and promotion level lists we follow
 		private SessionFilter m_SessionFilter;
 
 		private bool m_OnLoadProcessed;
@@ -234,6 +235,13 @@ namespace Garvatec.Monitor.Windows.UI
 				m_SummarySessions.Dispose();
 				m_SummarySessions.ListChanged -= SummarySessions_ListChanged;
 				m_SummarySessions = null;
+			}
+
+			if (m_TreeNodeSessions != null)
+			{
+				m_TreeNodeSessions.Environments.ListChanged -= EnvironmentsOnListChanged;
+				m_TreeNodeSessions.PromotionLevels.ListChanged -= PromotionLevelsOnListChanged;
+				m_TreeNodeSessions = null;
 			}
 
 			//We can't dispose the filter!
@@ -538,6 +546,7 @@ namespace Garvatec.Monitor.Windows.UI
 		private void InitializeCombos()
 		{
 			var sessions = m_TreeNode.Sessions;
+			m_TreeNodeSessions = sessions;
 			DataSet sessionStatusTable = m_TreeNode.Repository.GetSessionStatuses();
 
 			//to prevent making set database calls 5 times (once for each setting), we suspend the filtering until
@@ -982,7 +991,7 @@ namespace Garvatec.Monitor.Windows.UI
 							view2Column.SizeType = SizeType.Absolute;
 							view2Column.Width = Math.Min(summaryViewContainer2.MaximumSize.Width, spaceForViews2and3 / 2 - summaryViewContainer2.Margin.Left - summaryViewContainer2.Margin.Right);
 							view3Column.SizeType = SizeType.Absolute;
-							view3Column.Width = spaceForOneView - summaryViewContainer2.Width;
+							view3Column.Width = spaceForViews2and3 - view2Column.Width - summaryViewContainer2.Margin.Left - summaryViewContainer2.Margin.Right - summaryViewContainer3.Margin.Left - summaryViewContainer3.Margin.Right;
 						}
 						else
 						{
