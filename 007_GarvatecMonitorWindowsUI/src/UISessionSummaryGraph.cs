@@ -551,18 +551,22 @@ namespace Garvatec.Monitor.Windows.UI
             m_ViewDiskUsage = (BarButtonItem)FormExtensions.AddCommand(e.ContextMenu, "Show Disk Usage", MenuViewDiskUsage, true, null).Item;
             // Check style gives the item a Down state that the click handlers read.
             m_ViewDiskUsage.ButtonStyle = BarButtonStyle.Check;
+            m_ViewDiskUsage.Down = m_ShowDisk;
             m_ViewDiskUsage.ItemClick += m_ViewDiskUsage_Click;
 
             m_ViewMemoryUsage = (BarButtonItem)FormExtensions.AddCommand(e.ContextMenu, "Show Memory Usage", MenuViewDiskUsage, false, null).Item;
             m_ViewMemoryUsage.ButtonStyle = BarButtonStyle.Check;
+            m_ViewMemoryUsage.Down = m_ShowMemory;
             m_ViewMemoryUsage.ItemClick += m_ViewMemoryUsage_Click;
 
             m_ViewNetworkUsage = (BarButtonItem)FormExtensions.AddCommand(e.ContextMenu, "Show Network Usage", MenuViewDiskUsage, false, null).Item;
             m_ViewNetworkUsage.ButtonStyle = BarButtonStyle.Check;
+            m_ViewNetworkUsage.Down = m_ShowNetwork;
             m_ViewNetworkUsage.ItemClick += m_ViewNetworkUsage_Click;
 
             m_ViewProcessorUsage = (BarButtonItem)FormExtensions.AddCommand(e.ContextMenu, "Show Processor Usage", MenuViewDiskUsage, false, null).Item;
             m_ViewProcessorUsage.ButtonStyle = BarButtonStyle.Check;
+            m_ViewProcessorUsage.Down = m_ShowProcessor;
             m_ViewProcessorUsage.ItemClick += m_ViewProcessorUsage_Click;
         }
 
