@@ -81,9 +81,10 @@ namespace Garvatec.Monitor.Windows.UI
       // new one instead of reusing a disposed form.
       if (m_FullScreenView != null)
       {
-        m_FullScreenView.Close(closeReason);
-        m_FullScreenView.Close();
-        m_FullScreenView.Dispose();
+        UISessionFullScreenView fullScreenView = m_FullScreenView;
+        fullScreenView.Close(closeReason);
+        fullScreenView.Close();
+        fullScreenView.Dispose();
         m_FullScreenView = null;
       }
 

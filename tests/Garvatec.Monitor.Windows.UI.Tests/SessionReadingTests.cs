@@ -330,5 +330,21 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 }
             });
         }
+
+        [Fact]
+        public void ClosingTheSessionWindowClosesItsFullScreenView()
+        {
+            WithSessionWindow((window, session) =>
+            {
+                typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(window, new object[] { new KeyEventArgs(Keys.F11) });
+                Application.DoEvents();
+                UISessionFullScreenView fullScreen = Application.OpenForms.OfType<UISessionFullScreenView>().Single();
+
+                // Closing the session window closes and releases the full-screen view with it.
+                Assert.True(window.Close(CloseReason.UserClosing));
+                Assert.True(fullScreen.IsDisposed);
+            });
+        }
     }
 }
