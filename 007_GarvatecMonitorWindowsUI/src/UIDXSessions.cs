@@ -2045,8 +2045,8 @@ namespace Garvatec.Monitor.Windows.UI
 
     private void sessionsGridMainView_KeyUp(object sender, KeyEventArgs e)
     {
-      // Delete with any modifier held is ignored.
-      if ((e.KeyCode == Keys.Delete) && (e.Modifiers == Keys.None))
+      // Delete with any modifier held is ignored, and so is Delete where removing is not allowed.
+      if ((e.KeyCode == Keys.Delete) && (e.Modifiers == Keys.None) && AllowRemove)
       {
         ActionRemoveSessions();
       }

@@ -823,6 +823,19 @@ namespace Garvatec.Monitor.Windows.UI
                     oldBindingList.EndUpdate -= BindingList_EndUpdate;
                 }
 
+                if (m_Paused)
+                {
+                    //keep the new list for when the grid resumes, without rebinding now.
+                    m_Sessions = sessions;
+                    BindingListEx<ISessionSummary> pausedBindingList = m_Sessions as BindingListEx<ISessionSummary>;
+                    if (pausedBindingList != null)
+                    {
+                        pausedBindingList.BeginUpdate += BindingList_BeginUpdate;
+                        pausedBindingList.EndUpdate += BindingList_EndUpdate;
+                    }
+                    return;
+                }
+
                 // The session id of the current record is read before rebinding, because
                 // SetDataBinding replaces the rows and the old GridEXRow no longer points into the
                 // new data.
@@ -1235,7 +1248,7 @@ namespace Garvatec.Monitor.Windows.UI
                     OnRowDoubleClick(sessionsGrid.CurrentRow);
                 }
             }
-            else if (e.KeyCode == Keys.Delete && e.Modifiers == Keys.None)
+            else if (e.KeyCode == Keys.Delete && e.Modifiers == Keys.None && AllowRemove)
             {
                 IList<ISessionSummary> sessions = GetSelectedSessions();
                 if (sessions.Count > 0)
