@@ -182,6 +182,19 @@ namespace Garvatec.Monitor.Windows.UI
         m_Sessions.BeginUpdate -= DataSource_BeginUpdate;
         m_Sessions.EndUpdate -= DataSource_EndUpdate;
       }
+      if (!ReferenceEquals(sessions, m_Sessions))
+      {
+        // The groupings were built on the old collection, so they are released and rebuilt on
+        // the new one when next shown.
+        ReleaseManagedResources();
+        if (m_SessionsByApplication != null)
+          m_SessionsByApplication.Dispose();
+        if (m_SessionsByOs != null)
+          m_SessionsByOs.Dispose();
+        m_SessionsByApplication = null;
+        m_SessionsByOs = null;
+        m_SessionsByTimeframe = null;
+      }
 
       // Every path out, including the early return on null and any exception thrown by a display
       // method, reaches EndInit, so BeginInit and EndInit stay paired.
@@ -236,8 +249,8 @@ namespace Garvatec.Monitor.Windows.UI
       SetTitle("Severity by Application");
 
       // The application grouping is built once and shared with the Sessions by Application view,
-      // so both modes chart the same grouped data; it keeps the collection it was first built
-      // with.
+      // so both modes chart the same grouped data; it is rebuilt when the sessions are
+      // replaced.
       if (m_SessionsByApplication == null)
       {
         m_SessionsByApplication = new SessionsByApplicationCollection(m_Sessions);
@@ -446,8 +459,8 @@ namespace Garvatec.Monitor.Windows.UI
       m_CurrentSelectionCalculator = SessionsByOsCalculateSelectedItems;
       SetTitle("Sessions by Operating System");
 
-      // The OS grouping is created on first use only and then reused, tied to the collection
-      // current at that time.
+      // The OS grouping is created on first use and then reused until the sessions are
+      // replaced.
       if (m_SessionsByOs == null)
       {
         m_SessionsByOs = new SessionsByOperatingSystemCollection(m_Sessions, false);

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraCharts;
 using Garvatec.Analyst.Data;
 using Garvatec.Monitor.Windows.UI.Data;
 using Xunit;
@@ -60,6 +61,28 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                     sessions.Add(session);
                     Assert.Equal(1, timeframes.Single(timeframe => timeframe.Label == "All").Sessions);
                 }
+            }
+        }
+
+        [Fact]
+        public void ASummaryChartCountsTheSessionsItWasGivenLast()
+        {
+            using (SessionSummaryCollection first = new SessionSummaryCollection())
+            using (SessionSummaryCollection second = new SessionSummaryCollection())
+            using (Form window = new Form())
+            using (UISessionsChart chart = new UISessionsChart { Mode = SummaryViewMode.SessionsByApplication })
+            {
+                first.Add(m_Fixture.Repository.Sessions.First());
+                window.Controls.Add(chart);
+                window.Show();
+                chart.SessionSummaries = first;
+                Application.DoEvents();
+                Assert.Single(FindAll<ChartControl>(chart).Single().Series.Cast<Series>().Single().Points);
+
+                // The page's sessions are replaced by a set with none: the chart counts no application.
+                chart.SessionSummaries = second;
+                Application.DoEvents();
+                Assert.Empty(FindAll<ChartControl>(chart).Single().Series.Cast<Series>().Single().Points);
             }
         }
     }
