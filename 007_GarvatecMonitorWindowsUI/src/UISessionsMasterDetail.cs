@@ -537,6 +537,8 @@ namespace Garvatec.Monitor.Windows.UI
 
             if (m_SessionsList != null)
                 m_SessionsList.ListChanged += SummarySessions_ListChanged;
+
+            DisplaySessionsListLabel();
         }
         #endregion Protected Methods
 
