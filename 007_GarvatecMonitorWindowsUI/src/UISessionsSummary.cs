@@ -143,6 +143,7 @@ namespace Garvatec.Monitor.Windows.UI
 
             if (m_SessionsByTimeframe != null)
             {
+                sessionsSummaryGrid.DataSource = null;
                 m_SessionsByTimeframe.Dispose();
                 m_SessionsByTimeframe = null;
             }
