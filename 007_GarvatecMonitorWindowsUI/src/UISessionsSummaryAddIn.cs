@@ -230,6 +230,23 @@ namespace Garvatec.Monitor.Windows.UI
                 return;
             }
 
+            ISessionSummaryView addInView;
+            // A null addIn makes TryGetValue throw ArgumentNullException; the old view is still
+            // current then.
+            if (!m_SummaryViews.TryGetValue(addIn, out addInView))
+            {
+                //We don't have this view cached, so we need to attempt to create it.
+                LoadView(addIn);
+
+                //and see if it was successful
+                if (!m_SummaryViews.TryGetValue(addIn, out addInView))
+                {
+                    // LoadView caches nothing when CreateView throws, returns null, or returns
+                    // something that isn't a UserControl, so each of those surfaces here.
+                    throw new ArgumentOutOfRangeException("addIn", "Unable to load the session summary view.");
+                }
+            }
+
             //We're changing add-ins.  Save this new add-in
             m_CurrentAddIn = addIn;
 
@@ -254,23 +271,6 @@ namespace Garvatec.Monitor.Windows.UI
 
                 //and hide the previous view
                 m_CurrentControl.Visible = false;
-            }
-
-            ISessionSummaryView addInView;
-            // A null addIn makes TryGetValue throw ArgumentNullException; the old view is already
-            // hidden by then.
-            if (!m_SummaryViews.TryGetValue(addIn, out addInView))
-            {
-                //We don't have this view cached, so we need to attempt to create it.
-                LoadView(addIn);
-
-                //and see if it was successful
-                if (!m_SummaryViews.TryGetValue(addIn, out addInView))
-                {
-                    // LoadView caches nothing when CreateView throws, returns null, or returns
-                    // something that isn't a UserControl, so each of those surfaces here.
-                    throw new ArgumentOutOfRangeException("addIn", "Unable to load the session summary view.");
-                }
             }
 
             m_CurrentView = addInView;
@@ -381,9 +381,8 @@ namespace Garvatec.Monitor.Windows.UI
 
             //Set our maximum size
             int maxWidth = Padding.Left + m_CurrentControl.MaximumSize.Width + Padding.Right;
-            // Uses this control's own MaximumSize.Height, not the child's, so the child's maximum
-            // height never takes part.
-            int maxHeight = Top + Padding.Top + MaximumSize.Height + Padding.Bottom;
+            // Uses the child's maximum height, matching the width calculation.
+            int maxHeight = Top + Padding.Top + m_CurrentControl.MaximumSize.Height + Padding.Bottom;
             // A zero sum, meaning no padding and no child maximum, is replaced by fixed fallbacks
             // of 800 by 264.
             maxWidth = (maxWidth == 0 ? 800 : maxWidth);
