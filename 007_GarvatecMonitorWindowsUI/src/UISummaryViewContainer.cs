@@ -99,7 +99,8 @@ public class UISummaryViewContainer : DevExpress.XtraEditors.XtraUserControl, IU
     InitializeContextMenu();
     // The timeframe entry stays in the menu but is shown only when fixedSlot is true.
     BarItemVisibility visibleFlag = fixedSlot ? BarItemVisibility.Always : BarItemVisibility.Never;
-    m_BarButtonSessionsByTimeframe.Visibility = visibleFlag;
+    if (m_BarButtonSessionsByTimeframe != null)
+      m_BarButtonSessionsByTimeframe.Visibility = visibleFlag;
   }
   /// <summary>
   /// The text to display as a caption for the summary view.
