@@ -116,6 +116,8 @@ namespace Garvatec.Monitor.Windows.UI {
 						} else {
 							threadsListBox.SetItemChecked( i, false );
 						}
+					} else {
+						threadsListBox.SetItemChecked( i, false );
 					}
 				}
 			}
