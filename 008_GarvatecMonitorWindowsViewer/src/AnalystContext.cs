@@ -54,6 +54,8 @@ namespace Garvatec.Monitor.Windows.Viewer
         private bool m_MinimizedNotificationDisplayed;
 
         private StartupDialog m_StartupDialog;
+        private readonly object m_StartupDialogLock = new object();
+        private bool m_StartupDialogCloseRequested;
 
         /// <summary>
         /// Initializes a new instance of the AnalystContext class.
@@ -470,6 +472,11 @@ namespace Garvatec.Monitor.Windows.Viewer
             // the splash thread's loop can take events the main thread waits for; there it is left out.
             if (m_StartupDialog == null && Type.GetType("Mono.Runtime") == null)
             {
+                lock (m_StartupDialogLock)
+                {
+                    m_StartupDialogCloseRequested = false;
+                }
+
                 Thread showStartDialogThread = new Thread(AsyncShowStartupDialog);
                 // As a background STA thread, the splash cannot keep the process alive and can
                 // host its own message loop.
@@ -483,12 +490,24 @@ namespace Garvatec.Monitor.Windows.Viewer
 
         private void AsyncShowStartupDialog(object state)
         {
+            StartupDialog dialog = null;
             try
             {
-                m_StartupDialog = new StartupDialog();
-                m_StartupDialog.ProgressMonitor = (ProgressMonitorStack)state;
+                dialog = new StartupDialog();
+                dialog.ProgressMonitor = (ProgressMonitorStack)state;
+                // Create the handle on this thread so a close request can be marshaled to it.
+                IntPtr dialogHandle = dialog.Handle;
+                lock (m_StartupDialogLock)
+                {
+                    if (m_StartupDialogCloseRequested)
+                    {
+                        return;
+                    }
+
+                    m_StartupDialog = dialog;
+                }
                 // Runs a separate message loop on the splash thread until the dialog is closed.
-                Application.Run(m_StartupDialog);
+                Application.Run(dialog);
             }
             catch (Exception ex)
             {
@@ -498,25 +517,38 @@ namespace Garvatec.Monitor.Windows.Viewer
             {
                 // The finally clears the field whatever happened in the loop, so
                 // CloseStartupDialog sees null once the splash thread is done.
-                m_StartupDialog.Dispose();
-                m_StartupDialog = null;
+                lock (m_StartupDialogLock)
+                {
+                    m_StartupDialog = null;
+                }
+
+                if (dialog != null)
+                {
+                    dialog.Dispose();
+                }
             }
         }
 
         private void CloseStartupDialog()
         {
-            if (m_StartupDialog != null)
+            lock (m_StartupDialogLock)
             {
-                // The dialog belongs to the splash thread, so closing from the UI thread is
-                // marshaled with BeginInvoke without waiting for it.
-                if (m_StartupDialog.InvokeRequired)
+                m_StartupDialogCloseRequested = true;
+                StartupDialog dialog = m_StartupDialog;
+
+                if (dialog != null)
                 {
-                    MethodInvoker closeDialog = m_StartupDialog.Close;
-                    m_StartupDialog.BeginInvoke(closeDialog);
-                }
-                else
-                {
-                    m_StartupDialog.Close();
+                    // The dialog belongs to the splash thread, so closing from the UI thread is
+                    // marshaled with BeginInvoke without waiting for it.
+                    if (dialog.InvokeRequired)
+                    {
+                        MethodInvoker closeDialog = dialog.Close;
+                        dialog.BeginInvoke(closeDialog);
+                    }
+                    else
+                    {
+                        dialog.Close();
+                    }
                 }
             }
         }
