@@ -64,7 +64,7 @@ namespace Garvatec.Monitor.Windows.Viewer
         {
             // Placeholder {0} becomes the Help folder next to the install directory, and {1}
             // becomes the help library local store path.
-            PerformMSHelpViewerCommand("/silent /content {1} /product \"VS\" /version 100 /locale en-US /brandingPackage dev10.mshc /sourceMedia \"{0}\\helpcontentsetup.msha\""
+            PerformMSHelpViewerCommand("/silent /content \"{1}\" /product \"VS\" /version 100 /locale en-US /brandingPackage dev10.mshc /sourceMedia \"{0}\\helpcontentsetup.msha\""
                , "Install");
         }
 
@@ -75,7 +75,7 @@ namespace Garvatec.Monitor.Windows.Viewer
         {
             // Uses the same template placeholders as install, plus vendor, product and book
             // identifiers that select the content to remove.
-            PerformMSHelpViewerCommand("/silent /content {1} /product \"VS\" /version 100 /locale en-US /uninstall /vendor \"obreVia, Inc\" /productName \"Garvatec\" /mediaBookList \"Garvatec Agent and Analyst\" /brandingPackage dev10.mshc /sourceMedia \"{0}\\helpcontentsetup.msha\"",
+            PerformMSHelpViewerCommand("/silent /content \"{1}\" /product \"VS\" /version 100 /locale en-US /uninstall /vendor \"obreVia, Inc\" /productName \"Garvatec\" /mediaBookList \"Garvatec Agent and Analyst\" /brandingPackage dev10.mshc /sourceMedia \"{0}\\helpcontentsetup.msha\"",
                 "Uninstall");
         }
 
@@ -105,7 +105,7 @@ namespace Garvatec.Monitor.Windows.Viewer
                     // The registry LocalStore value is replaced with the CommonApplicationData
                     // path; the registry read only decides whether the viewer appears to be
                     // installed.
-                    localStore = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Microsoft\\HelpLibrary\\");
+                    localStore = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Microsoft\\HelpLibrary");
                 }
 
                 // The viewer counts as installed only when the Help v1.0 key exists and has a
