@@ -1426,6 +1426,7 @@ namespace Garvatec.Monitor.Windows.Viewer
                 try
                 {
                     RepositoryManager.UserDataPreferences = AnalystContext.Current.UserPreferencesManager.Data;
+                    RepositoryManager.UpgradeEnd += Repository_UpgradeEnd;
 
                     //we now have the event we need our user repository setup so we can mount it.
                     Repository repository = null;
@@ -1454,7 +1455,8 @@ namespace Garvatec.Monitor.Windows.Viewer
                         {
                             currentMonitor.Update("Repairing User Repository...");
                             //try repairing the repository - if that doesn't work going to have to let the exception bubble up
-                            RepositoryManager.MountRepository(new Repository(PathType.ApplicationData), true);
+                            repository = new Repository(PathType.ApplicationData);
+                            RepositoryManager.MountRepository(repository, true);
                         }
                         else
                         {
@@ -1564,7 +1566,8 @@ namespace Garvatec.Monitor.Windows.Viewer
 
         private void Repository_UpgradeEnd(object sender, DatabaseUpgradeEventArgs e)
         {
-            if (e.Result == AsyncTaskResult.Failed)
+            // The arguments are null when the upgrade threw; that error reaches the caller itself.
+            if ((e != null) && (e.Result == AsyncTaskResult.Failed))
             {
                 //shut down!
                 XtraMessageBox.Show(e.Message, "Unable to Upgrade Repository", MessageBoxButtons.OK, MessageBoxIcon.Error);
