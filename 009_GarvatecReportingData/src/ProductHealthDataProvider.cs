@@ -201,7 +201,7 @@ namespace Garvatec.Reporting.Data
                         }
 
                         //now sort by family (in theory, edition if we really gave them detail like family 1, family 1 (Premium)...)
-                        DataView rawView = new DataView(rawOsUsage, null, "[OSFamilyName] asc, [OsServicePack] asc, [OSEditionName] asc", DataViewRowState.CurrentRows);
+                        DataView rawView = new DataView(rawOsUsage, null, "[OSFamilyName] asc, [OSServicePack] asc, [OSEditionName] asc", DataViewRowState.CurrentRows);
 
                         //and finally, roll it up.
                         string currentFamily = null;
