@@ -111,6 +111,7 @@ namespace Garvatec.Server.Data.Entity.Internal.Collections
 
         IEnumerator IEnumerable.GetEnumerator()
         {
+            LazyLoad();
             return ((IEnumerable) wrappedCollection).GetEnumerator();
         }
 
