@@ -69,7 +69,16 @@ namespace Garvatec.Server.Data.Entity.Internal
         {
             lockReuse = databaseProvider.GetLock();
 
-            connection.Open();
+            try
+            {
+                connection.Open();
+            }
+            catch
+            {
+                using (lockReuse) {  }
+                lockReuse = null;
+                throw;
+            }
         }
 
         public override string ConnectionString
