@@ -33,6 +33,11 @@ namespace Garvatec.Server.Data.Entity
         /// <returns>true if there is a match, false if it is not a match.</returns>
         public bool IsMatch(ISessionAnalysis analysis)
         {
+            if (!Enabled) //if we're not enabled, we have definitely not matched
+            {
+                return false;
+            }
+
             // Matches on the session summary and the session's top severity, for use when a
             // session closes.
             return IsMatch(analysis.Session.Summary, analysis.Session.TopSeverity, Garvatec.Server.Data.FilterOperator.GreaterThan);
