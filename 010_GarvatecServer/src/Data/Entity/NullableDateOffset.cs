@@ -54,10 +54,10 @@ namespace Garvatec.Server.Data.Entity
                 return new NullableDateOffset();
             }
 
-            // A local value converts to UTC, and the offset recorded is the server's current
-            // UtcNow minus Now. On a server at UTC+2 that gives -120 minutes, while the
-            // DateTimeOffset overload records +120 for the same zone.
-            return new NullableDateOffset { Date = dateTime.Value.ToUniversalTime(), Offset = (int)(DateTime.UtcNow - DateTime.Now).TotalMinutes };
+            // A local value converts to UTC, and the offset recorded is the server zone's
+            // offset at that date. On a server at UTC+2 that gives +120 minutes, as the
+            // DateTimeOffset overload records for the same zone.
+            return new NullableDateOffset { Date = dateTime.Value.ToUniversalTime(), Offset = Convert.ToInt32(TimeZoneInfo.Local.GetUtcOffset(dateTime.Value).TotalMinutes) };
         }
     }
 }
