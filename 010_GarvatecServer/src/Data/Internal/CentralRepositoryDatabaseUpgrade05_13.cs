@@ -95,8 +95,9 @@ namespace Garvatec.Server.Data.Internal
             int progressCounter = 0;
             using(ProgressMonitor progressMonitor = progressMonitors.NewMonitor(this, "Copying Embedded Database", 30))       //just a majic number guess at how many operations we're going to report progress on
             {
-                // Everything inside runs with the finally below removing the temporary file, the
-                // .preupgrade backup and the upgrade lock, whether the rebuild succeeds or throws.
+                // Everything inside runs with the finally below removing the temporary file and the
+                // upgrade lock, whether the rebuild succeeds or throws, and the .preupgrade backup
+                // once the new file is in place.
                 try
                 {
                     // A leftover temporary file from an earlier failed run is deleted first so the
@@ -278,8 +279,8 @@ namespace Garvatec.Server.Data.Internal
                     //make the changes to the filesystem
                     progressMonitor.Update("Copying files and cleaning up", progressCounter++);
                     // The live file is renamed aside before the new one takes its name; if the
-                    // second move fails, the finally block deletes the backup, so the original
-                    // data does not survive that failure.
+                    // second move fails, the finally block keeps the backup, so the original
+                    // data survives that failure.
                     File.Move(oldProvider.ProviderSettings.DatabaseFileNamePath, oldProvider.ProviderSettings.DatabaseFileNamePath + ".preupgrade");
                     // After this move the temporary path no longer exists, so the temporary-file
                     // cleanup in the finally block does nothing on success.
@@ -291,8 +292,8 @@ namespace Garvatec.Server.Data.Internal
                     if (File.Exists(tempSettings.DatabaseFileNamePath))
                         File.Delete(tempSettings.DatabaseFileNamePath);
 
-                    //delete the old file as well if it exists.
-                    if (File.Exists(oldProvider.ProviderSettings.DatabaseFileNamePath + ".preupgrade"))
+                    //delete the old file as well if it exists and the new file is in place.
+                    if (File.Exists(oldProvider.ProviderSettings.DatabaseFileNamePath + ".preupgrade") && File.Exists(oldProvider.ProviderSettings.DatabaseFileNamePath))
                         File.Delete(oldProvider.ProviderSettings.DatabaseFileNamePath + ".preupgrade");
 
                     //delete any upgrade.lock file
