@@ -73,6 +73,7 @@ namespace Garvatec.Server.Data
                 }
 
                 //at least for now we've got to make sure we've got a central repository
+                EnsureInitialized();
                 EnsureRepositoryInitialized();
 
                 // In single-repository mode this getter also triggers repository opening on first
@@ -353,6 +354,11 @@ namespace Garvatec.Server.Data
                 if (!m_RepositoryInitializing && !m_RepositoryInitialized)
                 {
                     OnRepositoryInitialization(monitors);
+
+                    if (m_HubStatus == HubStatusXml.Failed)
+                    {
+                        m_HubStatus = HubStatusXml.Ready;
+                    }
                 }
 
                 return m_SingleRepository;
@@ -647,9 +653,9 @@ namespace Garvatec.Server.Data
                     if (hubLicense.IsValid)
                     {
                         // A valid license leaves a single-repository hub at Failed on purpose.
-                        // EnsureRepositoryInitialized moves it to Ready only after the repository
-                        // has opened. A multitenant hub is Ready here because its tenant
-                        // repositories open one by one later.
+                        // EnsureRepositoryInitialized or InitializeRepository moves it to Ready
+                        // only after the repository has opened. A multitenant hub is Ready here
+                        // because its tenant repositories open one by one later.
                         m_HubStatus = m_Multitenant ? HubStatusXml.Ready : HubStatusXml.Failed; //a single repository stays failed until it has been opened
                     }
                     else
