@@ -85,6 +85,7 @@ namespace Garvatec.Server.Admin.Tests
             ServerConfiguration saved = new ServerConfiguration(m_FileName);
             Assert.Equal("hub.example.test", saved.Site.HostName);
             Assert.Equal("/Hub/", saved.Site.ApplicationBaseDirectory);
+            Assert.Equal("http://hub.example.test/Hub/", saved.Site.BaseAddress());
         }
 
         private static T Find<T>(Control parent, string name) where T : Control

@@ -137,6 +137,9 @@ namespace Garvatec.Server.Data
                 baseUrl.AppendFormat(":{0}", port);
             }
 
+            if (applicationBaseDirectory != null)
+                applicationBaseDirectory = applicationBaseDirectory.Trim('/');
+
             if (!string.IsNullOrEmpty(applicationBaseDirectory))
             {
                 baseUrl.Append("/" + applicationBaseDirectory + "/");
