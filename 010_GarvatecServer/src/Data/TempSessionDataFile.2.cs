@@ -103,10 +103,9 @@ namespace Garvatec.Server.Data
                 //reconstitute this file
                 m_ContentType = existingFileData.ContentType;
                 m_FileSize = existingFileData.FileSize;
-                // This reads the property, which returns the field itself, still zero during
-                // construction, so a reloaded file always starts with no validated bytes
-                // regardless of what was saved.
-                m_ValidBytesReceived = this.ValidBytesReceived;
+                // The validated byte count is restored from the saved metadata so the upload can
+                // resume where it left off.
+                m_ValidBytesReceived = existingFileData.ValidBytesReceived;
                 m_ClientHostId = existingFileData.ClientHostId;
                 m_SessionId = existingFileData.SessionId;
                 m_FileId = existingFileData.FileId;
@@ -461,6 +460,7 @@ namespace Garvatec.Server.Data
                 "A temporary session file was reset as requested.\r\nClient Id: {0}\r\nSession Id: {1}\r\nFile Id: {2}\r\n",
                 m_ClientHostId, m_SessionId, m_FileId);
 
+            m_ValidBytesReceived = 0;
             m_IsDirty = false;
             // Unlike Remove, this marks the object as new and raises no Removed event, so the
             // manager keeps tracking it.
@@ -645,6 +645,8 @@ namespace Garvatec.Server.Data
                         File.Delete(LocalFileNamePath);
                         File.Move(remapFilename, LocalFileNamePath);
                     }
+
+                    throw;
                 }
 
                 // In case we finished off without an exception - delete the originial compressed file to
