@@ -30,6 +30,28 @@ namespace Garvatec.Server.Service.Tests
             }
         }
 
+        [Fact]
+        public void MessagesQueuedAfterAStopAreAllSent()
+        {
+            using (TestRepository hub = new TestRepository())
+            using (SmtpReceiver smtp = new SmtpReceiver())
+            {
+                hub.Configuration.Email.Server = "127.0.0.1";
+                hub.Configuration.Email.Port = smtp.Port;
+                using (MailMessageQueue queue = new MailMessageQueue(hub.Configuration.Email))
+                {
+                    queue.Stop();
+                    queue.EnqueueMessage("ops@localhost", "hub@localhost", "First", "Body", false);
+                    queue.EnqueueMessage("ops@localhost", "hub@localhost", "Second", "Body", false);
+
+                    string data;
+                    Assert.True(smtp.Messages.TryTake(out data, TimeSpan.FromSeconds(30)));
+                    Assert.True(smtp.Messages.TryTake(out data, TimeSpan.FromSeconds(30)));
+                    Assert.Equal(0, queue.Count);
+                }
+            }
+        }
+
         /// <summary>
         /// A message the mail server cannot be reached for is logged and dropped, and the queue goes on to the next.
         /// </summary>

@@ -121,11 +121,12 @@ namespace Garvatec.Server.Mail
         #endregion
 
         /// <summary>
-        /// Starts at most one pool thread; the flag is cleared by the worker only when it finds the
-        /// queue empty.
+        /// Starts at most one pool thread; the flag is cleared by the worker when it finds the
+        /// queue empty or when it stops. Queuing messages resumes processing after a stop.
         /// </summary>
         private void EnsureBackgroundClientActive()
         {
+            m_ShutDown = false;
             lock (m_SmtpLock)
             {
                 if (m_BackgroundClientActive == false)
@@ -183,6 +184,16 @@ namespace Garvatec.Server.Mail
                         message.Dispose();  //cleans up any open attachments.
                     }
                 } while ((message != null) && (m_ShutDown == false));
+
+                // A worker leaving because of a stop still holds the flag; release it so a later enqueue starts a worker.
+                if (message != null)
+                {
+                    lock (m_Lock)
+                    {
+                        m_BackgroundClientActive = false;
+                        if ((m_ShutDown == false) && (m_MessageQueue.Count > 0)) EnsureBackgroundClientActive();
+                    }
+                }
             }
             catch(Exception ex)
             {
