@@ -49,7 +49,7 @@ namespace Garvatec.Server.Service.Tests
         }
 
         /// <summary>
-        /// An attachment that is not a package is ignored; the message is still taken off the server.
+        /// An attachment that is not a package is ignored, leaving no file behind; the message is still taken off the server.
         /// </summary>
         [Fact]
         public void AttachmentThatIsNoPackageIsIgnored()
@@ -58,9 +58,11 @@ namespace Garvatec.Server.Service.Tests
             using (Pop3Mailbox pop3 = new Pop3Mailbox(MessageWith(new byte[] { 1, 2, 3, 4 })))
             using (RepositoryMailEngine engine = new RepositoryMailEngine(hub.Context))
             {
+                string[] tempFiles = Directory.GetFiles(Path.GetTempPath());
                 CheckMailbox(hub, engine, pop3.Port);
                 Assert.Equal(0, pop3.Count);
                 Assert.Null(engine.PackageQueue.Peek());
+                Assert.Empty(Directory.GetFiles(Path.GetTempPath()).Except(tempFiles));
             }
         }
 

@@ -192,7 +192,7 @@ namespace Garvatec.Server.Mail
                     "We will decode it and see if it is a package or some other sort of attachment.\r\nMessage Id:{0}\r\nMailbox:\r\n{1}", message.MessageId, m_Mailbox);
 
                 // On success the temp file path is handed to the package queue and is not deleted
-                // here, so the queue then owns the file. Only the exception path below removes it.
+                // here, so the queue then owns the file. In every other case it is removed here.
                 string tempFileName = Path.GetTempFileName();
 
                 try
@@ -231,6 +231,8 @@ namespace Garvatec.Server.Mail
                     {
                         Log.Write(LogMessageSeverity.Verbose, "Loupe.Server.Mail.Client", "Message attachment is not a package, will be ignored.",
                             "Message Id:{0}\r\nTemporary file: {1}\r\nMailbox:\r\n{2}", message.MessageId, tempFileName, m_Mailbox);
+
+                        File.Delete(tempFileName);
                     }
                 }
                 catch (Exception ex)
