@@ -324,7 +324,7 @@ namespace Garvatec.Server.Management
                 // example, a request that sanitizes to the name of an existing tenant is rejected
                 // even though the raw strings differ.
                 string sanitizedTenantName = FileSystemTools.SanitizeDirectoryName(tenantName);
-                existingTenant = context.Set<TenantRepository>().FirstOrDefault(r => r.Name == sanitizedTenantName);
+                existingTenant = context.Set<TenantRepository>().FirstOrDefault(r => r.Name == sanitizedTenantName || r.FileRepositoryPath == sanitizedTenantName);
                 if (existingTenant != null)
                     throw new InvalidOperationException("There is already a tenant called " + sanitizedTenantName + " which is too similar to the requested name of " + tenantName);
 
@@ -548,11 +548,11 @@ namespace Garvatec.Server.Management
                     // m_Database is set only after validation succeeds, so a failed validation is
                     // retried on the next access.
                     m_Database = database;
-                }
 
-                // RefreshStatus runs while m_Lock is held; Monitor locks are re-entrant, so its
-                // own nested Validate call on this thread does not deadlock.
-                RefreshStatus();
+                    // RefreshStatus runs while m_Lock is held; Monitor locks are re-entrant, so its
+                    // own nested Validate call on this thread does not deadlock.
+                    RefreshStatus();
+                }
             }
         }
 
