@@ -324,7 +324,7 @@ namespace Garvatec.Server.Management
                             System.Threading.Monitor.Wait(m_InitializingLock);
                         }
                     }
-                    else
+                    else if (!m_Initialized)
                     {
                         //this is the first thread, so we signal that we are now initializing
                         // and that all other threads should wait
