@@ -968,7 +968,7 @@ namespace Garvatec.Server.Management
 
             if (removeIndex > -1)
             {
-                OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, -1, removeIndex));
+                OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, removeIndex));
             }
 
             return removeSucceeded;
@@ -1168,7 +1168,7 @@ namespace Garvatec.Server.Management
         /// ThreadStatic fields are never initialized per thread. Every thread's first read sees
         /// false, whatever this initializer says.
         /// </summary>
-        [ThreadStatic] private bool t_IsInitializer = false; //tells whether this thread is the one doing the initial load or not.
+        [ThreadStatic] private static bool t_IsInitializer; //tells whether this thread is the one doing the initial load or not.
         /// <summary>
         /// It is volatile so the unlocked fast-path check sees the value written by the loading
         /// thread.
