@@ -325,26 +325,29 @@ Event: {0}
         }
 
         /// <summary>
-        /// Creates missing entries as a side effect. The dictionaries are plain and unlocked, yet
-        /// consumers call this concurrently with each other.
+        /// Creates missing entries as a side effect. The dictionaries are plain, so access is
+        /// locked because consumers call this concurrently with each other.
         /// </summary>
         private IList<IQueuedEventSubscriber> GetSubscribers(string sourceName, string eventName)
         {
-            Dictionary<string, List<IQueuedEventSubscriber>> sourceSubscribers;
-            if (!m_EventSubscriptions.TryGetValue(sourceName, out sourceSubscribers))
+            lock (m_EventSubscriptions)
             {
-                sourceSubscribers = new Dictionary<string, List<IQueuedEventSubscriber>>(StringComparer.OrdinalIgnoreCase);
-                m_EventSubscriptions.Add(sourceName, sourceSubscribers);
-            }
+                Dictionary<string, List<IQueuedEventSubscriber>> sourceSubscribers;
+                if (!m_EventSubscriptions.TryGetValue(sourceName, out sourceSubscribers))
+                {
+                    sourceSubscribers = new Dictionary<string, List<IQueuedEventSubscriber>>(StringComparer.OrdinalIgnoreCase);
+                    m_EventSubscriptions.Add(sourceName, sourceSubscribers);
+                }
 
-            List<IQueuedEventSubscriber> subscribers;
-            if (!sourceSubscribers.TryGetValue(eventName, out subscribers))
-            {
-                subscribers = new List<IQueuedEventSubscriber>();
-                sourceSubscribers.Add(eventName, subscribers);
-            }
+                List<IQueuedEventSubscriber> subscribers;
+                if (!sourceSubscribers.TryGetValue(eventName, out subscribers))
+                {
+                    subscribers = new List<IQueuedEventSubscriber>();
+                    sourceSubscribers.Add(eventName, subscribers);
+                }
 
-            return subscribers;
+                return subscribers;
+            }
         }
 
         private void DisposeSubscribers()
