@@ -65,5 +65,21 @@ namespace Garvatec.Server.Service.Tests
                 }
             }
         }
+
+        [Fact]
+        public void IssueUpdateIsProcessedWhenItsAssigneeHasNoAddress()
+        {
+            using (TestRepository hub = new TestRepository())
+            using (MailMessageQueue queue = new MailMessageQueue(hub.Configuration.Email))
+            {
+                NotificationEngine engine = (NotificationEngine)Activator.CreateInstance(typeof(NotificationEngine), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { hub.Repository, queue }, null);
+                UserProfile assignee = new UserProfile { Id = Guid.NewGuid(), UserName = "dev" };
+                Issue issue = new Issue { Id = Guid.NewGuid(), Caption = "Upload fails", AssignedUserId = assignee.Id, AssignedTo = assignee };
+
+                // Another user updates the issue, so its assignee is told when they have an address.
+                engine.Process(issue, Garvatec.Server.Data.NotificationEvent.IssueUpdate, Guid.NewGuid());
+                Assert.Equal(0, queue.Count);
+            }
+        }
     }
 }

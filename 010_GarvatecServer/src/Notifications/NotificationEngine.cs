@@ -191,12 +191,18 @@ namespace Garvatec.Server.Notifications
             {
                 //and if the user who active the event isn't the one assigned to the issue, then notify them even if they don't match the rule itself.
                 NotificationRequest message = new NotificationRequest(timeZone, baseUrl, issue, notificationEvent, userId);
-                // Unlike rule targets, the assignee's e-mail address is not checked for blanks
-                // before being added.
+                // Like rule targets, an assignee with a blank e-mail address is skipped.
                 UserProfile user = issue.AssignedTo;
 
-                Log.Write(LogMessageSeverity.Verbose, "Loupe.Server.Notification", "Adding " + user.EmailAddress + " to notification list for issue because the issue is assigned to them", "Issue: {0} Event: {1}", issue.Caption, notificationEvent);
-                SafeAddTarget(notificationMessages, message, user);
+                if (string.IsNullOrWhiteSpace(user.EmailAddress))
+                {
+                    Log.Write(LogMessageSeverity.Warning, "Loupe.Server.Notification", "Notification target is missing its email address and can't be used", "The assigned user '{0}' ({1}) has no email address, so we'll skip it.", user.Id, user.UserCaption);
+                }
+                else
+                {
+                    Log.Write(LogMessageSeverity.Verbose, "Loupe.Server.Notification", "Adding " + user.EmailAddress + " to notification list for issue because the issue is assigned to them", "Issue: {0} Event: {1}", issue.Caption, notificationEvent);
+                    SafeAddTarget(notificationMessages, message, user);
+                }
             }
 
             return new List<NotificationRequest>(notificationMessages.Values);
