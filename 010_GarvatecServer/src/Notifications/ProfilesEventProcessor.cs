@@ -135,7 +135,7 @@ namespace Garvatec.Server.Notifications
 
 				if (userRepoMap != null)
 				{
-					ctx.Entry(userRepoMap).State = EntityState.Modified;
+					ctx.Entry(userRepoMap).State = EntityState.Deleted;
 					ctx.SaveChanges();
 				}
 			}
