@@ -159,6 +159,11 @@ namespace Garvatec.Server.Security
           // The account is approved immediately, so the user can sign in without a separate
           // approval step.
           membership = CreateUser(userName, password, userName, String.Empty, String.Empty, true, null, out status);
+
+          if (status != MembershipCreateStatus.Success || membership == null)
+          {
+            throw new MembershipCreateUserException(status);
+          }
         }
         else
         {
@@ -251,6 +256,7 @@ namespace Garvatec.Server.Security
           // No propagation argument is passed, so the default DoNotPropogate applies and only this
           // repository is changed.
           UpdateProfile(profile, null);
+          _profileProvider.ReinstateProfile(userName);
 
           //fixing the password if we needed to, since if it was missing we may not have known it.
           if (string.IsNullOrWhiteSpace(profile.Password))
@@ -260,12 +266,16 @@ namespace Garvatec.Server.Security
             ResetPassword(userName, password, true);
           }
         }
+        else if (profile.Deleted)
+        {
+          Monitor.Log.Write(Analyst.Data.LogMessageSeverity.Information, "Loupe.Security.Membership", "Undeleting the user profile", "Tenant: {0}\r\nName: {1}", tenantName, userName);
+          _profileProvider.ReinstateProfile(userName);
+        }
       }
       else if (profile.Deleted) //just flip the deleted flag for that one repository
       {
         Monitor.Log.Write(Analyst.Data.LogMessageSeverity.Information, "Loupe.Security.Membership", "Undeleting the user profile", "Tenant: {0}\r\nName: {1}", tenantName, userName);
-        profile.Deleted = false;
-        UpdateProfile(profile, null);
+        _profileProvider.ReinstateProfile(userName);
       }
     }
 
