@@ -98,6 +98,20 @@ namespace Garvatec.Server.Tests
         }
 
         [Fact]
+        public void DeletedUserIsNotValidated()
+        {
+            using (TestRepository test = new TestRepository())
+            {
+                GarvatecMembershipProvider membership = Membership(test);
+                MembershipCreateStatus status;
+                membership.CreateUser("ann", "secret1", "ann@example.com", null, null, true, null, out status);
+
+                Assert.True(membership.DeleteUser("ann", false));
+                Assert.False(membership.ValidateUser("ann", "secret1"));
+            }
+        }
+
+        [Fact]
         public void UserIsLockedOutAfterTheAllowedFailures()
         {
             using (TestRepository test = new TestRepository())

@@ -361,11 +361,11 @@ namespace Garvatec.Server.Security
                     return false; //no user found with that username, fail
                 }
 
-                //check to see if the user is approved or not
-                if (user.IsApproved == false)
+                //check to see if the user is approved and active or not
+                if (user.IsApproved == false || user.Deleted)
                 {
                     //user isn't allowed to log in
-                    Log.Write(LogMessageSeverity.Warning, "Loupe.Security.Membership", "User failed validation because the user was not approved", "User Name: {0}", username);
+                    Log.Write(LogMessageSeverity.Warning, "Loupe.Security.Membership", "User failed validation because the user was not approved or is deleted", "User Name: {0}", username);
                     return false;
                 }
 
