@@ -355,10 +355,11 @@ namespace Garvatec.Server
 							RepositoryMailEngine mailEngine;
 							lock (s_Lock)
 							{
-								// Unlike the other engines, the mail engine is created anew on
-								// each pass, replacing any engine left from an earlier failed
-								// attempt.
-								s_MailEngine = new RepositoryMailEngine(s_ServerContext);
+								// Like the other engines, the mail engine is reused across
+								// retries, so an engine left from an earlier failed attempt is
+								// started again rather than duplicated.
+								if (s_MailEngine == null)
+									s_MailEngine = new RepositoryMailEngine(s_ServerContext);
 								mailEngine = s_MailEngine;
 								Monitor.PulseAll(s_Lock);
 								    //wake up anyone waiting to know that we're down.
