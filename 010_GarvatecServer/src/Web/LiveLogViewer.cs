@@ -322,6 +322,7 @@ namespace Garvatec.Server.Web
             CheckBox chkShowMethodInfo = new CheckBox();
             chkShowMethodInfo.ID = "chkShowMethodInfo";
             chkShowMethodInfo.Text = "Show Method Info";
+            chkShowMethodInfo.Checked = this.ShowMethodInfo;
             chkShowMethodInfo.CheckedChanged += new EventHandler(chkShowMethodInfo_CheckedChanged);
             chkShowMethodInfo.AutoPostBack = true;
             checkBoxParent.Controls.Add(chkShowMethodInfo);
@@ -347,6 +348,8 @@ namespace Garvatec.Server.Web
             cboMinSeverity.Items.Add(new ListItem("Error", LogMessageSeverity.Error.ToString()));
             cboMinSeverity.Items.Add(new ListItem("Critical", LogMessageSeverity.Critical.ToString()));
             cboMinSeverity.SelectedIndex = 0;
+            ListItem selectedSeverity = cboMinSeverity.Items.FindByValue(this.MinSeverity.ToString());
+            if (selectedSeverity != null) cboMinSeverity.SelectedValue = selectedSeverity.Value;
             severityParent.Controls.Add(cboMinSeverity);
 
             //last updated label (as of)
