@@ -327,7 +327,7 @@ namespace Garvatec.Server.Web
         private static bool ParseCustomerCommand(HttpContext context, SessionDataRequest currentRequest, LinkedListNode<string> currentToken)
         {
             bool success = true;
-            string customerUrl = currentToken.Value;
+            string customerUrl = (currentToken == null) ? null : currentToken.Value;
             Tenant customer = null;
             if (s_ServerManager != null)
             {
@@ -371,8 +371,18 @@ namespace Garvatec.Server.Web
                             }
                             currenToken = currenToken.Next;
                         }
-                        string fullPath = context.Request.Url.AbsolutePath;
-                        string requestedFile = fullPath.Substring(serverHitPath.Length);
+                        string fullPath = VirtualPathUtility.ToAppRelative(context.Request.Url.AbsolutePath);
+                        if (fullPath.StartsWith("~/"))
+                        {
+                            fullPath = fullPath.Substring(2);
+                        }
+                        string[] pathParts = fullPath.Split(s_PathDelimiters, StringSplitOptions.RemoveEmptyEntries);
+                        int prefixCount = serverHitPath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Length;
+                        string requestedFile = (prefixCount < pathParts.Length) ? string.Join("/", pathParts, prefixCount, pathParts.Length - prefixCount) : string.Empty;
+                        if ((requestedFile.Length > 0) && (fullPath.EndsWith("/") || fullPath.EndsWith(@"\")))
+                        {
+                            requestedFile = requestedFile + "/";
+                        }
                         switch (currentToken.Next.Value)
                         {
                             case "SITE":
