@@ -225,7 +225,10 @@ namespace Garvatec.Server.Admin.TreeNodes
                 return;
             }
 
-            m_WebSiteController.StartTest(); //starts the async test w/timer to web page
+            if (m_WebSiteController != null)
+            {
+                m_WebSiteController.StartTest(); //starts the async test w/timer to web page
+            }
 
             //Create the top level node for server
             ServerTreeNode serverNode = new ServerTreeNode(Container, m_Context, m_Repository, m_WebSiteController, m_ServiceController);
