@@ -97,6 +97,16 @@ namespace Garvatec.Server.Admin.Tests
         }
 
         [Fact]
+        public void TheRepositoryViewOffersNoPasswordChangeBeforeAPasswordIsTyped()
+        {
+            using (RepositoryView view = new RepositoryView())
+            {
+                view.Initialize(m_Context, m_Repository);
+                Assert.False(Find<Button>(view, "btnChangePassword").Enabled);
+            }
+        }
+
+        [Fact]
         public void TheServerNodeHoldsTheLiveSessionsMailAndAddInNodesWithTheirViews()
         {
             using (TestContainer container = new TestContainer())

@@ -191,9 +191,9 @@ namespace Garvatec.Server.Admin.Views
                 // that is not in the list shows no selection.
                 cboDefaultTimeZone.EditValue = m_Repository.GetRepositorySettings().DefaultTimeZoneCode;
                 cboDefaultTimeZone.Enabled = true;
-                // Validation just turned this button off because both boxes are empty, so this
-                // turns it back on even with no password typed.
-                btnChangePassword.Enabled = true;
+                // Validation just turned this button off because both boxes are empty, so it
+                // stays off until a matching password is typed.
+                btnChangePassword.Enabled = false;
             }
         }
         
