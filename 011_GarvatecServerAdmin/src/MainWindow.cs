@@ -1010,6 +1010,13 @@ namespace Garvatec.Server.Admin
 
         private void ServiceControllerOnStatusChanging(object sender, EventArgs eventArgs)
         {
+            // The service control may report from a worker thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler(ServiceControllerOnStatusChanging), sender, eventArgs);
+                return;
+            }
+
             // Both buttons are disabled while the service changes state. StatusChanged re-enables
             // them from the new status.
             serviceStartButtonItem.Enabled = false;
@@ -1018,6 +1025,12 @@ namespace Garvatec.Server.Admin
 
         private void ServiceControllerOnStatusChanged(object sender, EventArgs eventArgs)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler(ServiceControllerOnStatusChanged), sender, eventArgs);
+                return;
+            }
+
             DisplayServiceStatus();
         }
         #endregion

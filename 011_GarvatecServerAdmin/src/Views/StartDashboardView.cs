@@ -420,6 +420,12 @@ namespace Garvatec.Server.Admin.Views
 
         private void SiteControlOnStatusChanging(object sender, EventArgs e)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler(SiteControlOnStatusChanging), sender, e);
+                return;
+            }
+
             btnWebSiteTest.Enabled = false;
         }
 
@@ -437,6 +443,12 @@ namespace Garvatec.Server.Admin.Views
         {
             // Start is disabled as soon as a transition begins, which blocks repeated start
             // requests. DisplayService re-enables it only if the new status is Stopped.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler(ServiceControlOnStatusChanging), sender, eventArgs);
+                return;
+            }
+
             btnServiceStart.Enabled = false;
         }
 
