@@ -197,7 +197,7 @@ namespace Garvatec.Server.Admin.Wizards
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(573, 387);
             this.ControlBox = false;
-            this.Controls.Add(this.performChangesPage);
+            this.wizardControl.Controls.Add(this.performChangesPage);
             this.Controls.Add(this.wizardControl);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
