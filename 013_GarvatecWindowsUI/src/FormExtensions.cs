@@ -113,11 +113,11 @@ namespace Garvatec.Windows.UI
             bool valid = true;
             value = 0;
 
-            // NumberStyles.Any with the current UI culture accepts group separators, currency
+            // NumberStyles.Any with the current culture accepts group separators, currency
             // symbols and a sign. For example, "1,000" parses to 1000 under an English culture.
             // When TryParse fails it leaves value at zero.
             if ((string.IsNullOrEmpty(textBox.Text) == false) &&
-                int.TryParse(textBox.Text, NumberStyles.Any, CultureInfo.CurrentUICulture, out value))
+                int.TryParse(textBox.Text, NumberStyles.Any, CultureInfo.CurrentCulture, out value))
             {
                 //input was accepted - ensure it falls in saneville
                 if ((value < lowerBound) || (value > upperBound))
@@ -156,7 +156,7 @@ namespace Garvatec.Windows.UI
 
             // Same parsing rules as ValidateAsInt, widened to the long range.
             if ((string.IsNullOrEmpty(textBox.Text) == false) &&
-                long.TryParse(textBox.Text, NumberStyles.Any, CultureInfo.CurrentUICulture, out value))
+                long.TryParse(textBox.Text, NumberStyles.Any, CultureInfo.CurrentCulture, out value))
             {
                 //input was accepted - ensure it falls in saneville
                 if ((value < lowerBound) || (value > upperBound))
