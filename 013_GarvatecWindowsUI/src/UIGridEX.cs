@@ -993,6 +993,12 @@ namespace Garvatec.Windows.UI
         private void ActionResetRowFilter()
         {
             Trace.TraceInformation("Reset Row Filter requested");
+            if ((m_CurTable != null) && !ReferenceEquals(m_CurTable, RootTable))
+            {
+                m_SubTableUserFilters.Remove(m_CurTable);
+                SetFilter();
+                return;
+            }
             SetUserFilter(null); //raises the user event
         }
 
@@ -1086,9 +1092,9 @@ namespace Garvatec.Windows.UI
                     }
 
                     // Builds the culture's short date followed by a time with milliseconds. For
-                    // example, under en-US the format is "M/d/yyyy hh:mm:ss.fff". Here "hh" is the
-                    // 12-hour clock and no AM/PM marker is included.
-                    column.FormatString = string.Format("{0} hh{1}mm{1}ss.fff", dtfi.ShortDatePattern, dtfi.TimeSeparator);
+                    // example, under en-US the format is "M/d/yyyy HH:mm:ss.fff". Here "HH" is the
+                    // 24-hour clock, so no AM/PM marker is needed.
+                    column.FormatString = string.Format("{0} HH{1}mm{1}ss.fff", dtfi.ShortDatePattern, dtfi.TimeSeparator);
                 }
                 else
                 {
@@ -1281,6 +1287,7 @@ namespace Garvatec.Windows.UI
 
             m_MandatoryFilter = newFilter;
 
+            m_CurTable = RootTable;
             SetFilter();
 
             OnMandatoryFilterChanged();
@@ -1288,7 +1295,7 @@ namespace Garvatec.Windows.UI
 
         /// <summary>
         /// Replaces the grid-wide user filter. Only when the reference differs does it re-apply the
-        /// filter to the current table and raise UserFilterChanged.
+        /// filter to the root table and raise UserFilterChanged.
         /// </summary>
         private void SetUserFilter(GridEXFilterCondition newFilter)
         {
@@ -1301,6 +1308,7 @@ namespace Garvatec.Windows.UI
 
             m_UserFilter = newFilter;
 
+            m_CurTable = RootTable;
             SetFilter();
 
             OnUserFilterChanged();
@@ -2299,10 +2307,43 @@ namespace Garvatec.Windows.UI
         private void _uicShowThisCol_Click(object sender, ItemClickEventArgs e)
         {
             BarItem item = e.Item;
-            // Looks the column up in the table that was last clicked. Columns hidden in other
-            // tables will only be found while that same table is the current one.
-            GridEXColumn column = m_CurTable.Columns[(string) item.Tag];
-            column.Visible = true;
+            // Looks the column up in the table that was last clicked, and otherwise in any table
+            // where a column with that key is hidden.
+            string key = (string) item.Tag;
+            GridEXColumn column = (m_CurTable == null) ? null : m_CurTable.Columns[key];
+            if ((column == null) || column.Visible)
+            {
+                column = FindHiddenColumn(RootTable, key);
+            }
+            if (column != null)
+            {
+                column.Visible = true;
+            }
+        }
+
+        private static GridEXColumn FindHiddenColumn(GridEXTable table, string key)
+        {
+            if (table == null)
+            {
+                return null;
+            }
+
+            GridEXColumn column = table.Columns[key];
+            if ((column != null) && !column.Visible)
+            {
+                return column;
+            }
+
+            foreach (GridEXTable childTable in table.ChildTables)
+            {
+                column = FindHiddenColumn(childTable, key);
+                if (column != null)
+                {
+                    return column;
+                }
+            }
+
+            return null;
         }
 
         private void _uicHideCurColumn_Click(object sender, ItemClickEventArgs itemClickEventArgs)
@@ -2367,11 +2408,12 @@ namespace Garvatec.Windows.UI
         /// <summary>
         /// A new root table does not carry the group-count total. Removing it first and then adding
         /// it back re-applies the current setting without adding a second copy. This works on
-        /// whatever m_CurTable is at that point.
+        /// the new root table.
         /// </summary>
         private void base_RootTableChanged(object sender, EventArgs e)
         {
             //whenever the root table changes, we have to add whatever extra stuff we do.
+            m_CurTable = RootTable;
             if (m_DisplayGroupCount)
             {
                 //remove it (if it exists) so we don't double up
@@ -2421,7 +2463,8 @@ namespace Garvatec.Windows.UI
                 else
                 {
                     // A hidden column gets an entry in Show Column whose Tag holds the column key.
-                    // _uicShowThisCol_Click uses that key to find the column in the current table.
+                    // _uicShowThisCol_Click uses that key to find the column in the current table,
+                    // or else in the table where it is hidden.
                     var newBar = new BarButtonItem(m_BarManager, curColumn.Caption);
                     newBar.Tag = curColumn.Key;
                     m_ShowColumnFly.AddItem(newBar);

@@ -16,6 +16,12 @@ namespace Garvatec.Windows.UI.Tests
             public int Severity { get; set; }
         }
 
+        public class Folder
+        {
+            public string Caption { get; set; }
+            public BindingList<Message> Messages { get; set; }
+        }
+
         private class ClickableGrid : UIGridEX
         {
             public void RightClick(int x, int y)
@@ -123,6 +129,32 @@ namespace Garvatec.Windows.UI.Tests
 
                 Assert.True(grid.IsFiltered);
                 Assert.Equal(new[] { "started" }, Captions(grid));
+            }
+        }
+
+        [Fact]
+        public void UserFilterSetAfterARightClickOnAChildRowFiltersTheTopRows()
+        {
+            using (var form = new Form { Width = 400, Height = 300 })
+            using (var grid = new ClickableGrid { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(grid);
+                grid.BarManager = new BarManager();
+                grid.Hierarchical = true;
+                grid.RootTable.ChildTables.Add(new GridEXTable { DataMember = "Messages" });
+                grid.DataSource = new BindingList<Folder>
+                {
+                    new Folder { Caption = "web", Messages = Messages() },
+                    new Folder { Caption = "batch", Messages = Messages() }
+                };
+                grid.ExpandRecords();
+                form.Show();
+
+                int y = Enumerable.Range(0, 200).First(point => grid.RowPositionFromPoint(10, point) == 1);
+                grid.RightClick(10, y);
+                grid.UserFilter = new GridEXFilterCondition(grid.RootTable.Columns["Caption"], ConditionOperator.Equal, "batch");
+
+                Assert.Equal(new[] { "batch" }, grid.GetDataRows().Select(row => row.Cells["Caption"].Text).ToArray());
             }
         }
 
