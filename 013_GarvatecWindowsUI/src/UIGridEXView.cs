@@ -133,47 +133,51 @@ namespace Garvatec.Windows.UI
                 baseGrid.SuspendBinding();
             }
             baseGrid.SuspendLayout();
-
-            // Existing groups and sorts are cleared first, so the view replaces the grid's
-            // configuration rather than adding to it.
-            table.Groups.Clear();
-            table.SortKeys.Clear();
-
-            foreach (UIGridEXViewGroup curGroup in m_GroupByList)
+            try
             {
-                // Columns are looked up by key. Groups are added in list order, with the first
-                // entry outermost.
-                GridEXGroup newGroup = new GridEXGroup(table.Columns[curGroup.ColumnName], curGroup.SortOrder, curGroup.GroupInterval);
-                table.Groups.Add(newGroup);
-            }
+                // Existing groups and sorts are cleared first, so the view replaces the grid's
+                // configuration rather than adding to it.
+                table.Groups.Clear();
+                table.SortKeys.Clear();
 
-            foreach (UIGridEXViewGroup curSortKey in m_SortByList)
-            {
-                table.SortKeys.Add(curSortKey.ColumnName, curSortKey.SortOrder);
-            }
+                foreach (UIGridEXViewGroup curGroup in m_GroupByList)
+                {
+                    // Columns are looked up by key. Groups are added in list order, with the first
+                    // entry outermost.
+                    GridEXGroup newGroup = new GridEXGroup(table.Columns[curGroup.ColumnName], curGroup.SortOrder, curGroup.GroupInterval);
+                    table.Groups.Add(newGroup);
+                }
 
-            // Positions are assigned 0, 1, 2… in preference order. Columns with no preference keep
-            // their own positions and visibility.
-            int i = 0;
-            foreach (UIGridEXColumnPreference curColumn in m_ColumnPreferences)
-            {
-                var newColumn = table.Columns[curColumn.ColumnName];
-                newColumn.Position = i++;
-                newColumn.Visible = curColumn.Visible;
-            }
+                foreach (UIGridEXViewGroup curSortKey in m_SortByList)
+                {
+                    table.SortKeys.Add(curSortKey.ColumnName, curSortKey.SortOrder);
+                }
 
-            if (CollapseGroups)
-            {
-                baseGrid.CollapseGroups();
-            }
+                // Positions are assigned 0, 1, 2… in preference order. Columns with no preference keep
+                // their own positions and visibility.
+                int i = 0;
+                foreach (UIGridEXColumnPreference curColumn in m_ColumnPreferences)
+                {
+                    var newColumn = table.Columns[curColumn.ColumnName];
+                    newColumn.Position = i++;
+                    newColumn.Visible = curColumn.Visible;
+                }
 
-            //turn change signalling back on now that we've finished fiddling around.
-            if (baseGrid.BoundMode == BoundMode.Bound)
-            {
-                table.GridEX.ResumeBinding();
+                if (CollapseGroups)
+                {
+                    baseGrid.CollapseGroups();
+                }
             }
-            // ResumeLayout(true) applies the pending layout at once.
-            baseGrid.ResumeLayout(true);
+            finally
+            {
+                //turn change signalling back on now that we've finished fiddling around.
+                if (baseGrid.BoundMode == BoundMode.Bound)
+                {
+                    table.GridEX.ResumeBinding();
+                }
+                // ResumeLayout(true) applies the pending layout at once.
+                baseGrid.ResumeLayout(true);
+            }
 
             //Now see if we can position on the row we were positioned over before we did this.        
             if (oldDataRow != null)

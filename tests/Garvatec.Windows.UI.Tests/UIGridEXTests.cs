@@ -108,6 +108,24 @@ namespace Garvatec.Windows.UI.Tests
         }
 
         [Fact]
+        public void AViewNamingAMissingColumnLeavesTheGridFollowingItsData()
+        {
+            using (var grid = new UIGridEX())
+            {
+                BindingList<Message> messages = Messages();
+                grid.DataSource = messages;
+                var old = new UIGridEXView("old");
+                old.Columns.Add(new UIGridEXColumnPreference("Source") { Visible = true });
+                grid.Views.Add(old.Name, old);
+
+                Record.Exception(() => grid.SetView("old"));
+                messages.Add(new Message { Caption = "stopped", Severity = 3 });
+
+                Assert.Equal(4, grid.RecordCount);
+            }
+        }
+
+        [Fact]
         public void RightClickOnACellOffersToFilterByItsValue()
         {
             using (var form = new Form { Width = 400, Height = 300 })
