@@ -80,6 +80,13 @@ namespace Garvatec.Windows.UI
 				// counts.
 				UpdateProgress(this.Text, 0, 0);
 
+				// The handle must exist before the task is queued so CloseForm can marshal to the
+				// UI thread even if the task finishes before ShowDialog runs.
+				if (!this.IsHandleCreated)
+				{
+					this.CreateHandle();
+				}
+
 				// set up the actual script to run once callback is set
 				ThreadPool.QueueUserWorkItem(new WaitCallback(AsyncTaskExec), new object[] { callBack, arguments });
 
