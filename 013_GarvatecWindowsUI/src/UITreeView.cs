@@ -190,8 +190,10 @@ namespace Garvatec.Windows.UI
         /// </summary>
         public void CheckAll()
         {
-            // Throws NullReferenceException on an empty tree, because RootNode is then null.
+            // Does nothing on an empty tree, because RootNode is then null.
             TreeNode rootNode = RootNode;
+            if (rootNode == null)
+                return;
             rootNode.Checked = true;
             CheckAllChildNodes(rootNode, rootNode.Checked);
         }
@@ -202,6 +204,8 @@ namespace Garvatec.Windows.UI
         public void UncheckAll()
         {
             TreeNode rootNode = RootNode;
+            if (rootNode == null)
+                return;
             rootNode.Checked = false;
             CheckAllChildNodes(rootNode, rootNode.Checked);
         }
@@ -249,11 +253,13 @@ namespace Garvatec.Windows.UI
                 SuspendLayout();
 
                 // Each pass should shrink the list through Close and RemoveCachedNode. If a node
-                // refuses to close with CloseReason.UserClosing, it stays at index 0 and this loop
-                // never ends.
+                // refuses to close with CloseReason.UserClosing, it is dropped from the cache so
+                // the loop can end.
                 while (m_TreeNodes.Count > 0)
                 {
-                    RemoveNode(m_TreeNodes[0]);
+                    UITreeNode node = m_TreeNodes[0];
+                    if (!RemoveNode(node))
+                        m_TreeNodes.Remove(node);
                 }
             }
             catch (Exception ex)
@@ -478,14 +484,14 @@ namespace Garvatec.Windows.UI
         {
             base.OnBeforeSelect(e);
 
-            if (e.Node is UITreeNode)
+            if (!e.Cancel && e.Node is UITreeNode)
             {
                 UITreeNode node = (UITreeNode)e.Node;
                 using(new WaitCursorManager(this))
                 {  
                     // Load runs before OpenView so the view sees the node's children. Both run
-                    // before the selection changes, and the base has already given handlers a
-                    // chance to cancel, which is not checked here.
+                    // before the selection changes, and only when no handler cancelled it in the
+                    // base.
                     node.Load();
                     node.OpenView();
                 }

@@ -52,6 +52,26 @@ namespace Garvatec.Windows.UI.Tests
             }
         }
 
+        [Fact]
+        public void ACancelledSelectionOpensNoView()
+        {
+            var container = new RecordingContainer();
+            using (var form = new Form())
+            using (var tree = new UITreeView())
+            {
+                tree.BeforeSelect += (sender, e) => e.Cancel = true;
+                form.Controls.Add(tree);
+                form.Show();
+                var first = new FolderNode(container, "First", 2);
+                tree.Nodes.Add(first);
+
+                tree.SelectedNode = first;
+
+                Assert.Empty(container.Displayed);
+                Assert.Equal(0, first.Loads);
+            }
+        }
+
         /// <summary>A node that adds a number of children when loaded and opens a view named after itself.</summary>
         private class FolderNode : UITreeNode
         {
