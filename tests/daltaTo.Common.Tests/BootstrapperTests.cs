@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using daltaTo.Common.Boot;
+using daltaTo.Common.Boot.Steps;
 using Xunit;
 
 namespace daltaTo.Common.Tests
@@ -33,16 +34,33 @@ namespace daltaTo.Common.Tests
             Assert.Equal(new[] { "run first", "run second", "run second" }, journal);
         }
 
-        /// <summary>The standard steps followed by two that write to a journal.</summary>
+        [Fact]
+        public void TheNextRunAfterAFailedStepStillInjectsTheKernel()
+        {
+            var journal = new List<string>();
+            var secondSucceeds = false;
+            var bootstrapper = new JournalBootstrapper(journal, () => secondSucceeds,
+                new KernelInitialisationBootstrapperStep(kernel => journal.Add((kernel == null) ? "no kernel" : "kernel")));
+
+            Assert.False(bootstrapper.Run());
+            secondSucceeds = true;
+            Assert.True(bootstrapper.Run());
+
+            Assert.Equal("kernel", journal.Last());
+        }
+
+        /// <summary>The standard steps followed by two that write to a journal, and any further steps.</summary>
         private class JournalBootstrapper : Bootstrapper
         {
             private readonly List<string> m_Journal;
             private readonly System.Func<bool> m_SecondSucceeds;
+            private readonly BootstrapperStep[] m_More;
 
-            public JournalBootstrapper(List<string> journal, System.Func<bool> secondSucceeds)
+            public JournalBootstrapper(List<string> journal, System.Func<bool> secondSucceeds, params BootstrapperStep[] more)
             {
                 m_Journal = journal;
                 m_SecondSucceeds = secondSucceeds;
+                m_More = more;
             }
 
             protected override IEnumerable<BootstrapperStep> CreateSteps()
@@ -51,7 +69,7 @@ namespace daltaTo.Common.Tests
                 {
                     new JournalStep(m_Journal, "first", () => true),
                     new JournalStep(m_Journal, "second", m_SecondSucceeds)
-                }).ToList();
+                }).Concat(m_More).ToList();
             }
         }
 

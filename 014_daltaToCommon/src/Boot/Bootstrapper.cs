@@ -40,9 +40,10 @@ namespace daltaTo.Common.Boot
 					// Steps already run are skipped, so calling Run again after a failure resumes
 					// at the first step that has not run.
 					var steps = this.Steps.Where(s => s.State != BootstrapperStepState.Run).ToList();
-					// The locator is cleared first so that steps run before the kernel exists get
-					// no injection.
-					ServiceLocator.SetLocatorProvider(() => null);
+					// On a first run the locator is cleared first so that steps run before the kernel
+					// exists get no injection.
+					if (!this.Steps.Any(s => s.State == BootstrapperStepState.Run))
+						ServiceLocator.SetLocatorProvider(() => null);
 
 					for (int i = 0; i < steps.Count(); i++)
 					{
