@@ -44,6 +44,26 @@ namespace daltaTo.Common.Tests
             }
         }
 
+        [Fact]
+        public void CopyToKeepsTheOtherEntriesOfTheArray()
+        {
+            var names = new Names { new NamedConfigurationElement("mail") };
+            var kept = new NamedConfigurationElement("kept");
+            var array = new[] { kept, null, kept };
+
+            names.CopyTo(array, 1);
+
+            Assert.Equal(new[] { "kept", "mail", "kept" }, array.Select(e => e.Name));
+        }
+
+        private class Names : ConfigurationElementCollectionBase<NamedConfigurationElement>
+        {
+            public Names()
+                : base(e => e.Name)
+            {
+            }
+        }
+
         public class ProvidersSection : ConfigurationSection
         {
             [ConfigurationProperty("entries")]

@@ -50,12 +50,12 @@ namespace daltaTo.Common.Configuration
 		}
 		public void CopyTo(T[] array, int arrayIndex)
 		{
-			// The buffer is sized to the target array, and every slot is cast back to T. Spare
-			// slots stay null.
+			// The buffer is sized to the target array, and only the copied slots are cast back
+			// to T. Other slots of the target array are left as they were.
 			var collection = new ConfigurationElement[array.Length];
 			this.CopyTo(collection, arrayIndex);
 
-			for (int i = 0; i < array.Length; i++)
+			for (int i = arrayIndex; i < arrayIndex + this.Count; i++)
 				array[i] = (T)collection[i];
 		}
 		public bool Remove(T item)
