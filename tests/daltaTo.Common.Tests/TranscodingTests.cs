@@ -42,5 +42,13 @@ namespace daltaTo.Common.Tests
             Assert.Equal(DayOfWeek.Sunday, new ObjectToEnumTranscoder<object, DayOfWeek>().Transcode(null));
             Assert.Equal(DayOfWeek.Tuesday, new ObjectToNullableEnumTranscoder<DayOfWeek>(DayOfWeek.Tuesday).Transcode(3.5));
         }
+
+        [Fact]
+        public void CombinedFlagsAreDescribedByTheirNames()
+        {
+            var descriptor = new EnumToEnumDescriptorTranscoder<AttributeTargets>().Transcode(AttributeTargets.Class | AttributeTargets.Method);
+
+            Assert.Equal("Class, Method", descriptor.Description);
+        }
     }
 }

@@ -18,6 +18,7 @@ namespace daltaTo.Common.Transcoding.Transcoders
             // A value that matches no named member, such as a combined flags value, finds no
             // field, so fi is null here.
             var fi = value.GetType().GetField(value.ToString());
+            if (fi == null) return value.ToString();
 
             var attributes =
                 (System.ComponentModel.DescriptionAttribute[])fi.GetCustomAttributes(
