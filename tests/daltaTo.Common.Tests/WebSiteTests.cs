@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
+using System.Web.Mvc;
 using daltaTo.Common.ExceptionHandling;
 using daltaTo.Common.Logging;
 using daltaTo.Common.Web.Boot;
+using daltaTo.Common.Web.Mvc.Filters;
 using Ninject;
 using Xunit;
 
@@ -52,6 +55,42 @@ namespace daltaTo.Common.Tests
             finally
             {
                 Directory.Delete(site, true);
+            }
+        }
+
+        [Fact]
+        public void ARemoteRequestWithoutAHostHeaderIsRedirectedOnItsOwnHost()
+        {
+            var request = new RemoteRequest(new Uri("http://hub.example/Account"));
+
+            var result = (RedirectResult)RedirectHelper.RedirectToUrl(request, "Account/LogOn?ReturnUrl=home", "https");
+
+            Assert.Equal("https://hub.example/Account/LogOn?ReturnUrl=home", result.Url);
+        }
+
+        private class RemoteRequest : HttpRequestBase
+        {
+            private readonly Uri m_Url;
+            private readonly NameValueCollection m_Headers = new NameValueCollection();
+
+            public RemoteRequest(Uri url)
+            {
+                m_Url = url;
+            }
+
+            public override bool IsLocal
+            {
+                get { return false; }
+            }
+
+            public override NameValueCollection Headers
+            {
+                get { return m_Headers; }
+            }
+
+            public override Uri Url
+            {
+                get { return m_Url; }
             }
         }
 

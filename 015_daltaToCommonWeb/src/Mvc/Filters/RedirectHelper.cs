@@ -52,9 +52,20 @@ namespace daltaTo.Common.Web.Mvc.Filters
                         }
 
                     }
+                    else if (request.Url != null)
+                    {
+                        var queryStringSplit = url.Split('?');
+
+                        builder = new UriBuilder(scheme, request.Url.Host, -1, queryStringSplit[0]);
+
+                        if (queryStringSplit.Length > 1)
+                        {
+                            builder.Query = queryStringSplit[1];
+                        }
+                    }
                     else
                     {
-                        builder = new UriBuilder(scheme, request.Url.Host, -1, target.GetComponents(UriComponents.Path, UriFormat.Unescaped));
+                        return new RedirectResult(target.ToString());
                     }
 
                     url = builder.Uri.GetComponents(UriComponents.AbsoluteUri, UriFormat.UriEscaped);
