@@ -1306,9 +1306,9 @@ namespace Garvatec.Monitor.Windows.UI
                                         }
                                       });
             }
-            catch (Exception excepO)
+            catch (Exception ex)
             {
-              Log.ReportException(0, excepO, null, LogCategory, true, false);
+              Log.ReportException(0, ex, null, LogCategory, true, false);
             }
             finally
             {

@@ -2090,16 +2090,16 @@ namespace Garvatec.Monitor.Windows.UI
         {
             //figure out the mandatory minimum size
             int minimum = messagesGridSplitContainer.Size.Height / 2; //50% of height
-            int minimum2 = messagesFilter.MinSize.Height;
+            int filterMinimumHeight = messagesFilter.MinSize.Height;
 
-            if (minimum2 <= minimum)
+            if (filterMinimumHeight <= minimum)
             {
-                messagesGridSplitContainer.SplitterDistance = minimum2;
+                messagesGridSplitContainer.SplitterDistance = filterMinimumHeight;
             }
             else
             {
-                if (minimum2 < messagesGridSplitContainer.Panel1.Height)
-                    messagesGridSplitContainer.SplitterDistance = minimum2;
+                if (filterMinimumHeight < messagesGridSplitContainer.Panel1.Height)
+                    messagesGridSplitContainer.SplitterDistance = filterMinimumHeight;
             }
         }
 

@@ -888,9 +888,9 @@ namespace Garvatec.Windows.UI
         {
             // The current Cancel value is passed in so the node can see an earlier veto and keep
             // or override it.
-            bool cance = e.Cancel;
-            OnViewClosing((IUIView)sender, e.CloseReason, ref cance);
-            e.Cancel = cance;
+            bool cancel = e.Cancel;
+            OnViewClosing((IUIView)sender, e.CloseReason, ref cancel);
+            e.Cancel = cancel;
         }
 
         private void View_Closed(object sender, EventArgs e)

@@ -245,8 +245,8 @@ namespace Garvatec.AddIn.SolvaLix.Internal
             if (string.IsNullOrEmpty(className))
             {
                 //No class.
-                string message1 = string.Format("{0}: {1}", prefix, caption);
-                if (message1.Length > maximumLength)
+                string titleWithoutClass = string.Format("{0}: {1}", prefix, caption);
+                if (titleWithoutClass.Length > maximumLength)
                 {
                     // The 5 covers the ": " after the prefix and the trailing "...". With 128 and
                     // ERROR the body is 128-5-5 = 118, so the title is at most 7+118+3 = 128
@@ -254,10 +254,10 @@ namespace Garvatec.AddIn.SolvaLix.Internal
                     int maximumBodyLength = maximumLength - prefix.Length - 5;
                     caption = caption.Substring(0, maximumBodyLength).Trim();
 
-                    message1 = string.Format("{0}: {1}...", prefix, caption);
+                    titleWithoutClass = string.Format("{0}: {1}...", prefix, caption);
                 }
 
-                return message1;
+                return titleWithoutClass;
             }
 
             string title = string.Format("{0}: {1} in {2}", prefix, caption, className); //in the TypeName

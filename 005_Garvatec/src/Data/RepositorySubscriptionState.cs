@@ -128,7 +128,7 @@ namespace Garvatec.Data
         {
             // The event is raised after the lock is released, so handlers that call back into this
             // object cannot deadlock against another thread waiting on the lock.
-            bool qodSession = false;
+            bool sessionQueued = false;
 
             lock (m_Lock)
             {
@@ -156,11 +156,11 @@ namespace Garvatec.Data
                         SaveSessionDataQueue();
                     }
 
-                    qodSession = true;
+                    sessionQueued = true;
                 }
             }
 
-            if (qodSession)
+            if (sessionQueued)
             {
                 OnSessionQueued(new EventArgs());
             }

@@ -351,7 +351,7 @@ namespace Garvatec.Monitor.Windows.UI.Internal
         IAnalystRepository repository = (IAnalystRepository) stateArray[0];
         RepositoryAddInManager addInManager = (RepositoryAddInManager) stateArray[1];
         Guid sessionId = (Guid) stateArray[2];
-        object state2 = stateArray[3];
+        object callerState = stateArray[3];
 
         using (CommandMetric metric = new CommandMetric("LoadSession"))
         {
@@ -369,14 +369,14 @@ namespace Garvatec.Monitor.Windows.UI.Internal
               progress.Update("Loading session", 1);
 
               //make any last minute adjustments before we try to load this session
-              Repository repository2 = repository as Repository;
+              Repository localRepository = repository as Repository;
               // Only a Repository-backed store can pull a session from the server, set its status
               // or keep a recent list. Other stores skip those steps.
-              if (repository2 != null)
+              if (localRepository != null)
               {
                 progress.Update("Checking server for session...");
                 Guid[] ignore;
-                repository2.EnsureSessionsDownloaded(asyncArguments.ProgressMonitors, new[] {sessionId}, out ignore);
+                localRepository.EnsureSessionsDownloaded(asyncArguments.ProgressMonitors, new[] {sessionId}, out ignore);
               }
 
               // A cancel returns without setting TaskResult, so the caller treats it as no result.
@@ -404,13 +404,13 @@ namespace Garvatec.Monitor.Windows.UI.Internal
                 if (asyncArguments.ProgressMonitors.IsCanceled)
                   return;
 
-                if (repository2 != null)
+                if (localRepository != null)
                 {
                   progress.Update("Updating Session Status...", 4);
 
                   //if it exists on the server, so we'll try to handle this gracefully by marking this session as "new" (so the system
                   //reloads it as a new session if requested later) and returning.
-                  repository2.SetSessionsNew(new[] {sessionId}, false);
+                  localRepository.SetSessionsNew(new[] {sessionId}, false);
                 }
 
                 asyncArguments.TaskResult = new AsyncTaskResultEventArgs(AsyncTaskResult.Failed,
@@ -429,19 +429,19 @@ namespace Garvatec.Monitor.Windows.UI.Internal
               // The session add-in manager is created from the wrapped session before Load is
               // called.
               SessionAddInManager sessionAddInManager = addInManager.GetSessionManager(AddInManager.WrapSession(session),
-                                                                                       state2);
+                                                                                       callerState);
 
               session.Load();
 
               if (asyncArguments.ProgressMonitors.IsCanceled)
                 return;
 
-              if (repository2 != null)
+              if (localRepository != null)
               {
                 progress.Update("Updating Session Status...", 4);
 
                 //successfully loading it, remember it for quick loads in the future
-                repository2.AddRecentSession(sessionId);
+                localRepository.AddRecentSession(sessionId);
               }
 
               progress.Update("Displaying session...", 5);
@@ -452,7 +452,7 @@ namespace Garvatec.Monitor.Windows.UI.Internal
               m_Repository = repository;
               m_Session = session;
               m_SessionAddInManager = sessionAddInManager;
-              m_State = state2;
+              m_State = callerState;
             }
             finally
             {

@@ -990,10 +990,10 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
         {
             AsyncTaskArguments args = (AsyncTaskArguments)state;
 
-            object[] state2 = (object[])args.State;
-            string fileName = (string)state2[0];
-            IList<Guid> folderIds = (IList<Guid>)state2[1];
-            IList<Guid> sessionIds = (IList<Guid>)state2[2];
+            object[] exportArguments = (object[])args.State;
+            string fileName = (string)exportArguments[0];
+            IList<Guid> folderIds = (IList<Guid>)exportArguments[1];
+            IList<Guid> sessionIds = (IList<Guid>)exportArguments[2];
 
             // The previous setting is saved and restored in finally, so an export failure cannot
             // leave auto-display suppressed.
@@ -1779,9 +1779,9 @@ namespace Garvatec.Monitor.Windows.UI.TreeNodes
             // Invoke passes by reference to the delegate.
             if (TreeView.InvokeRequired)
             {
-                GetFileNamePathDelegate degate = GetFileNamePath;
+                GetFileNamePathDelegate getFileNamePath = GetFileNamePath;
                 object[] args = new object[] { fileNamePath };
-                result = (DialogResult)TreeView.Invoke(degate, args);
+                result = (DialogResult)TreeView.Invoke(getFileNamePath, args);
                 if (result == DialogResult.OK)
                 {
                     // The chosen path is copied out only on OK, so a cancel leaves the caller's

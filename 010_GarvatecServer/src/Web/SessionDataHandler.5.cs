@@ -254,11 +254,11 @@ namespace Garvatec.Server.Web
                     Repository.MergeTempSessionData(currentRequest.ClientHostId, currentRequest.SessionId, currentRequest.FileId, contentType, sessionDataStream, fileSize, startOffset, currentRequest.SHA1Hash, isComplete, isSessionComplete, Transaction);
                 }
             }
-            catch (GarvatecServerException gsEx)
+            catch (GarvatecServerException serverException)
             {
-                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, gsEx, "Loupe.Server.Session", "Failed to process session data because of " + gsEx.GetType() + " exception.", "While attempting to write a session data file to disk during a POST operation an exception was thrown:\r\n{0}\r\nDetails:\r\n{1}", gsEx.Message, currentRequest);
+                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, serverException, "Loupe.Server.Session", "Failed to process session data because of " + serverException.GetType() + " exception.", "While attempting to write a session data file to disk during a POST operation an exception was thrown:\r\n{0}\r\nDetails:\r\n{1}", serverException.Message, currentRequest);
                  
-                ServerTools.SendResponse(context, HttpStatusCode.BadRequest, "Bad Request.  " + gsEx.Message);
+                ServerTools.SendResponse(context, HttpStatusCode.BadRequest, "Bad Request.  " + serverException.Message);
             }
             catch (InvalidDataException iex)
             {

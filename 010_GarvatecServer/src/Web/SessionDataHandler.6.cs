@@ -81,12 +81,12 @@ namespace Garvatec.Server.Web
                 context.Response.StatusCode = (int)HttpStatusCode.Created;
                 context.Response.StatusDescription = string.Format("Created.  A new session file {0} bytes long was stored on the server.", sessionBytes.Length);
             }
-            catch (GarvatecServerException mgsEx)
+            catch (GarvatecServerException serverException)
             {
-                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, mgsEx, "Loupe.Server.Session", "Failed to process session data because " + mgsEx.Message, "While attempting to write a session data file to disk during a PUT operation an exception was thrown:\r\n{0}\r\nDetails:\r\n{1}", mgsEx.Message, currentRequest);
+                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, serverException, "Loupe.Server.Session", "Failed to process session data because " + serverException.Message, "While attempting to write a session data file to disk during a PUT operation an exception was thrown:\r\n{0}\r\nDetails:\r\n{1}", serverException.Message, currentRequest);
                 // In this PUT handler a GarvatecServerException is reported as 400. The header PUT
                 // reports the same exception as 500.
-                ServerTools.SendResponse(context, HttpStatusCode.BadRequest, "Bad Request.  " + mgsEx.Message);
+                ServerTools.SendResponse(context, HttpStatusCode.BadRequest, "Bad Request.  " + serverException.Message);
             }
             catch (InvalidDataException idEx)
             {
@@ -293,10 +293,10 @@ namespace Garvatec.Server.Web
                         // cannot pull in external entities or expand entity definitions.
                         xtr.DtdProcessing = DtdProcessing.Prohibit;
                         xtr.XmlResolver = null;
-                        XmlSerializer cereal = new XmlSerializer(typeof(SessionXml));
+                        XmlSerializer serializer = new XmlSerializer(typeof(SessionXml));
                         // An "as" cast gives null instead of throwing when the root deserializes
                         // to another type. The null check that follows turns that case into a 400.
-                        sessionSummary = cereal.Deserialize(xtr) as SessionXml;
+                        sessionSummary = serializer.Deserialize(xtr) as SessionXml;
                     }
 
                     if(sessionSummary == null)
@@ -318,10 +318,10 @@ namespace Garvatec.Server.Web
                 // read. It can differ from what was parsed.
                 context.Response.StatusDescription = string.Format("Created.  A new session header {0} bytes long was stored on the server.", context.Request.ContentLength);
             }
-            catch (GarvatecServerException mgsEx)
+            catch (GarvatecServerException serverException)
             {
-                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, mgsEx, "Loupe.Server.Session", "Failed to process session header put because " + mgsEx.Message, "While attempting to write a ession header to the database during a PUT operation an exception was thrown:\r\n{0}\r\nDetails:\r\n{1}", mgsEx.Message, currentRequest);
-                ServerTools.SendResponse(context, HttpStatusCode.InternalServerError, "Internal Server Error.  " + mgsEx.Message);
+                Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, serverException, "Loupe.Server.Session", "Failed to process session header put because " + serverException.Message, "While attempting to write a ession header to the database during a PUT operation an exception was thrown:\r\n{0}\r\nDetails:\r\n{1}", serverException.Message, currentRequest);
+                ServerTools.SendResponse(context, HttpStatusCode.InternalServerError, "Internal Server Error.  " + serverException.Message);
             }
             catch (InvalidDataException idEx)
             {
@@ -413,10 +413,10 @@ namespace Garvatec.Server.Web
 
                 Guid repositoryId = currentRequest.RepositoryId;
 
-                XmlSerializer cereal = new XmlSerializer(typeof(SessionsListXml));
+                XmlSerializer serializer = new XmlSerializer(typeof(SessionsListXml));
                 // If the root element doesn't deserialize as SessionsListXml, the result is null,
                 // and that null is passed on to the repository unchecked.
-                SessionsListXml versionsXml = cereal.Deserialize(sessionsVersionsReader) as SessionsListXml;
+                SessionsListXml versionsXml = serializer.Deserialize(sessionsVersionsReader) as SessionsListXml;
 
                 Repository.SaveRepositorySessionsVersion(repositoryId, versionsXml);
             }

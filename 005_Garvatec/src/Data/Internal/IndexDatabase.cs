@@ -460,15 +460,15 @@ namespace Garvatec.Data.Internal
                             caption = (string)command.Parameters["o_strCaption"].Value;
                             description = (string)command.Parameters["o_strDescription"].Value;
                         }
-                        catch (VistaDB.Diagnostic.VistaDBSQLException voldboExc)
+                        catch (VistaDB.Diagnostic.VistaDBSQLException vistaDbException)
                         {
                             // The provider exception is wrapped rather than passed on, so callers
                             // need not reference the provider's assembly.
-                            throw CreateDatabaseException(voldboExc);
+                            throw CreateDatabaseException(vistaDbException);
                         }
-                        catch (System.Data.SqlClient.SqlException sqlboExc)
+                        catch (System.Data.SqlClient.SqlException sqlException)
                         {
-                            throw CreateDatabaseException(sqlboExc);
+                            throw CreateDatabaseException(sqlException);
                         }
                     }
                 }
@@ -597,13 +597,13 @@ namespace Garvatec.Data.Internal
                             averageValue = (double)command.Parameters["o_fAverageValue"].Value;
                             percentileValue = (double)command.Parameters["o_fPercentileValue"].Value;
                         }
-                        catch (VistaDB.Diagnostic.VistaDBSQLException voldboExc)
+                        catch (VistaDB.Diagnostic.VistaDBSQLException vistaDbException)
                         {
-                            throw CreateDatabaseException(voldboExc);
+                            throw CreateDatabaseException(vistaDbException);
                         }
-                        catch (System.Data.SqlClient.SqlException sqlboExc)
+                        catch (System.Data.SqlClient.SqlException sqlException)
                         {
-                            throw CreateDatabaseException(sqlboExc);
+                            throw CreateDatabaseException(sqlException);
                         }
                     }
                 }
@@ -772,13 +772,13 @@ namespace Garvatec.Data.Internal
                             // The cast throws if the procedure leaves this output null.
                             sizePruningRequired = (bool)command.Parameters["o_bSizePruningRequired"].Value;
                         }
-                        catch (VistaDB.Diagnostic.VistaDBSQLException voldboExc)
+                        catch (VistaDB.Diagnostic.VistaDBSQLException vistaDbException)
                         {
-                            throw CreateDatabaseException(voldboExc);
+                            throw CreateDatabaseException(vistaDbException);
                         }
-                        catch (System.Data.SqlClient.SqlException sqlboExc)
+                        catch (System.Data.SqlClient.SqlException sqlException)
                         {
-                            throw CreateDatabaseException(sqlboExc);
+                            throw CreateDatabaseException(sqlException);
                         }
 
                         // The DataSet is returned only when no exception was thrown, so a failed
@@ -2708,13 +2708,13 @@ namespace Garvatec.Data.Internal
                             analysisRequired = (bool)command.Parameters["o_bAnalysisRequired"].Value;
                             addedDt = new DateTimeOffset(((DateTime)command.Parameters["o_dtaddedDt"].Value).AddMinutes((int)command.Parameters["o_intAddedDtOffset"].Value), new TimeSpan(0, (int)command.Parameters["o_intAddedDtOffset"].Value, 0));
                         }
-                        catch (VistaDB.Diagnostic.VistaDBSQLException voldboExc)
+                        catch (VistaDB.Diagnostic.VistaDBSQLException vistaDbException)
                         {
-                            throw CreateDatabaseException(voldboExc);
+                            throw CreateDatabaseException(vistaDbException);
                         }
-                        catch (System.Data.SqlClient.SqlException sqlboExc)
+                        catch (System.Data.SqlClient.SqlException sqlException)
                         {
-                            throw CreateDatabaseException(sqlboExc);
+                            throw CreateDatabaseException(sqlException);
                         }
                     }
                 }

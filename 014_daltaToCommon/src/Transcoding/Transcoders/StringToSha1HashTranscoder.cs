@@ -18,13 +18,13 @@ namespace daltaTo.Common.Transcoding.Transcoders
 
         public string Transcode(string input)
         {
-            using (var denc = new SHA1CryptoServiceProvider())
+            using (var sha1 = new SHA1CryptoServiceProvider())
             {
                 // Defaults to ASCII, so the digest differs from one computed over UTF-8 bytes of
                 // non-ASCII text.
                 var bytes = input.Transcoding().With(new StringToBytesTranscoder(encoding ?? Encoding.ASCII)).Transcode();
                 var hashB64 =
-                    denc.ComputeHash(bytes).Transcoding().With(new BytesToBase64Transcoder()).Transcode();
+                    sha1.ComputeHash(bytes).Transcoding().With(new BytesToBase64Transcoder()).Transcode();
                 return hashB64;
             }
         }

@@ -56,11 +56,11 @@ namespace Garvatec.Server.Data.Entity.Internal
                 // Only a GarvatecConnection is accepted. Any other connection, or null, clears
                 // both fields, so the inner command never runs on a connection that did not come
                 // through the wrapper.
-                var sesamCEConnection = value as GarvatecConnection;
-                if (sesamCEConnection != null)
+                var garvatecConnection = value as GarvatecConnection;
+                if (garvatecConnection != null)
                 {
-                    connection = sesamCEConnection;
-                    innerCommand.Connection = sesamCEConnection.WrappedConnection;
+                    connection = garvatecConnection;
+                    innerCommand.Connection = garvatecConnection.WrappedConnection;
                 }
                 else
                 {
