@@ -32,13 +32,13 @@ namespace Garvatec.Monitor.Windows.UI
 
         private const string EmptySessionListLabel = "Select an Item Above to View Sessions";
 
-        private int m_HeightTransitionPoint = 720;
+        private int m_HeightTransitionPoint = BaseHeightTransitionPoint;
         private const int BaseHeightTransitionPoint = 720;
 
-        private int m_SummaryViewHeightLarge = 271;
+        private int m_SummaryViewHeightLarge = BaseSummaryViewHeightLarge;
         private const int BaseSummaryViewHeightLarge = 271;
 
-        private int m_SummaryViewHeightSmall = 174;
+        private int m_SummaryViewHeightSmall = BaseSummaryViewHeightSmall;
         private const int BaseSummaryViewHeightSmall = 174;
 
         private SessionSummaryCollection m_Sessions;

@@ -586,9 +586,9 @@ namespace Garvatec.AddIn.SolvaLix.Internal
                     Text = "Edit Issue " + currentIssue.IssueKey;
                 }
 
-                // The title is always generated from the primary message, capped at 128
-                // characters, even when updating an issue.
-                txtTitle.Text = formatter.GetTitle(128);
+                // The title is always generated from the primary message, capped at
+                // MaxTitleLength characters, even when updating an issue.
+                txtTitle.Text = formatter.GetTitle(LogMessageFormatter.MaxTitleLength);
                 txtTitle.SelectionStart = 0;
                 txtTitle.SelectionLength = 0;
                 txtTitle.Enabled = true;

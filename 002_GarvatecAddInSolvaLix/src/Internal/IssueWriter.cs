@@ -91,7 +91,7 @@ namespace Garvatec.AddIn.SolvaLix.Internal
 
             var issueController = new IssueController(controller, issueDto);
 
-            issueDto.Entity.Title = messageFormatter.GetTitle(128); // Default IssueTitle is 128 character maximum.
+            issueDto.Entity.Title = messageFormatter.GetTitle(LogMessageFormatter.MaxTitleLength);
             issueDto.Entity.Description = messageFormatter.GetNewEvent(Error);
 
             issueDto.Entity.ProjectId = target.ProjectId;

@@ -319,7 +319,7 @@ namespace Garvatec.Server.Data
             if (m_Multitenant)
             {
                 //if we can't grab the customer - don't make one up
-                SessionDataRequest sessionDataRequest = HttpContext.Current.Items["GarvatecSessionDataHandler_SessionDataRequest"] as SessionDataRequest;
+                SessionDataRequest sessionDataRequest = HttpContext.Current.Items[SessionDataHandler.RequestContextKey] as SessionDataRequest;
                 if (sessionDataRequest == null)
                 {
                     throw new InvalidOperationException("There is no current session data request to determine a customer with.");
@@ -377,7 +377,7 @@ namespace Garvatec.Server.Data
             {
                 //Be aware - we can not call GetCustomerForRequest here as it will cause unpredictable recursion in licensing
 
-                SessionDataRequest sessionDataRequest = HttpContext.Current.Items["GarvatecSessionDataHandler_SessionDataRequest"] as SessionDataRequest;
+                SessionDataRequest sessionDataRequest = HttpContext.Current.Items[SessionDataHandler.RequestContextKey] as SessionDataRequest;
                 if (sessionDataRequest == null)
                 {
                     throw new InvalidOperationException("There is no current session data request to determine a customer with.");
@@ -400,7 +400,7 @@ namespace Garvatec.Server.Data
         /// </summary>
         public SessionDataRequest GetCurrentRequest()
         {
-            SessionDataRequest retVal = HttpContext.Current.Items["GarvatecSessionDataHandler_SessionDataRequest"] as SessionDataRequest;
+            SessionDataRequest retVal = HttpContext.Current.Items[SessionDataHandler.RequestContextKey] as SessionDataRequest;
             if (retVal == null)
             {
                 throw new InvalidOperationException("There is no current session data request.");

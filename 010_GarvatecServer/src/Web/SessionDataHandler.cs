@@ -38,7 +38,7 @@ namespace Garvatec.Server.Web
             // The request object is expected to have been stored in Items under this exact key
             // earlier in the pipeline. If the key is absent or holds another type, the result is
             // null and the request is refused below.
-            SessionDataRequest currentRequest = context.Items["GarvatecSessionDataHandler_SessionDataRequest"] as SessionDataRequest;
+            SessionDataRequest currentRequest = context.Items[SessionDataHandler.RequestContextKey] as SessionDataRequest;
             // A null request means there is no command to route, so the caller gets 400 and
             // nothing else runs.
             if (currentRequest == null)

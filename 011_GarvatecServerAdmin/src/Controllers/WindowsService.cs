@@ -138,7 +138,7 @@ namespace Garvatec.Server.Admin.Controllers
                 {
                     serviceControl.Refresh();
                     ServiceControllerStatus status = serviceControl.Status;
-                    //case 968 - now on all services, even Comet, we'll wait for status to change to some stable status after sending the control message.
+                    //now on all services, even Comet, we'll wait for status to change to some stable status after sending the control message.
                     if ((status == ServiceControllerStatus.Stopped) || (status == ServiceControllerStatus.Paused))
                     {
                         Log.Write(LogMessageSeverity.Information, "Loupe.Server Admin.Windows Service",
@@ -204,7 +204,7 @@ namespace Garvatec.Server.Admin.Controllers
                 {
                     serviceControl.Refresh();
                     ServiceControllerStatus status = serviceControl.Status;
-                    //case 968 - now on all services, even Comet, we'll wait for status to change to some stable status after sending the control message.
+                    //now on all services, even Comet, we'll wait for status to change to some stable status after sending the control message.
                     if ((status == ServiceControllerStatus.Running)
                         || (status == ServiceControllerStatus.Paused))
                     {

@@ -39,7 +39,7 @@ namespace Garvatec.Server.Notifications.Internal
             foreach (ILogEvent logEvent in request.Analysis.LogEvents)
             {
                 //NOTE: We absolutely can potentially have multiple outbound messages for a given request - one for each LogEvent in the analysis!
-                if ((int)(logEvent.Severity) <= (int)(request.Severity)) //and only if it's the right severity or higher!
+                if (logEvent.Severity <= request.Severity) //and only if it's the right severity or higher!
                 {
                     MailMessage message = GenerateMessage(request, logEvent, useHtml);
                     if (message != null) //if we couldn't actually generate a message then don't add it to the list.

@@ -144,13 +144,12 @@ namespace Garvatec.Server.Notifications.Internal
                     }
                 }
 
-                // The literal 10 here must match MaxIssuesInMessage; with 13 events, 10 are listed
-                // and this reports 3 more.
-                if (classLogEventsSorted.Length > 10) //and summarize any we missed.
+                // With 13 events, MaxIssuesInMessage (10) are listed and this reports 3 more.
+                if (classLogEventsSorted.Length > MaxIssuesInMessage) //and summarize any we missed.
                 {
-                    int remaining = classLogEventsSorted.Length - 10;
+                    int remaining = classLogEventsSorted.Length - MaxIssuesInMessage;
                     // Exactly one leftover issue gets singular wording; the check is never reached
-                    // with zero because the outer test needs more than 10.
+                    // with zero because the outer test needs more than MaxIssuesInMessage.
                     if (remaining > 1) //message grammar
                     {
                         result.AppendFormat("There are {0} more issues in the session log.\r\n", remaining);
