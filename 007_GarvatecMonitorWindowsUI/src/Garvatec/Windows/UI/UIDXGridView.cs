@@ -26,11 +26,12 @@ namespace Garvatec.Windows.UI
     {
       Name = name;
 
-      foreach (GridColumn column in initialConfigView.VisibleColumns)
+      IList<GridColumn> visibleColumns = initialConfigView.VisibleColumns;
+      foreach (GridColumn column in visibleColumns)
         m_ColumnPreferences.Add(new UIDXGridColumnPreference(column));
 
       foreach (GridColumn column in initialConfigView.Columns)
-        if (!initialConfigView.VisibleColumns.Contains(column))
+        if (!visibleColumns.Contains(column))
           m_ColumnPreferences.Add(new UIDXGridColumnPreference(column));
 
       for(int index = 0; index < initialConfigView.SortInfo.Count; index++)
