@@ -117,6 +117,31 @@ namespace Garvatec.Server.Tests
         }
 
         [Fact]
+        public void ARepositoryPutsOnlyTheRegistrationOfTheIdItIsSignedFor()
+        {
+            using (TestRepository test = new TestRepository())
+            using (HandlerChannel channel = new HandlerChannel(test))
+            {
+                Guid otherId = Guid.NewGuid();
+                Subscribe(test, channel, otherId);
+                Guid clientId = Guid.NewGuid();
+                Subscribe(test, channel, clientId);
+
+                // Signed as one repository, a registration carrying another repository's id is refused and stores nothing.
+                XmlSerializer serializer = new XmlSerializer(typeof(ClientRepositoryXml));
+                using (MemoryStream registration = new MemoryStream())
+                {
+                    serializer.Serialize(registration, DataConverter.ToClientRepositoryXml(otherId, "elsewhere", "other key", "Active", DateTimeOffset.Now, 0, null, DateTimeOffset.Now));
+                    AssertStatus(400, channel.Send("PUT", "Repositories/" + clientId + "/Repository.xml", "text/xml", registration.ToArray()));
+                }
+
+                ClientRepositoryXml other;
+                test.Repository.GetClientRepository(otherId, out other);
+                Assert.Equal("desktop", other.hostName);
+            }
+        }
+
+        [Fact]
         public void TheModuleRefusesPathsItCannotRouteAndTheHandlerVerbsItDoesNotServe()
         {
             using (TestRepository test = new TestRepository())

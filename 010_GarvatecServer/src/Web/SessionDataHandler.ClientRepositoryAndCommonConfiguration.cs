@@ -219,8 +219,13 @@ namespace Garvatec.Server.Web
                     throw new InvalidDataException("No session Xml document could be deserialized from the input stream.");
                 }
 
-                // The stored definition is keyed by whatever the document contains, while the
-                // read-back below uses the id from the request.
+                // The request was authorized for its own repository id only, so a document for any
+                // other repository is refused as bad data rather than stored under that id.
+                if (new Guid(clientRepositoryXml.id) != currentRequest.RepositoryId)
+                {
+                    throw new InvalidDataException("The repository id in the document does not match the repository id of the request.");
+                }
+
                 Repository.AddOrUpdateClientRepository(clientRepositoryXml);
 
                 //fill out our clientRepositoryXml to return with the same data we'd return from ClientRepositoryGet()
