@@ -506,11 +506,6 @@ namespace Garvatec.Monitor.Windows.UI
                         {
                             case NewSessionViewDialog.ViewType.Graph:
                                 {
-                                    // The graph branch suspends layout a second time on top of the
-                                    // suspend above, but it resumes only once. Suspend and resume
-                                    // calls nest, so the counts do not match in this branch.
-                                    e.Panel.SuspendLayout();
-
                                     //we need to (re)create this as in a graph view
                                     UIMetricsGraphView newView = new UIMetricsGraphView();
 

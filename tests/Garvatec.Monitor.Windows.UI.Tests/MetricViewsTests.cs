@@ -172,6 +172,11 @@ namespace Garvatec.Monitor.Windows.UI.Tests
                 Assert.Equal(graph.Title, graphTab.Text);
                 Assert.Same(graphTab, tabs[tabs.Count - 2]);
                 Assert.Equal("New View", tabs[tabs.Count - 1].Text);
+
+                // The graph's tab lays out again when the user resizes the window.
+                window.Size = new System.Drawing.Size(window.Width - 100, window.Height - 100);
+                Application.DoEvents();
+                Assert.Equal(graphTab.ClientSize, graphTab.InnerContainer.Size);
             }
         }
 
