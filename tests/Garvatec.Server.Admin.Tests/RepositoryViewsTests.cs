@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.ServiceProcess;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using Garvatec.Data;
@@ -66,6 +67,42 @@ namespace Garvatec.Server.Admin.Tests
             CentralRepositorySettings saved = m_Repository.GetRepositorySettings();
             Assert.Equal(90, saved.MaximumAgeDays);
             Assert.Equal(7, saved.MinimumAgeDays);
+        }
+
+        [Fact]
+        public void TheStorageViewRunsTheServiceAgainWhenTheRepositoryStaysWhereItIs()
+        {
+            // A folder can't be made below a file, so the first path fails the check; the second is
+            // fine, but the relocation is cancelled.
+            string file = Path.Combine(m_DataPath, "file");
+            File.WriteAllText(file, string.Empty);
+            foreach (var change in new[] { new { Path = Path.Combine(file, "Repository"), Caption = "Unable to Move Repository" }, new { Path = Path.Combine(m_DataPath, "Moved"), Caption = "Relocate Files" } })
+            {
+                RecordingService service = new RecordingService();
+                List<string> captions = new List<string>();
+                using (RepositoryStorageView view = new RepositoryStorageView())
+                {
+                    view.Initialize(m_Context, m_Repository, service);
+                    Dialogs.Answer(Find<Button>(view, "btnRepositoryDirChange").PerformClick, dialog =>
+                    {
+                        captions.Add(dialog.Text);
+                        if (dialog is DataPathSelectDialog)
+                        {
+                            Find<DataPathSelector>(dialog, "dataPathSelector").DataPath = change.Path;
+                            dialog.DialogResult = DialogResult.OK;
+                        }
+                        else
+                        {
+                            dialog.DialogResult = DialogResult.Cancel;
+                        }
+                    });
+                }
+
+                Assert.Equal(new[] { "Select Repository Path", change.Caption }, captions);
+                Assert.Equal(new[] { "Stop", "Start" }, service.Calls);
+                Assert.Equal(ServiceControllerStatus.Running, service.Status);
+                Assert.Equal(m_DataPath, m_Context.Configuration.ServerStorage.DataPath);
+            }
         }
 
         [Fact]
@@ -170,6 +207,39 @@ namespace Garvatec.Server.Admin.Tests
             Find<Control>(dialog, "txtPassword").Text = "secret-password";
             Find<Control>(dialog, "txtConfirmPassword").Text = "secret-password";
             Find<Button>(dialog, "btnOK").PerformClick();
+        }
+
+        /// <summary>
+        /// A running service that keeps the calls made to it.
+        /// </summary>
+        private sealed class RecordingService : IServiceControl
+        {
+            public event EventHandler StatusChanged { add { } remove { } }
+
+            public event EventHandler StatusChanging { add { } remove { } }
+
+            public List<string> Calls { get; } = new List<string>();
+
+            public ServiceControllerStatus Status { get; private set; } = ServiceControllerStatus.Running;
+
+            public bool IsControllable
+            {
+                get { return true; }
+            }
+
+            public bool Start()
+            {
+                Calls.Add("Start");
+                Status = ServiceControllerStatus.Running;
+                return true;
+            }
+
+            public bool Stop()
+            {
+                Calls.Add("Stop");
+                Status = ServiceControllerStatus.Stopped;
+                return true;
+            }
         }
 
         private static T Find<T>(Control parent, string name) where T : Control

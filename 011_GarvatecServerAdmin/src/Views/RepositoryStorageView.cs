@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.ServiceProcess;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Garvatec.Data;
@@ -237,15 +238,19 @@ namespace Garvatec.Server.Admin.Views
                     return;
 
                 //ok, we have a new data store. First thing to do is stop trying to write to our old data store.
+                // A service that was running runs again when the repository stays where it is.
+                bool wasRunning = m_ServiceControl.Status == ServiceControllerStatus.Running;
                 m_ServiceControl.Stop();
 
                 //is it something we can get to?
                 if (!PathManager.PathIsUsable(dataPath))
                 {
-                    // The service has already been stopped by this point, and this return leaves
-                    // it stopped.
                     XtraMessageBox.Show("Unable to change repository path because the provided path couldn't be verified\r\nMake sure it's on a valid drive and you have rights to it.\r\n",
                         "Unable to Move Repository", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    if (wasRunning)
+                    {
+                        m_ServiceControl.Start();
+                    }
                     return;
                 }
 
@@ -261,6 +266,10 @@ namespace Garvatec.Server.Admin.Views
                     m_Context.Configuration.ServerStorage.DataPath = dataPath;
                     m_Context.Configuration.Save();
                     DisplayRepositoryStorage();
+                }
+                else if (wasRunning)
+                {
+                    m_ServiceControl.Start();
                 }
             }
         }
