@@ -41,6 +41,9 @@ namespace Garvatec.Server.Tests
                 Assert.Equal(RegistrationStatus.Success, account.CreateProfile(profile));
                 Assert.Equal(RegistrationStatus.Failed, account.CreateProfile(new ProfileDetails { Id = Guid.NewGuid() }));
 
+                // A new user's type (Full) has a caption other than its name; read back, the profile saves unchanged.
+                Assert.Equal(profile.TypeId, account.UpdateProfile(account.GetProfile("ann@example.com"), null).TypeId);
+
                 // A type given by name replaces the one the profile had.
                 profile.TypeName = "Administrator";
                 Assert.Equal("Administrator", account.UpdateProfile(profile, null).TypeName);
