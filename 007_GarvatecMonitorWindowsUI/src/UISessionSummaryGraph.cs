@@ -207,9 +207,12 @@ namespace Garvatec.Monitor.Windows.UI
             m_NetworkOutboundTrend = null;
             m_ProcessorTrend = null;
 
-            // The definition is reused; it is not recreated, so trends and groups from an earlier
-            // session are not removed here.
+            // The definition is reused rather than recreated, so the trends, groups and metrics of
+            // the earlier session are cleared from it here.
             TrendAnalysisDefinition definition = metricsGraph.Analysis.Definition;
+            definition.Groups.Clear();
+            definition.Trends.Clear();
+            definition.Metrics.Clear();
 
             if (m_Session != null)
             {

@@ -181,6 +181,25 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         [Fact]
+        public void TheResourceGraphChartsTheTrendsOfTheSessionItShowsNow()
+        {
+            Session session = ReadSession();
+            Shown(new UISessionSummaryGraph(), graph =>
+            {
+                // The log messages view hands the graph its session again each time the session refreshes.
+                graph.Session = session;
+                graph.Session = session;
+                Application.DoEvents();
+                Assert.Equal(new[] { "Processor Usage" }, FindAll<ChartControl>(graph).SelectMany(chart => chart.Series.Cast<Series>()).Select(series => series.LegendText));
+
+                // With no session shown, no trend of the earlier one stays.
+                graph.Session = null;
+                Application.DoEvents();
+                Assert.Empty(FindAll<ChartControl>(graph).SelectMany(chart => chart.Series.Cast<Series>()));
+            });
+        }
+
+        [Fact]
         public void AGraphPlotsTheSampledSeriesInTheIntervalChosen()
         {
             Session session = ReadSession();

@@ -28,7 +28,8 @@ namespace Garvatec.Monitor.Windows.UI.Tests
         }
 
         /// <summary>
-        /// Records an event metric of storage operations on a disk and a sampled queue length, then ends the session.
+        /// Records an event metric of storage operations on a disk, a sampled queue length and processor time, then ends
+        /// the session.
         /// </summary>
         public void RecordAndEnd()
         {
@@ -50,6 +51,13 @@ namespace Garvatec.Monitor.Windows.UI.Tests
             foreach (int length in QueueLengths)
             {
                 Log.Write(queue.CreateSample(length));
+            }
+
+            // The processor time a session's resource graph charts.
+            CustomSampledMetric processor = new CustomSampledMetricDefinition("Process", "Process.Processor", "Total Processor Time", MetricSampleType.TotalCount, "Percent", null).Metrics.Add(null);
+            foreach (int length in QueueLengths)
+            {
+                Log.Write(processor.CreateSample(length));
             }
 
             Log.EndSession(SessionStatus.Normal, 0, "Metrics recorded");
