@@ -103,9 +103,18 @@ namespace Garvatec.AddIn.SolvaLix
         /// </summary>
         public void ConfigurationChanged()
         {
-            m_CommonConfig = (CommonConfig)m_Context.Configuration.Common;
-            m_UserConfig = (UserConfig)m_Context.Configuration.User;
-            m_HubConfig = (HubConfig)m_Context.Configuration.Hub;
+            lock (m_ServerLock)
+            {
+                m_CommonConfig = (CommonConfig)m_Context.Configuration.Common;
+                m_UserConfig = (UserConfig)m_Context.Configuration.User;
+                m_HubConfig = (HubConfig)m_Context.Configuration.Hub;
+
+                // The connection, its user and the server lists belong to the old url and account,
+                // so the next use connects again with the new settings.
+                m_ServiceManager = null;
+                m_User = null;
+                m_GeminiCache = null;
+            }
 
             // Dropping the cached list makes the next IssueList read rebuild it with a Filter
             // built from the new settings.

@@ -103,6 +103,27 @@ namespace Garvatec.AddIns.Tests
         }
 
         [Fact]
+        public void AfterTheServerIsChangedInTheConfigurationSessionsAreFiledOnTheNewServer()
+        {
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+            SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
+            analyzer.Process(m_Host.Record());
+
+            GeminiStore otherStore = new GeminiStore();
+            SampleData.Fill(otherStore);
+            using (GeminiHttpServer other = new GeminiHttpServer(otherStore, new Uri(UnreachableUrl()).Port, false))
+            {
+                other.Start();
+                m_Host.ConfigureGemini(other.Url, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+                analyzer.Process(m_Host.Record());
+
+                Assert.Equal(2, otherStore.GetFilteredIssues(new IssuesFilter { Projects = ProjectId + "|" }).Count);
+            }
+
+            Assert.All(FiledIssues(), issue => Assert.Equal("1", Field(issue, AddInController.SessionCountField)));
+        }
+
+        [Fact]
         public void SessionWithoutMatchingMappingOrWithAnalysisOffIsFiledOnlyByTheUsersCommand()
         {
             SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
