@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using Garvatec.Analyst.Data;
 using Garvatec.Data;
@@ -147,6 +148,42 @@ namespace Garvatec.Repository.Tests
             // The agent's file is untouched, so merging it brings the session back, as new again.
             m_Fixture.Merge(m_Fixture.SessionFiles(UserRepositoryFixture.Beta).Single());
             Assert.True(repository.Sessions.Single(session => session.Id == beta).IsNew);
+        }
+
+        [Fact]
+        public void ChangingTheIndexPageSizeRewritesTheIndexInPagesOfThatSize()
+        {
+            // A new repository's index, as the desktop creates it.
+            string folder = m_Fixture.TempFile("PageSize" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "Index.vdb4");
+            Version version;
+            using (IndexManager index = new IndexManager(folder, false))
+            {
+                index.Validate(true);
+                version = index.GetVersion();
+            }
+
+            VistaDBDatabaseProviderSettings settings = new VistaDBDatabaseProviderSettings { DatabaseFileNamePath = file, MultiProcessLockName = "Index" };
+            VistaDBDatabaseProvider provider = (VistaDBDatabaseProvider)settings.CreateProvider(false);
+            provider.SetPageSize(8);
+            provider.Dispose();
+
+            // The file header gives the page size in bytes, big-endian, at offset 16.
+            byte[] header = new byte[18];
+            using (FileStream stream = File.OpenRead(file))
+            {
+                stream.Read(header, 0, header.Length);
+            }
+            Assert.Equal(8192, (header[16] << 8) | header[17]);
+
+            // The index reads as before.
+            using (IndexManager index = new IndexManager(folder, false))
+            {
+                Assert.NotEqual(new Version(0, 0), version);
+                Assert.Equal(version, index.GetVersion());
+                Assert.Empty(index.GetSessionIds().Tables[0].Rows);
+            }
         }
     }
 }

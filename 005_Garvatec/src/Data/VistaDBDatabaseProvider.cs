@@ -396,9 +396,8 @@ namespace Garvatec.Data
                         //Close provider connection
                         Close();
 
-                        // The page size is not passed to PackDatabase here. The only effect of
-                        // this call is to close the provider and pack the file.
-                        myDDA.PackDatabase(m_DatabaseFileNamePath, null, false, null);
+                        // The pack rewrites the file in pages of the new size.
+                        myDDA.PackDatabase(m_DatabaseFileNamePath, null, newSize, false, null);
                     }
                 }
             }

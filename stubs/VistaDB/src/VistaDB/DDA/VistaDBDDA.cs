@@ -31,6 +31,13 @@ namespace VistaDB.DDA
         /// <inheritdoc />
         public void PackDatabase(string fileName, string encryptionPhrase, bool backup, Action<int> progress)
         {
+            // Zero keeps the page size the file has.
+            PackDatabase(fileName, encryptionPhrase, 0, backup, progress);
+        }
+
+        /// <inheritdoc />
+        public void PackDatabase(string fileName, string encryptionPhrase, int newPageSize, bool backup, Action<int> progress)
+        {
             if (encryptionPhrase != null)
             {
                 throw new NotSupportedException("Encrypted database files are not supported.");
@@ -47,7 +54,9 @@ namespace VistaDB.DDA
                 using (var connection = new SQLiteConnection(builder.ToString()))
                 {
                     connection.Open();
-                    using (var command = new SQLiteCommand("VACUUM;", connection))
+                    // VACUUM rebuilds the file in the page size set just before it.
+                    string pageSize = (newPageSize > 0) ? "PRAGMA page_size = " + (newPageSize * 1024) + "; " : string.Empty;
+                    using (var command = new SQLiteCommand(pageSize + "VACUUM;", connection))
                     {
                         command.ExecuteNonQuery();
                     }
