@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using Garvatec.Server.Admin.Views;
@@ -46,6 +47,31 @@ namespace Garvatec.Server.Admin.Tests
             Assert.Equal("smtp.example.test", saved.Email.Server);
             Assert.Equal(2525, saved.Email.Port);
             Assert.Equal("hub@example.test", saved.Email.FromAddress);
+        }
+
+        [Fact]
+        public void TheMailServerViewReportsATestThatCanNotBeMade()
+        {
+            // A from address, then a test address, that is no address.
+            foreach (string[] addresses in new[] { new[] { "hub", "admin@example.test" }, new[] { "hub@example.test", "admin" } })
+            {
+                using (MailServerView view = new MailServerView())
+                {
+                    view.Initialize(new ServerContext(true, new ServerConfiguration(m_FileName)));
+                    Find<Control>(view, "txtEmailServer").Text = "mail.example.test";
+                    Find<Control>(view, "txtEmailFromAddress").Text = addresses[0];
+                    Find<Control>(view, "txtTestAddress").Text = addresses[1];
+                    Assert.True(Find<Button>(view, "btnTest").Enabled);
+
+                    List<string> captions = new List<string>();
+                    Dialogs.Answer(Find<Button>(view, "btnTest").PerformClick, dialog =>
+                    {
+                        captions.Add(dialog.Text);
+                        dialog.DialogResult = DialogResult.OK;
+                    });
+                    Assert.Equal(new[] { "Test Message" }, captions);
+                }
+            }
         }
 
         [Fact]

@@ -109,32 +109,32 @@ namespace Garvatec.Server.Admin.Controls
 		/// <remarks>Problems sending the test message are logged and reported to the user.</remarks>
 		public void Test(string toAddress)
 		{
-			MailMessage message = new MailMessage(txtEmailFromAddress.Text, toAddress, "Loupe Notification Test Message", "This is a test message to verify Loupe Server Configuration.");
-
-			SmtpClient client;
-			if (!string.IsNullOrEmpty(txtEmailPort.Text))
-			{
-				int port = Convert.ToInt32(txtEmailPort.Text);
-				client = new SmtpClient(txtEmailServer.Text, port);
-			}
-			else
-			{
-				client = new SmtpClient(txtEmailServer.Text);
-			}
-
-			client.EnableSsl = chkEmailUseSsl.Checked;
-			// Without this, an empty password could leave the client sending the current Windows
-			// credentials instead of none.
-			client.UseDefaultCredentials = false;
-
-			if (!string.IsNullOrEmpty(txtEmailPassword.Text) && !string.IsNullOrEmpty(txtEmailPassword.Text))
-			{
-				client.Credentials = new NetworkCredential(txtEmailUserName.Text, txtEmailPassword.Text);
-			}
-
-            //just do the synchronous mode for this test...
 			try
 			{
+				MailMessage message = new MailMessage(txtEmailFromAddress.Text, toAddress, "Loupe Notification Test Message", "This is a test message to verify Loupe Server Configuration.");
+
+				SmtpClient client;
+				if (!string.IsNullOrEmpty(txtEmailPort.Text))
+				{
+					int port = Convert.ToInt32(txtEmailPort.Text);
+					client = new SmtpClient(txtEmailServer.Text, port);
+				}
+				else
+				{
+					client = new SmtpClient(txtEmailServer.Text);
+				}
+
+				client.EnableSsl = chkEmailUseSsl.Checked;
+				// Without this, an empty password could leave the client sending the current Windows
+				// credentials instead of none.
+				client.UseDefaultCredentials = false;
+
+				if (!string.IsNullOrEmpty(txtEmailPassword.Text) && !string.IsNullOrEmpty(txtEmailPassword.Text))
+				{
+					client.Credentials = new NetworkCredential(txtEmailUserName.Text, txtEmailPassword.Text);
+				}
+
+				//just do the synchronous mode for this test...
 				client.Send(message);
 				XtraMessageBox.Show("Test message sent successfully.\r\n\r\nNot all configuration problems will result in an error while sending.\r\nVerify that the message was received to ensure the configuration is correct.", "Test Email", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
