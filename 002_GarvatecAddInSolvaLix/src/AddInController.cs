@@ -499,14 +499,14 @@ namespace Garvatec.AddIn.SolvaLix
         {
             bool result = User.Entity.IsValidForEdit();
 
-            if (!result)
+            if (result)
             {
-                // The resolution lookup only happens when the user may not edit, so the cache load
-                // and dictionary lookup are skipped for editors.
+                // The resolution lookup only happens when the user may edit, so the cache load
+                // and dictionary lookup are skipped for those who may not.
                 var resolution = GeminiConfigCache.Resolutions[issue.Entity.ResolutionId];
                 if (resolution.Id == m_CommonConfig.LockedResolutionId)
                 {
-                    result = true;
+                    result = false;
                 }
             }
 

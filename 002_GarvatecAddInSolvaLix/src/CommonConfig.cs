@@ -25,7 +25,7 @@ namespace Garvatec.AddIn.SolvaLix
         public string Url { get; set; }
 
         /// <summary>
-        /// The resolution that lets users who may not edit issues still update an issue carrying it; 0 for none.
+        /// The resolution of issues that analysis leaves alone, not updating them; 0 for none.
         /// </summary>
         [XmlAttribute("lockedResolutionId")]
         public int LockedResolutionId { get; set; }

@@ -27,6 +27,8 @@ namespace Garvatec.AddIns.Tests
         private const int ProjectId = 1;
         private const int ComponentId = 1;
         private const int TemplateId = 1;
+        /// <summary>The sample resolution "Won't Fix" of that template.</summary>
+        private const int WontFixResolutionId = 3;
 
         private readonly AddInHost m_Host = new AddInHost();
 
@@ -120,6 +122,38 @@ namespace Garvatec.AddIns.Tests
                 Assert.Equal(2, otherStore.GetFilteredIssues(new IssuesFilter { Projects = ProjectId + "|" }).Count);
             }
 
+            Assert.All(FiledIssues(), issue => Assert.Equal("1", Field(issue, AddInController.SessionCountField)));
+        }
+
+        [Fact]
+        public void IssuesResolvedAsTheIgnoredResolutionAreNotUpdatedByAnyAccount()
+        {
+            DefineFieldsInProjectTemplate();
+            m_Host.ConfigureGemini(m_Host.GeminiUrl, SampleData.AdminPassword, true, MappingFor(ProgramSession.Product));
+            SessionAnalyzerExtension analyzer = m_Host.RepositoryAddIns.GetSessionAnalyzers().Single();
+            analyzer.Process(m_Host.Record());
+
+            // The issues are resolved as "Won't Fix", the resolution the configuration says to ignore.
+            ServiceManager manager = new ServiceManager(m_Host.GeminiUrl, SampleData.AdminUser, SampleData.AdminPassword, string.Empty, false);
+            foreach (IssueDto issue in FiledIssues())
+            {
+                issue.Entity.ResolutionId = WontFixResolutionId;
+                manager.Item.Update(issue.Entity);
+            }
+
+            GlobalAddIn addIn = m_Host.Manager.GetLoadedAddIn(AddInHost.GeminiAddIn);
+            AddInConfiguration configuration = addIn.GetConfiguration();
+            configuration.Load();
+            ((CommonConfig)configuration.Common).LockedResolutionId = WontFixResolutionId;
+            addIn.UpdateConfiguration(configuration);
+            analyzer.Process(m_Host.Record());
+
+            // An account that may not change issues leaves them alone as well, rather than being refused.
+            configuration.SetUserCredentials(AddInController.ServerCredentialsKey, SampleData.ReaderUser, SampleData.ReaderPassword);
+            addIn.UpdateConfiguration(configuration);
+            analyzer.Process(m_Host.Record());
+
+            Assert.Equal(2, FiledIssues().Count);
             Assert.All(FiledIssues(), issue => Assert.Equal("1", Field(issue, AddInController.SessionCountField)));
         }
 
