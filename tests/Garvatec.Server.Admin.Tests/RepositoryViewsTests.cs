@@ -130,7 +130,13 @@ namespace Garvatec.Server.Admin.Tests
                 Assert.Equal("pop.example.test", Find<Control>(view, "txtMailboxServer").Text);
                 Assert.Equal("1110", Find<Control>(view, "txtMailboxPort").Text);
                 Assert.Equal("sessions", Find<Control>(view, "txtMailboxUserName").Text);
+
+                // A cleared port is saved as none, so the mailbox is read on its default port again.
+                Find<Control>(view, "txtMailboxPort").Text = string.Empty;
+                Find<Button>(view, "btnMailboxChange").PerformClick();
             }
+
+            Assert.Equal(0, m_Repository.AddOrGetMailbox().Port);
         }
 
         [Fact]

@@ -304,9 +304,9 @@ namespace Garvatec.Server.Admin.Views
         private void txtMailboxPort_TextChanged(object sender, EventArgs e)
         {
             int port;
-            // Text that does not parse leaves the previous Port unchanged. Clearing the field does
-            // not reset it to 0.
-            if (m_CurrentMailbox != null && int.TryParse(txtMailboxPort.Text, out port))
+            // Text that does not parse leaves the previous Port unchanged. Clearing the field resets
+            // it to 0, the default the empty field shows.
+            if (m_CurrentMailbox != null && (int.TryParse(txtMailboxPort.Text, out port) || string.IsNullOrEmpty(txtMailboxPort.Text)))
             {
                 m_CurrentMailbox.Port = port;
             }
