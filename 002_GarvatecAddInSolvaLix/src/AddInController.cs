@@ -617,25 +617,30 @@ namespace Garvatec.AddIn.SolvaLix
             //now, let's see whether this project needs updating.
             ProjectDto project = ServiceManager.Projects.GetProject(projectId);
 
-            // This edits the cached field objects in place, outside m_ServerLock: after a field is
-            // cloned, m_FieldList holds the clone (its new Id and the project's TemplateId).
-            foreach (var field in m_FieldList.Values)
+            // The cached field objects are shared, so they are changed under m_ServerLock, and only
+            // once the server has created the clone: then m_FieldList holds the clone (its new Id
+            // and the project's TemplateId); a field whose clone failed keeps its Id and template.
+            lock (m_ServerLock)
             {
-                if (field.Entity.TemplateId != project.Entity.TemplateId)
+                foreach (var field in m_FieldList.Values)
                 {
-                    //need to clone this field and assign it to our new template id
-                    field.Entity.Id = 0;
-                    field.Entity.TemplateId = project.Entity.TemplateId;
+                    if (field.Entity.TemplateId != project.Entity.TemplateId)
+                    {
+                        //need to clone this field and assign it to our new template id
+                        var clone = new CustomField(field.Entity);
+                        clone.Id = 0;
+                        clone.TemplateId = project.Entity.TemplateId;
 
-                    // A failure to create a field is logged as a warning and the loop goes on, so
-                    // one bad field does not stop the rest.
-                    try
-                    {
-                        field.Entity.Id = ServiceManager.CustomFields.Create(field.Entity).Entity.Id;
-                    }
-                    catch (Exception ex)
-                    {
-                        m_Context.Log.Warning(ex, AddInController.LogCategory, "Unable to assign custom field to project", "We needed to add the custom field {0} to project with id {1} and couldn't due to an exception.  This will need to be manually associated within Gemini.\r\nException: {2}", field.Entity.Name, projectId, ex.Message);
+                        // A failure to create a field is logged as a warning and the loop goes on, so
+                        // one bad field does not stop the rest.
+                        try
+                        {
+                            field.Entity = ServiceManager.CustomFields.Create(clone).Entity;
+                        }
+                        catch (Exception ex)
+                        {
+                            m_Context.Log.Warning(ex, AddInController.LogCategory, "Unable to assign custom field to project", "We needed to add the custom field {0} to project with id {1} and couldn't due to an exception.  This will need to be manually associated within Gemini.\r\nException: {2}", field.Entity.Name, projectId, ex.Message);
+                        }
                     }
                 }
             }
