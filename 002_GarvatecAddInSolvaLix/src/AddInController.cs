@@ -405,9 +405,10 @@ namespace Garvatec.AddIn.SolvaLix
                         m_ServerSchemaValid = false;
                         this.EnsureServerSchemaUpToDate();
                     }
-                }
 
-                return m_ServiceManager;
+                    // Returned under the lock, as a configuration change may drop the connection.
+                    return m_ServiceManager;
+                }
             }
         }
 
@@ -426,8 +427,9 @@ namespace Garvatec.AddIn.SolvaLix
                     {
                         m_User = ServiceManager.User.WhoAmI();
                     }
+
+                    return m_User;
                 }
-                return m_User;
             }
         }
 
@@ -704,9 +706,9 @@ namespace Garvatec.AddIn.SolvaLix
 
                         m_GeminiCache = cache;  //don't populate the class property until we've successfully load the cache and can populate all these - otherwise a reentrant call could see a partially-loaded (and likely empty) data cache.
                     }
-                }
 
-                return m_GeminiCache;
+                    return m_GeminiCache;
+                }
             }
         }
 
