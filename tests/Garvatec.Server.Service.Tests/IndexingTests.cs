@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
 using Garvatec.Server.Indexing;
@@ -51,6 +52,45 @@ namespace Garvatec.Server.Service.Tests
                 {
                     writer.Stop();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Once the writer is stopped nothing takes the documents the indexing calls queue, so more of them than its queue
+        /// holds must end in the cancellation rather than wait for ever.
+        /// </summary>
+        [Fact]
+        public void IndexingAfterStopEndsWhenTheWritersQueueIsFull()
+        {
+            string sessionFile = AgentProgram.Run();
+            Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
+
+            using (TestRepository hub = new TestRepository())
+            {
+                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
+                {
+                    Assert.True(hub.Repository.AddSession(upload));
+                }
+
+                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+
+                Guid sessionEventId;
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    sessionEventId = context.Set<SessionEvent>().Single(e => e.Caption == "Upload failed").Id;
+                }
+
+                RepositoryIndexWriter writer = new RepositoryIndexWriter(hub.Context);
+                writer.Start();
+                writer.Stop();
+
+                Task indexing = Task.Run(() =>
+                {
+                    for (int request = 0; request <= 200; request++)
+                        writer.AddUpdateSessionEvent(hub.Repository, sessionEventId);
+                });
+                Assert.Same(indexing, Task.WhenAny(indexing, Task.Delay(TimeSpan.FromMinutes(1))).Result);
+                Assert.IsAssignableFrom<OperationCanceledException>(indexing.Exception.InnerException);
             }
         }
 

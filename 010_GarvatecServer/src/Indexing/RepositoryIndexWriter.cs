@@ -200,7 +200,7 @@ namespace Garvatec.Server.Indexing
                     QueueLogEventsForIndexing(pendingRequests, repository );
 
                     //Once we've added the index readme, we're done.
-                    pendingRequests.Add(new IndexingRequest(repository, status));
+                    pendingRequests.Add(new IndexingRequest(repository, status), m_CancellationTokenSource.Token);
 
                     //Signal that we are done adding items to the queue for processing.
                     pendingRequests.CompleteAdding();
@@ -273,8 +273,8 @@ namespace Garvatec.Server.Indexing
                     doc.Add(new StringField("IssueId", logEvent.SessionEvent.IssueId.ToString(), Field.Store.YES));
 
                 // Blocks when 200 documents are already pending, which throttles the caller to the
-                // writer's pace.
-                m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc));
+                // writer's pace; Stop ends the wait, since the writer takes no more documents then.
+                m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc), m_CancellationTokenSource.Token);
             }
         }
 
@@ -318,7 +318,7 @@ namespace Garvatec.Server.Indexing
                 if (sessionEvent.IssueId != null)
                     doc.Add(new StringField("IssueId", sessionEvent.IssueId.ToString(), Field.Store.YES));
 
-                m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc));
+                m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc), m_CancellationTokenSource.Token);
             }
         }
 
@@ -360,7 +360,7 @@ namespace Garvatec.Server.Indexing
                 doc.Add(new Field("Keywords", String.Join(" ", keywords.Distinct()), KeywordsFieldType));
 
 
-                m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc));
+                m_PendingDocuments.Add(new DocumentWriteRequest(repository, doc), m_CancellationTokenSource.Token);
             }
         }
 
@@ -369,7 +369,7 @@ namespace Garvatec.Server.Indexing
         public void MarkIndexCurrent(CentralRepository repository)
         {
             //we'll use a special document for this reason
-            m_PendingDocuments.Add(new DocumentWriteRequest(repository, CurrentDataVersion));            
+            m_PendingDocuments.Add(new DocumentWriteRequest(repository, CurrentDataVersion), m_CancellationTokenSource.Token);            
         }
         
         /// <summary>
@@ -515,10 +515,11 @@ namespace Garvatec.Server.Indexing
         private void QueueForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository, IndexType type, Guid id)
         {
             // Skips the add once CompleteAdding has been called, because Add would throw on a
-            // completed collection.
+            // completed collection. Stop ends a wait on a full queue, since the workers then
+            // take no more requests.
             if (!pendingRequests.IsAddingCompleted)
             {
-                pendingRequests.Add(new IndexingRequest(repository, type, id));
+                pendingRequests.Add(new IndexingRequest(repository, type, id), m_CancellationTokenSource.Token);
             }            
         }
 
