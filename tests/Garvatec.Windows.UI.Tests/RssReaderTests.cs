@@ -51,6 +51,25 @@ namespace Garvatec.Windows.UI.Tests
             }
         }
 
+        [Fact]
+        public void ReaderOpensOnlyWebLinksOfTheFeed()
+        {
+            // A feed link naming a local file is left alone rather than handed to the shell.
+            string path = Path.Combine(Path.GetTempPath(), "uirss-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(path, "Release notes");
+            try
+            {
+                var reader = new Garvatec.Windows.UI.Internal.RssReader(null);
+
+                Assert.Null(Record.Exception(() => reader.OpenURL(path)));
+                Assert.Null(Record.Exception(() => reader.OpenURL(new Uri(path).AbsoluteUri)));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         private static System.Collections.Generic.List<string> AllTexts(Control root)
         {
             var texts = new System.Collections.Generic.List<string>();

@@ -113,14 +113,18 @@ namespace Garvatec.Windows.UI.Internal
         public List<RssFeedItem> Items { get { return m_FeedItems; } }
 
         /// <summary>
-        /// Opens the specified URL with the shell's default handler.
+        /// Opens the specified web (http or https) URL with the shell's default handler.
         /// </summary>
         /// <param name="URL">The URL to navigate to</param>
         public void OpenURL(string URL)
         {
-            // Process.Start hands the URL to the shell, which opens it with the default handler
-            // for that scheme.
-            System.Diagnostics.Process.Start(URL);
+            // The link comes from the remote feed, so only absolute http or https URLs are handed
+            // to the shell; local paths and other schemes are ignored.
+            Uri uri;
+            if (Uri.TryCreate(URL, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+            {
+                System.Diagnostics.Process.Start(uri.AbsoluteUri);
+            }
         }
 
         /// <summary>
