@@ -24,6 +24,7 @@ namespace Garvatec.Windows.UI
 		private bool m_Canceled;
 		private bool m_ReadOnly;
 		private bool m_Disposed;
+		private bool m_TaskEnded;
 
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.ProgressBar progressBar;
@@ -117,6 +118,13 @@ namespace Garvatec.Windows.UI
 			{
 				e.Cancel = true;
 			}
+			else if (!m_TaskEnded)
+			{
+				// Cancel, Escape or the close box asks the task to stop; the dialog stays until
+				// the task returns, so Execute returns after it and reports the cancel.
+				m_ProgressMonitors.Cancel();
+				e.Cancel = true;
+			}
 			base.OnClosing (e);
 		}
 
@@ -191,6 +199,7 @@ namespace Garvatec.Windows.UI
 			else
 			{
 				// okay, now we can shut down.
+				m_TaskEnded = true;
                 btnCancel.Enabled = true; // Make sure the button is enabled so the closing check lets this window close.
 				this.Close();
 			}

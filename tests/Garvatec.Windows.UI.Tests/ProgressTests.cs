@@ -51,6 +51,44 @@ namespace Garvatec.Windows.UI.Tests
             }
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ProgressDialogCanceledByTheUserStopsTheJobAndReportsTheCancel(bool cancelButton)
+        {
+            var arguments = new AsyncTaskArguments("Waiting", null);
+            bool jobEnded = false;
+            using (var dialog = new UIProgressDialog())
+            {
+                // The Cancel button (which Escape presses) or the close box, once the dialog shows.
+                dialog.Shown += (sender, e) =>
+                {
+                    if (cancelButton)
+                    {
+                        dialog.CancelButton.PerformClick();
+                    }
+                    else
+                    {
+                        dialog.Close();
+                    }
+                };
+                bool canceled = dialog.Execute(state =>
+                {
+                    var args = (AsyncTaskArguments)state;
+                    DateTime giveUp = DateTime.UtcNow.AddSeconds(10);
+                    while (!args.ProgressMonitors.IsCanceled && (DateTime.UtcNow < giveUp))
+                    {
+                        Thread.Sleep(20);
+                    }
+                    jobEnded = true;
+                }, arguments);
+
+                Assert.True(arguments.ProgressMonitors.IsCanceled);
+                Assert.True(jobEnded);
+                Assert.True(canceled);
+            }
+        }
+
         [Fact]
         public void ContainerMonitorShowsProgressAndReportsAFailedJobAsAnError()
         {
