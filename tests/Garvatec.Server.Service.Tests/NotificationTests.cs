@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -79,6 +80,30 @@ namespace Garvatec.Server.Service.Tests
                 // Another user updates the issue, so its assignee is told when they have an address.
                 engine.Process(issue, Garvatec.Server.Data.NotificationEvent.IssueUpdate, Guid.NewGuid());
                 Assert.Equal(0, queue.Count);
+            }
+        }
+
+        /// <summary>
+        /// The dispatcher starts again after a stop, as its Start allows, and each of its subscribers then takes an event once.
+        /// </summary>
+        [Fact]
+        public void DispatcherStartsAgainAfterStop()
+        {
+            using (TestRepository hub = new TestRepository())
+            {
+                // The event queue the context takes from its repository once licensing lets it open, set here behind the refusal.
+                typeof(ServerContext).GetField("m_EventQueue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hub.Context, hub.Repository);
+                using (EventQueueDispatcher dispatcher = new EventQueueDispatcher(hub.Context))
+                {
+                    dispatcher.Start();
+                    dispatcher.Stop();
+                    dispatcher.Start();
+                    Assert.True(dispatcher.IsRunning);
+
+                    // An issue update goes to the notification and the indexing processors, once each.
+                    MethodInfo getSubscribers = typeof(EventQueueDispatcher).GetMethod("GetSubscribers", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.Equal(2, ((IList<IQueuedEventSubscriber>)getSubscribers.Invoke(dispatcher, new object[] { "issue", "issueUpdate" })).Count);
+                }
             }
         }
     }

@@ -51,9 +51,9 @@ namespace Garvatec.Server.Notifications
         /// Add until a consumer takes it, so events stay in the repository queue rather than piling
         /// up in memory.
         /// </summary>
-        private readonly BlockingCollection<QueuedEvent> m_PendingEvents = new BlockingCollection<QueuedEvent>(1);
-        private readonly CancellationTokenSource m_CancellationTokenSource = new CancellationTokenSource();
-        private readonly Task m_EventProducerTask;
+        private BlockingCollection<QueuedEvent> m_PendingEvents = new BlockingCollection<QueuedEvent>(1);
+        private CancellationTokenSource m_CancellationTokenSource = new CancellationTokenSource();
+        private Task m_EventProducerTask;
         private readonly Task[] m_EventConsumerTasks;
 
         private readonly object m_PollSignalLock = new object();
@@ -81,8 +81,7 @@ namespace Garvatec.Server.Notifications
             for (var index = 0; index < m_EventConsumerTasks.Length; index++)
             {
                 // Tasks are only created here; Start runs them. A Task can be started only once,
-                // so Start after Stop throws, because these tasks have already run and the token
-                // is already cancelled.
+                // so Start after Stop makes new ones.
                 m_EventConsumerTasks[index] = new Task(AsyncProcessEvent, m_CancellationTokenSource.Token,
                                                        TaskCreationOptions.LongRunning);
             }
@@ -132,6 +131,20 @@ namespace Garvatec.Server.Notifications
 
                     //now we have the event queue open in order to register subscribers with it.
                     RegisterSubscribers();
+
+                    // A stop cancelled the token, completed the buffer and ran the tasks, none of
+                    // which can be used again, so a restart gets new ones.
+                    if (m_CancellationTokenSource.IsCancellationRequested)
+                    {
+                        m_CancellationTokenSource = new CancellationTokenSource();
+                        m_PendingEvents = new BlockingCollection<QueuedEvent>(1);
+                        for (var index = 0; index < m_EventConsumerTasks.Length; index++)
+                        {
+                            m_EventConsumerTasks[index] = new Task(AsyncProcessEvent, m_CancellationTokenSource.Token, TaskCreationOptions.LongRunning);
+                        }
+
+                        m_EventProducerTask = new Task(AsyncPollQueue, m_CancellationTokenSource.Token, TaskCreationOptions.LongRunning);
+                    }
 
                     //now fire up our own sweep.
                     foreach (var consumer in m_EventConsumerTasks.Concat(new []{ m_EventProducerTask}))
@@ -275,9 +288,13 @@ Event: {0}
 
         private void AsyncPollQueue(object state)
         {
+            // Kept from the start, so a poller still finishing after Stop ends there rather than
+            // going on with the token and buffer of the next Start.
+            CancellationToken cancellationToken = m_CancellationTokenSource.Token;
+            BlockingCollection<QueuedEvent> pendingEvents = m_PendingEvents;
             try
             {
-                while (!m_CancellationTokenSource.IsCancellationRequested)
+                while (!cancellationToken.IsCancellationRequested)
                 {
                     // Cleared before the dequeue, so a WakeUp that arrives during the dequeue is
                     // kept.
@@ -290,7 +307,7 @@ Event: {0}
                         var waitUntil = DateTimeOffset.UtcNow.AddMinutes(5);
                         lock (m_PollSignalLock)
                         {
-                            while (!m_ForcePoll && !m_CancellationTokenSource.IsCancellationRequested &&  DateTimeOffset.UtcNow < waitUntil)
+                            while (!m_ForcePoll && !cancellationToken.IsCancellationRequested &&  DateTimeOffset.UtcNow < waitUntil)
                             {
                                 //see https://msdn.microsoft.com/en-us/library/vstudio/system.threading.monitor.wait(v=vs.100).aspx
                                 //particularly the idiomatic use that you have to already hold the lock in order to call wait, which is why we didn't
@@ -305,7 +322,7 @@ Event: {0}
                     }
 
                     //once we have one, we can just yield to add it.
-                    m_PendingEvents.Add(request, m_CancellationTokenSource.Token);
+                    pendingEvents.Add(request, cancellationToken);
                 }
             }
             catch (OperationCanceledException ocex)
@@ -367,9 +384,11 @@ Event: {0}
 
         private void RegisterSubscribers()
         {
-            // Start can run again after Stop, so earlier instances are disposed before new ones
-            // are made. Their entries in m_EventSubscriptions are not removed here.
+            // Start can run again after Stop, so earlier instances are disposed and their
+            // subscriptions dropped before new ones are made, or each event would reach both.
             DisposeSubscribers();
+            lock (m_EventSubscriptions)
+                m_EventSubscriptions.Clear();
 
             /*
              * Your new producer/subscriber should be registered here...
