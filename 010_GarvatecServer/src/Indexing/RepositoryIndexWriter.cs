@@ -194,19 +194,22 @@ namespace Garvatec.Server.Indexing
 
                     // Issues, then application events, then log events are queued. Each step
                     // catches its own errors, so a failure in one type does not stop the others
-                    // from being queued.
-                    QueueIssuesForIndexing(pendingRequests, repository);
-                    QueueSessionEventsForIndexing(pendingRequests, repository);
-                    QueueLogEventsForIndexing(pendingRequests, repository );
-
-                    //Once we've added the index readme, we're done.
-                    pendingRequests.Add(new IndexingRequest(repository, status), m_CancellationTokenSource.Token);
+                    // from being queued, but it keeps the index from being marked current.
+                    bool queuedAll = QueueIssuesForIndexing(pendingRequests, repository);
+                    queuedAll &= QueueSessionEventsForIndexing(pendingRequests, repository);
+                    queuedAll &= QueueLogEventsForIndexing(pendingRequests, repository );
 
                     //Signal that we are done adding items to the queue for processing.
                     pendingRequests.CompleteAdding();
 
                     //Lets wait for all our worker tasks to complete before we Exit.  What could possibly go wrong?
                     Task.WaitAll(asyncTasks, m_CancellationTokenSource.Token);
+
+                    // Marked only now that every worker has queued its documents, so the marker
+                    // reaches the writer after all of them; a marker queued to the workers could be
+                    // taken by one while others still build their last documents.
+                    if (queuedAll)
+                        m_ServerContext.IndexWriter.MarkIndexCurrent(repository);
 
                     Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "All rebuild index tasks have completed for repository " + repository.Id, "Once processed this will update the index to data version {0}.",
                     m_ServerContext.IndexWriter.CurrentDataVersion);
@@ -396,7 +399,7 @@ namespace Garvatec.Server.Indexing
             }
         }
 
-        private void QueueLogEventsForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository)
+        private bool QueueLogEventsForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository)
         {
             Stopwatch sw = Stopwatch.StartNew();
             Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "Queueing all log events for reindexing", "Queueing log events for indexing from repository '{0}'", repository);
@@ -425,6 +428,7 @@ namespace Garvatec.Server.Indexing
                 }
                 sw.Stop();
                 Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "All log events have been queued for reindexing.", "Queued {2} log events for indexing from repository '{0}' in {1}", repository, sw.Elapsed, count);
+                return true;
 
             }
             catch (OperationCanceledException ex)
@@ -435,9 +439,10 @@ namespace Garvatec.Server.Indexing
             {
                 Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, ex, "Loupe.Server.Indexing", "Unable to complete queueing all log events for indexing", "While queueing events an exception was thrown after queueing {0:N0} items.\r\n{1} Exception:\r\n{2}", count, ex.GetType(), ex.Message);
             }
+            return false;
         }
 
-        private void QueueSessionEventsForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository)
+        private bool QueueSessionEventsForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository)
         {
             Stopwatch sw = Stopwatch.StartNew();
             Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "Queueing all application events for indexing", "Queueing application events for indexing from repository '{0}'", repository);
@@ -462,6 +467,7 @@ namespace Garvatec.Server.Indexing
                 }
                 sw.Stop();
                 Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "All pending session events have been queued for indexing.", "Queued {2} application events for indexing from repository '{0}' in {1}", repository, sw.Elapsed, count);
+                return true;
 
             }
             catch (OperationCanceledException ex)
@@ -472,9 +478,10 @@ namespace Garvatec.Server.Indexing
             {
                 Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, ex, "Loupe.Server.Indexing", "Unable to complete queueing pending application events for indexing", "While queueing events an exception was thrown after queueing {0:N0} items.\r\n{1} Exception:\r\n{2}", count, ex.GetType(), ex.Message);
             }
+            return false;
         }
 
-        private void QueueIssuesForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository)
+        private bool QueueIssuesForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository)
         {
             Stopwatch sw = Stopwatch.StartNew();
             Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "Queueing all issues for reindexing", "Rebuilding the index for repository '{0}'", repository);
@@ -500,6 +507,7 @@ namespace Garvatec.Server.Indexing
                 sw.Stop();
 
                 Log.Write(LogMessageSeverity.Information, "Loupe.Server.Indexing", "All issues have been queued for reindexing.", "Queued {2} issues for indexing from repository '{0}' in {1}", repository, sw.Elapsed, count);
+                return true;
 
             }
             catch (OperationCanceledException ex)
@@ -510,6 +518,7 @@ namespace Garvatec.Server.Indexing
             {
                 Log.Write(LogMessageSeverity.Error, LogWriteMode.Queued, ex, "Loupe.Server.Indexing", "Unable to complete queueing pending issues for indexing", "While queueing issues an exception was thrown after queueing {0:N0} items.\r\n{1} Exception:\r\n{2}", count, ex.GetType(), ex.Message);
             }
+            return false;
         }
 
         private void QueueForIndexing(BlockingCollection<IndexingRequest> pendingRequests, CentralRepository repository, IndexType type, Guid id)
@@ -538,8 +547,8 @@ namespace Garvatec.Server.Indexing
                     // OperationCanceledException when Stop cancels the token.
                     foreach (IndexingRequest pendingRequest in pendingRequests.GetConsumingEnumerable(m_CancellationTokenSource.Token))
                     {
-                        // A null Status marks an entity request; a non-null Status is the
-                        // end-of-rebuild marker queued by RebuildIndex.
+                        // A null Status marks an entity request; a non-null Status asks to mark
+                        // the index current.
                         if (pendingRequest.Status == null)
                         {
                             switch (pendingRequest.Type)
