@@ -83,8 +83,8 @@ namespace Garvatec.Server.Mail
         {
             bool authenticated = false;
 
-            // A port of 0 means no port was configured, and the POP3 default of 110 is used.
-            using (Pop3Client client = new Pop3Client(m_Mailbox.Server, m_Mailbox.Port == 0 ? 110 : m_Mailbox.Port, m_Mailbox.UseSsl, m_Mailbox.UserName, m_Mailbox.Password))
+            // A port of 0 means no port was configured, and the POP3 default is used: 995 over SSL, else 110.
+            using (Pop3Client client = new Pop3Client(m_Mailbox.Server, m_Mailbox.Port == 0 ? (m_Mailbox.UseSsl ? 995 : 110) : m_Mailbox.Port, m_Mailbox.UseSsl, m_Mailbox.UserName, m_Mailbox.Password))
             {
                 try
                 {

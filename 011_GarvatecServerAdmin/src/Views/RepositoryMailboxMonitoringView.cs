@@ -114,11 +114,12 @@ namespace Garvatec.Server.Admin.Views
                 {
                     try
                     {
-                        // A port of 0 means none was entered, so the test falls back to 110.
+                        // A port of 0 means none was entered, so the test uses the default the label
+                        // shows, as the Hub does when it reads the mailbox: 995 over SSL, else 110.
                         // Authenticate then Stat proves both the login and access to the mailbox.
                         // The client is disposed before any result dialog appears, so no
                         // connection stays open while it shows.
-                        using (Pop3Client client = new Pop3Client(m_CurrentMailbox.Server, m_CurrentMailbox.Port == 0 ? 110 : m_CurrentMailbox.Port, m_CurrentMailbox.UseSsl, m_CurrentMailbox.UserName, m_CurrentMailbox.Password))
+                        using (Pop3Client client = new Pop3Client(m_CurrentMailbox.Server, m_CurrentMailbox.Port == 0 ? (m_CurrentMailbox.UseSsl ? 995 : 110) : m_CurrentMailbox.Port, m_CurrentMailbox.UseSsl, m_CurrentMailbox.UserName, m_CurrentMailbox.Password))
                         {
                             client.Authenticate();
                             client.Stat();
