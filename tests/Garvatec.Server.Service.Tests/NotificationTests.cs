@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
 using Garvatec.Server.Mail;
@@ -104,6 +105,45 @@ namespace Garvatec.Server.Service.Tests
                     MethodInfo getSubscribers = typeof(EventQueueDispatcher).GetMethod("GetSubscribers", BindingFlags.Instance | BindingFlags.NonPublic);
                     Assert.Equal(2, ((IList<IQueuedEventSubscriber>)getSubscribers.Invoke(dispatcher, new object[] { "issue", "issueUpdate" })).Count);
                 }
+            }
+        }
+
+        /// <summary>
+        /// An event the dispatcher took from the queue but did not finish goes back to the queue when it stops, so it is
+        /// still taken after a restart of the service.
+        /// </summary>
+        [Fact]
+        public void StoppingTheDispatcherPutsBackTheEventItHeld()
+        {
+            using (TestRepository hub = new TestRepository())
+            {
+                typeof(ServerContext).GetField("m_EventQueue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hub.Context, hub.Repository);
+                long queued = hub.Repository.AddQueuedEvent("session", "sessionData", Guid.NewGuid(), null, false);
+                using (EventQueueDispatcher dispatcher = new EventQueueDispatcher(hub.Context))
+                {
+                    // The poller takes the event at once and, reaching the licence refusal for its repository, keeps holding it.
+                    dispatcher.Start();
+                    DateTime giveUp = DateTime.UtcNow.AddSeconds(30);
+                    while (HeldEvents(hub) == 0 && DateTime.UtcNow < giveUp)
+                        Thread.Sleep(200);
+                    Assert.Equal(1, HeldEvents(hub));
+                    dispatcher.Stop();
+                }
+
+                long? taken;
+                Guid? repositoryId, itemId, userId;
+                string source, eventName;
+                DateTime? queuedOn;
+                ((IEventQueueStore)hub.Repository).DequeueEvent("another host", 1, out taken, out repositoryId, out source, out eventName, out itemId, out userId, out queuedOn);
+                Assert.Equal(queued, taken);
+            }
+        }
+
+        private static long HeldEvents(TestRepository hub)
+        {
+            using (IDbContext context = hub.Repository.GetContext())
+            {
+                return context.Database.SqlQuery<long>("SELECT COUNT(*) FROM Event_Queue WHERE In_Process = 1").Single();
             }
         }
     }

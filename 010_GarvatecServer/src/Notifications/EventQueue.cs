@@ -63,8 +63,9 @@ namespace Garvatec.Server.Notifications
         public void Stop()
         {
             m_EventQueue.Stop();
-            // Process id 0 is passed here, while Start passes the real process id.
-            m_EventQueue.RequeueEvents(m_HostName, 0);
+            // Events taken but not finished go back under the host and process id they were
+            // taken with, so a later start, of this or another process, takes them again.
+            m_EventQueue.RequeueEvents(m_HostName, m_ProcessId);
         }
 
         /// <summary>
