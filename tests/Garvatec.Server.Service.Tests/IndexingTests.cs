@@ -80,8 +80,11 @@ namespace Garvatec.Server.Service.Tests
                     sessionEventId = context.Set<SessionEvent>().Single(e => e.Caption == "Upload failed").Id;
                 }
 
+                // Stopped once it has written a document, so it was running.
                 RepositoryIndexWriter writer = new RepositoryIndexWriter(hub.Context);
                 writer.Start();
+                writer.AddUpdateSessionEvent(hub.Repository, sessionEventId);
+                Assert.Equal(sessionEventId.ToString(), WaitForFirstHit(hub.Repository, new TermQuery(new Term("Type", IndexType.SessionEvent.ToString()))));
                 writer.Stop();
 
                 Task indexing = Task.Run(() =>

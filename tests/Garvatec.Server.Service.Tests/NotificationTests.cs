@@ -97,6 +97,8 @@ namespace Garvatec.Server.Service.Tests
                 using (EventQueueDispatcher dispatcher = new EventQueueDispatcher(hub.Context))
                 {
                     dispatcher.Start();
+                    // Its tasks have begun when it is stopped, as in a service that stops after its start.
+                    Thread.Sleep(1000);
                     dispatcher.Stop();
                     dispatcher.Start();
                     Assert.True(dispatcher.IsRunning);
