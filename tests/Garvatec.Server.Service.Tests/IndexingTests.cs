@@ -56,6 +56,51 @@ namespace Garvatec.Server.Service.Tests
         }
 
         /// <summary>
+        /// The notes of an issue are among its keywords, so an issue is found by a word of a note a user gave it.
+        /// </summary>
+        [Fact]
+        public void IssueIsFoundByAWordOfItsNote()
+        {
+            string sessionFile = AgentProgram.Run();
+            Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
+
+            using (TestRepository hub = new TestRepository())
+            {
+                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
+                {
+                    Assert.True(hub.Repository.AddSession(upload));
+                }
+
+                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+
+                Guid sessionEventId;
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    sessionEventId = context.Set<SessionEvent>().Single(e => e.Caption == "Upload failed").Id;
+                }
+
+                Guid userId = Guid.NewGuid();
+                Guid issueId = Issue.Add(hub.Repository, new[] { sessionEventId }, true, "Uploads fail", null, null, false, null, null, null, "Opened", null, userId);
+                Issue.ReOpen(hub.Repository, issueId, "Reopened", "The proxy refuses uploads over ten megabytes", userId);
+
+                RepositoryIndexWriter writer = new RepositoryIndexWriter(hub.Context);
+                writer.Start();
+                try
+                {
+                    writer.AddUpdateIssue(hub.Repository, issueId);
+                    BooleanQuery query = new BooleanQuery();
+                    query.Add(new TermQuery(new Term("Keywords", "megabytes")), Occur.MUST);
+                    query.Add(new TermQuery(new Term("Type", IndexType.Issue.ToString())), Occur.MUST);
+                    Assert.Equal(issueId.ToString(), WaitForFirstHit(hub.Repository, query));
+                }
+                finally
+                {
+                    writer.Stop();
+                }
+            }
+        }
+
+        /// <summary>
         /// Once the writer is stopped nothing takes the documents the indexing calls queue, so more of them than its queue
         /// holds must end in the cancellation rather than wait for ever.
         /// </summary>

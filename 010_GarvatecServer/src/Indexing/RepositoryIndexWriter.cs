@@ -341,9 +341,9 @@ namespace Garvatec.Server.Indexing
                 context.Configuration.LazyLoadingEnabled = false;
                 context.Configuration.ProxyCreationEnabled = false;
 
-                // BuildKeywords for an issue also walks Links and Notes, which are not Included
-                // here, while lazy loading is off.
-                Issue issue = context.Set<Issue>().FirstOrDefault(i => i.Id == id);
+                // BuildKeywords for an issue also walks Notes, so they are Included while lazy
+                // loading is off. Links stay the issue's own empty set: no table holds them.
+                Issue issue = context.Set<Issue>().Include(i => i.Notes).FirstOrDefault(i => i.Id == id);
 
                 if (issue == null)
                 {
