@@ -169,6 +169,10 @@ namespace Garvatec.Monitor.Windows.UI
 
                     foreach (var fileName in fileNames)
                     {
+                        // A cancel in the progress dialog ends the import after the file in hand.
+                        if (taskArguments.ProgressMonitors.IsCanceled)
+                            break;
+
                         // The counter is 1-based so the message reads "Importing file 1 of 3" for
                         // the first of three files, and it doubles as the progress value up to the
                         // total.

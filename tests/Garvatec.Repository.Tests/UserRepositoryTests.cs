@@ -84,6 +84,21 @@ namespace Garvatec.Repository.Tests
         }
 
         [Fact]
+        public void AFolderMergeCanceledInItsProgressMergesNoMoreFiles()
+        {
+            Data.Repository repository = m_Fixture.Repository;
+            RepositoryFolder folder = repository.Folders.Add("Canceled merge " + Guid.NewGuid(), RepositoryFolderType.Normal);
+
+            using (ProgressMonitorStack monitors = Monitors())
+            {
+                monitors.Cancel();
+                repository.MergeFolder(monitors, m_Fixture.ProductFolder(UserRepositoryFixture.Alpha), folder);
+            }
+
+            Assert.Empty(folder.GetSessionIds());
+        }
+
+        [Fact]
         public void MergingWithoutProgressMonitorsAddsTheSessions()
         {
             Data.Repository repository = m_Fixture.Repository;

@@ -2642,6 +2642,10 @@ namespace Garvatec.Data
 
                 foreach (string fileNamePath in fileNamePaths)
                 {
+                    // A cancel in the progress dialog ends the merge after the file in hand.
+                    if (progressMonitors.IsCanceled)
+                        break;
+
                     try
                     {
                         progress.Update(String.Format(CultureInfo.InvariantCulture, "Opening file {0}.", fileNamePath), fileIndex++, fileCount);
