@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using Garvatec.Server.Data;
 using Garvatec.Server.Data.Entity;
@@ -81,6 +82,102 @@ namespace Garvatec.Server.Service.Tests
                 // Another user updates the issue, so its assignee is told when they have an address.
                 engine.Process(issue, Garvatec.Server.Data.NotificationEvent.IssueUpdate, Guid.NewGuid());
                 Assert.Equal(0, queue.Count);
+            }
+        }
+
+        /// <summary>
+        /// An issue read from the repository, as the event processor reads it, is mailed on an update by another user
+        /// to the user it is assigned to, with its status, its assignee and the user who updated it.
+        /// </summary>
+        [Fact]
+        public void AssignedIssueUpdateIsMailedToItsAssigneeWithItsStatus()
+        {
+            UserProfile assignee = new UserProfile { Id = Guid.NewGuid(), UserName = "dev", UserCaption = "Dev", EmailAddress = "dev@localhost", CreatedOn = DateTimeOffset.Now };
+            string body = MailedIssueUpdate(assignee, null);
+            Assert.Contains("Status:        New", body);
+            Assert.Contains("Assigned To:   Dev", body);
+            Assert.Matches("Last Updated: .* by Lead", body);
+        }
+
+        /// <summary>
+        /// An update of an unassigned issue is mailed, with the issue's status, to the user of a rule for the issue's
+        /// product.
+        /// </summary>
+        [Fact]
+        public void IssueUpdateIsMailedToTheUserOfAMatchingRuleWithItsStatus()
+        {
+            UserProfile ops = new UserProfile { Id = Guid.NewGuid(), UserName = "ops", UserCaption = "Ops", EmailAddress = "ops@localhost", CreatedOn = DateTimeOffset.Now };
+            string body = MailedIssueUpdate(ops, "IssueUpdate");
+            Assert.Contains("Status:        New", body);
+            Assert.Contains("Assigned To:   (Nobody)", body);
+        }
+
+        /// <summary>
+        /// Files the agent's failed upload as an issue opened by a lead, assigned to the user unless a rule on the
+        /// given event is made for the user instead, has the lead update it, and returns the text of the mail sent to
+        /// the user.
+        /// </summary>
+        private static string MailedIssueUpdate(UserProfile user, string ruleEvent)
+        {
+            string sessionFile = AgentProgram.Run();
+            Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
+
+            using (TestRepository hub = new TestRepository())
+            using (SmtpReceiver smtp = new SmtpReceiver())
+            {
+                hub.Configuration.Email.Server = "127.0.0.1";
+                hub.Configuration.Email.Port = smtp.Port;
+                hub.Configuration.Email.FromAddress = "hub@localhost";
+
+                UserProfile lead = new UserProfile { Id = Guid.NewGuid(), UserName = "lead", UserCaption = "Lead", EmailAddress = "lead@localhost", CreatedOn = DateTimeOffset.Now };
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    context.Set<UserProfile>().Add(user);
+                    context.Set<UserProfile>().Add(lead);
+                    if (ruleEvent != null)
+                    {
+                        context.Set<NotificationRule>().Add(new NotificationRule
+                        {
+                            Id = Guid.NewGuid(),
+                            Caption = "Issues of the agent's product",
+                            ProductName = header.Product,
+                            UserId = user.Id,
+                            EventId = context.Set<Garvatec.Server.Data.Entity.NotificationEvent>().Single(e => e.Name == ruleEvent).Id,
+                            Enabled = true,
+                            UpdatedUserId = user.Id,
+                            UpdatedOn = DateTimeOffset.Now
+                        });
+                    }
+                    context.SaveChanges();
+                }
+
+                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
+                {
+                    Assert.True(hub.Repository.AddSession(upload));
+                }
+
+                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+
+                Guid issueId;
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    Guid sessionEventId = context.Set<SessionEvent>().Single(e => e.Caption == "Upload failed").Id;
+                    issueId = Issue.Add(hub.Repository, new[] { sessionEventId }, false, "Uploads fail", null, null, false, null, null, null, "Opened", ruleEvent == null ? user.Id : (Guid?)null, lead.Id);
+                }
+
+                using (MailMessageQueue queue = new MailMessageQueue(hub.Configuration.Email))
+                using (IDbContext context = hub.Repository.GetContext())
+                {
+                    NotificationEngine engine = (NotificationEngine)Activator.CreateInstance(typeof(NotificationEngine), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { hub.Repository, queue }, null);
+                    engine.Process(context.Set<Issue>().First(i => i.Id == issueId), Garvatec.Server.Data.NotificationEvent.IssueUpdate, lead.Id);
+
+                    string data;
+                    Assert.True(smtp.Messages.TryTake(out data, TimeSpan.FromSeconds(30)));
+                    Assert.Contains(user.EmailAddress, data);
+                    Assert.Contains("Uploads fail", data);
+                    // The text is sent in base64, after the headers.
+                    return Encoding.UTF8.GetString(Convert.FromBase64String(data.Substring(data.IndexOf("\n\n")).Replace("\n", string.Empty)));
+                }
             }
         }
 
