@@ -40,6 +40,8 @@ namespace Garvatec.Server.Service.Tests
                 // The writer the server context starts once licensing lets it, started here behind the refusal.
                 RepositoryIndexWriter writer = new RepositoryIndexWriter(hub.Context);
                 writer.Start();
+                // The server's startup starts it again when a later step failed and it tries once more.
+                writer.Start();
                 try
                 {
                     writer.AddUpdateSessionEvent(hub.Repository, sessionEventId);

@@ -87,7 +87,10 @@ namespace Garvatec.Server.Indexing
         public void Start()
         {
             Log.Write(LogMessageSeverity.Verbose, "Loupe.Server.Indexing", "Repository Index Writer Start Requested", null);
-            m_IndexWriterTask.Start();
+            // The server's startup starts its engines again when a later step fails, and a task
+            // starts only once.
+            if (m_IndexWriterTask.Status == TaskStatus.Created)
+                m_IndexWriterTask.Start();
             Log.Write(LogMessageSeverity.Verbose, "Loupe.Server.Indexing", "Repository Index Writer Start Completed", null);
         }
 
