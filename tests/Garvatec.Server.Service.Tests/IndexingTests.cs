@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -19,17 +18,11 @@ namespace Garvatec.Server.Service.Tests
         public void AnalysedSessionEventIsIndexedAndFound()
         {
             string sessionFile = AgentProgram.Run();
-            byte[] content = File.ReadAllBytes(sessionFile);
             Garvatec.Monitor.SessionHeader header = Garvatec.Monitor.LocalRepository.LoadSessionHeader(sessionFile);
 
             using (TestRepository hub = new TestRepository())
             {
-                using (MemoryStream upload = new MemoryStream(content))
-                {
-                    Assert.True(hub.Repository.AddSession(upload));
-                }
-
-                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+                hub.AddAnalysedSession(sessionFile, header.Id);
 
                 Guid sessionEventId;
                 using (IDbContext context = hub.Repository.GetContext())
@@ -68,12 +61,7 @@ namespace Garvatec.Server.Service.Tests
 
             using (TestRepository hub = new TestRepository())
             {
-                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
-                {
-                    Assert.True(hub.Repository.AddSession(upload));
-                }
-
-                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+                hub.AddAnalysedSession(sessionFile, header.Id);
 
                 Guid sessionEventId;
                 using (IDbContext context = hub.Repository.GetContext())
@@ -114,12 +102,7 @@ namespace Garvatec.Server.Service.Tests
 
             using (TestRepository hub = new TestRepository())
             {
-                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
-                {
-                    Assert.True(hub.Repository.AddSession(upload));
-                }
-
-                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+                hub.AddAnalysedSession(sessionFile, header.Id);
 
                 Guid sessionEventId;
                 using (IDbContext context = hub.Repository.GetContext())

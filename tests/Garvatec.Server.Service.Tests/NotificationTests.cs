@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -47,12 +46,7 @@ namespace Garvatec.Server.Service.Tests
                     context.SaveChanges();
                 }
 
-                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
-                {
-                    Assert.True(hub.Repository.AddSession(upload));
-                }
-
-                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+                hub.AddAnalysedSession(sessionFile, header.Id);
 
                 using (MailMessageQueue queue = new MailMessageQueue(hub.Configuration.Email))
                 using (IDbContext context = hub.Repository.GetContext())
@@ -151,12 +145,7 @@ namespace Garvatec.Server.Service.Tests
                     context.SaveChanges();
                 }
 
-                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
-                {
-                    Assert.True(hub.Repository.AddSession(upload));
-                }
-
-                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+                hub.AddAnalysedSession(sessionFile, header.Id);
 
                 Guid issueId;
                 using (IDbContext context = hub.Repository.GetContext())

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Garvatec.Server.Data;
@@ -36,12 +35,7 @@ namespace Garvatec.Server.Service.Tests
                     context.SaveChanges();
                 }
 
-                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
-                {
-                    Assert.True(hub.Repository.AddSession(upload));
-                }
-
-                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+                hub.AddAnalysedSession(sessionFile, header.Id);
 
                 using (IDbContext context = hub.Repository.GetContext())
                 {
@@ -64,12 +58,7 @@ namespace Garvatec.Server.Service.Tests
 
             using (TestRepository hub = new TestRepository())
             {
-                using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
-                {
-                    Assert.True(hub.Repository.AddSession(upload));
-                }
-
-                new SessionAnalysisEngine(hub.Context).AnalyzeSession(hub.Repository, header.Id);
+                hub.AddAnalysedSession(sessionFile, header.Id);
 
                 Guid sessionEventId, issueId;
                 using (IDbContext context = hub.Repository.GetContext())

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Garvatec.Data;
 using Garvatec.Server.Data;
+using Xunit;
 
 namespace Garvatec.Server.Tests
 {
@@ -43,6 +44,19 @@ namespace Garvatec.Server.Tests
         public ServerContext Context { get; private set; }
 
         public CentralRepository Repository { get; private set; }
+
+        /// <summary>
+        /// Adds a session file to the repository, as an upload does, and analyses the session.
+        /// </summary>
+        public void AddAnalysedSession(string sessionFile, Guid sessionId)
+        {
+            using (MemoryStream upload = new MemoryStream(File.ReadAllBytes(sessionFile)))
+            {
+                Assert.True(Repository.AddSession(upload));
+            }
+
+            new SessionAnalysisEngine(Context).AnalyzeSession(Repository, sessionId);
+        }
 
         public void Dispose()
         {
